@@ -645,7 +645,7 @@ namespace SmartMultiTap
 									        // instead, so the outer loop ends after this pass.
 									        if(OneHeader.error != null)
 									        {
-									        	errorType errorType = OneHeader.error.type;
+									        	string errorType = OneHeader.error.type;
 									        	string errorValue = OneHeader.error.Value;
 									        	if(x < 8)
 									        	{

@@ -115,7 +115,7 @@ namespace SmartMultiTap
 								}
 								if(recvHeader.error!=null){
 									string strStatus;
-									errorType errType;
+									string errType;
 									errType=recvHeader.error.type;
 									strStatus=recvHeader.error.Value;
 									return(null);
@@ -242,7 +242,7 @@ namespace SmartMultiTap
 								}
 								if(recvHeader.error!=null){
 									string strStatus;
-									errorType errType;
+									string errType;
 									errType=recvHeader.error.type;
 									strStatus=recvHeader.error.Value;
 									return(null);
@@ -361,7 +361,7 @@ namespace SmartMultiTap
 								}
 								if(recvHeader.error!=null){
 									string strStatus;
-									errorType errType;
+									string errType;
 									errType=recvHeader.error.type;
 									strStatus=recvHeader.error.Value;
 									return(null);
@@ -476,7 +476,7 @@ namespace SmartMultiTap
 								}
 								if(recvHeader.error!=null){
 									string strStatus;
-									errorType errType;
+									string errType;
 									errType=recvHeader.error.type;
 									strStatus=recvHeader.error.Value;
 									return(null);
@@ -588,7 +588,7 @@ namespace SmartMultiTap
 								}
 								if(recvHeader.error!=null){
 									string strStatus;
-									errorType errType;
+									string errType;
 									errType=recvHeader.error.type;
 									strStatus=recvHeader.error.Value;
 									return( 1 );
@@ -707,7 +707,7 @@ namespace SmartMultiTap
 							if(recvHeader.error!=null){
 								string strStatus;
 								string strResult;
-								errorType errType;
+								string errType;
 								errType=recvHeader.error.type;
 								strStatus=recvHeader.error.Value;
 								strResult=strStatus;

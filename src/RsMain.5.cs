@@ -274,7 +274,7 @@ namespace SmartMultiTap
                                             {
                                                 for (n = 0; value != null && n < value.Length; n++)
                                                 {
-                                                    string time = value[n].time;         // 時刻
+                                                    DateTime time = value[n].time;         // 時刻
                                                     string v1 = value[n].Value;          // 値
 
                                                     // At this level only positive readings are taken.
@@ -503,7 +503,7 @@ namespace SmartMultiTap
                             {
                                 for (n = 0; value != null && n < value.Length; n++)
                                 {
-                                    string time = value[n].time;         // 時刻
+                                    DateTime time = value[n].time;         // 時刻
                                     string v1 = value[n].Value;          // 値
 
                                     // Unlike the year level, this level has no positive-value
@@ -709,7 +709,7 @@ namespace SmartMultiTap
                             {
                                 for (n = 0; value != null && n < value.Length; n++)
                                 {
-                                    string time = value[n].time;         // 時刻
+                                    DateTime time = value[n].time;         // 時刻
                                     string v1 = value[n].Value;          // 値
 
                                     if (m == 0)

@@ -14,35 +14,6 @@ namespace SmartMultiTap
 {
     public partial class RsMain : Form
     {
-        public TreeView treeView;
-        public Panel panel;
-
-        public RsGraph fRsGraph = null;
-        public RsSearch fRsSearch = null;
-        public RsSave fRsSave = null;
-        public RsNewData fRsNewData = null;
-        public RsLogData fRsLogData = null;
-        public RsSmaJoint fRsSmaJoint = null;
-        public RsSmaJoint_NetWork fRsSmaJointNetWork = null;
-        public RsSmaJoint_Mail fRsSmaJointMail = null;
-        public RsSmaJoint_IEEE1888 fRsSmaJointIEEE1888 = null;
-        public RsSmaJoint_Time fRsSmaJointTime = null;
-        public RsSmaJoint_Measure fRsSmaJointMeasure = null;
-        public RsSmaJoint_Trap fRsSmaJointTrap = null;
-        public RsSmaTap fRsSmaTap = null;
-        public RsSmaTap_Power fRsSmaTapPower = null;
-        public RsSmaTap_Return fRsSmaTapReturn = null;
-        public RsSmaTap_Name fRsSmaTapName = null;
-        public RsThreshold fRsThreshold = null;
-        public RsTimer fRsTimer = null;
-
-        public string SmaJointName;
-        public string[] MainTapName;
-        public string[] MainConcentName0;
-        public string[] MainConcentName1;
-        public string[] MainConcentName2;
-        public string[] MainConcentName3;
-
         /// <summary>
         /// Handles a tree selection. Every open pane is hidden first, and each pane with unsaved
         /// changes asks for confirmation. Answering No returns at once, so the selected pane is not

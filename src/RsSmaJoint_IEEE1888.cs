@@ -223,7 +223,7 @@ namespace SmartMultiTap
 					{
 						if (header.error != null)
 						{
-							SmartMultiTap.IEEE1888.errorType type = header.error.type;
+							string type = header.error.type;
 							string value = header.error.Value;
 							this.textBox_Message_IEEE1888.Text = value;
 							this.textBox_Message_IEEE1888.Text = "データがありません";
@@ -351,7 +351,7 @@ namespace SmartMultiTap
 							}
 							if (header.error != null)
 							{
-								SmartMultiTap.IEEE1888.errorType type = header.error.type;
+								string type = header.error.type;
 								string value = header.error.Value;
 								this.textBox_Message_IEEE1888.Text = value;
 								this.textBox_Message_IEEE1888.Text = "データがありません";

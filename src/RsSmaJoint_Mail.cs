@@ -668,7 +668,7 @@ namespace SmartMultiTap
 						object fOK = IEEE1888Header.OK;
 						if (IEEE1888Header.error != null)
 						{
-							IEEE1888.errorType eType = IEEE1888Header.error.type;
+							string eType = IEEE1888Header.error.type;
 							string sMessage = IEEE1888Header.error.Value;
 							// A header error ends the call before the completion message, so that
 							// text appears only when no error came back.
@@ -807,7 +807,7 @@ namespace SmartMultiTap
 							}
 							if (IEEE1888ResponseHeader.error != null)
 							{
-								IEEE1888.errorType eType = IEEE1888ResponseHeader.error.type;
+								string eType = IEEE1888ResponseHeader.error.type;
 								string sMessage = IEEE1888ResponseHeader.error.Value;
 								this.textBox_Message_SMTP.Text = sMessage;
 								this.textBox_Message_SMTP.Text = "データがありません";
@@ -1049,7 +1049,7 @@ namespace SmartMultiTap
 						object fOK = IEEE1888Header.OK;
 						if (IEEE1888Header.error != null)
 						{
-							IEEE1888.errorType eType = IEEE1888Header.error.type;
+							string eType = IEEE1888Header.error.type;
 							string sMessage = IEEE1888Header.error.Value;
 							this.textBox_Message_Mail.Text = sMessage;
 							this.textBox_Message_Mail.Text = "データがありません";
@@ -1182,7 +1182,7 @@ namespace SmartMultiTap
 							}
 							if (IEEE1888ResponseHeader.error != null)
 							{
-								IEEE1888.errorType eType = IEEE1888ResponseHeader.error.type;
+								string eType = IEEE1888ResponseHeader.error.type;
 								string sMessage = IEEE1888ResponseHeader.error.Value;
 								this.textBox_Message_Mail.Text = sMessage;
 								this.textBox_Message_Mail.Text = "データがありません";
@@ -1431,7 +1431,7 @@ namespace SmartMultiTap
 						object fOK = IEEE1888Header.OK;
 						if (IEEE1888Header.error != null)
 						{
-							IEEE1888.errorType eType = IEEE1888Header.error.type;
+							string eType = IEEE1888Header.error.type;
 							string sMessage = IEEE1888Header.error.Value;
 							this.textBox_Message_Mail.Text = sMessage;
 							this.textBox_Message_Mail.Text = "データがありません";

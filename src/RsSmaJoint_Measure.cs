@@ -322,7 +322,7 @@ namespace SmartMultiTap
                         bool bSuccess = (header.OK != null);
                         if (header.error != null)
                         {
-                            int ErrType = (int)header.error.type;
+                            string ErrType = header.error.type;
                             string ErrMessage = header.error.Value;
                             textBox_Message_Measure.Text = ErrMessage;
                             
@@ -513,7 +513,7 @@ namespace SmartMultiTap
                             // if some values were already applied to the controls.
                             if (header.error != null)
                             {
-                                int ErrType = (int)header.error.type;
+                                string ErrType = header.error.type;
                                 string ErrMessage = header.error.Value;
                                 textBox_Message_Measure.Text = ErrMessage;
                                 

@@ -356,7 +356,7 @@ namespace SmartMultiTap
                             //OKがない時は、エラーが返ってきたので内容を確認する
                             if (respHeader.error != null)
                             {
-                                errorType errorCode = respHeader.error.type;
+                                string errorCode = respHeader.error.type;
                                 string errorString = respHeader.error.Value;
                                 // エラー内容を表示
                                 textBox_Message_TRAP.Text = errorString;
@@ -570,7 +570,7 @@ namespace SmartMultiTap
                                         //OKがない時は、エラーが返ってきたので内容を確認する
                                         if (respHeader.error != null)
                                         {
-                                            errorType errorCode = respHeader.error.type;
+                                            string errorCode = respHeader.error.type;
                                             string errorString = respHeader.error.Value;
                                             // エラー内容を表示
                                             textBox_Message_TRAP.Text = errorString;
@@ -915,7 +915,7 @@ namespace SmartMultiTap
                                 //OKがない時は、エラーが返ってきたので内容を確認する
                                 if (respHeader.error != null)
                                 {
-                                    errorType errorCode = respHeader.error.type;
+                                    string errorCode = respHeader.error.type;
                                     string errorString = respHeader.error.Value;
                                     // エラー内容を表示
                                     textBox_Message_TRAP.Text = errorString;

@@ -443,7 +443,7 @@ namespace SmartMultiTap
                         error error1 = header1.error;
                         if (error1 != null)
                         {
-                            uint code = error1.type;
+                            string code = error1.type;
                             string description = error1.Value;
                             textBox_Message.Text = description;
                             textBox_Message.Text = "データがありません";
@@ -594,7 +594,7 @@ namespace SmartMultiTap
                             error error1 = header1.error;
                             if (error1 != null)
                             {
-                                uint code = error1.type;
+                                string code = error1.type;
                                 string description = error1.Value;
                                 textBox_Message.Text = description;
                                 textBox_Message.Text = "データがありません";

@@ -364,7 +364,7 @@ namespace SmartMultiTap
                         if (headerObj.error != null)
                         {
                             //エラーデータ
-                            errorTypeEnum errorType = headerObj.error.type;
+                            string errorType = headerObj.error.type;
                             //エラーメッセージ
                             error_message = headerObj.error.Value;
                             textBox_Message_Return.Text = error_message;
@@ -533,7 +533,7 @@ namespace SmartMultiTap
                             if (headerObj.error != null)
                             {
                                 //エラーデータ
-                                errorTypeEnum errorType = headerObj.error.type;
+                                string errorType = headerObj.error.type;
                                 //エラーメッセージ
                                 error_message = headerObj.error.Value;
                                 textBox_Message_Return.Text = error_message;

@@ -240,7 +240,7 @@ namespace SmartMultiTap
                     {
                         // A UriFormatException from RsEndPointAdrs or from EndpointAddress is
                         // retried, up to three attempts counted with the password retries.
-                        Uri uri = RsmainForm.RsEndPointAdrs(SmaJointName);
+                        Uri uri = new Uri(RsmainForm.RsEndPointAdrs(SmaJointName));
                         client.Endpoint.Address = new EndpointAddress(uri);
                         //認証確認
                         if (RsmainForm.DigestTime > DateTime.Now || MyPassFlg)
@@ -473,7 +473,7 @@ namespace SmartMultiTap
                 {
                     try
                     {
-                        Uri uri = RsmainForm.RsEndPointAdrs(SmaJointName);
+                        Uri uri = new Uri(RsmainForm.RsEndPointAdrs(SmaJointName));
                         client.Endpoint.Address = new EndpointAddress(uri);
                         break;
                     }
@@ -948,7 +948,7 @@ namespace SmartMultiTap
                 {
                     try
                     {
-                        Uri uri = RsmainForm.RsEndPointAdrs(SmaJointName);
+                        Uri uri = new Uri(RsmainForm.RsEndPointAdrs(SmaJointName));
                         client.Endpoint.Address = new EndpointAddress(uri);
                         break;
                     }
@@ -1491,7 +1491,7 @@ namespace SmartMultiTap
                     IEEE1888.FIAPServiceSoapClient client = new IEEE1888.FIAPServiceSoapClient();
                     try
                     {
-                        Uri uri = RsmainForm.RsEndPointAdrs(SmaJointName);
+                        Uri uri = new Uri(RsmainForm.RsEndPointAdrs(SmaJointName));
                         client.Endpoint.Address = new EndpointAddress(uri);
                         //認証確認
                         if (RsmainForm.DigestTime > DateTime.Now || MyPassFlg)

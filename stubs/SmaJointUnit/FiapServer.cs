@@ -1,0 +1,184 @@
+// Stand-in for the SmaJoint unit (a device) / the IEEE1888 storage server, written from the program's callers.
+// FIAP over SOAP 1.1 (queryRQ/queryRS, dataRQ/dataRS) on an HttpListener, as the program's
+// WCF basicHttpBinding client (XmlSerializer, src/IEEE1888) sends and reads it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace SmaJointUnit
+{
+    public class FiapServer
+    {
+        public static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
+        public static readonly XNamespace Fiap = "http://soap.fiap.org/";
+        public static readonly XNamespace Gutp = "http://gutp.jp/fiap/2009/11/";
+        static readonly XNamespace Xsi = "http://www.w3.org/2001/XMLSchema-instance";
+
+        public readonly Store Store = new Store();
+        readonly HttpListener listener = new HttpListener();
+        public readonly string Url;
+
+        public FiapServer(string url)
+        {
+            Url = url;
+            listener.Prefixes.Add(url);
+        }
+
+        public void Start()
+        {
+            listener.Start();
+            Thread t = new Thread(Loop);
+            t.IsBackground = true;
+            t.Start();
+        }
+
+        void Loop()
+        {
+            while (true)
+            {
+                HttpListenerContext ctx = listener.GetContext();
+                ThreadPool.QueueUserWorkItem(_ => Serve(ctx));
+            }
+        }
+
+        void Serve(HttpListenerContext ctx)
+        {
+            try
+            {
+                string request;
+                using (StreamReader r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) request = r.ReadToEnd();
+                XElement reply;
+                int status = 200;
+                try
+                {
+                    XElement body = XDocument.Parse(request).Root.Element(Soap + "Body");
+                    XElement op = body.Elements().First();
+                    XElement transport = op.Element(Gutp + "transport");
+                    if (op.Name == Fiap + "queryRQ") reply = new XElement(Fiap + "queryRS", Query(transport));
+                    else if (op.Name == Fiap + "dataRQ") reply = new XElement(Fiap + "dataRS", Data(transport));
+                    else throw new Exception("unknown operation " + op.Name);
+                }
+                catch (Exception e)
+                {
+                    status = 500;
+                    reply = new XElement(Soap + "Fault", new XElement("faultcode", "s:Client"), new XElement("faultstring", e.Message));
+                }
+                XElement env = new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "s", Soap.NamespaceName),
+                    new XElement(Soap + "Body", reply));
+                byte[] bytes = Encoding.UTF8.GetBytes(env.ToString(SaveOptions.DisableFormatting));
+                ctx.Response.StatusCode = status;
+                ctx.Response.ContentType = "text/xml; charset=utf-8";
+                ctx.Response.ContentLength64 = bytes.Length;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.OutputStream.Close();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(Url + ": " + e.Message);
+                try { ctx.Response.Abort(); } catch { }
+            }
+        }
+
+        XElement Data(XElement transport)
+        {
+            XElement body = transport.Element(Gutp + "body");
+            if (body != null)
+            {
+                foreach (XElement point in body.Descendants(Gutp + "point"))
+                {
+                    string id = (string)point.Attribute("id");
+                    if (id == null) continue;
+                    foreach (XElement value in point.Elements(Gutp + "value"))
+                    {
+                        if ((string)value.Attribute(Xsi + "nil") == "true") continue;
+                        DateTimeOffset time = Store.ParseTime((string)value.Attribute("time")) ?? Now();
+                        Write(id, time, value.Value);
+                    }
+                }
+            }
+            return new XElement(Gutp + "transport", new XElement(Gutp + "header", new XElement(Gutp + "OK")));
+        }
+
+        XElement Query(XElement transport)
+        {
+            XElement query = transport.Element(Gutp + "header").Element(Gutp + "query");
+            XElement echo = new XElement(query);
+            echo.SetAttributeValue("cursor", null);
+            XElement header = new XElement(Gutp + "header", new XElement(Gutp + "OK"), echo);
+            if ((string)query.Attribute("type") == "stream")
+            {
+                Stream(query);
+                return new XElement(Gutp + "transport", header);
+            }
+            XElement body = new XElement(Gutp + "body");
+            foreach (XElement key in query.Elements(Gutp + "key"))
+            {
+                XElement point = new XElement(Gutp + "point", new XAttribute("id", (string)key.Attribute("id") ?? ""));
+                foreach (Sample s in Read(key))
+                    point.Add(new XElement(Gutp + "value", new XAttribute("time", Store.FormatTime(s.Time)), s.Value ?? ""));
+                body.Add(point);
+            }
+            return new XElement(Gutp + "transport", header, body);
+        }
+
+        // The time now as this server's clock gives it.
+        public virtual DateTimeOffset Now() { return DateTimeOffset.Now; }
+
+        // A value written with data; the storage keeps every value.
+        protected virtual void Write(string id, DateTimeOffset time, string value)
+        {
+            Store.Put(id, time, value, true);
+        }
+
+        // The values that answer one key of a storage query.
+        protected virtual List<Sample> Read(XElement key)
+        {
+            return Store.Select(key);
+        }
+
+        // A stream query: the storage answers OK and keeps no subscription.
+        protected virtual void Stream(XElement query) { }
+
+        // POSTs a WCF-style dataRQ with the given points to url (errors are ignored).
+        public static void PostData(string url, IEnumerable<KeyValuePair<string, Sample>> points)
+        {
+            XElement body = new XElement(Gutp + "body");
+            foreach (var p in points)
+                body.Add(new XElement(Gutp + "point", new XAttribute("id", p.Key),
+                    new XElement(Gutp + "value", new XAttribute("time", Store.FormatTime(p.Value.Time)), p.Value.Value)));
+            XElement env = new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "s", Soap.NamespaceName),
+                new XElement(Soap + "Body", new XElement(Fiap + "dataRQ", new XElement(Gutp + "transport", body))));
+            Post(url, env.ToString(SaveOptions.DisableFormatting), "http://soap.fiap.org/data");
+        }
+
+        public static void Post(string url, string xml, string action)
+        {
+            ThreadPool.QueueUserWorkItem(_ =>
+            {
+                try
+                {
+                    HttpWebRequest req = (HttpWebRequest)WebRequest.Create(url);
+                    req.Method = "POST";
+                    req.ContentType = "text/xml; charset=utf-8";
+                    req.Headers.Add("SOAPAction", "\"" + action + "\"");
+                    req.ServicePoint.Expect100Continue = false;
+                    req.Timeout = 10000;
+                    byte[] bytes = Encoding.UTF8.GetBytes(xml);
+                    req.ContentLength = bytes.Length;
+                    using (Stream s = req.GetRequestStream()) s.Write(bytes, 0, bytes.Length);
+                    using (WebResponse resp = req.GetResponse()) { }
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("POST " + url + ": " + e.Message);
+                }
+            });
+        }
+    }
+}
