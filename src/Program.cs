@@ -12,6 +12,9 @@ namespace SmartMultiTap
         static void Main()
         {
             // Visual styles and the text rendering default must be set before any form is created.
+            // Mono's WCF client waits for a reply that it posts to the UI thread's WinForms
+            // context, which that wait blocks: the forms get none.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new RsMain());

@@ -403,12 +403,12 @@ namespace SmartMultiTap
         Query.key[0]  = new SmartMultiTap.IEEE1888.key();
 		    Query.key[0].attrName = SmartMultiTap.IEEE1888.attrNameType.time;
 		    if( TapCount == 255 ){
-			    Query.key[0].id = @"http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NAME";
+			    Query.key[0].id = @"http://telterix.com/SmartMultiTap/SmaJoint/system/NAME";
 		    }else{
 	        if( ConcentCount == 0 ){
-				    Query.key[0].id = @"http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + (TapCount).ToString() + @"/NAME";
+				    Query.key[0].id = @"http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (TapCount).ToString() + @"/NAME";
           }else{
-				    Query.key[0].id = @"http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + (TapCount).ToString() + 
+				    Query.key[0].id = @"http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (TapCount).ToString() + 
                               @"/Outlet/" + (ConcentCount).ToString() + @"/NAME";
           }
         }
@@ -534,7 +534,7 @@ namespace SmartMultiTap
         for (i=0; i<4; i++){
 	        Query.key[NameCount] = new SmartMultiTap.IEEE1888.key();
 		      Query.key[NameCount].attrName = SmartMultiTap.IEEE1888.attrNameType.time;
-		      Query.key[NameCount].id = @"http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + (i).ToString() + @"/NAME";
+		      Query.key[NameCount].id = @"http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (i).ToString() + @"/NAME";
 		      NameCount++;
         }
         SmartMultiTap.IEEE1888.FIAPServiceSoapClient FiapClient = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
@@ -669,7 +669,7 @@ namespace SmartMultiTap
         for (i=1; i<=8; i++){
 	        Query.key[NameCount] = new SmartMultiTap.IEEE1888.key();
 		      Query.key[NameCount].attrName = SmartMultiTap.IEEE1888.attrNameType.time;
-				  Query.key[NameCount].id = @"http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + (TapCount).ToString() + @"/Outlet/" + (i).ToString() + @"/NAME";
+				  Query.key[NameCount].id = @"http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (TapCount).ToString() + @"/Outlet/" + (i).ToString() + @"/NAME";
 		      NameCount++;
         }
         SmartMultiTap.IEEE1888.FIAPServiceSoapClient FiapClient = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();

@@ -267,14 +267,13 @@ namespace SmartMultiTap
 												snode[i+3] = new TreeNode("計測");
 												snode[i+3].SelectedImageIndex = i + 4;
 												snode[i+3].ToolTipText = "測定を開始/停止します";
-												// The TRAP node is created but never added under
-												// 本体設定, so only three children appear there.
 												snode[i+4] = new TreeNode("TRAP");
 												snode[i+4].SelectedImageIndex = i + 5;
 												snode[i+4].ToolTipText = "TRAP設定を行います";
 												snode[i].Nodes.Add(snode[i+1]);
 												snode[i].Nodes.Add(snode[i+2]);
 												snode[i].Nodes.Add(snode[i+3]);
+												snode[i].Nodes.Add(snode[i+4]);
 												snode[AccessCnt].Nodes.Add(snode[i]);
 
 												i = 15;
@@ -430,6 +429,8 @@ namespace SmartMultiTap
 												treeView.Nodes.Add(node[cnt]);
 
 												cnt++;
+												// Under Mono, closing another key of the same path (RsGetName does) drops this one's values.
+												regkey = Registry.CurrentUser.CreateSubKey("Software\\SYRATIX Systems\\SmartMultiTap");
 											}
 										}
 									}
@@ -559,6 +560,7 @@ namespace SmartMultiTap
 													snode[i].Nodes.Add(snode[i+1]);
 													snode[i].Nodes.Add(snode[i+2]);
 													snode[i].Nodes.Add(snode[i+3]);
+													snode[i].Nodes.Add(snode[i+4]);
 													snode[AccessCnt].Nodes.Add(snode[i]);
 
 													i = 15;
@@ -701,6 +703,8 @@ namespace SmartMultiTap
 													treeView.Nodes.Add(node[cnt]);
 
 													cnt++;
+													// Under Mono, closing another key of the same path (RsGetName does) drops this one's values.
+													regkey = Registry.CurrentUser.CreateSubKey("Software\\SYRATIX Systems\\SmartMultiTap");
 												}
 											}
 										}

@@ -23,7 +23,7 @@ namespace SmartMultiTap
         const int ProfileCountMax = 10;
 
         const string RegKeyBase = "Software\\SYRATIX Systems\\SmartMultiTap\\";
-        const string PointIdBase = "http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/";
+        const string PointIdBase = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/";
 
         RsMain RsmainForm;
 

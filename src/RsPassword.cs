@@ -113,16 +113,9 @@ namespace SmartMultiTap
 			this.InitializeComponent();
 		}
 
-		/// <summary>
-		/// The dialog ends with OK only when the user confirms the change.
-		/// </summary>
 		private void button_OK_Click(object sender, EventArgs e)
 		{
-			DialogResult dr = MessageBox.Show("パスワードを登録します。\nよろしいですか？", "パスワード登録/変更", MessageBoxButtons.YesNo);
-			if (dr == System.Windows.Forms.DialogResult.Yes)
-			{
-				base.DialogResult = System.Windows.Forms.DialogResult.OK;
-			}
+			base.DialogResult = System.Windows.Forms.DialogResult.OK;
 		}
 
 		private void button_Cancel_Click(object sender, EventArgs e)

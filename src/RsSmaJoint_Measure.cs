@@ -155,7 +155,7 @@ namespace SmartMultiTap
                         }
                         // INTERVAL is placed before MEASURING, so the interval and the START
                         // command travel together in one pointSet.
-                        points[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/INTERVAL";
+                        points[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/INTERVAL";
 
                         points[1] = new IEEE1888.point();
                         points[1].value = new IEEE1888.value[2];
@@ -163,7 +163,7 @@ namespace SmartMultiTap
                         points[1].value[0].time = dt;
                         points[1].value[0].timeSpecified = true;
                         points[1].value[0].Value = "START";
-                        points[1].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/MEASURING";
+                        points[1].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/MEASURING";
                     }
                     else if (radioButton_Stop.Checked)
                     {
@@ -183,7 +183,7 @@ namespace SmartMultiTap
                         {
                             points[0].value[0].Value = "STOP";
                         }
-                        points[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/MEASURING";                    
+                        points[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/MEASURING";                    
                     }
                     //=========================================================
 
@@ -191,7 +191,7 @@ namespace SmartMultiTap
                     envelope.body = new IEEE1888.body();
                     envelope.body.pointSet = new IEEE1888.pointSet[1];
                     envelope.body.pointSet[0] = new IEEE1888.pointSet();
-                    envelope.body.pointSet[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint";
+                    envelope.body.pointSet[0].id = "http://telterix.com/SmartMultiTap/SmaJoint";
                     envelope.body.pointSet[0].point = points;
 
                     //-------------------------------------------------------------
@@ -407,11 +407,11 @@ namespace SmartMultiTap
 
                 query.key[0] = new IEEE1888.key();
                 query.key[0].attrName = IEEE1888.attrNameType.time; // ※セキュリティ・パラメータを取得する場合は「securityParameter」
-                query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/STATUS";
+                query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/STATUS";
 
                 query.key[1] = new IEEE1888.key();
                 query.key[1].attrName = IEEE1888.attrNameType.time; // ※セキュリティ・パラメータを取得する場合は「securityParameter」
-                query.key[1].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/INTERVAL";
+                query.key[1].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/INTERVAL";
 
 
                 //-------------------------------------------------------------

@@ -117,13 +117,13 @@ namespace SmartMultiTap
 
                     // Same id as the first key in GetData, so the value written here is the one
                     // read back as the trap address.
-                    points[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NET/SNMPTRAP";
+                    points[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/SNMPTRAP";
 
                     stMessage = new transport();
                     stMessage.body = new body();
                     stMessage.body.pointSet = new pointSet[1];
                     stMessage.body.pointSet[0] = new pointSet();
-                    stMessage.body.pointSet[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint";
+                    stMessage.body.pointSet[0].id = "http://telterix.com/SmartMultiTap/SmaJoint";
                     stMessage.body.pointSet[0].point = points;
 
                     // A new client is made every pass because WCF makes ClientCredentials
@@ -306,35 +306,35 @@ namespace SmartMultiTap
 
                 query.key[0] = new key();
                 query.key[0].attrName = attrNameType.time;
-                query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NET/SNMPTRAP";
+                query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/SNMPTRAP";
 
                 query.key[1] = new key();
                 query.key[1].attrName = attrNameType.time;
-                query.key[1].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NET/DHCP";
+                query.key[1].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/DHCP";
 
                 query.key[2] = new key();
                 query.key[2].attrName = attrNameType.time;
-                query.key[2].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NET/IP";
+                query.key[2].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/IP";
 
                 query.key[3] = new key();
                 query.key[3].attrName = attrNameType.time;
-                query.key[3].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NET/NETMASK";
+                query.key[3].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/NETMASK";
 
                 query.key[4] = new key();
                 query.key[4].attrName = attrNameType.time;
-                query.key[4].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NET/GATEWAY";
+                query.key[4].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/GATEWAY";
 
                 query.key[5] = new key();
                 query.key[5].attrName = attrNameType.time;
-                query.key[5].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NET/DNS";
+                query.key[5].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/DNS";
 
                 query.key[6] = new key();
                 query.key[6].attrName = attrNameType.time;
-                query.key[6].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NET/HTTPPORT";
+                query.key[6].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/HTTPPORT";
 
                 query.key[7] = new key();
                 query.key[7].attrName = attrNameType.time;
-                query.key[7].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NET/MAC";
+                query.key[7].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/MAC";
  
                 // One client serves all pages; this path never attaches digest credentials.
                 FIAPServiceSoapClient socket = new FIAPServiceSoapClient();
@@ -635,13 +635,13 @@ namespace SmartMultiTap
                     points[0].value[0].timeSpecified = true;
                     points[0].value[0].Value = "RUN";
 
-                    points[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/NET/SNMPTEST";
+                    points[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/SNMPTEST";
 
                     stMessage = new transport();
                     stMessage.body = new body();
                     stMessage.body.pointSet = new pointSet[1];
                     stMessage.body.pointSet[0] = new pointSet();
-                    stMessage.body.pointSet[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint";
+                    stMessage.body.pointSet[0].id = "http://telterix.com/SmartMultiTap/SmaJoint";
                     stMessage.body.pointSet[0].point = points;
 
                     FIAPServiceSoapClient socket = new FIAPServiceSoapClient();

@@ -185,73 +185,73 @@ namespace SmartMultiTap
                     case 0:
                         {
                             // SmaJoint ステータス
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/STATUS";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/STATUS";
                         }
                         break;
                     case 1:
                         {
                             // SmaJoint 計測状態
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/MEASURING";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/MEASURING";
                         }
                         break;
                     case 2:
                         {
                             // SmaJoint 計測時間
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/INTERVAL";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/INTERVAL";
                         }
                         break;
                     case 3:
                         {
                             // SmaJoint ログ情報
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/LOG";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/LOG";
                         }
                         break;
                     case 4:
                         {
                             // TAP ステータス
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/STATUS";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/STATUS";
                         }
                         break;
                     case 5:
                         {
                             // TAP 異常系統
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/THRESHOLD/STATUS";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/THRESHOLD/STATUS";
                         }
                         break;
                     case 6:
                         {
                             // Outlet スイッチ
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/SWITCH";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/SWITCH";
                         }
                         break;
                     case 7:
                         {
                             // Outlet 復帰設定
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/RETURN";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/RETURN";
                         }
                         break;
                     case 8:
                         {
                             // Outlet 電圧値
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/VOLTE";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/VOLTE";
                         }
                         break;
                     case 9:
                         {
                             // Outlet 電流値
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/CURRENT";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/CURRENT";
                         }
                         break;
                     case 10:
                         {
                             // Outlet 電力値
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/POWER";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/POWER";
                         }
                         break;
                     case 11:
                         {
                             // Outlet タイマー設定
-                            Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/TIMER/STATUS";
+                            Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + TapID + "/Outlet/" + ConcentNo + "/TIMER/STATUS";
                         }
                         break;
                 }
@@ -802,25 +802,25 @@ namespace SmartMultiTap
                         case 0:
                             {
                                 // SmaJoint ステータス
-                                Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/STATUS";
+                                Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/STATUS";
                             }
                             break;
                         case 1:
                             {
                                 // SmaJoint 計測状態
-                                Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/MEASURING";
+                                Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/MEASURING";
                             }
                             break;
                         case 2:
                             {
                                 // SmaJoint 計測時間
-                                Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/INTERVAL";
+                                Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/INTERVAL";
                             }
                             break;
                         case 3:
                             {
                                 // SmaJoint ログ情報
-                                Query.key[0].id = "http://ratocsystems.com/SmartMultiTap/SmaJoint/system/LOG";
+                                Query.key[0].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/LOG";
                             }
                             break;
                     }

@@ -61,6 +61,7 @@ namespace SmaJointUnit
                 Listen(b, (probe, from) => { foreach (Unit u in units) Reply(unitSockets[u], u, from); });
             }
 
+            Warm(units);
             foreach (Unit u in units)
             {
                 u.Start();
@@ -73,6 +74,28 @@ namespace SmaJointUnit
             }
             Thread.Sleep(Timeout.Infinite);
             return 0;
+        }
+
+        // A real unit answers within the program's 100 ms receive timeout; the first answer of
+        // each socket here is slower (the runtime compiles it), so each is asked once at start.
+        static void Warm(List<Unit> units)
+        {
+            if (units.Count == 0) return;
+            byte[] probe = new byte[32];
+            probe[0] = 0x05; probe[1] = 0x84; probe[2] = 0x00; probe[3] = 0x02;
+            using (Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
+            {
+                s.ReceiveTimeout = 5000;
+                List<IPAddress> targets = units.Select(u => u.Address).ToList();
+                targets.Add(IPAddress.Parse("127.0.0.255"));
+                byte[] buf = new byte[64];
+                foreach (IPAddress a in targets)
+                {
+                    s.SendTo(probe, new IPEndPoint(a, DiscoveryPort));
+                    EndPoint from = new IPEndPoint(IPAddress.Any, 0);
+                    try { s.ReceiveFrom(buf, ref from); } catch (SocketException) { }
+                }
+            }
         }
 
         static Socket Bind(IPEndPoint ep)

@@ -19,6 +19,8 @@ namespace SmartMultiTap.Tests
 
         static Ui()
         {
+            // As Program.Main sets it before the first form.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             Thread thread = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); });
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
@@ -58,7 +60,13 @@ namespace SmartMultiTap.Tests
         /// <summary>Starts with no settings stored under the program's registry key.</summary>
         public static void ClearSettings()
         {
-            Registry.CurrentUser.DeleteSubKeyTree(RegistryRoot, false);
+            // The key itself stays: Mono's registry loses what is written later under a key that
+            // was deleted while the process runs.
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(RegistryRoot))
+            {
+                foreach (string name in key.GetValueNames()) key.DeleteValue(name);
+                foreach (string name in key.GetSubKeyNames()) key.DeleteSubKeyTree(name);
+            }
         }
 
         /// <summary>The private control or field of a form, as the designer named it.</summary>
@@ -70,7 +78,8 @@ namespace SmartMultiTap.Tests
 
     /// <summary>
     /// While alive, answers every dialog that opens on the creating thread: a message box is
-    /// recorded and closed; any other new form is handed to the handler, which closes it.
+    /// recorded and answered OK or Yes (or as the test says); any other new modal form is handed
+    /// to the handler, which closes it.
     /// </summary>
     internal sealed class Dialogs : IDisposable
     {
@@ -78,13 +87,14 @@ namespace SmartMultiTap.Tests
         readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         readonly HashSet<Form> known = new HashSet<Form>();
         readonly Action<Form> handler;
+        public DialogResult Answer = DialogResult.Yes;
 
         public Dialogs(Action<Form> handler = null)
         {
             this.handler = handler;
             foreach (Form f in Snapshot()) known.Add(f);
             timer.Interval = 100;
-            timer.Tick += (s, e) => Answer();
+            timer.Tick += (s, e) => AnswerAll();
             timer.Start();
         }
 
@@ -95,7 +105,7 @@ namespace SmartMultiTap.Tests
             return forms;
         }
 
-        void Answer()
+        void AnswerAll()
         {
             foreach (Form f in Snapshot())
             {
@@ -104,12 +114,14 @@ namespace SmartMultiTap.Tests
                 if (text != null)
                 {
                     Messages.Add((string)text.GetValue(f));
-                    f.Close();
+                    MessageBoxButtons buttons = (MessageBoxButtons)f.GetType().GetField("msgbox_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+                    f.DialogResult = buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel ? Answer : DialogResult.OK;
                 }
                 else if (handler != null && f.Modal)
                 {
                     known.Add(f);
-                    handler(f);
+                    // Posted, not called: a dialog that the handler opens must find the timer free.
+                    f.BeginInvoke(handler, f);
                 }
             }
         }
