@@ -77,9 +77,9 @@ namespace SmartMultiTap.Tests
     }
 
     /// <summary>
-    /// While alive, answers every dialog that opens on the creating thread: a message box is
-    /// recorded and answered OK or Yes (or as the test says); any other new modal form is handed
-    /// to the handler, which closes it.
+    /// While alive, answers every dialog that opens: a message box (on any thread) is recorded
+    /// and answered OK or Yes (or as the test says); any other new modal form is handed to the
+    /// handler, which closes it.
     /// </summary>
     internal sealed class Dialogs : IDisposable
     {
@@ -113,9 +113,12 @@ namespace SmartMultiTap.Tests
                 FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                 if (text != null)
                 {
-                    Messages.Add((string)text.GetValue(f));
+                    known.Add(f);
+                    lock (Messages) Messages.Add((string)text.GetValue(f));
                     MessageBoxButtons buttons = (MessageBoxButtons)f.GetType().GetField("msgbox_buttons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
-                    f.DialogResult = buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel ? Answer : DialogResult.OK;
+                    DialogResult result = buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel ? Answer : DialogResult.OK;
+                    // Posted to the box's own thread, which may be another than this one.
+                    f.BeginInvoke((MethodInvoker)(() => f.DialogResult = result));
                 }
                 else if (handler != null && f.Modal)
                 {
