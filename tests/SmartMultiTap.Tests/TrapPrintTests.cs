@@ -76,7 +76,12 @@ namespace SmartMultiTap.Tests
                     else
                     {
                         page = new Bitmap(Ui.Field<Bitmap>(main, "memoryImage"));
-                        f.Close();
+                        // Without a printer Mono's preview says so in a box of its own first,
+                        // and a close asked for meanwhile is lost: ask until it is shut.
+                        System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+                        closer.Interval = 200;
+                        closer.Tick += (s, e) => { if (f.Visible) f.Close(); else closer.Dispose(); };
+                        closer.Start();
                     }
                 }))
                 {
