@@ -812,12 +812,12 @@ namespace SmartMultiTap
                                             // the outer catch.
                                             string line = PointAttr[1].Replace('T', ' ');
                                             DateTime date = DateTime.Parse(line);
-                                            // The pickers are set through their Text, which parses
-                                            // these strings again in the current culture. This
+                                            // The pickers are set directly: Mono's DateTimePicker
+                                            // parses Text only in its display format. This
                                             // fires RsSmaJoint_Time_Changed, and the finally block
                                             // clears the flag afterwards.
-                                            dateTimePicker_date.Text = date.Year.ToString() + "/" + date.Month.ToString() + "/" + date.Day.ToString();
-                                            dateTimePicker_time.Text = date.Hour.ToString() + ":" + date.Minute.ToString() + ":" + date.Second.ToString();
+                                            dateTimePicker_date.Value = date;
+                                            dateTimePicker_time.Value = date;
                                             break;
                                         default:
                                             break;
@@ -1011,8 +1011,9 @@ namespace SmartMultiTap
         {
             DateTime today = DateTime.Now;
             fChanged_Time = true;
-            dateTimePicker_date.Text = today.Year.ToString() + "/" + today.Month.ToString() + "/" + today.Day.ToString();
-            dateTimePicker_time.Text = today.Hour.ToString() + ":" + today.Minute.ToString() +":" + today.Second.ToString();
+            // Set directly, as in GetData (Mono's DateTimePicker parses Text only in its display format).
+            dateTimePicker_date.Value = today;
+            dateTimePicker_time.Value = today;
         }
 
         /// <summary>
