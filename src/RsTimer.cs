@@ -748,11 +748,12 @@ namespace SmartMultiTap
                                                     MyTax4 = MyTax3.Substring(5);
                                                     MyTax41 = MyTax4.Replace('T', ' ');
                                                     DateTime MyTaximr = DateTime.Parse(MyTax41);
-                                                    DatePicker.Text = MyTaximr.Year.ToString() + "-" + MyTaximr.Month.ToString() + "-" + MyTaximr.Day.ToString() + " " + MyTaximr.Hour.ToString() + ":" + MyTaximr.Minute.ToString() + ":00";
+                                                    // Set by value: Mono's DateTimePicker parses Text only in its display format.
+                                                    DatePicker.Value = MyTaximr;
                                                     // TimePicker gets the full date and time too; only
                                                     // its hour and minute are shown and used when
                                                     // saving.
-                                                    TimePicker.Text = MyTaximr.Year.ToString() + "-" + MyTaximr.Month.ToString() + "-" + MyTaximr.Day.ToString() + " " + MyTaximr.Hour.ToString() + ":" + MyTaximr.Minute.ToString() + ":00";
+                                                    TimePicker.Value = MyTaximr;
                                                 }
                                                 else if (MyTax3.Substring(0, 5).CompareTo("EVERY") == 0)
                                                 {
@@ -769,7 +770,7 @@ namespace SmartMultiTap
                                                     // mask. EVERY,07:05,42 gives 07:05 and 42.
                                                     MyTax4 = MyTax3.Substring(6, 5);
                                                     DateTime MyTaximer1 = DateTime.Parse(MyTax4);
-                                                    TimePicker.Text = MyTaximer1.Hour.ToString() + ":" + MyTaximer1.Minute.ToString() + ":00";
+                                                    TimePicker.Value = MyTaximer1;
                                                     //
                                                     MyTax41 = MyTax3.Substring(12);
                                                     // MyTimerNo here holds the day mask, not a slot
@@ -1193,8 +1194,8 @@ namespace SmartMultiTap
                                                     MyTax4 = MyTax3.Substring(5);
                                                     MyTax41 = MyTax4.Replace('T', ' ');
                                                     DateTime MyTaximr = DateTime.Parse(MyTax41);
-                                                    DatePicker.Text = MyTaximr.Year.ToString() + "-" + MyTaximr.Month.ToString() + "-" + MyTaximr.Day.ToString() + " " + MyTaximr.Hour.ToString() + ":" + MyTaximr.Minute.ToString() + ":00";
-                                                    TimePicker.Text = MyTaximr.Year.ToString() + "-" + MyTaximr.Month.ToString() + "-" + MyTaximr.Day.ToString() + " " + MyTaximr.Hour.ToString() + ":" + MyTaximr.Minute.ToString() + ":00";
+                                                    DatePicker.Value = MyTaximr;
+                                                    TimePicker.Value = MyTaximr;
                                                 }
                                                 else if (MyTax3.Substring(0,5).CompareTo("EVERY") == 0)
                                                 {
@@ -1208,7 +1209,7 @@ namespace SmartMultiTap
                                                     checkBox_Saturday.Enabled = true;
                                                     MyTax4 = MyTax3.Substring(6, 5);
                                                     DateTime MyTaximer1 = DateTime.Parse(MyTax4);
-                                                    TimePicker.Text = MyTaximer1.Hour.ToString() + ":" + MyTaximer1.Minute.ToString() + ":00";
+                                                    TimePicker.Value = MyTaximer1;
                                                     //
                                                     MyTax41 = MyTax3.Substring(12);
                                                     MyTimerNo = int.Parse(MyTax41);

@@ -285,6 +285,124 @@ namespace SmartMultiTap.Tests
             Assert.Equal("1", Units.Read(Units.Unit1Address, "system/INTERVAL"));
         }
 
+        // J22: 閾値設定 lists a tap's rules, sets and deletes the selected one, and アラーム設定 and
+        // メール設定 open those panes.
+        [Fact]
+        public void Threshold_pane_sets_and_deletes_a_rule()
+        {
+            string config = null, value = null, start = null, deleted = null;
+            Ui.Run(() =>
+            {
+                RsMain main = Start();
+                Open(main, "閾値設定");
+                RsThreshold pane = main.fRsThreshold;
+                ListView list = Ui.Field<ListView>(pane, "listView");
+                Assert.Equal(10, list.Items.Count);
+                Ui.Field<ComboBox>(pane, "RsSmaTapID").SelectedIndex = 1;
+                Ui.Field<ComboBox>(pane, "RsThresholdNo").SelectedIndex = 12;
+                Assert.Equal(10, list.Items.Count);
+                Ui.Field<CheckBox>(pane, "checkBox_Mail").Checked = true;
+                Ui.Field<CheckBox>(pane, "checkBox_Trap").Checked = true;
+                Ui.Field<RadioButton>(pane, "radioButton_Upper").Checked = true;
+                Ui.Field<CheckBox>(pane, "checkBox_Concent2").Checked = true;
+                Ui.Field<CheckBox>(pane, "checkBox_Concent8").Checked = true;
+                Ui.Field<ComboBox>(pane, "comboBox_Start_Hour").SelectedIndex = 8;
+                Ui.Field<ComboBox>(pane, "comboBox_End_Hour").SelectedIndex = 17;
+                Set(pane, "textBox_Value", "1500");
+                Assert.True(pane.fChanged_Threshold);
+                Click(pane, "button_Set");
+                Assert.Equal("設定完了", Text(pane, "textBox_Message_Threshold"));
+                config = Units.Read(Units.Unit1Address, "Tap/1/THRESHOLD/13/CONFIG");
+                value = Units.Read(Units.Unit1Address, "Tap/1/THRESHOLD/13/VALUE");
+                start = Units.Read(Units.Unit1Address, "Tap/1/THRESHOLD/13/START") + "-" + Units.Read(Units.Unit1Address, "Tap/1/THRESHOLD/13/END")
+                    + " " + Units.Read(Units.Unit1Address, "Tap/1/THRESHOLD/13/MODE") + " " + Units.Read(Units.Unit1Address, "Tap/1/THRESHOLD/13/SWITCH");
+                Set(pane, "textBox_Value", "");
+                Click(pane, "button_Get");
+                Assert.Equal("1500", Text(pane, "textBox_Value"));
+                Assert.True(Ui.Field<CheckBox>(pane, "checkBox_Concent8").Checked);
+                Assert.Contains("1500", string.Join(" ", list.Items[2].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(i => i.Text)));
+
+                Click(pane, "button_Delete");
+                Assert.Equal("削除完了", Text(pane, "textBox_Message_Threshold"));
+                deleted = Units.Read(Units.Unit1Address, "Tap/1/THRESHOLD/13/CONFIG");
+                Assert.False(Ui.Field<CheckBox>(pane, "checkBox_Mail").Checked);
+
+                Click(pane, "button_Trap");
+                Assert.True(main.fRsSmaJointNetWork.Visible);
+                Assert.Equal("ネットワーク", main.treeView.SelectedNode.Text);
+                Open(main, "閾値設定");
+                Set(pane, "textBox_Value", "7");
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    Click(pane, "button_Mail");
+                    Assert.Equal(new[] { Leave }, dialogs.Messages);
+                }
+                Assert.True(main.fRsSmaJointMail.Visible);
+                Assert.Equal("メール", main.treeView.SelectedNode.Text);
+                main.Close();
+            });
+            Assert.Equal("MAIL,ALARM", config);
+            Assert.Equal("1500", value);
+            Assert.Equal("08:00-17:00 DIFFUPPER 130", start);
+            Assert.Equal("DISABLE", deleted);
+        }
+
+        // J23: タイマー設定 sets an outlet's weekly and one-time timers and deletes one.
+        [Fact]
+        public void Timer_pane_sets_and_deletes_a_timer()
+        {
+            string weekly = null, once = null, deleted = null;
+            DateTime when = DateTime.Today.AddDays(3).AddHours(6).AddMinutes(45);
+            Ui.Run(() =>
+            {
+                RsMain main = Start();
+                Open(main, "タイマー設定");
+                RsTimer pane = main.fRsTimer;
+                ListView list = Ui.Field<ListView>(pane, "listView");
+                Assert.Equal(10, list.Items.Count);
+                Ui.Field<ComboBox>(pane, "RsSmaTapID").SelectedIndex = 1;
+                Ui.Field<ComboBox>(pane, "RsConcentNo").SelectedIndex = 2;
+                Ui.Field<ComboBox>(pane, "RsTimerNo").SelectedIndex = 3;
+                Ui.Field<RadioButton>(pane, "radioButton_Enable").Checked = true;
+                Ui.Field<RadioButton>(pane, "radioButton_On").Checked = true;
+                Ui.Field<RadioButton>(pane, "radioButton_Every").Checked = true;
+                Ui.Field<DateTimePicker>(pane, "TimePicker").Value = DateTime.Today.AddHours(7).AddMinutes(30);
+                Ui.Field<CheckBox>(pane, "checkBox_Monday").Checked = true;
+                Ui.Field<CheckBox>(pane, "checkBox_Friday").Checked = true;
+                Assert.True(pane.fChanged_Timer);
+                Click(pane, "button_Set");
+                Assert.Equal("設定完了", Text(pane, "textBox_Message_Timer"));
+                weekly = Units.Read(Units.Unit1Address, "Tap/1/Outlet/3/TIMER/4/CONFIG");
+
+                Ui.Field<ComboBox>(pane, "RsTimerNo").SelectedIndex = 4;
+                Ui.Field<RadioButton>(pane, "radioButton_Enable").Checked = true;
+                Ui.Field<RadioButton>(pane, "radioButton_Off").Checked = true;
+                Ui.Field<RadioButton>(pane, "radioButton_Day").Checked = true;
+                Ui.Field<DateTimePicker>(pane, "DatePicker").Value = when;
+                Ui.Field<DateTimePicker>(pane, "TimePicker").Value = when;
+                Click(pane, "button_Set");
+                once = Units.Read(Units.Unit1Address, "Tap/1/Outlet/3/TIMER/5/CONFIG");
+                Ui.Field<ComboBox>(pane, "RsTimerNo").SelectedIndex = 3;
+                Assert.True(Ui.Field<RadioButton>(pane, "radioButton_Every").Checked);
+                Assert.True(Ui.Field<CheckBox>(pane, "checkBox_Friday").Checked);
+                Assert.False(Ui.Field<CheckBox>(pane, "checkBox_Sunday").Checked);
+                Assert.Equal(new TimeSpan(7, 30, 0), Ui.Field<DateTimePicker>(pane, "TimePicker").Value.TimeOfDay);
+                Ui.Field<ComboBox>(pane, "RsTimerNo").SelectedIndex = 4;
+                Assert.True(Ui.Field<RadioButton>(pane, "radioButton_Day").Checked);
+                Assert.Equal(when.Date, Ui.Field<DateTimePicker>(pane, "DatePicker").Value.Date);
+                Click(pane, "button_Delete");
+                Assert.Equal("削除完了", Text(pane, "textBox_Message_Timer"));
+                deleted = Units.Read(Units.Unit1Address, "Tap/1/Outlet/3/TIMER/5/CONFIG");
+                Ui.Field<CheckBox>(pane, "checkBox_Sunday").Checked = true;
+                LeaveAsks(main, pane);
+                main.Close();
+            });
+            Assert.Equal("ENABLE,ON,EVERY,07:30,34", weekly);
+            Assert.Equal("ENABLE,OFF,ONCE," + when.ToString("yyyy-MM-dd'T'HH:mm"), once);
+            Assert.StartsWith("DELETE", deleted);
+            Units.Write(Units.Unit1Address, "Tap/1/Outlet/3/TIMER/4/CONFIG", "DELETE,OFF", DateTime.Now);
+        }
+
         // Answers the message boxes of other threads (the trap listener's) until one shows or time is up.
         static List<string> OtherThreadMessages(TimeSpan wait)
         {
