@@ -466,6 +466,8 @@ namespace SmartMultiTap
                 System.Threading.Monitor.Exit(RsmainForm.syncObject);
                 // This relies on the selected tree node being this tap's node.
                 RsmainForm.treeView.SelectedNode.Text = textBox_Name.Text;
+                // RsGetNameAll rereads only for another unit, so the last one is forgotten first.
+                RsmainForm.OldSmaJointName = null;
                 RsmainForm.RsGetNameAll(false, true, false, false, false, false);
                 RsSmaTap_EnableButton(true);
                 fChanged = false;
