@@ -92,6 +92,22 @@ namespace SmartMultiTap.Tests
             Client(address).data(ref t);
         }
 
+        /// <summary>Writes one value of a point (its full id) to the storage over FIAP, as a unit uploads it.</summary>
+        public static void WriteStorage(string id, string text, DateTime time)
+        {
+            transport t = new transport();
+            t.body = new body();
+            t.body.point = new[] { new point() };
+            t.body.point[0].id = id;
+            t.body.point[0].value = new[] { new value() };
+            t.body.point[0].value[0].time = time;
+            t.body.point[0].value[0].timeSpecified = true;
+            t.body.point[0].value[0].Value = text;
+            FIAPServiceSoapClient client = new FIAPServiceSoapClient();
+            client.Endpoint.Address = new EndpointAddress("http://" + Storage + "/storage/");
+            client.data(ref t);
+        }
+
         public void Dispose()
         {
             process.Kill();

@@ -1,0 +1,74 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SmartMultiTap.Tests
+{
+    /// <summary>The data panes (J11–J15), from the unit and from the storage it uploads to.</summary>
+    [Collection("program")]
+    public class DataPaneTests
+    {
+        const string StoragePrefix = "http://telterix.com/SmartMultiTap/" + Units.Unit1 + "/";
+
+        // Unit1 registered and pointed at the test storage (HOST is restored by Done).
+        static RsMain Start()
+        {
+            Ui.ClearSettings();
+            Units.Register(Units.Unit1);
+            Units.Write(Units.Unit1Address, "system/IEEE1888/HOST", Units.Storage, DateTime.Now);
+            RsMain main = new RsMain();
+            main.Show();
+            Application.DoEvents();
+            if (main.treeView.Nodes.Count == 0) main.RsMain_Get_Tree();
+            return main;
+        }
+
+        static void Done(RsMain main)
+        {
+            main.Close();
+            Units.Write(Units.Unit1Address, "system/IEEE1888/HOST", "127.0.0.1:8080", DateTime.Now);
+        }
+
+        // Opens the pane of the node text under Storageアクセス (storage) or SmaJointアクセス (unit).
+        static void Open(RsMain main, bool storage, string text)
+        {
+            TreeNode access = main.treeView.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == (storage ? "Storageアクセス" : "SmaJointアクセス"));
+            main.treeView.SelectedNode = access.Nodes.Cast<TreeNode>().Single(n => n.Text == text);
+        }
+
+        // Past readings of two outlets, written into the unit and into the storage.
+        static void Seed(string item, DateTime time, params int[] values)
+        {
+            for (int o = 1; o <= values.Length; o++)
+            {
+                string id = "Tap/0/Outlet/" + o + "/" + item;
+                Units.Write(Units.Unit1Address, id, values[o - 1].ToString(), time);
+                Units.WriteStorage(StoragePrefix + id, (values[o - 1] + 1).ToString(), time);
+            }
+        }
+
+        // J14: the log lines with their times, from the unit and from the storage.
+        [Fact]
+        public void Log_pane_lists_the_log_lines_of_the_unit_and_of_the_storage()
+        {
+            DateTime time = new DateTime(2003, 4, 5, 6, 7, 8);
+            Units.Write(Units.Unit1Address, "system/LOG", "[INFO ] : TEST : unit line.", time);
+            Units.WriteStorage(StoragePrefix + "LOG", "[INFO ] : TEST : storage line.", time);
+            Ui.Run(() =>
+            {
+                RsMain main = Start();
+                foreach (bool storage in new[] { false, true })
+                {
+                    Open(main, storage, "ログデータ表示");
+                    ListView list = Ui.Field<ListView>(main.fRsLogData, "RsList");
+                    Assert.Equal("2003/04/05 06:07:08 [INFO ] : TEST : " + (storage ? "storage" : "unit") + " line.",
+                        list.Items[0].Text + " " + list.Items[0].SubItems[1].Text);
+                    main.treeView.SelectedNode = main.treeView.Nodes[0];
+                }
+                Done(main);
+            });
+        }
+    }
+}
