@@ -170,6 +170,8 @@ namespace SmartMultiTap
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "RsSave";
             this.Text = "CSVファイル保存";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.RsSave_FormClosing);
+            this.Load += new System.EventHandler(this.RsSave_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 

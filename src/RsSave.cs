@@ -632,9 +632,9 @@ namespace SmartMultiTap
                             // Pads this column with blank cells up to the expected row count, so
                             // the next column's cells stay on the right rows. For example, 60
                             // minutes at interval 1 gives 60. If 40 values were written, w is 42
-                            // and 18 blank rows are added. If the end is before the start, the
-                            // count is negative and nothing is padded.
-                            for (; w < ((int)(ts.TotalMinutes / MyInterval)); w++)
+                            // and 18 blank rows are added. Rows of the earlier columns beyond
+                            // that count are carried over with a blank cell too.
+                            for (; w < ((int)(ts.TotalMinutes / MyInterval)) || s != null; w++)
                             {
                                 if (i == 1)     // ヘッダある層？
                                 {
@@ -700,7 +700,7 @@ namespace SmartMultiTap
             ushort GraphItem;
 
             // CreateSubKey opens the key, or creates it if absent, under a per-SmaJoint path.
-            string KeyName = "Software\\TelteRix\\SmartMultiTap\\" + SmaJointName;
+            string KeyName = "Software\\SYRATIX Systems\\SmartMultiTap\\" + SmaJointName;
             RegistryKey skey = Registry.CurrentUser.CreateSubKey(KeyName);
             // The value is stored as decimal text of 1, 2, 4 or 8. A missing value converts to 0
             // and falls back to 4. Any other value leaves no button checked.
@@ -773,7 +773,7 @@ namespace SmartMultiTap
         {
             ushort RsItem = 0x01;
 
-            string KeyName = "Software\\TelteRix\\SmartMultiTap\\" + SmaJointName;
+            string KeyName = "Software\\SYRATIX Systems\\SmartMultiTap\\" + SmaJointName;
             RegistryKey skey = Registry.CurrentUser.CreateSubKey(KeyName);
             // This handler also runs when the button is unchecked, because it does not look at
             // Checked. It stores this button's code either way.
@@ -786,7 +786,7 @@ namespace SmartMultiTap
         {
             ushort RsItem = 0x02;
 
-            string KeyName = "Software\\TelteRix\\SmartMultiTap\\" + SmaJointName;
+            string KeyName = "Software\\SYRATIX Systems\\SmartMultiTap\\" + SmaJointName;
             RegistryKey skey = Registry.CurrentUser.CreateSubKey(KeyName);
             skey.SetValue("RsGraphItem", RsItem.ToString());
             skey.Close();
@@ -795,7 +795,7 @@ namespace SmartMultiTap
         {
             ushort RsItem = 0x04;
 
-            string KeyName = "Software\\TelteRix\\SmartMultiTap\\" + SmaJointName;
+            string KeyName = "Software\\SYRATIX Systems\\SmartMultiTap\\" + SmaJointName;
             RegistryKey skey = Registry.CurrentUser.CreateSubKey(KeyName);
             skey.SetValue("RsGraphItem", RsItem.ToString());
             skey.Close();
@@ -804,7 +804,7 @@ namespace SmartMultiTap
         {
             ushort RsItem = 0x08;
 
-            string KeyName = "Software\\TelteRix\\SmartMultiTap\\" + SmaJointName;
+            string KeyName = "Software\\SYRATIX Systems\\SmartMultiTap\\" + SmaJointName;
             RegistryKey skey = Registry.CurrentUser.CreateSubKey(KeyName);
             skey.SetValue("RsGraphItem", RsItem.ToString());
             skey.Close();

@@ -70,5 +70,51 @@ namespace SmartMultiTap.Tests
                 Done(main);
             });
         }
+
+        // J15: the CSV of all outlets over the chosen period, from the unit and from the storage.
+        [Fact]
+        public void Save_pane_writes_the_readings_of_the_period_to_CSV()
+        {
+            DateTime time = new DateTime(2003, 5, 6, 7, 8, 0);
+            Seed("CURRENT", time, 1200, 3400);
+            string folder = Path.Combine(Path.GetTempPath(), "smt-csv-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string before = Environment.CurrentDirectory;
+            string[][] csv = new string[2][];
+            Ui.Run(() =>
+            {
+                RsMain main = Start();
+                Environment.CurrentDirectory = folder;
+                try
+                {
+                    foreach (bool storage in new[] { false, true })
+                    {
+                        Open(main, storage, "電力データ保存");
+                        RsSave save = main.fRsSave;
+                        Ui.Field<RadioButton>(save, "radioButton_CURRENT").Checked = true;
+                        Ui.Field<DateTimePicker>(save, "DatePickerAgo").Value = time.Date;
+                        Ui.Field<DateTimePicker>(save, "TimePickerAgo").Value = time.AddMinutes(-1);
+                        Ui.Field<DateTimePicker>(save, "DatePicker").Value = time.Date;
+                        Ui.Field<DateTimePicker>(save, "TimePicker").Value = time.AddMinutes(1);
+                        using (Dialogs dialogs = new Dialogs(f => f.AcceptButton.PerformClick()))
+                        {
+                            Ui.Field<Button>(save, "button_Save").PerformClick();
+                            Assert.Equal(new[] { "CSV保存しました" }, dialogs.Messages);
+                        }
+                        string file = Directory.GetFiles(folder, "*.csv").Single(f => !f.EndsWith("dummy.csv"));
+                        csv[storage ? 1 : 0] = File.ReadAllLines(file);
+                        File.Delete(file);
+                        main.treeView.SelectedNode = main.treeView.Nodes[0];
+                    }
+                }
+                finally
+                {
+                    Environment.CurrentDirectory = before;
+                    Done(main);
+                }
+            });
+            Assert.Contains(", 1.2,3.4,", string.Join("\n", csv[0]));
+            Assert.Contains(", 1.201,3.401,", string.Join("\n", csv[1]));
+        }
     }
 }
