@@ -116,5 +116,31 @@ namespace SmartMultiTap.Tests
             Assert.Contains(", 1.2,3.4,", string.Join("\n", csv[0]));
             Assert.Contains(", 1.201,3.401,", string.Join("\n", csv[1]));
         }
+
+        // J13: the peak per outlet over the chosen period, with its time, from the storage.
+        [Fact]
+        public void Search_pane_shows_the_peak_of_each_outlet()
+        {
+            DateTime first = new DateTime(2003, 6, 7, 8, 1, 0), second = first.AddMinutes(1);
+            Seed("CURRENT", first, 1500, 2500);
+            Seed("CURRENT", second, 900, 2700);
+            string[] rows = null;
+            Ui.Run(() =>
+            {
+                RsMain main = Start();
+                Open(main, true, "最大値検索結果表示");
+                RsSearch search = main.fRsSearch;
+                Ui.Field<RadioButton>(search, "radioButton_CURRENT").Checked = true;
+                Ui.Field<DateTimePicker>(search, "DatePickerAgo").Value = first.Date;
+                Ui.Field<DateTimePicker>(search, "TimePickerAgo").Value = first.AddMinutes(-1);
+                Ui.Field<DateTimePicker>(search, "DatePicker").Value = first.Date;
+                Ui.Field<DateTimePicker>(search, "TimePicker").Value = second.AddMinutes(1);
+                Ui.Field<Button>(search, "button_Search").PerformClick();
+                rows = Ui.Field<ListView>(search, "RsList").Items.Cast<ListViewItem>()
+                    .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                Done(main);
+            });
+            Assert.Equal(new[] { "0|1|コンセント1|" + first.ToString("g") + "|1.501", "0|2|コンセント2|" + second.ToString("g") + "|2.701" }, rows);
+        }
     }
 }
