@@ -150,6 +150,7 @@ namespace SmartMultiTap
 			RsChart.SetBounds(30, 30, size.Width - 60, size.Height - 60);
 			RsChart.BackColor = Color.AliceBlue;
 			RsChart.MouseClick+=new System.Windows.Forms.MouseEventHandler(RsGraph_MouseClick);
+			RsChart.ContextMenuStrip = contextMenuStrip;
 
 			RsDatePicker = new System.Windows.Forms.DateTimePicker();
 			RsDatePicker.Location = new System.Drawing.Point(150, 30);

@@ -351,6 +351,7 @@ namespace SmartMultiTap
          this.Controls.Add(this.RsLabel);
          this.Controls.Add(this.label);
          this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+         this.ContextMenuStrip = this.contextMenuStrip;
          this.Name = "RsGraph";
          this.Text = "グラフ表示";
          this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.RsGraph_FormClosing);

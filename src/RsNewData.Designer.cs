@@ -310,6 +310,7 @@ namespace SmartMultiTap
             this.Controls.Add(this.textBox_NewData);
             this.Controls.Add(this.RsList);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.ContextMenuStrip = this.contextMenuStrip;
             this.Name = "RsNewData";
             this.Text = "最新値表示";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.RsNewData_FormClosing);

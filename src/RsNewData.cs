@@ -943,7 +943,7 @@ namespace SmartMultiTap
             {
                 wGraphItem  = 4;            // 総電力量
             }
-            MyGraphAuto     = Convert.ToBoolean(rk2.GetValue("RsGraphAuto"));
+            MyGraphAuto     = Convert.ToBoolean(rk2.GetValue("RsNewDataAuto"));
             Prof            = Convert.ToUInt16(rk2.GetValue("RsGraphProfile"));
             rk2.Close();
 

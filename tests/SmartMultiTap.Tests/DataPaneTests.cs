@@ -142,5 +142,45 @@ namespace SmartMultiTap.Tests
             });
             Assert.Equal(new[] { "0|1|コンセント1|" + first.ToString("g") + "|1.501", "0|2|コンセント2|" + second.ToString("g") + "|2.701" }, rows);
         }
+
+        // J11: the newest reading of the outlets chosen in 設定, for the item chosen from the right-click menu.
+        [Fact]
+        public void Latest_data_pane_shows_the_newest_reading_of_the_chosen_outlets()
+        {
+            DateTime time = new DateTime(2090, 1, 2, 3, 4, 0);
+            Seed("CURRENT", time, 1100, 2200);
+            string[][] rows = new string[2][];
+            Ui.Run(() =>
+            {
+                RsMain main = Start();
+                foreach (bool storage in new[] { false, true })
+                {
+                    Open(main, storage, "最新データ表示");
+                    RsNewData pane = main.fRsNewData;
+                    using (new Dialogs(f =>
+                    {
+                        for (int n = 0; n < 2; n++)
+                        {
+                            Ui.Field<ComboBox[]>(f, "comboBox_Tap")[n].SelectedIndex = 0;
+                            Ui.Field<ComboBox[]>(f, "comboBox_Concent")[n].SelectedIndex = n + 1;
+                        }
+                        Ui.Field<Button>(f, "button_Save").PerformClick();
+                    }))
+                    {
+                        Ui.Field<Button>(pane, "button_setting").PerformClick();
+                    }
+                    Assert.Same(Ui.Field<ContextMenuStrip>(pane, "contextMenuStrip"), pane.ContextMenuStrip);
+                    Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Amp").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Show").PerformClick();
+                    rows[storage ? 1 : 0] = Ui.Field<ListView>(pane, "RsList").Items.Cast<ListViewItem>()
+                        .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                    main.treeView.SelectedNode = main.treeView.Nodes[0];
+                }
+                Done(main);
+            });
+            string at = "|" + time.ToString("g") + "|";
+            Assert.Equal(new[] { "電流(A)|0|1|コンセント1" + at + "1.1", "電流(A)|0|2|コンセント2" + at + "2.2" }, rows[0]);
+            Assert.Equal(new[] { "電流(A)|0|1|コンセント1" + at + "1.101", "電流(A)|0|2|コンセント2" + at + "2.201" }, rows[1]);
+        }
     }
 }
