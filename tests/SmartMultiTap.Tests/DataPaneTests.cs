@@ -1,0 +1,186 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace SmartMultiTap.Tests
+{
+    /// <summary>The data panes (J11–J15), from the unit and from the storage it uploads to.</summary>
+    [Collection("program")]
+    public class DataPaneTests
+    {
+        const string StoragePrefix = "http://telterix.com/SmartMultiTap/" + Units.Unit1 + "/";
+
+        // Unit1 registered and pointed at the test storage (HOST is restored by Done).
+        static RsMain Start()
+        {
+            Ui.ClearSettings();
+            Units.Register(Units.Unit1);
+            Units.Write(Units.Unit1Address, "system/IEEE1888/HOST", Units.Storage, DateTime.Now);
+            RsMain main = new RsMain();
+            main.Show();
+            Application.DoEvents();
+            if (main.treeView.Nodes.Count == 0) main.RsMain_Get_Tree();
+            return main;
+        }
+
+        static void Done(RsMain main)
+        {
+            main.Close();
+            Units.Write(Units.Unit1Address, "system/IEEE1888/HOST", "127.0.0.1:8080", DateTime.Now);
+        }
+
+        // Opens the pane of the node text under Storageアクセス (storage) or SmaJointアクセス (unit).
+        static void Open(RsMain main, bool storage, string text)
+        {
+            TreeNode access = main.treeView.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == (storage ? "Storageアクセス" : "SmaJointアクセス"));
+            main.treeView.SelectedNode = access.Nodes.Cast<TreeNode>().Single(n => n.Text == text);
+        }
+
+        // Past readings of two outlets, written into the unit and into the storage.
+        static void Seed(string item, DateTime time, params int[] values)
+        {
+            for (int o = 1; o <= values.Length; o++)
+            {
+                string id = "Tap/0/Outlet/" + o + "/" + item;
+                Units.Write(Units.Unit1Address, id, values[o - 1].ToString(), time);
+                Units.WriteStorage(StoragePrefix + id, (values[o - 1] + 1).ToString(), time);
+            }
+        }
+
+        // J14: the log lines with their times, from the unit and from the storage.
+        [Fact]
+        public void Log_pane_lists_the_log_lines_of_the_unit_and_of_the_storage()
+        {
+            DateTime time = new DateTime(2003, 4, 5, 6, 7, 8);
+            Units.Write(Units.Unit1Address, "system/LOG", "[INFO ] : TEST : unit line.", time);
+            Units.WriteStorage(StoragePrefix + "LOG", "[INFO ] : TEST : storage line.", time);
+            Ui.Run(() =>
+            {
+                RsMain main = Start();
+                foreach (bool storage in new[] { false, true })
+                {
+                    Open(main, storage, "ログデータ表示");
+                    ListView list = Ui.Field<ListView>(main.fRsLogData, "RsList");
+                    Assert.Equal("2003/04/05 06:07:08 [INFO ] : TEST : " + (storage ? "storage" : "unit") + " line.",
+                        list.Items[0].Text + " " + list.Items[0].SubItems[1].Text);
+                    main.treeView.SelectedNode = main.treeView.Nodes[0];
+                }
+                Done(main);
+            });
+        }
+
+        // J15: the CSV of all outlets over the chosen period, from the unit and from the storage.
+        [Fact]
+        public void Save_pane_writes_the_readings_of_the_period_to_CSV()
+        {
+            DateTime time = new DateTime(2003, 5, 6, 7, 8, 0);
+            Seed("CURRENT", time, 1200, 3400);
+            string folder = Path.Combine(Path.GetTempPath(), "smt-csv-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string before = Environment.CurrentDirectory;
+            string[][] csv = new string[2][];
+            Ui.Run(() =>
+            {
+                RsMain main = Start();
+                Environment.CurrentDirectory = folder;
+                try
+                {
+                    foreach (bool storage in new[] { false, true })
+                    {
+                        Open(main, storage, "電力データ保存");
+                        RsSave save = main.fRsSave;
+                        Ui.Field<RadioButton>(save, "radioButton_CURRENT").Checked = true;
+                        Ui.Field<DateTimePicker>(save, "DatePickerAgo").Value = time.Date;
+                        Ui.Field<DateTimePicker>(save, "TimePickerAgo").Value = time.AddMinutes(-1);
+                        Ui.Field<DateTimePicker>(save, "DatePicker").Value = time.Date;
+                        Ui.Field<DateTimePicker>(save, "TimePicker").Value = time.AddMinutes(1);
+                        using (Dialogs dialogs = new Dialogs(f => f.AcceptButton.PerformClick()))
+                        {
+                            Ui.Field<Button>(save, "button_Save").PerformClick();
+                            Assert.Equal(new[] { "CSV保存しました" }, dialogs.Messages);
+                        }
+                        string file = Directory.GetFiles(folder, "*.csv").Single(f => !f.EndsWith("dummy.csv"));
+                        csv[storage ? 1 : 0] = File.ReadAllLines(file);
+                        File.Delete(file);
+                        main.treeView.SelectedNode = main.treeView.Nodes[0];
+                    }
+                }
+                finally
+                {
+                    Environment.CurrentDirectory = before;
+                    Done(main);
+                }
+            });
+            Assert.Contains(", 1.2,3.4,", string.Join("\n", csv[0]));
+            Assert.Contains(", 1.201,3.401,", string.Join("\n", csv[1]));
+        }
+
+        // J13: the peak per outlet over the chosen period, with its time, from the storage.
+        [Fact]
+        public void Search_pane_shows_the_peak_of_each_outlet()
+        {
+            DateTime first = new DateTime(2003, 6, 7, 8, 1, 0), second = first.AddMinutes(1);
+            Seed("CURRENT", first, 1500, 2500);
+            Seed("CURRENT", second, 900, 2700);
+            string[] rows = null;
+            Ui.Run(() =>
+            {
+                RsMain main = Start();
+                Open(main, true, "最大値検索結果表示");
+                RsSearch search = main.fRsSearch;
+                Ui.Field<RadioButton>(search, "radioButton_CURRENT").Checked = true;
+                Ui.Field<DateTimePicker>(search, "DatePickerAgo").Value = first.Date;
+                Ui.Field<DateTimePicker>(search, "TimePickerAgo").Value = first.AddMinutes(-1);
+                Ui.Field<DateTimePicker>(search, "DatePicker").Value = first.Date;
+                Ui.Field<DateTimePicker>(search, "TimePicker").Value = second.AddMinutes(1);
+                Ui.Field<Button>(search, "button_Search").PerformClick();
+                rows = Ui.Field<ListView>(search, "RsList").Items.Cast<ListViewItem>()
+                    .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                Done(main);
+            });
+            Assert.Equal(new[] { "0|1|コンセント1|" + first.ToString("g") + "|1.501", "0|2|コンセント2|" + second.ToString("g") + "|2.701" }, rows);
+        }
+
+        // J11: the newest reading of the outlets chosen in 設定, for the item chosen from the right-click menu.
+        [Fact]
+        public void Latest_data_pane_shows_the_newest_reading_of_the_chosen_outlets()
+        {
+            DateTime time = new DateTime(2090, 1, 2, 3, 4, 0);
+            Seed("CURRENT", time, 1100, 2200);
+            string[][] rows = new string[2][];
+            Ui.Run(() =>
+            {
+                RsMain main = Start();
+                foreach (bool storage in new[] { false, true })
+                {
+                    Open(main, storage, "最新データ表示");
+                    RsNewData pane = main.fRsNewData;
+                    using (new Dialogs(f =>
+                    {
+                        for (int n = 0; n < 2; n++)
+                        {
+                            Ui.Field<ComboBox[]>(f, "comboBox_Tap")[n].SelectedIndex = 0;
+                            Ui.Field<ComboBox[]>(f, "comboBox_Concent")[n].SelectedIndex = n + 1;
+                        }
+                        Ui.Field<Button>(f, "button_Save").PerformClick();
+                    }))
+                    {
+                        Ui.Field<Button>(pane, "button_setting").PerformClick();
+                    }
+                    Assert.Same(Ui.Field<ContextMenuStrip>(pane, "contextMenuStrip"), pane.ContextMenuStrip);
+                    Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Amp").PerformClick();
+                    Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Show").PerformClick();
+                    rows[storage ? 1 : 0] = Ui.Field<ListView>(pane, "RsList").Items.Cast<ListViewItem>()
+                        .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                    main.treeView.SelectedNode = main.treeView.Nodes[0];
+                }
+                Done(main);
+            });
+            string at = "|" + time.ToString("g") + "|";
+            Assert.Equal(new[] { "電流(A)|0|1|コンセント1" + at + "1.1", "電流(A)|0|2|コンセント2" + at + "2.2" }, rows[0]);
+            Assert.Equal(new[] { "電流(A)|0|1|コンセント1" + at + "1.101", "電流(A)|0|2|コンセント2" + at + "2.201" }, rows[1]);
+        }
+    }
+}
