@@ -1,11 +1,13 @@
 // Stand-in for the SmaJoint unit (a device) / the IEEE1888 storage server, written from the program's callers.
-// FIAP over SOAP 1.1 (queryRQ/queryRS, dataRQ/dataRS) on an HttpListener, as the program's
-// WCF basicHttpBinding client (XmlSerializer, src/IEEE1888) sends and reads it.
+// FIAP over SOAP 1.1 (queryRQ/queryRS, dataRQ/dataRS) over plain HTTP/1.1, one request per
+// connection, as the program's WCF basicHttpBinding client (XmlSerializer, src/IEEE1888) sends
+// and reads it. The listening socket reuses its address, so a restart within a minute binds.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Xml;
@@ -21,13 +23,15 @@ namespace SmaJointUnit
         static readonly XNamespace Xsi = "http://www.w3.org/2001/XMLSchema-instance";
 
         public readonly Store Store = new Store();
-        readonly HttpListener listener = new HttpListener();
+        readonly TcpListener listener;
         public readonly string Url;
 
         public FiapServer(string url)
         {
             Url = url;
-            listener.Prefixes.Add(url);
+            Uri u = new Uri(url);
+            listener = new TcpListener(IPAddress.Parse(u.Host), u.Port);
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
         }
 
         public void Start()
@@ -42,47 +46,79 @@ namespace SmaJointUnit
         {
             while (true)
             {
-                HttpListenerContext ctx = listener.GetContext();
-                ThreadPool.QueueUserWorkItem(_ => Serve(ctx));
+                TcpClient client = listener.AcceptTcpClient();
+                ThreadPool.QueueUserWorkItem(_ => Serve(client));
             }
         }
 
-        void Serve(HttpListenerContext ctx)
+        // Reads one request (headers, then Content-Length bytes) and answers it.
+        void Serve(TcpClient client)
         {
-            try
+            using (client)
             {
-                string request;
-                using (StreamReader r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) request = r.ReadToEnd();
-                XElement reply;
-                int status = 200;
                 try
                 {
-                    XElement body = XDocument.Parse(request).Root.Element(Soap + "Body");
-                    XElement op = body.Elements().First();
-                    XElement transport = op.Element(Gutp + "transport");
-                    if (op.Name == Fiap + "queryRQ") reply = new XElement(Fiap + "queryRS", Query(transport));
-                    else if (op.Name == Fiap + "dataRQ") reply = new XElement(Fiap + "dataRS", Data(transport));
-                    else throw new Exception("unknown operation " + op.Name);
+                    NetworkStream stream = client.GetStream();
+                    StringBuilder head = new StringBuilder();
+                    while (!head.ToString().EndsWith("\r\n\r\n"))
+                    {
+                        int b = stream.ReadByte();
+                        if (b < 0) return;
+                        head.Append((char)b);
+                    }
+                    int length = 0;
+                    foreach (string line in head.ToString().Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(line.Substring(15).Trim());
+                        if (line.StartsWith("Expect:", StringComparison.OrdinalIgnoreCase)) Send(stream, "HTTP/1.1 100 Continue\r\n\r\n");
+                    }
+                    byte[] body = new byte[length];
+                    for (int read = 0; read < length; )
+                    {
+                        int n = stream.Read(body, read, length - read);
+                        if (n <= 0) return;
+                        read += n;
+                    }
+                    int status;
+                    byte[] bytes = Answer(Encoding.UTF8.GetString(body), out status);
+                    Send(stream, "HTTP/1.1 " + status + (status == 200 ? " OK" : " Internal Server Error") + "\r\nContent-Type: text/xml; charset=utf-8\r\nContent-Length: "
+                        + bytes.Length + "\r\nConnection: close\r\n\r\n");
+                    stream.Write(bytes, 0, bytes.Length);
                 }
                 catch (Exception e)
                 {
-                    status = 500;
-                    reply = new XElement(Soap + "Fault", new XElement("faultcode", "s:Client"), new XElement("faultstring", e.Message));
+                    Console.Error.WriteLine(Url + ": " + e.Message);
                 }
-                XElement env = new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "s", Soap.NamespaceName),
-                    new XElement(Soap + "Body", reply));
-                byte[] bytes = Encoding.UTF8.GetBytes(env.ToString(SaveOptions.DisableFormatting));
-                ctx.Response.StatusCode = status;
-                ctx.Response.ContentType = "text/xml; charset=utf-8";
-                ctx.Response.ContentLength64 = bytes.Length;
-                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                ctx.Response.OutputStream.Close();
+            }
+        }
+
+        static void Send(NetworkStream stream, string text)
+        {
+            byte[] b = Encoding.ASCII.GetBytes(text);
+            stream.Write(b, 0, b.Length);
+        }
+
+        byte[] Answer(string request, out int status)
+        {
+            XElement reply;
+            status = 200;
+            try
+            {
+                XElement body = XDocument.Parse(request).Root.Element(Soap + "Body");
+                XElement op = body.Elements().First();
+                XElement transport = op.Element(Gutp + "transport");
+                if (op.Name == Fiap + "queryRQ") reply = new XElement(Fiap + "queryRS", Query(transport));
+                else if (op.Name == Fiap + "dataRQ") reply = new XElement(Fiap + "dataRS", Data(transport));
+                else throw new Exception("unknown operation " + op.Name);
             }
             catch (Exception e)
             {
-                Console.Error.WriteLine(Url + ": " + e.Message);
-                try { ctx.Response.Abort(); } catch { }
+                status = 500;
+                reply = new XElement(Soap + "Fault", new XElement("faultcode", "s:Client"), new XElement("faultstring", e.Message));
             }
+            XElement env = new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "s", Soap.NamespaceName),
+                new XElement(Soap + "Body", reply));
+            return Encoding.UTF8.GetBytes(env.ToString(SaveOptions.DisableFormatting));
         }
 
         XElement Data(XElement transport)
