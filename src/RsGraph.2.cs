@@ -265,7 +265,8 @@ namespace SmartMultiTap
                 // This flag is raised around the picker update so its change handler can tell that
                 // the code, not the user, changed the date.
                 fChangeDateTime = true;
-                RsDatePicker.Text = wYear.ToString() + "-" + wMonth.ToString() + "-" + wDay.ToString() + " " + wHour.ToString() + ":" + wMinute.ToString() + ":00";
+                // Set by value: Mono's DateTimePicker parses Text only in its display format.
+                RsDatePicker.Value = new DateTime(wYear, wMonth, wDay, wHour, wMinute, 0);
                 fChangeDateTime = false;
 
                 fsystime[comp] = tsystime[comp];

@@ -219,9 +219,10 @@ namespace SmartMultiTap
 					}
 				}
 				fChangeDateTime = true;
-				// fChangeDateTime is raised only while the picker text is being set from this
+				// fChangeDateTime is raised only while the picker value is being set from this
 				// code, and it is cleared right after.
-				RsDatePicker.Text = wYear.ToString() + "-" + wMonth.ToString() + "-" + wDay.ToString() + " " + wHour.ToString() + ":" + wMinute.ToString() + ":00";
+				// Set by value: Mono's DateTimePicker parses Text only in its display format.
+				RsDatePicker.Value = new DateTime(wYear, wMonth, wDay, wHour, wMinute, 0);
 				fChangeDateTime = false;
 			     	Title2[s] = Title[s];
 				if(wGraphKind == 1)

@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+using Xunit;
+
+namespace SmartMultiTap.Tests
+{
+    /// <summary>The graph pane (J12), from the unit and from the storage it uploads to.</summary>
+    [Collection("program")]
+    public class GraphTests
+    {
+        const string StoragePrefix = "http://telterix.com/SmartMultiTap/" + Units.Unit1 + "/";
+
+        // The series of the chart as "name: time=value" of its non-zero points.
+        static string[] Bars(RsGraph pane, string format)
+        {
+            return pane.RsChart.Series.Cast<Series>().Where(s => s.Name.Trim().Length > 0)
+                .Select(s => s.Name + ":" + string.Concat(s.Points.Where(p => p.YValues[0] != 0)
+                    .Select(p => " " + DateTime.FromOADate(p.XValue).ToString(format) + "=" + p.YValues[0]))).ToArray();
+        }
+
+        // J12: kinds 0 (per interval for a day) and 1 (hourly) of the outlets chosen in 設定; the
+        // first chosen outlet has no readings, so its series stays empty and the others keep theirs.
+        [Fact]
+        public void Graph_pane_draws_the_readings_of_the_chosen_outlets()
+        {
+            DateTime time = DateTime.Today.AddMinutes(7);
+            for (int o = 6; o <= 7; o++)
+            {
+                Units.Write(Units.Unit1Address, "Tap/0/Outlet/" + o + "/POWER", (o * 1000).ToString(), time);
+                Units.WriteStorage(StoragePrefix + "Tap/0/Outlet/" + o + "/POWER", (o * 1000 + 1).ToString(), time);
+            }
+            string[][] bars = new string[4][];
+            Ui.Run(() =>
+            {
+                Ui.ClearSettings();
+                Units.Register(Units.Unit1);
+                Units.Write(Units.Unit1Address, "system/IEEE1888/HOST", Units.Storage, DateTime.Now);
+                RsMain main = new RsMain();
+                main.Show();
+                Application.DoEvents();
+                if (main.treeView.Nodes.Count == 0) main.RsMain_Get_Tree();
+                foreach (bool storage in new[] { false, true })
+                {
+                    TreeNode access = main.treeView.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == (storage ? "Storageアクセス" : "SmaJointアクセス"));
+                    main.treeView.SelectedNode = access.Nodes.Cast<TreeNode>().Single(n => n.Text == "グラフ表示");
+                    RsGraph pane = main.fRsGraph;
+                    for (int kind = 0; kind <= 1; kind++)
+                    {
+                        using (new Dialogs(f =>
+                        {
+                            for (int n = 0; n < 3; n++)
+                            {
+                                Ui.Field<ComboBox[]>(f, "comboBox_Tap")[n].SelectedIndex = 0;
+                                Ui.Field<ComboBox[]>(f, "comboBox_Concent")[n].SelectedIndex = n + 5;
+                            }
+                            ((RsSelect)f).comboBox_Kind.SelectedIndex = kind;
+                            Ui.Field<Button>(f, "button_Save").PerformClick();
+                        }))
+                        {
+                            Ui.Field<Button>(pane, "RsSettingBtn").PerformClick();
+                        }
+                        bars[(storage ? 2 : 0) + kind] = Bars(pane, kind == 0 ? "HH:mm" : "HH");
+                    }
+                    main.treeView.SelectedNode = main.treeView.Nodes[0];
+                }
+                main.Close();
+                Units.Write(Units.Unit1Address, "system/IEEE1888/HOST", "127.0.0.1:8080", DateTime.Now);
+            });
+            Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00:07=6", "03 : コンセント7: 00:07=7" }, bars[0]);
+            Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00=6", "03 : コンセント7: 00=7" }, bars[1]);
+            Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00:07=6.001", "03 : コンセント7: 00:07=7.001" }, bars[2]);
+            Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00=6.001", "03 : コンセント7: 00=7.001" }, bars[3]);
+        }
+    }
+}
