@@ -12,12 +12,14 @@ namespace SmartMultiTap.Tests
     {
         const string StoragePrefix = "http://telterix.com/SmartMultiTap/" + Units.Unit1 + "/";
 
-        // The series of the chart as "name: time=value" of its non-zero points.
-        static string[] Bars(RsGraph pane, string format)
+        // The series of the chart as "name: time=value" of its non-zero points. Hourly points sit
+        // inside their hour (at half past, or at the current minute plus 30 when they take the
+        // positions of an empty first series), so they are named by the hour 30 minutes earlier.
+        static string[] Bars(RsGraph pane, string format, int shift)
         {
             return pane.RsChart.Series.Cast<Series>().Where(s => s.Name.Trim().Length > 0)
                 .Select(s => s.Name + ":" + string.Concat(s.Points.Where(p => p.YValues[0] != 0)
-                    .Select(p => " " + DateTime.FromOADate(p.XValue).ToString(format) + "=" + p.YValues[0]))).ToArray();
+                    .Select(p => " " + DateTime.FromOADate(p.XValue).AddMinutes(shift).ToString(format) + "=" + p.YValues[0]))).ToArray();
         }
 
         // J12: kinds 0 (per interval for a day) and 1 (hourly) of the outlets chosen in 設定; the
@@ -61,7 +63,7 @@ namespace SmartMultiTap.Tests
                         {
                             Ui.Field<Button>(pane, "RsSettingBtn").PerformClick();
                         }
-                        bars[(storage ? 2 : 0) + kind] = Bars(pane, kind == 0 ? "HH:mm" : "HH");
+                        bars[(storage ? 2 : 0) + kind] = Bars(pane, kind == 0 ? "HH:mm" : "HH", kind == 0 ? 0 : -30);
                     }
                     main.treeView.SelectedNode = main.treeView.Nodes[0];
                 }
