@@ -676,7 +676,7 @@ namespace SmartMultiTap
                                     // 停止中・オーバーフロー分の補正
                                     if ((wGraphItem & 8) == 8 || (wGraphItem & 4) == 4)
                                     {
-                                        for (int stopNo = 1; stopNo < RsmainForm.StopData.Count / JointCountMax; stopNo++)
+                                        for (int stopNo = 1; stopNo <= RsmainForm.StopData.Count / JointCountMax; stopNo++)
                                         {
                                             DateTime stopTime = DateTime.Parse((string)RsmainForm.StopTime[stopNo]);
                                             if (stopTime < time)

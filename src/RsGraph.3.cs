@@ -891,7 +891,7 @@ namespace SmartMultiTap
 											// adds its OverData value.
 											if(((wGraphItem & 0x08)==0x08)||((wGraphItem & 0x04)==0x04))
 											{
-												for(int i=1; i<RsmainForm.StopData.Count/JointCountMax; i++)
+												for(int i=1; i<=RsmainForm.StopData.Count/JointCountMax; i++)
 												{
 													string StopTime = (string)RsmainForm.StopTime[i];
 													DateTime SwitchTime = DateTime.Parse(StopTime);

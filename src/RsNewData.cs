@@ -709,7 +709,7 @@ namespace SmartMultiTap
                                                     // StopTime is before the reading time adds its
                                                     // stored amount for this tap and outlet. The loop
                                                     // starts at 1: StopTime[i] pairs with block i - 1.
-                                                    for (i = 1; i < (RsmainForm.StopData.Count / JointCountMax); ++ i)
+                                                    for (i = 1; i <= (RsmainForm.StopData.Count / JointCountMax); ++ i)
                                                     {
                                                         String TimeS  = (string)RsmainForm.StopTime[i];
                                                         DateTime Time = DateTime.Parse(TimeS);

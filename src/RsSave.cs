@@ -476,9 +476,9 @@ namespace SmartMultiTap
                                             {
                                                 int stopcount;
                                                 // With 96 entries there are 3 blocks, and this loop
-                                                // visits stopcount 1 and 2. The offset is added only
+                                                // visits stopcount 1 to 3. The offset is added only
                                                 // for stops earlier than the reading's time.
-                                                for (stopcount = 1; stopcount < RsmainForm.StopData.Count / 32; stopcount++)
+                                                for (stopcount = 1; stopcount <= RsmainForm.StopData.Count / 32; stopcount++)
                                                 {
                                                     string SttopTimeStr = (string)RsmainForm.StopTime[stopcount];   // オブジェクト
                                                     DateTime StopTime = DateTime.Parse(SttopTimeStr);               // 変換

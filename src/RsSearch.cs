@@ -578,7 +578,7 @@ namespace SmartMultiTap
                                                     // for p = 2, t = 1, s = 3 that is 32 + 8 + 2 = 42.
                                                     // The literals 4 and 8 only match TapCountMax and
                                                     // ConcentCountMax while those stay 4 and 8.
-                                                    for (int p = 1; p < RsmainForm.StopData.Count / (TapCountMax * 8); p++)
+                                                    for (int p = 1; p <= RsmainForm.StopData.Count / (TapCountMax * 8); p++)
                                                     {
                                                         string stoptime = (string)RsmainForm.StopTime[p];
                                                         DateTime Tstoptime = DateTime.Parse(stoptime);

@@ -185,8 +185,15 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     Series[] on = series.Where(s => s.XAxisType == at && s.Points.Count > 0).ToArray();
                     if (on.Length == 0) continue;
                     double[] xs = on.SelectMany(s => all[s].Select(p => p.Key)).Distinct().OrderBy(x => x).ToArray();
-                    double gap = 1;
-                    for (int i = 1; i < xs.Length; i++) if (i == 1 || xs[i] - xs[i - 1] < gap) gap = xs[i] - xs[i - 1];
+                    // The slot width is the smallest spacing between the points of one series (series may sit
+                    // a fraction of a second apart from each other).
+                    double gap = 0;
+                    foreach (Series s in on)
+                    {
+                        double[] sx = all[s].Select(p => p.Key).Distinct().OrderBy(x => x).ToArray();
+                        for (int i = 1; i < sx.Length; i++) if (gap == 0 || sx[i] - sx[i - 1] < gap) gap = sx[i] - sx[i - 1];
+                    }
+                    if (gap == 0) gap = 1;
                     double xmin = xs[0] - gap / 2, xmax = xs[xs.Length - 1] + gap / 2;
                     Func<double, float> X = v => (float)(plot.Left + (v - xmin) / (xmax - xmin) * plot.Width);
 

@@ -111,9 +111,11 @@ namespace SmaJointUnit
             }
         }
 
+        // The unit's clock, in whole seconds as a device states its times.
         public override DateTimeOffset Now()
         {
-            return DateTimeOffset.Now + clockOffset;
+            DateTimeOffset now = DateTimeOffset.Now + clockOffset;
+            return now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
         }
 
         static bool IsHistory(string id)

@@ -182,5 +182,45 @@ namespace SmartMultiTap.Tests
             Assert.Equal(new[] { "電流(A)|0|1|コンセント1" + at + "1.1", "電流(A)|0|2|コンセント2" + at + "2.2" }, rows[0]);
             Assert.Equal(new[] { "電流(A)|0|1|コンセント1" + at + "1.101", "電流(A)|0|2|コンセント2" + at + "2.201" }, rows[1]);
         }
+
+        // J11 総電力量 across a measuring stop: the unit counts again from zero after it, so a later
+        // reading gets the count the outlet had at the stop (the stop the log names last, too).
+        [Fact]
+        public void Latest_energy_adds_the_count_at_the_last_measuring_stop()
+        {
+            DateTime start = DateTime.Now.AddHours(-3).Date.AddHours(DateTime.Now.AddHours(-3).Hour);
+            Units.Write(Units.Unit2Address, "Tap/0/Outlet/1/CURRENT", "500", start);
+            Units.Write(Units.Unit2Address, "Tap/0/Outlet/1/POWER", "4000", start);
+            Units.Write(Units.Unit2Address, "Tap/0/Outlet/1/POWER", "5000", start.AddHours(1));
+            Units.Write(Units.Unit2Address, "system/LOG", "[INFO ] : SYSTEM : measure stop.", start.AddHours(1).AddMinutes(1));
+            Units.Write(Units.Unit2Address, "Tap/0/Outlet/1/POWER", "300", start.AddHours(2));
+            string[] rows = null;
+            Ui.Run(() =>
+            {
+                Ui.ClearSettings();
+                Units.Register(Units.Unit2);
+                RsMain main = new RsMain();
+                main.Show();
+                Application.DoEvents();
+                if (main.treeView.Nodes.Count == 0) main.RsMain_Get_Tree();
+                Open(main, false, "最新データ表示");
+                RsNewData pane = main.fRsNewData;
+                using (new Dialogs(f =>
+                {
+                    Ui.Field<ComboBox[]>(f, "comboBox_Tap")[0].SelectedIndex = 0;
+                    Ui.Field<ComboBox[]>(f, "comboBox_Concent")[0].SelectedIndex = 1;
+                    Ui.Field<Button>(f, "button_Save").PerformClick();
+                }))
+                {
+                    Ui.Field<Button>(pane, "button_setting").PerformClick();
+                }
+                Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Power").PerformClick();
+                Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Show").PerformClick();
+                rows = Ui.Field<ListView>(pane, "RsList").Items.Cast<ListViewItem>()
+                    .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                main.Close();
+            });
+            Assert.Equal(new[] { "総電力量(Wh)|0|1|コンセント1|" + start.AddHours(2).ToString("g") + "|5.3" }, rows);
+        }
     }
 }
