@@ -1,7 +1,8 @@
 // Stand-in for the framework's chart control (Mono's System.Windows.Forms.DataVisualization throws
 // NotImplementedException), written from the program's callers (src/RsGraph*.cs, src/RsMain*.cs).
 // This file: the Chart control, which keeps what it is given and paints it plainly: titles, each
-// chart area's axes and titles, series as columns (Column/StackedColumn), lines or points, a legend.
+// chart area's axes and titles, series as columns (Column/StackedColumn), lines or points, a legend, and
+// a scale view sized in minutes as a window with a scroll bar.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -65,9 +66,22 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 using (Brush b = new SolidBrush(c1)) g.FillRectangle(b, r);
         }
 
+        // The scroll bars' parts as the last paint drew them, and what a click on each does.
+        readonly List<KeyValuePair<RectangleF, Action>> scrolls = new List<KeyValuePair<RectangleF, Action>>();
+        PointF clicked;
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            clicked = e.Location;
+            foreach (var part in scrolls.ToArray())
+                if (part.Key.Contains(clicked)) { part.Value(); break; }
+            base.OnMouseDown(e);
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             Graphics g = e.Graphics;
+            scrolls.Clear();
             FillBack(g, ClientRectangle, BackColor, BackSecondaryColor, BackGradientStyle);
             RectangleF rest = new RectangleF(4, 4, ClientSize.Width - 8, ClientSize.Height - 8);
 
@@ -99,6 +113,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 // The program names no chart area for its series, so they all go to the first one.
                 DrawArea(g, areas[i], new RectangleF(rest.X, rest.Y + i * h, rest.Width, h),
                     i == 0 ? series : new Series[0]);
+                g.ResetClip();
             }
         }
 
@@ -179,6 +194,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                 {
                     Axis axis = at == AxisType.Primary ? area.AxisX : area.AxisX2;
                     bool top = at == AxisType.Secondary;
+                    g.ResetClip();
                     if (axis.Title.Length > 0 && (!top || hasX2))
                         g.DrawString(axis.Title, axis.TitleFont, text,
                             new RectangleF(plot.X, top ? plot.Top - fh - 2 - x2TitleH : plot.Bottom + fh + 4, plot.Width, x2TitleH), center);
@@ -195,11 +211,31 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     }
                     if (gap == 0) gap = 1;
                     double xmin = xs[0] - gap / 2, xmax = xs[xs.Length - 1] + gap / 2;
+                    // A scale view sized in minutes shows only its window, with a scroll bar inside the plot.
+                    AxisScaleView view = axis.ScaleView;
+                    if (view.SizeType == DateTimeIntervalType.Minutes && view.Size > 0 && !double.IsNaN(view.Position))
+                    {
+                        double first = xmin, last = xmax, size = Math.Min(view.Size / 1440, last - first);
+                        xmin = Math.Max(first, Math.Min(view.Position, last - size)); xmax = xmin + size;
+                        RectangleF track = new RectangleF(plot.Left, top ? plot.Top : plot.Bottom - 12, plot.Width, 12);
+                        double scroll = (double.IsNaN(view.SmallScrollSize) ? view.Size : view.SmallScrollSize) / 1440;
+                        float thumb = (float)((xmin - first) / (last - first) * (track.Width - 24)), thumbW = (float)(size / (last - first) * (track.Width - 24));
+                        g.FillRectangle(Brushes.Gainsboro, track);
+                        g.FillRectangle(Brushes.DarkGray, track.X + 12 + thumb, track.Y + 2, Math.Max(4, thumbW), 8);
+                        g.DrawString("<", f, text, track.X + 1, track.Y - 1); g.DrawString(">", f, text, track.Right - 11, track.Y - 1);
+                        g.DrawRectangle(Pens.Gray, track.X, track.Y, track.Width, track.Height);
+                        double from = first, to = last - size;
+                        scrolls.Add(new KeyValuePair<RectangleF, Action>(new RectangleF(track.X, track.Y, 12, 12), () => view.Position = Math.Max(from, xmin - scroll)));
+                        scrolls.Add(new KeyValuePair<RectangleF, Action>(new RectangleF(track.Right - 12, track.Y, 12, 12), () => view.Position = Math.Min(to, xmin + scroll)));
+                        scrolls.Add(new KeyValuePair<RectangleF, Action>(new RectangleF(track.X + 12, track.Y, track.Width - 24, 12), () =>
+                            view.Position = Math.Max(from, Math.Min(to, first + (clicked.X - track.X - 12) / (track.Width - 24) * (last - first) - size / 2))));
+                    }
+
                     Func<double, float> X = v => (float)(plot.Left + (v - xmin) / (xmax - xmin) * plot.Width);
 
-                    // X labels from the first series that has points, thinned so they do not overlap.
-                    var labelled = all[on[0]];
-                    float lw = g.MeasureString(Label(labelled[0], axis), f).Width + 8;
+                    // X labels from the first series that has points (those in view), thinned so they do not overlap.
+                    var labelled = all[on[0]].Where(p => p.Key >= xmin && p.Key <= xmax).ToList();
+                    float lw = labelled.Count == 0 ? 1 : g.MeasureString(Label(labelled[0], axis), f).Width + 8;
                     int every = Math.Max(1, (int)Math.Ceiling(labelled.Count * lw / plot.Width));
                     using (Pen grid = GridPen(axis.MajorGrid))
                         for (int i = 0; i < labelled.Count; i += every)
@@ -210,6 +246,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                                 new RectangleF(x - lw, top ? plot.Top - fh - 2 : plot.Bottom + 2, 2 * lw, fh), center);
                         }
 
+                    g.SetClip(plot);
                     // Columns: each Column series its own slot, all StackedColumn series one shared slot.
                     List<Series> slots = on.Where(IsColumn).ToList();
                     bool stacked = on.Any(s => s.ChartType == SeriesChartType.StackedColumn);

@@ -59,7 +59,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
     {
         public ChartArea()
         {
-            AxisX = new Axis(); AxisX2 = new Axis(); AxisY = new Axis();
+            AxisX = new Axis(this); AxisX2 = new Axis(this); AxisY = new Axis(this);
             BackColor = Color.Empty; BackSecondaryColor = Color.Empty;
         }
         public Axis AxisX { get; private set; }
@@ -80,8 +80,10 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public class AxisScaleView
     {
-        public double Position { get; set; } = double.NaN;
-        public double Size { get; set; } = double.NaN;
+        internal ChartArea Area;
+        double position = double.NaN, size = double.NaN;
+        public double Position { get { return position; } set { position = value; Area.Changed(); } }
+        public double Size { get { return size; } set { size = value; Area.Changed(); } }
         public DateTimeIntervalType SizeType { get; set; }
         public double SmallScrollSize { get; set; } = double.NaN;
         public DateTimeIntervalType SmallScrollSizeType { get; set; }
@@ -102,6 +104,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public class Axis
     {
+        internal Axis(ChartArea area) { ScaleView.Area = area; }
         public string Title { get; set; } = "";
         public Font TitleFont { get; set; } = new Font(FontFamily.GenericSansSerif, 8f);
         public TextOrientation TextOrientation { get; set; }
