@@ -112,6 +112,7 @@ namespace SmartMultiTap
 			chartArea1.AxisX2.MajorGrid.LineDashStyle = ChartDashStyle.Dash;
 			chartArea1.AxisY.MajorGrid.LineColor = Color.Gray;
 			chartArea1.AxisY.MajorGrid.LineDashStyle = ChartDashStyle.Dash;
+			MyRsChartArea = chartArea1;
 			this.RsChart.ChartAreas.Add(chartArea1);
 			RsChart.BackGradientStyle = GradientStyle.TopBottom;
 			RsChart.BackColor = Color.Silver;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 using Xunit;
@@ -74,6 +75,45 @@ namespace SmartMultiTap.Tests
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00=6", "03 : コンセント7: 00=7" }, bars[1]);
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00:07=6.001", "03 : コンセント7: 00:07=7.001" }, bars[2]);
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00=6.001", "03 : コンセント7: 00=7.001" }, bars[3]);
+        }
+
+        // J09: F5 in the main window fetches the open graph again, also when the pane was opened
+        // on an hourly graph (kind 1); a reading written after the pane opened shows then.
+        [Fact]
+        public void F5_fetches_the_open_graph_again()
+        {
+            string[] before = null, after = null;
+            Ui.Run(() =>
+            {
+                Ui.ClearSettings();
+                Units.Register(Units.Unit1);
+                RsMain main = new RsMain();
+                main.Show();
+                Application.DoEvents();
+                if (main.treeView.Nodes.Count == 0) main.RsMain_Get_Tree();
+                TreeNode access = main.treeView.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "SmaJointアクセス");
+                TreeNode graph = access.Nodes.Cast<TreeNode>().Single(n => n.Text == "グラフ表示");
+                main.treeView.SelectedNode = graph;
+                using (new Dialogs(f =>
+                {
+                    Ui.Field<ComboBox[]>(f, "comboBox_Tap")[0].SelectedIndex = 0;
+                    Ui.Field<ComboBox[]>(f, "comboBox_Concent")[0].SelectedIndex = 8;
+                    ((RsSelect)f).comboBox_Kind.SelectedIndex = 1;
+                    Ui.Field<Button>(f, "button_Save").PerformClick();
+                }))
+                {
+                    Ui.Field<Button>(main.fRsGraph, "RsSettingBtn").PerformClick();
+                }
+                main.treeView.SelectedNode = main.treeView.Nodes[0];
+                main.treeView.SelectedNode = graph;
+                before = Bars(main.fRsGraph, "HH", -30);
+                Units.Write(Units.Unit1Address, "Tap/0/Outlet/8/POWER", "8000", DateTime.Today.AddMinutes(67));
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { new KeyEventArgs(Keys.F5) });
+                after = Bars(main.fRsGraph, "HH", -30);
+                main.Close();
+            });
+            Assert.Equal(new[] { "01 : コンセント8:" }, before);
+            Assert.Equal(new[] { "01 : コンセント8: 01=8" }, after);
         }
     }
 }
