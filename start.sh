@@ -21,7 +21,7 @@ bash .ci/veth
 
 # The printer: cups-pdf as the default destination; a printed page lands in ~/PDF.
 if command -v cupsd >/dev/null; then
-  lpstat -r >/dev/null 2>&1 || { cupsd; sleep 2; }
+  LC_ALL=C lpstat -r 2>/dev/null | grep -qx "scheduler is running" || { cupsd; sleep 2; }
   lpstat -p PDF >/dev/null 2>&1 || lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd 2>/dev/null
   lpoptions -d PDF >/dev/null
 fi

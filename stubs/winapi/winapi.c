@@ -7,7 +7,9 @@
  *  - SnmpMgrTrapListen binds UDP 127.0.0.1:162 and hands back the socket as the trap handle;
  *    WaitForSingleObject waits until a trap datagram is readable; SnmpMgrGetTrap takes one
  *    pending datagram (its contents are not decoded: the program never inspects them).
- *  - PrintWindow paints nothing (there is no window renderer to ask) and returns FALSE.
+ *  - PrintWindow lets the program paint what it has pending, then copies the window's pixels as
+ *    the X server holds them (Mono's window handle is its X11 window, and the HDC of
+ *    Graphics.GetHdc is libgdiplus's graphics object).
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
@@ -20,12 +22,22 @@
 #include <arpa/inet.h>
 #include <netinet/in.h>
 #include <sys/socket.h>
+#include <X11/Xlib.h>
+#include <X11/Xutil.h>
 
 #define ERROR_INSUFFICIENT_BUFFER 122
 #define WAIT_OBJECT_0 0
 #define WAIT_TIMEOUT 0x102
 #define WAIT_FAILED (-1)
 #define ROWS 8 /* the program marshals a fixed table of 8 rows */
+#define PixelFormat32bppRGB 0x00022009
+
+/* libgdiplus, which Mono's System.Drawing runs on */
+int GdipGetDC(void *graphics, void **hdc);
+int GdipReleaseDC(void *graphics, void *hdc);
+int GdipCreateBitmapFromScan0(int width, int height, int stride, int format, void *scan0, void **bitmap);
+int GdipDrawImageI(void *graphics, void *image, int x, int y);
+int GdipDisposeImage(void *image);
 
 typedef struct { int32_t addr, index, mask, bcast, reasm; uint16_t unused1, type; } ipaddr_row;
 typedef struct { uint32_t idLength; uint32_t *ids; } asn_oid;
@@ -155,10 +167,113 @@ void SnmpUtilVarBindListFree(varbind_list *list)
 	list->len = 0;
 }
 
+static int ignore_x_error(Display *display, XErrorEvent *error)
+{
+	(void)display;
+	(void)error;
+	return 0;
+}
+
+/*
+ * Lets the program paint what it has pending (its runtime's Application.DoEvents), as a window
+ * asked to print itself would: the copy then shows the window as it stands, not half repainted
+ * after the dialog that asked for it.
+ */
+static void paint_pending(void)
+{
+	void *(*image_loaded)(const char *) = (void *(*)(const char *))dlsym(RTLD_DEFAULT, "mono_image_loaded");
+	void *(*class_from_name)(void *, const char *, const char *) =
+		(void *(*)(void *, const char *, const char *))dlsym(RTLD_DEFAULT, "mono_class_from_name");
+	void *(*method_from_name)(void *, const char *, int) =
+		(void *(*)(void *, const char *, int))dlsym(RTLD_DEFAULT, "mono_class_get_method_from_name");
+	void *(*runtime_invoke)(void *, void *, void **, void **) =
+		(void *(*)(void *, void *, void **, void **))dlsym(RTLD_DEFAULT, "mono_runtime_invoke");
+	void *image, *application, *do_events;
+	int i;
+	if (image_loaded == NULL || class_from_name == NULL || method_from_name == NULL || runtime_invoke == NULL)
+		return;
+	image = image_loaded("System.Windows.Forms");
+	application = image != NULL ? class_from_name(image, "System.Windows.Forms", "Application") : NULL;
+	do_events = application != NULL ? method_from_name(application, "DoEvents", 0) : NULL;
+	for (i = 0; do_events != NULL && i < 5; i++) {
+		runtime_invoke(do_events, NULL, NULL, NULL);
+		usleep(20000);
+	}
+}
+
+/*
+ * The part of the window that shows, in its own coordinates: what lies within each of its
+ * ancestors, the root (the screen) included. FALSE when it is not viewable or nothing shows.
+ */
+static int shown_part(Display *display, Window window, int *left, int *top, int *right, int *bottom)
+{
+	XWindowAttributes attributes;
+	Window ancestor = window, root, parent, child, *children;
+	unsigned int count;
+	int x, y;
+	if (!XGetWindowAttributes(display, window, &attributes) || attributes.map_state != IsViewable)
+		return 0;
+	*left = 0;
+	*top = 0;
+	*right = attributes.width;
+	*bottom = attributes.height;
+	while (XQueryTree(display, ancestor, &root, &parent, &children, &count) && parent != None) {
+		if (children != NULL)
+			XFree(children);
+		if (!XGetWindowAttributes(display, parent, &attributes)
+		    || !XTranslateCoordinates(display, window, parent, 0, 0, &x, &y, &child))
+			return 0;
+		if (*left < -x)
+			*left = -x;
+		if (*top < -y)
+			*top = -y;
+		if (*right > attributes.width - x)
+			*right = attributes.width - x;
+		if (*bottom > attributes.height - y)
+			*bottom = attributes.height - y;
+		ancestor = parent;
+	}
+	return *right > *left && *bottom > *top;
+}
+
+/*
+ * Draws the part of the window that shows into the caller's graphics, at the window's own
+ * offsets. libgdiplus marks a graphics busy while its DC is out, so the DC is given back for the
+ * draw and taken again after it (the caller's ReleaseHdc still ends it).
+ */
 int PrintWindow(void *hwnd, void *hdc, uint32_t flags)
 {
-	(void)hwnd;
-	(void)hdc;
+	Display *display;
+	XErrorHandler previous;
+	XImage *image = NULL;
+	int x, y, left, top, right, bottom, drawn = 0;
+	void *bitmap;
 	(void)flags;
-	return 0;
+	display = XOpenDisplay(NULL);
+	if (display == NULL)
+		return 0;
+	paint_pending();
+	previous = XSetErrorHandler(ignore_x_error);
+	if (shown_part(display, (Window)hwnd, &left, &top, &right, &bottom))
+		image = XGetImage(display, (Window)hwnd, left, top, (unsigned int)(right - left),
+				  (unsigned int)(bottom - top), AllPlanes, ZPixmap);
+	XSync(display, False);
+	XSetErrorHandler(previous);
+	if (image != NULL && image->bits_per_pixel == 32) {
+		/* The pad byte of a depth-24 pixel is not always set: libgdiplus would keep it as alpha. */
+		for (y = 0; y < image->height; y++)
+			for (x = 0; x < image->width; x++)
+				((uint32_t *)(image->data + y * image->bytes_per_line))[x] |= 0xff000000u;
+		if (GdipCreateBitmapFromScan0(image->width, image->height, image->bytes_per_line,
+					      PixelFormat32bppRGB, image->data, &bitmap) == 0) {
+			GdipReleaseDC(hdc, hdc);
+			drawn = GdipDrawImageI(hdc, bitmap, left, top) == 0;
+			GdipGetDC(hdc, &hdc);
+			GdipDisposeImage(bitmap);
+		}
+	}
+	if (image != NULL)
+		XDestroyImage(image);
+	XCloseDisplay(display);
+	return drawn;
 }

@@ -57,7 +57,7 @@ namespace SmartMultiTap.Tests
             });
         }
 
-        // J04: 印刷プレビュー previews the A4 landscape page with its header and the title.
+        // J04: 印刷プレビュー previews the A4 landscape page: its header, the window and the title.
         [Fact]
         public void Print_preview_shows_the_captured_page()
         {
@@ -94,10 +94,14 @@ namespace SmartMultiTap.Tests
             {
                 for (int y = top; y < bottom; y++)
                     for (int x = 0; x < page.Width; x++)
-                        if (page.GetPixel(x, y).GetBrightness() < 0.5f) return true;
+                    {
+                        Color c = page.GetPixel(x, y);
+                        if (c.A > 0 && c.GetBrightness() < 0.5f) return true;
+                    }
                 return false;
             };
             Assert.True(inked(0, 100), "date and user header");
+            Assert.True(inked(100, 670), "window");
             Assert.True(inked(670, 770), "title");
         }
     }
