@@ -5,6 +5,8 @@
 # Xvfb display when none is set. Builds first when the build is missing.
 set -u
 cd "$(dirname "$0")"
+# The program and the units state their times as Japanese time (+09:00).
+export TZ=Asia/Tokyo
 app=src/bin/Debug/net48/SmartMultiTap.exe
 unit=stubs/SmaJointUnit/bin/Debug/net48/SmaJointUnit.exe
 [ -f "$app" ] && [ -f "$unit" ] || dotnet build SmartMultiTap.sln || exit 1
@@ -33,5 +35,5 @@ if ! pgrep -f "SmaJointUnit.exe --unit 127.0.0.2," >/dev/null; then
   sleep 2
 fi
 
-# The program states its times as Japanese time (+09:00) and writes Windows paths.
-TZ=Asia/Tokyo MONO_IOMAP=all mono "$app"
+# The program writes Windows paths.
+MONO_IOMAP=all mono "$app"

@@ -1,7 +1,6 @@
 using System;
 using System.ServiceModel;
 using System.Windows.Forms;
-using System.Text;
 
 using SmartMultiTap.IEEE1888;
 

@@ -12,12 +12,10 @@ namespace System.Windows.Forms.DataVisualization.Charting
 {
     public class Chart : Control
     {
-        // The framework's default palette (BrightPastel), used for a series whose Color is Empty.
+        // Plain colours, taken in turn by a series whose Color is Empty.
         static readonly Color[] Palette = {
-            Color.FromArgb(65, 140, 240), Color.FromArgb(252, 180, 65), Color.FromArgb(224, 64, 10),
-            Color.FromArgb(5, 100, 146), Color.FromArgb(191, 191, 191), Color.FromArgb(26, 59, 105),
-            Color.FromArgb(255, 227, 130), Color.FromArgb(18, 156, 221), Color.FromArgb(202, 107, 75),
-            Color.FromArgb(0, 92, 219), Color.FromArgb(243, 210, 136), Color.FromArgb(80, 99, 129) };
+            Color.RoyalBlue, Color.Orange, Color.ForestGreen, Color.Crimson, Color.MediumPurple, Color.Sienna,
+            Color.DeepPink, Color.Gray, Color.Olive, Color.Teal };
 
         volatile bool repaintPosted;
 

@@ -8,7 +8,7 @@ using System.Globalization;
 
 namespace System.Windows.Forms.DataVisualization.Charting
 {
-    public enum SeriesChartType { Point = 0, Line = 3, Bar = 7, Column = 10, StackedColumn = 11, Doughnut = 18 }
+    public enum SeriesChartType { Point, Line, Bar, Column, StackedColumn, Doughnut }
     public enum AxisType { Primary, Secondary }
     public enum ChartDashStyle { NotSet, Dash, Solid }
     public enum GradientStyle { None, TopBottom }

@@ -20,7 +20,6 @@ namespace SmaJointUnit
         public static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
         public static readonly XNamespace Fiap = "http://soap.fiap.org/";
         public static readonly XNamespace Gutp = "http://gutp.jp/fiap/2009/11/";
-        static readonly XNamespace Xsi = "http://www.w3.org/2001/XMLSchema-instance";
 
         public readonly Store Store = new Store();
         readonly TcpListener listener;
@@ -132,7 +131,6 @@ namespace SmaJointUnit
                     if (id == null) continue;
                     foreach (XElement value in point.Elements(Gutp + "value"))
                     {
-                        if ((string)value.Attribute(Xsi + "nil") == "true") continue;
                         DateTimeOffset time = Store.ParseTime((string)value.Attribute("time")) ?? Now();
                         Write(id, time, value.Value);
                     }

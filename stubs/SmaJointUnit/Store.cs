@@ -54,14 +54,13 @@ namespace SmaJointUnit
             return s == null ? null : s.Value;
         }
 
-        // The values of the key's id within gteq/gt/lt/lteq on time, or only the earliest/latest.
+        // The values of the key's id within gteq/lt/lteq on time, or only the earliest/latest.
         public List<Sample> Select(XElement key)
         {
             string id = (string)key.Attribute("id");
             List<Sample> result = new List<Sample>();
             if (id == null) return result;
             DateTimeOffset? gteq = ParseTime((string)key.Attribute("gteq"));
-            DateTimeOffset? gt = ParseTime((string)key.Attribute("gt"));
             DateTimeOffset? lt = ParseTime((string)key.Attribute("lt"));
             DateTimeOffset? lteq = ParseTime((string)key.Attribute("lteq"));
             lock (Lock)
@@ -72,7 +71,6 @@ namespace SmaJointUnit
                     foreach (Sample s in list)
                     {
                         if (gteq.HasValue && s.Time < gteq.Value) continue;
-                        if (gt.HasValue && s.Time <= gt.Value) continue;
                         if (lt.HasValue && s.Time >= lt.Value) continue;
                         if (lteq.HasValue && s.Time > lteq.Value) continue;
                         result.Add(s);

@@ -29,7 +29,7 @@ namespace SmaJointUnit
         readonly double[] energy = new double[TapMax * OutletMax];   // mWh since measuring started
         readonly Random random = new Random();
 
-        class Subscription { public string QueryId, PointId, Callback; public DateTimeOffset Expires; public XElement Query; }
+        class Subscription { public string QueryId, PointId, Callback; public DateTimeOffset Expires; }
         readonly List<Subscription> subscriptions = new List<Subscription>();
 
         public Unit(IPAddress address, byte[] mac, int taps)
@@ -201,7 +201,7 @@ namespace SmaJointUnit
                     string id = (string)key.Attribute("id");
                     if (id == null) continue;
                     subscriptions.Add(new Subscription { QueryId = queryId, PointId = id, Callback = callback,
-                        Expires = DateTimeOffset.Now.AddSeconds(seconds), Query = query });
+                        Expires = DateTimeOffset.Now.AddSeconds(seconds) });
                 }
             }
         }
