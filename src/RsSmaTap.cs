@@ -432,6 +432,10 @@ namespace SmartMultiTap
                         textBox_Message.Text = "パスワードを正しく入力してください";
                         return;
                     }
+                    finally
+                    {
+                        Cul.Abort();
+                    }
                 }
                 // The response can carry an error in its header even when the call itself
                 // succeeded.
@@ -452,25 +456,25 @@ namespace SmartMultiTap
                     }
                 }
                 textBox_Message.Text = "設定完了";
+                // Only a write that reached the hub renames the tree node and clears fChanged.
+                // This relies on the selected tree node being this tap's node.
+                RsmainForm.treeView.SelectedNode.Text = textBox_Name.Text;
+                fChanged = false;
             }
-            catch
+            catch (Exception ex)
             {
-                // 例外処理
+                textBox_Message.Text = ex.Message;
             }
             finally
             {
-                // This block runs after every outcome, early returns included. The tree node takes
-                // the typed name, all names are reread, the buttons come back and fChanged clears,
-                // even when the write did not reach the hub.
+                // This block runs after every outcome, early returns included: all names are
+                // reread and the buttons come back.
                 System.Net.ServicePointManager.Expect100Continue = Expect;
                 System.Threading.Monitor.Exit(RsmainForm.syncObject);
-                // This relies on the selected tree node being this tap's node.
-                RsmainForm.treeView.SelectedNode.Text = textBox_Name.Text;
                 // RsGetNameAll rereads only for another unit, so the last one is forgotten first.
                 RsmainForm.OldSmaJointName = null;
                 RsmainForm.RsGetNameAll(false, true, false, false, false, false);
                 RsSmaTap_EnableButton(true);
-                fChanged = false;
             }
 
             return;
@@ -503,7 +507,7 @@ namespace SmartMultiTap
                 cur.id = System.Guid.NewGuid().ToString();
                 cur.type = queryType.storage;
                 cur.key = new key[8];
-                // Key order fixes which control each returned value fills below.
+                // A key's index picks the control that the values of its point fill below.
                 j = 0;
                 cur.key[j] = new key();
                 cur.key[j].attrName = attrNameType.time;
@@ -521,6 +525,7 @@ namespace SmartMultiTap
                 cur.key[j].attrName = attrNameType.time;
                 cur.key[j].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + SmaTapID.ToString() + "/STATUS";
                 j++;
+                key[] keys = cur.key;
 
                 SmartMultiTap.IEEE1888.FIAPServiceSoapClient Cul = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
                 for (; ; )
@@ -545,8 +550,7 @@ namespace SmartMultiTap
                     }
                 }
 
-                // Result pages are read until the hub answers OK with no cursor. j restarts here
-                // and indexes the values across all pages.
+                // Result pages are read until the hub answers OK with no cursor.
                 j = 0;
                 end = false;
                 while (end == false)
@@ -612,6 +616,11 @@ namespace SmartMultiTap
                                 {
                                     string id = points[i].id;
                                     value[] values = points[i].value;
+                                    // The point's id picks the field: j is the index of the key
+                                    // with that id (0 VERSION, 1 NAME, 2 EMERGENCY, 3 STATUS; 4
+                                    // fills nothing). A point with no value leaves its field, and
+                                    // of several values (oldest first) the newest stays.
+                                    for (j = 0; j < 4 && keys[j].id != id; j++) { }
                                     if (values != null)
                                     {
                                         for (k = 0; k < values.Length; k++)
@@ -620,12 +629,6 @@ namespace SmartMultiTap
                                             string[] str = new string[2];
                                             str[0] = time.ToString("HH:mm:ss");
                                             str[1] = values[k].Value;
-                                            // Values are matched to fields by arrival order, not
-                                            // by point id. The j-th value received fills the j-th
-                                            // key set up above (0 VERSION, 1 NAME, 2 EMERGENCY, 3
-                                            // STATUS), and j keeps counting across pages. If the
-                                            // keys are reordered, or one point returns several
-                                            // values, every later field shifts.
                                             if ((j == 0))
                                             {
                                                 textBox_Version.Text = "Ver." + str[1];
@@ -634,8 +637,7 @@ namespace SmartMultiTap
                                             {
                                                 System.Text.Encoding enc = System.Text.Encoding.GetEncoding(932);
                                                 // Malformed Base64 throws FormatException. The outer
-                                                // catch takes it, and the message line stays at
-                                                // "取得".
+                                                // catch takes it and shows its message.
                                                 byte[] sjis = System.Convert.FromBase64String(str[1]);
                                                 textBox_Name.Text = enc.GetString(sjis);
                                             }
@@ -671,7 +673,6 @@ namespace SmartMultiTap
                                             {
                                                 textBox_Status.Text = str[1];
                                             }
-                                            j++;
                                         }
                                     }
                                 }
@@ -679,11 +680,13 @@ namespace SmartMultiTap
                         }
                     }
                 }
+                // The client is released once every page is read.
+                Cul.Abort();
                 textBox_Message.Text = "取得完了";
             }
-            catch
+            catch (Exception ex)
             {
-                // 例外処理
+                textBox_Message.Text = ex.Message;
             }
             finally
             {

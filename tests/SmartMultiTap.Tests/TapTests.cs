@@ -98,6 +98,29 @@ namespace SmartMultiTap.Tests
             Units.Write(Units.Unit1Address, "Tap/1/EMERGENCY", "DISABLE", DateTime.Now);
         }
 
+        // A tap name the pane cannot decode: 取得 says why instead of staying at 取得.
+        [Fact]
+        public void Tap_pane_shows_why_a_read_failed()
+        {
+            string expected = null;
+            try { Convert.FromBase64String("%%bad%%"); } catch (FormatException e) { expected = e.Message; }
+            try
+            {
+                Ui.Run(() =>
+                {
+                    RsMain main = StartWith(Units.Unit1);
+                    Units.Write(Units.Unit1Address, "Tap/3/NAME", "%%bad%%", DateTime.Now);
+                    main.treeView.SelectedNode = Tap(main, 0, 3);
+                    Assert.Equal(expected, Ui.Field<TextBox>(main.fRsSmaTap, "textBox_Message").Text);
+                    main.Close();
+                });
+            }
+            finally
+            {
+                Units.Write(Units.Unit1Address, "Tap/3/NAME", Sjis64("TapID4"), DateTime.Now);
+            }
+        }
+
         // J25: the outlets show the unit's switches, a click toggles one, 設定 switches it.
         [Fact]
         public void Power_pane_switches_an_outlet()
