@@ -15,8 +15,8 @@ namespace SmartMultiTap
         public string   SmaTapName;
         public uint     SmaTapID;
         /// <summary>
-        /// Set by any outlet click. Cleared at the end of every set or get, and checked when the
-        /// form closes.
+        /// Set by any outlet click. Cleared by a set that reached the controller and at the end of
+        /// every get, and checked when the form closes.
         /// </summary>
         public bool     fChanged_Power;             // データ変更フラグ
 
@@ -243,6 +243,10 @@ namespace SmartMultiTap
                         textBox_Message_Power.Text = "パスワードを正しく入力してください";
                         return;
                     }
+                    finally
+                    {
+                        service.Abort();
+                    }
                 }
 
                 // エラーチェック
@@ -263,9 +267,12 @@ namespace SmartMultiTap
                     }
                 }
                 textBox_Message_Power.Text = "設定完了";
+                fChanged_Power = false;
             }
-            catch
-            { }
+            catch (Exception er)
+            {
+                textBox_Message_Power.Text = er.Message;
+            }
             finally
             {
                 // Expect100-Continueヘッダを使用する
@@ -273,7 +280,6 @@ namespace SmartMultiTap
                 Monitor.Exit(RsmainForm.syncObject);
 
                 RsSmaTap_Power_EnableButton(true);
-                fChanged_Power = false;
             }
         }
 
@@ -343,6 +349,7 @@ namespace SmartMultiTap
                                        + "/Outlet/" + Concent.ToString() + "/SWITCH";
                     ip++;
                 }
+                IEEE1888.key[] keys = query.key;
 
                 // サービスインスタンスを生成
                 IEEE1888.FIAPServiceSoapClient service = new IEEE1888.FIAPServiceSoapClient();
@@ -371,10 +378,8 @@ namespace SmartMultiTap
                     }
                 }
 
-                // From here ip counts every received value across all points and all cursor pages,
-                // and the nth value is applied to outlet n+1. This relies on the controller
-                // returning one value per outlet, in the key order above. A ninth or later value
-                // matches no branch.
+                // From here ip is the outlet of the point being read, less one: the index of the key
+                // with that point's id (8, which matches no branch, for any other id).
                 ip = 0;
                 bool fEOD;      // 全データ受信完了
                 fEOD = false;
@@ -451,6 +456,9 @@ namespace SmartMultiTap
                             for (i = 0; point != null && i < point.Length; i++)
                             {
                                 IEEE1888.value[] value = point[i].value;
+                                // An outlet with no value keeps its OFF, and of several values
+                                // (oldest first) the newest is applied last.
+                                for (ip = 0; ip < ConcentCountMax && keys[ip].id != point[i].id; ip++) { }
 
                                 // 受信データ解析
                                 for (j = 0; value != null && j < value.Length; j++)
@@ -573,10 +581,6 @@ namespace SmartMultiTap
                                         textBox_Message_Power.Text = "UNUSUAL";
                                         fRead = true;
                                     }
-                                    // ip advances for every value, including UNCONNECTED, UNUSUAL
-                                    // and unrecognised strings, so that later values still line up
-                                    // with their outlets.
-                                    ip++;
                                 }
                             }
                         }
@@ -584,8 +588,10 @@ namespace SmartMultiTap
                 }
                 textBox_Message_Power.Text = "取得完了";
             }
-            catch
-            { }
+            catch (Exception er)
+            {
+                textBox_Message_Power.Text = er.Message;
+            }
             finally
             {
                 // Expect100-Continueヘッダを使用する

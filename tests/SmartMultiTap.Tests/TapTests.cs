@@ -149,6 +149,29 @@ namespace SmartMultiTap.Tests
             Units.Write(Units.Unit1Address, "Tap/0/Outlet/3/SWITCH", "ON", DateTime.Now);
         }
 
+        // An outlet whose switch holds no text: the pane says why the read stopped.
+        [Fact]
+        public void Power_pane_shows_why_a_read_failed()
+        {
+            string expected = null, none = null;
+            try { none.CompareTo("ON"); } catch (NullReferenceException e) { expected = e.Message; }
+            try
+            {
+                Units.Write(Units.Unit1Address, "Tap/3/Outlet/3/SWITCH", "", DateTime.Now);
+                Ui.Run(() =>
+                {
+                    RsMain main = StartWith(Units.Unit1);
+                    main.treeView.SelectedNode = Child(Tap(main, 0, 3), "電源ON/OFF");
+                    Assert.Equal(expected, Ui.Field<TextBox>(main.fRsSmaTapPower, "textBox_Message_Power").Text);
+                    main.Close();
+                });
+            }
+            finally
+            {
+                Units.Write(Units.Unit1Address, "Tap/3/Outlet/3/SWITCH", "ON", DateTime.Now);
+            }
+        }
+
         // A tap that the unit lacks is grey and its outlets cannot be switched.
         [Fact]
         public void Power_pane_of_a_missing_tap_cannot_set()
