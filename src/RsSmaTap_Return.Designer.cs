@@ -356,7 +356,9 @@ namespace SmartMultiTap
 
         public void RsSmaTap_Return_SetToolTip(Control ControlID, string Message)
         {
-            ToolTip ToolTip1 = new ToolTip();
+            // The tooltips belong to components, so Dispose frees them with the form.
+            if (components == null) components = new System.ComponentModel.Container();
+            ToolTip ToolTip1 = new ToolTip(components);
 
             //ToolTipの外観を設定
             ToolTip1.IsBalloon = true;

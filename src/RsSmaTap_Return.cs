@@ -348,6 +348,10 @@ namespace SmartMultiTap
 
                         return;
                     }
+                    finally
+                    {
+                        client.Abort();
+                    }
                 } while (true);
 
                 // The reply replaces transportObj through ref.
@@ -376,8 +380,15 @@ namespace SmartMultiTap
                 }
                 // This is reached only when the call succeeded and the header carried no error.
                 textBox_Message_Return.Text = "設定完了";
+
+                // The change flag is cleared only once the write succeeded. It also clears the
+                // flag raised by the programmatic SelectedIndex changes in the default cases.
+                this.fChanged_Return = false;
             }
-            catch { }
+            catch (Exception Excep)
+            {
+                textBox_Message_Return.Text = Excep.Message;
+            }
             finally
             {
                 // This restores the process-wide setting saved before the call.
@@ -385,10 +396,6 @@ namespace SmartMultiTap
                 Monitor.Exit(RsmainForm.syncObject);
 
                 RsSmaTap_Return_EnableButton(true);
-
-                // The change flag is cleared on every exit, including failures. It also clears the
-                // flag raised by the programmatic SelectedIndex changes in the default cases.
-                this.fChanged_Return = false;
             }
         }
 
@@ -435,7 +442,7 @@ namespace SmartMultiTap
 
                 cnt = 0;
                 // One key per outlet, 1 to 8 in order. The IDs must match those written by
-                // SetData, and the value-to-outlet mapping below depends on this order.
+                // SetData, and the point-to-outlet mapping below finds a point's outlet by its key.
                 for (int i = 1; i < (ConcentCountMax + 1); i++)
                 {
                     queryObj.key[cnt] = new key();
@@ -445,6 +452,7 @@ namespace SmartMultiTap
                                             SmaTapID.ToString() + "/Outlet/" + i.ToString() + "/RETURN";
                     cnt++;
                 }
+                key[] keys = queryObj.key;
 
                 FIAPServiceSoapClient client = new FIAPServiceSoapClient();
 
@@ -561,6 +569,11 @@ namespace SmartMultiTap
                                 point returnpoint = returnpoint_Array[setPointCnt];
                                 string pointID = returnpoint.id;
                                 value[] returnvalue_Array = returnpoint.value;
+                                // The point's id picks the outlet: cnt is the index of the key with
+                                // that id (8, which fills nothing, for any other id). An outlet
+                                // with no value keeps its box, and of several values (oldest
+                                // first) the newest is applied last.
+                                for (cnt = 0; cnt < ConcentCountMax && keys[cnt].id != pointID; cnt++) { }
                                 for (valueCnt = 0; returnvalue_Array != null && valueCnt < returnvalue_Array.Length; valueCnt++)
                                 {
                                     // valueオブジェクトからのデータ取得
@@ -568,11 +581,7 @@ namespace SmartMultiTap
                                     String[] getpointIDArray = { measureTime.ToString("HH:mm:ss"),                 // 測定時刻
                                                              returnvalue_Array[valueCnt].Value };                 // 測定値
 
-                                    // cnt counts values, not points, across every point and every
-                                    // page, so the n-th value received goes to outlet n+1. This
-                                    // relies on the gateway returning exactly one value per point,
-                                    // in the order of the keys. Values beyond the eighth are
-                                    // ignored, and an unknown string leaves that box unchanged.
+                                    // An unknown string leaves that box unchanged.
                                     if (cnt == 0)
                                     {
                                         if (getpointIDArray[1].CompareTo("ON") == 0)
@@ -741,15 +750,19 @@ namespace SmartMultiTap
                                             textBox_Message_Return.Text = "使用していません";
                                         }
                                     }
-                                    cnt++;
                                 }
                             }
                         }
                     }
                 }
+                // The client is released once every page is read.
+                client.Abort();
                 textBox_Message_Return.Text = "取得完了";
             }
-            catch { }
+            catch (Exception Excep)
+            {
+                textBox_Message_Return.Text = Excep.Message;
+            }
             finally
             {
                 ServicePointManager.Expect100Continue = p;

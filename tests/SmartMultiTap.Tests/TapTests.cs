@@ -214,6 +214,29 @@ namespace SmartMultiTap.Tests
             Units.Write(Units.Unit1Address, "Tap/1/Outlet/2/RETURN", "ON", DateTime.Now);
         }
 
+        // An outlet whose return behaviour holds no text: the pane says why the read stopped.
+        [Fact]
+        public void Return_pane_shows_why_a_read_failed()
+        {
+            string expected = null, none = null;
+            try { none.CompareTo("ON"); } catch (NullReferenceException e) { expected = e.Message; }
+            try
+            {
+                Units.Write(Units.Unit1Address, "Tap/3/Outlet/2/RETURN", "", DateTime.Now);
+                Ui.Run(() =>
+                {
+                    RsMain main = StartWith(Units.Unit1);
+                    main.treeView.SelectedNode = Child(Tap(main, 0, 3), "停電復帰時動作");
+                    Assert.Equal(expected, Ui.Field<TextBox>(main.fRsSmaTapReturn, "textBox_Message_Return").Text);
+                    main.Close();
+                });
+            }
+            finally
+            {
+                Units.Write(Units.Unit1Address, "Tap/3/Outlet/2/RETURN", "ON", DateTime.Now);
+            }
+        }
+
         // J27: eight outlet names read and written as Shift_JIS; they reach the name lists.
         [Fact]
         public void Name_pane_sets_the_outlet_names()
