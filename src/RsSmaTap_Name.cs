@@ -416,7 +416,7 @@ namespace SmartMultiTap
                                     // which was preset to "0". If that is left unchanged,
                                     // DigestTime becomes now, and only flgPasswordShow gets the
                                     // credentials onto the next attempt. A non-numeric entry makes
-                                    // int.Parse throw; the outer empty catch takes it and the
+                                    // int.Parse throw; the outer catch shows its message and the
                                     // method ends, still running the finally block.
                                     RsmainForm.DigestSpan = new TimeSpan(0, 0, int.Parse(PasswordfrmInst.textBox_Time.Text), 0);
                                     RsmainForm.DigestUser = PasswordfrmInst.textBox_User.Text;
@@ -454,8 +454,12 @@ namespace SmartMultiTap
                         }
                     }
                     textBox_Message_Name.Text = "設定完了";
+                    fChanged_Name = false;	// Change flag Off
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    textBox_Message_Name.Text = ex.Message;
+                }
             }
             finally
             {
@@ -488,8 +492,6 @@ namespace SmartMultiTap
 
                 // ボタン押下禁止解除
                 RsSmaTap_Name_EnableButton(true);
-                // The change flag is cleared whether or not the send succeeded.
-                fChanged_Name = false;	// Change flag Off
             }
         }
 
@@ -538,8 +540,8 @@ namespace SmartMultiTap
                     paramQuery.id = System.Guid.NewGuid().ToString();
                     paramQuery.type = queryType.storage;
 
-                    // Keys are built in outlet order, 1 to 8. The reply is not matched by id,
-                    // though: values fill the text boxes in the order they arrive.
+                    // Keys are built in outlet order, 1 to 8; a point of the reply fills the box of
+                    // the key with its id.
                     paramQuery.key = new key[ConcentCountMax];
                     QueryNum = 0;
                     for (k = 1; k <= ConcentCountMax; k++)
@@ -552,6 +554,7 @@ namespace SmartMultiTap
 
                         QueryNum++;
                     }
+                    key[] keys = paramQuery.key;
 
                     FIAPServiceSoapClient client = new FIAPServiceSoapClient();
 
@@ -580,10 +583,7 @@ namespace SmartMultiTap
                         }
                     }
 
-                    // QueryNum now counts received values across all pages and picks the target
-                    // box. Value 0 goes to outlet 1, value 7 to outlet 8, and any ninth or later
-                    // value is ignored. A name reaches its own box only when each point carries
-                    // exactly one value, in key order.
+                    // QueryNum now picks the target box: 0 for outlet 1 to 7 for outlet 8.
                     QueryNum = 0;
                     isRunning = false;
                     // isRunning becomes true once a reply without a cursor arrives. The reply's
@@ -658,6 +658,10 @@ namespace SmartMultiTap
                                     // ID
                                     String param_id = param_point[i].id;
                                     value[] param_value = param_point[i].value;
+                                    // The index of the key with this point's id (8, which fills no
+                                    // box, for any other id). An outlet with no value keeps its box,
+                                    // and of several values (oldest first) the newest is left.
+                                    for (QueryNum = 0; QueryNum < ConcentCountMax && keys[QueryNum].id != param_id; QueryNum++) { }
 
                                     for (j = 0; param_value != null && j < param_value.Length; j++)
                                     {
@@ -671,9 +675,8 @@ namespace SmartMultiTap
                                             {
                                                 Encoding enc = Encoding.GetEncoding(932);
                                                 // Invalid Base64, or any other exception in this
-                                                // block, is taken by the outer empty catch. The
-                                                // remaining boxes keep their text, and the
-                                                // completion message is not shown.
+                                                // block, is taken by the outer catch, which shows
+                                                // its message. The remaining boxes keep their text.
                                                 byte[] bytes = Convert.FromBase64String(data[1]);
 
                                                 textBox_RsConcent1.Text = enc.GetString(bytes);
@@ -742,7 +745,6 @@ namespace SmartMultiTap
                                                 textBox_RsConcent8.Text = enc.GetString(bytes);
                                             }
                                         }
-                                        QueryNum++;
                                     }
                                 }
                             }
@@ -750,7 +752,10 @@ namespace SmartMultiTap
                     }
                     textBox_Message_Name.Text = "取得完了";
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    textBox_Message_Name.Text = ex.Message;
+                }
             }
             finally
             {

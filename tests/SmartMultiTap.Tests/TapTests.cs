@@ -260,5 +260,28 @@ namespace SmartMultiTap.Tests
             Assert.Equal("コンセント7", FromSjis64(Units.Read(Units.Unit1Address, "Tap/1/Outlet/7/NAME")));
             Units.Write(Units.Unit1Address, "Tap/1/Outlet/8/NAME", Sjis64("コンセント8"), DateTime.Now);
         }
+
+        // An outlet name the pane cannot decode: 取得 says why instead of staying at 取得.
+        [Fact]
+        public void Name_pane_shows_why_a_read_failed()
+        {
+            string expected = null;
+            try { Convert.FromBase64String("%%bad%%"); } catch (FormatException e) { expected = e.Message; }
+            try
+            {
+                Ui.Run(() =>
+                {
+                    RsMain main = StartWith(Units.Unit1);
+                    Units.Write(Units.Unit1Address, "Tap/3/Outlet/4/NAME", "%%bad%%", DateTime.Now);
+                    main.treeView.SelectedNode = Child(Tap(main, 0, 3), "コンセント名");
+                    Assert.Equal(expected, Ui.Field<TextBox>(main.fRsSmaTapName, "textBox_Message_Name").Text);
+                    main.Close();
+                });
+            }
+            finally
+            {
+                Units.Write(Units.Unit1Address, "Tap/3/Outlet/4/NAME", Sjis64("コンセント4"), DateTime.Now);
+            }
+        }
     }
 }
