@@ -228,8 +228,8 @@ namespace SmartMultiTap
             try
             {
                 // Any exception not handled below, such as a non-numeric value in UInt32.Parse or
-                // an unparsable stop time, is swallowed by the empty catch. Rows added so far
-                // stay, and no message is shown.
+                // an unparsable stop time, ends the refresh in the catch below, which shows its
+                // message. Rows added so far stay.
                 try
                 {
                     // 名前取得
@@ -297,6 +297,16 @@ namespace SmartMultiTap
                         return;
                     }
 
+                    // Marks of ports that no slot uses any more are cleared first.
+                    ToolStripMenuItem_Concent1.Checked = false;
+                    ToolStripMenuItem_Concent2.Checked = false;
+                    ToolStripMenuItem_Concent3.Checked = false;
+                    ToolStripMenuItem_Concent4.Checked = false;
+                    ToolStripMenuItem_Concent5.Checked = false;
+                    ToolStripMenuItem_Concent6.Checked = false;
+                    ToolStripMenuItem_Concent7.Checked = false;
+                    ToolStripMenuItem_Concent8.Checked = false;
+
                     for (j = 1; j <= ConcentCountMax; ++ j)
                     {
                         SubKey1 = RegKeyBase + SmaJointName;
@@ -314,8 +324,8 @@ namespace SmartMultiTap
                             // The outlet menu handlers shift by it.
                             SmaTapID    = Tap;
 
-                            // A port that appears in any non-empty slot ends up checked. This loop
-                            // never leaves an item unchecked.
+                            // A port that appears in any non-empty slot ends up checked; the others
+                            // stay unchecked from above.
                             if (Port == 1)
                             {
                                 ToolStripMenuItem_Concent1.Checked = false;
@@ -665,6 +675,7 @@ namespace SmartMultiTap
                                         return;
                                     }
                                 } while (fRetry);
+                                Smart.Abort();      // 接続の解放
 
 
                                 if (transport != null)
@@ -832,20 +843,13 @@ namespace SmartMultiTap
                                                         }
 
             // 値  × 60 ÷ 経過時間(分) ＝ 消費電力(W)
-                                                        if (time.Minute < PrevTime.Minute)
-                                                        {
-                                                            // This scales the energy change to a per-hour rate:
-                                                            // difference × 60 ÷ minutes between the two
-                                                            // readings. For example, 5000 at 12:30 and 4900 at
-                                                            // 12:25 give 100 × (60 / 5) = 1200, shown as 1.2.
-                                                            // The division is integer, so a 7-minute gap
-                                                            // multiplies by 8, not 8.57.
-                                                            Wx  *= 60 / (uint)(PrevTime.Minute - time.Minute);
-                                                        }
-                                                        else
-                                                        {
-                                                            Wx  *= 60 / (uint)(60 + time.Minute - PrevTime.Minute);
-                                                        }
+                                                        // This scales the energy change to a per-hour rate:
+                                                        // difference × 60 ÷ minutes between the two
+                                                        // readings, taken from their whole time difference,
+                                                        // so a gap across the hour or of an hour or more
+                                                        // counts in full. For example, 5000 at 12:05 and 4300
+                                                        // at 11:58 give 700 × 60 ÷ 7 = 6000, shown as 6.
+                                                        Wx  = (uint)(Wx * 60 / (PrevTime - time).TotalMinutes);
 
                                                         val[0]  = "消費電力(W)";
                                                         val[1]  = SmaTapID.ToString();
@@ -888,8 +892,9 @@ namespace SmartMultiTap
                         }
                     }
                 }
-                catch
+                catch (Exception eIdentityName)
                 {
+                    textBox_NewData.Text = eIdentityName.Message;
                 }
             }
             finally

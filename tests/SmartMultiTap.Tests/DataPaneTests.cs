@@ -143,16 +143,28 @@ namespace SmartMultiTap.Tests
             Assert.Equal(new[] { "0|1|コンセント1|" + first.ToString("g") + "|1.501", "0|2|コンセント2|" + second.ToString("g") + "|2.701" }, rows);
         }
 
-        // J11: the newest reading of the outlets chosen in 設定, for the item chosen from the right-click menu.
+        // J11: the newest reading of the outlets chosen in 設定, for the item chosen from the right-click menu;
+        // 消費電力 is the rise of total energy per hour over the minutes since the reading before (here
+        // across the hour). 自動更新を許可する comes back checked when the pane is opened again.
         [Fact]
         public void Latest_data_pane_shows_the_newest_reading_of_the_chosen_outlets()
         {
-            DateTime time = new DateTime(2090, 1, 2, 3, 4, 0);
+            DateTime time = new DateTime(2090, 1, 2, 3, 4, 0), watt = time.AddMinutes(-6), watt2 = time.AddMinutes(1);
             Seed("CURRENT", time, 1100, 2200);
-            string[][] rows = new string[2][];
+            Seed("POWER", watt, 4000, 1000);
+            Seed("POWER", watt2, 4700, 1350);
+            string[][] rows = new string[4][];
+            bool auto = false;
             Ui.Run(() =>
             {
                 RsMain main = Start();
+                Func<RsNewData, string, string[]> show = (pane, item) =>
+                {
+                    Ui.Field<ToolStripMenuItem>(pane, item).PerformClick();
+                    Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Show").PerformClick();
+                    return Ui.Field<ListView>(pane, "RsList").Items.Cast<ListViewItem>()
+                        .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                };
                 foreach (bool storage in new[] { false, true })
                 {
                     Open(main, storage, "最新データ表示");
@@ -170,17 +182,29 @@ namespace SmartMultiTap.Tests
                         Ui.Field<Button>(pane, "button_setting").PerformClick();
                     }
                     Assert.Same(Ui.Field<ContextMenuStrip>(pane, "contextMenuStrip"), pane.ContextMenuStrip);
-                    Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Amp").PerformClick();
-                    Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Show").PerformClick();
-                    rows[storage ? 1 : 0] = Ui.Field<ListView>(pane, "RsList").Items.Cast<ListViewItem>()
-                        .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                    rows[storage ? 1 : 0] = show(pane, "ToolStripMenuItem_Amp");
+                    rows[storage ? 3 : 2] = show(pane, "ToolStripMenuItem_WATT");
+                    Ui.Field<CheckBox>(pane, "checkBox_Auto").Checked = true;
                     main.treeView.SelectedNode = main.treeView.Nodes[0];
                 }
                 Done(main);
+                main = new RsMain();
+                main.Show();
+                Application.DoEvents();
+                if (main.treeView.Nodes.Count == 0) main.RsMain_Get_Tree();
+                Open(main, false, "最新データ表示");
+                auto = Ui.Field<CheckBox>(main.fRsNewData, "checkBox_Auto").Checked;
+                main.treeView.SelectedNode = main.treeView.Nodes[0];
+                main.Close();
             });
             string at = "|" + time.ToString("g") + "|";
             Assert.Equal(new[] { "電流(A)|0|1|コンセント1" + at + "1.1", "電流(A)|0|2|コンセント2" + at + "2.2" }, rows[0]);
             Assert.Equal(new[] { "電流(A)|0|1|コンセント1" + at + "1.101", "電流(A)|0|2|コンセント2" + at + "2.201" }, rows[1]);
+            // 700 and 350 mWh from 2:58 to 3:05: 6 W and 3 W.
+            string span = "|" + watt.ToString("g") + "-" + watt2.ToString("g") + "|";
+            foreach (int n in new[] { 2, 3 })
+                Assert.Equal(new[] { "消費電力(W)|0|1|コンセント1" + span + "6", "消費電力(W)|0|2|コンセント2" + span + "3" }, rows[n]);
+            Assert.True(auto);
         }
 
         // J11 総電力量 across a measuring stop: the unit counts again from zero after it, so a later
