@@ -467,8 +467,8 @@ namespace SmartMultiTap
                                             String val_data = values[g].Value;//値
 
                                             // A value that is not an unsigned integer throws
-                                            // FormatException. The bare catch below then closes
-                                            // the streams and returns without a message.
+                                            // FormatException. The catch below then shows its
+                                            // message, closes the streams and returns.
                                             data3 = uint.Parse(val_data);
                                             // Both total energy and power read the POWER point, so
                                             // only those two get the stop and over-time offsets.
@@ -585,23 +585,14 @@ namespace SmartMultiTap
                                                     }
                                                     data1 = 1;		// 最初は1、2以降はカウントしてから、それをもってリプレースするから
                                                     data2 = double.Parse(val_data);
-                                                    if (val_time.Minute > OldTime.Minute)
-                                                    {
-                                                        // Scales the rise to a per-hour rate with integer
-                                                        // division of 60 by the minutes elapsed. For
-                                                        // example, 5000 then 5100 two minutes later gives
-                                                        // 100 × 30 / 1000 = 3. A seven-minute gap gives a
-                                                        // factor of 8, not 8.57.
-                                                        data4 *= 60u / (uint)(val_time.Minute - OldTime.Minute);
-                                                    }
-                                                    else
-                                                    {
-                                                        // Covers a gap that crosses the hour. For example,
-                                                        // minute 58 to minute 1 gives 60 + 1 − 58 = 3. Equal
-                                                        // minutes give 60, so the factor is 1 and there is
-                                                        // no division by zero.
-                                                        data4 *= 60u / (uint)(60 + val_time.Minute - OldTime.Minute);
-                                                    }
+                                                    data2++;        // 次の差分でも戻す分
+                                                    // Scales the rise to a per-hour rate: 60 divided by
+                                                    // the minutes between the two readings, taken from
+                                                    // their whole time difference, so a gap across the
+                                                    // hour or of an hour or more counts in full. For
+                                                    // example, 5000 then 5700 seven minutes later gives
+                                                    // 700 × 60 / 7 / 1000 = 6.
+                                                    data4 = data4 * 60 / (val_time - OldTime).TotalMinutes;
                                                     data4 = data4 / 1000;
 
                                                     val_data = data4.ToString();
@@ -650,6 +641,7 @@ namespace SmartMultiTap
                             }
                             sr.Close();     // 一つ空白を増やしたファイルを閉じる
                         }
+                        fiap.Abort();       // 接続の解放
                         // The copy is removed after each outlet, so the next outlet's File.Copy
                         // does not collide with it.
                         File.Delete(newFileName);   // 消さなくても構わないけど、気付かないと増殖するので
@@ -669,8 +661,9 @@ namespace SmartMultiTap
                 textBox_Save.Text = ex.Message;
                 textBox_Save.Text = "一度に取得するデータが多すぎます。期間を減らしてください。";
             }
-            catch
+            catch (Exception ex)
             {
+                textBox_Save.Text = ex.Message;
                 RsSave_EnableButton(true);
                 if (sr != null)
                 {
@@ -681,6 +674,13 @@ namespace SmartMultiTap
             }
             finally
             {
+                // An export that ends early, such as at an error while an outlet's column is
+                // being written, closes the copy and the CSV here as well.
+                if (sr != null)
+                {
+                    sr.Close();
+                }
+                sw.Close();
                 ServicePointManager.Expect100Continue = fU; // restore
                 Monitor.Exit(RsmainForm.syncObject);        //Exclusive で排他している関係。 Tick関係が止まっている
                 RsSave_EnableButton(true);

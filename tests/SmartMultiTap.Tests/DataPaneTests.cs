@@ -71,16 +71,19 @@ namespace SmartMultiTap.Tests
             });
         }
 
-        // J15: the CSV of all outlets over the chosen period, from the unit and from the storage.
+        // J15: the CSV of all outlets over the chosen period, from the unit and from the storage;
+        // 消費電力 is the rise of total energy per hour over the minutes between two readings.
         [Fact]
         public void Save_pane_writes_the_readings_of_the_period_to_CSV()
         {
-            DateTime time = new DateTime(2003, 5, 6, 7, 8, 0);
+            DateTime time = new DateTime(2003, 5, 6, 7, 8, 0), watt = time.AddHours(2);
             Seed("CURRENT", time, 1200, 3400);
+            Seed("POWER", watt, 4000, 1000);
+            Seed("POWER", watt.AddMinutes(7), 4700, 1350);
             string folder = Path.Combine(Path.GetTempPath(), "smt-csv-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string before = Environment.CurrentDirectory;
-            string[][] csv = new string[2][];
+            string[][] csv = new string[4][];
             Ui.Run(() =>
             {
                 RsMain main = Start();
@@ -91,19 +94,23 @@ namespace SmartMultiTap.Tests
                     {
                         Open(main, storage, "電力データ保存");
                         RsSave save = main.fRsSave;
-                        Ui.Field<RadioButton>(save, "radioButton_CURRENT").Checked = true;
-                        Ui.Field<DateTimePicker>(save, "DatePickerAgo").Value = time.Date;
-                        Ui.Field<DateTimePicker>(save, "TimePickerAgo").Value = time.AddMinutes(-1);
-                        Ui.Field<DateTimePicker>(save, "DatePicker").Value = time.Date;
-                        Ui.Field<DateTimePicker>(save, "TimePicker").Value = time.AddMinutes(1);
-                        using (Dialogs dialogs = new Dialogs(f => f.AcceptButton.PerformClick()))
+                        foreach (bool power in new[] { false, true })
                         {
-                            Ui.Field<Button>(save, "button_Save").PerformClick();
-                            Assert.Equal(new[] { "CSV保存しました" }, dialogs.Messages);
+                            DateTime from = power ? watt : time;
+                            Ui.Field<RadioButton>(save, power ? "radioButton_WATT" : "radioButton_CURRENT").Checked = true;
+                            Ui.Field<DateTimePicker>(save, "DatePickerAgo").Value = from.Date;
+                            Ui.Field<DateTimePicker>(save, "TimePickerAgo").Value = from.AddMinutes(-1);
+                            Ui.Field<DateTimePicker>(save, "DatePicker").Value = from.Date;
+                            Ui.Field<DateTimePicker>(save, "TimePicker").Value = from.AddMinutes(power ? 8 : 1);
+                            using (Dialogs dialogs = new Dialogs(f => f.AcceptButton.PerformClick()))
+                            {
+                                Ui.Field<Button>(save, "button_Save").PerformClick();
+                                Assert.Equal(new[] { "CSV保存しました" }, dialogs.Messages);
+                            }
+                            string file = Directory.GetFiles(folder, "*.csv").Single(f => !f.EndsWith("dummy.csv"));
+                            csv[(storage ? 1 : 0) + (power ? 2 : 0)] = File.ReadAllLines(file);
+                            File.Delete(file);
                         }
-                        string file = Directory.GetFiles(folder, "*.csv").Single(f => !f.EndsWith("dummy.csv"));
-                        csv[storage ? 1 : 0] = File.ReadAllLines(file);
-                        File.Delete(file);
                         main.treeView.SelectedNode = main.treeView.Nodes[0];
                     }
                 }
@@ -115,6 +122,9 @@ namespace SmartMultiTap.Tests
             });
             Assert.Contains(", 1.2,3.4,", string.Join("\n", csv[0]));
             Assert.Contains(", 1.201,3.401,", string.Join("\n", csv[1]));
+            // 700 and 350 mWh in 7 minutes: 6 W and 3 W.
+            foreach (int n in new[] { 2, 3 })
+                Assert.Contains(", 6,3,", string.Join("\n", csv[n]));
         }
 
         // J13: the peak per outlet over the chosen period, with its time, from the storage.
