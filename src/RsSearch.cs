@@ -481,7 +481,7 @@ namespace SmartMultiTap
                                 try
                                 {
                                     // These three failures end the search at once. Any other
-                                    // exception falls to the outer catch, which is silent.
+                                    // exception falls to the outer catch, which shows its message.
                                     client.query(ref transport);        //server側のqueryメソッドを呼び出す              
                                 }
                                 catch (EndpointNotFoundException ex)
@@ -567,7 +567,7 @@ namespace SmartMultiTap
                                                 string difference = (string)tempas;
                                                 // UInt32.Parse throws on empty, negative or decimal
                                                 // text, or text past UInt32.MaxValue. The outer
-                                                // catch then ends the whole search without a
+                                                // catch then ends the whole search and shows its
                                                 // message.
                                                 tempint = UInt32.Parse(difference);
                                                 if (radioButton_WATT.Checked || radioButton_POWER.Checked) //消費電力
@@ -669,15 +669,14 @@ namespace SmartMultiTap
                                                         if (tempwatt < 0) tempwatt = 0;  //差分０超(0未満０に補正)
                                                         difint = (UInt32)UInt32.Parse(difference);
                                                         difdouble = (Double)Double.Parse(difference);
-                                                        // Scales the counter difference to an hourly rate
-                                                        // from the minute field only, with integer division.
-                                                        // Readings 10 minutes apart with a difference of 50
-                                                        // give 50 * 6 = 300. A 7-minute gap gives a factor
-                                                        // of 8, not 8.57. From minute 55 to minute 5 the gap
-                                                        // counts as 10, and equal minutes count as a
-                                                        // 60-minute gap with a factor of 1.
-                                                        if (v_time.Minute > difTime.Minute) tempwatt *= ((UInt32)(60 / (UInt32)(v_time.Minute - difTime.Minute)));
-                                                        else tempwatt *= ((UInt32)(60 / (UInt32)(60 + v_time.Minute - difTime.Minute)));
+                                                        difint++; difdouble++;      //次の差分でも補正を戻すため
+                                                        // Scales the counter difference to an hourly rate:
+                                                        // 60 divided by the minutes between the two readings,
+                                                        // taken from their whole time difference, so a gap
+                                                        // across the hour or of an hour or more counts in
+                                                        // full. Readings 7 minutes apart with a difference of
+                                                        // 700 give 700 * 60 / 7 = 6000.
+                                                        tempwatt = tempwatt * 60 / (v_time - difTime).TotalMinutes;
 
                                                         if (maxwatt <= tempwatt) //比較して一番大きいものをmax,maxwattに格納する
                                                         {
@@ -701,6 +700,7 @@ namespace SmartMultiTap
                                     }//c_body != null
                                 }//transport ! = null
                             }//while
+                            client.Abort();     //接続の解放
                             // textBox is cleared for each outlet and filled only when a peak is
                             // found, so an outlet with no readings adds no row.
                             if (textBox.Text.Length != 0)
@@ -714,9 +714,11 @@ namespace SmartMultiTap
                             }
                         }//コンセント
                     }//タップ
+                textBox_Search.Text = "検索しました"; textBox_Search.Refresh();
             }
-            catch
+            catch (Exception ex)
             {
+                textBox_Search.Text = ex.Message;
             }
             finally
             {
@@ -724,7 +726,6 @@ namespace SmartMultiTap
                 ServicePointManager.Expect100Continue = tempBool;
 
                 Monitor.Exit(RsmainForm.syncObject);
-                textBox_Search.Text = "検索しました"; textBox_Search.Refresh();
                 RsSearch_EnableButton(true);
                 textBox.Text = allresult;
 

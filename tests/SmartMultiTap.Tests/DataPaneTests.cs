@@ -127,30 +127,48 @@ namespace SmartMultiTap.Tests
                 Assert.Contains(", 6,3,", string.Join("\n", csv[n]));
         }
 
-        // J13: the peak per outlet over the chosen period, with its time, from the storage.
+        // J13: the peak per outlet over the chosen period, with its time, from the storage; the peak
+        // of 消費電力 is the largest rise of total energy per hour over the minutes between two
+        // readings. A storage that does not answer is reported as such.
         [Fact]
         public void Search_pane_shows_the_peak_of_each_outlet()
         {
             DateTime first = new DateTime(2003, 6, 7, 8, 1, 0), second = first.AddMinutes(1);
+            DateTime watt = first.AddHours(2), watt2 = watt.AddMinutes(7);
             Seed("CURRENT", first, 1500, 2500);
             Seed("CURRENT", second, 900, 2700);
-            string[] rows = null;
+            Seed("POWER", watt, 4000, 1000);
+            Seed("POWER", watt2, 4700, 1350);
+            string[] rows = null, watts = null;
+            string status = null;
             Ui.Run(() =>
             {
                 RsMain main = Start();
                 Open(main, true, "最大値検索結果表示");
                 RsSearch search = main.fRsSearch;
-                Ui.Field<RadioButton>(search, "radioButton_CURRENT").Checked = true;
-                Ui.Field<DateTimePicker>(search, "DatePickerAgo").Value = first.Date;
-                Ui.Field<DateTimePicker>(search, "TimePickerAgo").Value = first.AddMinutes(-1);
-                Ui.Field<DateTimePicker>(search, "DatePicker").Value = first.Date;
-                Ui.Field<DateTimePicker>(search, "TimePicker").Value = second.AddMinutes(1);
-                Ui.Field<Button>(search, "button_Search").PerformClick();
-                rows = Ui.Field<ListView>(search, "RsList").Items.Cast<ListViewItem>()
-                    .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                Func<bool, DateTime, DateTime, string[]> find = (power, from, to) =>
+                {
+                    Ui.Field<RadioButton>(search, power ? "radioButton_WATT" : "radioButton_CURRENT").Checked = true;
+                    Ui.Field<DateTimePicker>(search, "DatePickerAgo").Value = from.Date;
+                    Ui.Field<DateTimePicker>(search, "TimePickerAgo").Value = from.AddMinutes(-1);
+                    Ui.Field<DateTimePicker>(search, "DatePicker").Value = to.Date;
+                    Ui.Field<DateTimePicker>(search, "TimePicker").Value = to.AddMinutes(1);
+                    Ui.Field<Button>(search, "button_Search").PerformClick();
+                    return Ui.Field<ListView>(search, "RsList").Items.Cast<ListViewItem>()
+                        .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                };
+                rows = find(false, first, second);
+                watts = find(true, watt, watt2);
+                Units.Write(Units.Unit1Address, "system/IEEE1888/HOST", "127.0.0.1:1", DateTime.Now);
+                find(true, watt, watt2);
+                status = Ui.Field<TextBox>(search, "textBox_Search").Text;
                 Done(main);
             });
             Assert.Equal(new[] { "0|1|コンセント1|" + first.ToString("g") + "|1.501", "0|2|コンセント2|" + second.ToString("g") + "|2.701" }, rows);
+            // 700 and 350 mWh in 7 minutes: 6 W and 3 W.
+            string span = "|" + watt.ToString("g") + "-" + watt2.ToString("g") + "|";
+            Assert.Equal(new[] { "0|1|コンセント1" + span + "6", "0|2|コンセント2" + span + "3" }, watts);
+            Assert.Equal("Storage IPアドレスが異なります", status);
         }
 
         // J11: the newest reading of the outlets chosen in 設定, for the item chosen from the right-click menu;
