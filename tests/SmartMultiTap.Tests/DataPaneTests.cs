@@ -71,16 +71,19 @@ namespace SmartMultiTap.Tests
             });
         }
 
-        // J15: the CSV of all outlets over the chosen period, from the unit and from the storage.
+        // J15: the CSV of all outlets over the chosen period, from the unit and from the storage;
+        // 消費電力 is the rise of total energy per hour over the minutes between two readings.
         [Fact]
         public void Save_pane_writes_the_readings_of_the_period_to_CSV()
         {
-            DateTime time = new DateTime(2003, 5, 6, 7, 8, 0);
+            DateTime time = new DateTime(2003, 5, 6, 7, 8, 0), watt = time.AddHours(2);
             Seed("CURRENT", time, 1200, 3400);
+            Seed("POWER", watt, 4000, 1000);
+            Seed("POWER", watt.AddMinutes(7), 4700, 1350);
             string folder = Path.Combine(Path.GetTempPath(), "smt-csv-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             string before = Environment.CurrentDirectory;
-            string[][] csv = new string[2][];
+            string[][] csv = new string[4][];
             Ui.Run(() =>
             {
                 RsMain main = Start();
@@ -91,19 +94,23 @@ namespace SmartMultiTap.Tests
                     {
                         Open(main, storage, "電力データ保存");
                         RsSave save = main.fRsSave;
-                        Ui.Field<RadioButton>(save, "radioButton_CURRENT").Checked = true;
-                        Ui.Field<DateTimePicker>(save, "DatePickerAgo").Value = time.Date;
-                        Ui.Field<DateTimePicker>(save, "TimePickerAgo").Value = time.AddMinutes(-1);
-                        Ui.Field<DateTimePicker>(save, "DatePicker").Value = time.Date;
-                        Ui.Field<DateTimePicker>(save, "TimePicker").Value = time.AddMinutes(1);
-                        using (Dialogs dialogs = new Dialogs(f => f.AcceptButton.PerformClick()))
+                        foreach (bool power in new[] { false, true })
                         {
-                            Ui.Field<Button>(save, "button_Save").PerformClick();
-                            Assert.Equal(new[] { "CSV保存しました" }, dialogs.Messages);
+                            DateTime from = power ? watt : time;
+                            Ui.Field<RadioButton>(save, power ? "radioButton_WATT" : "radioButton_CURRENT").Checked = true;
+                            Ui.Field<DateTimePicker>(save, "DatePickerAgo").Value = from.Date;
+                            Ui.Field<DateTimePicker>(save, "TimePickerAgo").Value = from.AddMinutes(-1);
+                            Ui.Field<DateTimePicker>(save, "DatePicker").Value = from.Date;
+                            Ui.Field<DateTimePicker>(save, "TimePicker").Value = from.AddMinutes(power ? 8 : 1);
+                            using (Dialogs dialogs = new Dialogs(f => f.AcceptButton.PerformClick()))
+                            {
+                                Ui.Field<Button>(save, "button_Save").PerformClick();
+                                Assert.Equal(new[] { "CSV保存しました" }, dialogs.Messages);
+                            }
+                            string file = Directory.GetFiles(folder, "*.csv").Single(f => !f.EndsWith("dummy.csv"));
+                            csv[(storage ? 1 : 0) + (power ? 2 : 0)] = File.ReadAllLines(file);
+                            File.Delete(file);
                         }
-                        string file = Directory.GetFiles(folder, "*.csv").Single(f => !f.EndsWith("dummy.csv"));
-                        csv[storage ? 1 : 0] = File.ReadAllLines(file);
-                        File.Delete(file);
                         main.treeView.SelectedNode = main.treeView.Nodes[0];
                     }
                 }
@@ -115,44 +122,77 @@ namespace SmartMultiTap.Tests
             });
             Assert.Contains(", 1.2,3.4,", string.Join("\n", csv[0]));
             Assert.Contains(", 1.201,3.401,", string.Join("\n", csv[1]));
+            // 700 and 350 mWh in 7 minutes: 6 W and 3 W.
+            foreach (int n in new[] { 2, 3 })
+                Assert.Contains(", 6,3,", string.Join("\n", csv[n]));
         }
 
-        // J13: the peak per outlet over the chosen period, with its time, from the storage.
+        // J13: the peak per outlet over the chosen period, with its time, from the storage; the peak
+        // of 消費電力 is the largest rise of total energy per hour over the minutes between two
+        // readings. A storage that does not answer is reported as such.
         [Fact]
         public void Search_pane_shows_the_peak_of_each_outlet()
         {
             DateTime first = new DateTime(2003, 6, 7, 8, 1, 0), second = first.AddMinutes(1);
+            DateTime watt = first.AddHours(2), watt2 = watt.AddMinutes(7);
             Seed("CURRENT", first, 1500, 2500);
             Seed("CURRENT", second, 900, 2700);
-            string[] rows = null;
+            Seed("POWER", watt, 4000, 1000);
+            Seed("POWER", watt2, 4700, 1350);
+            string[] rows = null, watts = null;
+            string status = null;
             Ui.Run(() =>
             {
                 RsMain main = Start();
                 Open(main, true, "最大値検索結果表示");
                 RsSearch search = main.fRsSearch;
-                Ui.Field<RadioButton>(search, "radioButton_CURRENT").Checked = true;
-                Ui.Field<DateTimePicker>(search, "DatePickerAgo").Value = first.Date;
-                Ui.Field<DateTimePicker>(search, "TimePickerAgo").Value = first.AddMinutes(-1);
-                Ui.Field<DateTimePicker>(search, "DatePicker").Value = first.Date;
-                Ui.Field<DateTimePicker>(search, "TimePicker").Value = second.AddMinutes(1);
-                Ui.Field<Button>(search, "button_Search").PerformClick();
-                rows = Ui.Field<ListView>(search, "RsList").Items.Cast<ListViewItem>()
-                    .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                Func<bool, DateTime, DateTime, string[]> find = (power, from, to) =>
+                {
+                    Ui.Field<RadioButton>(search, power ? "radioButton_WATT" : "radioButton_CURRENT").Checked = true;
+                    Ui.Field<DateTimePicker>(search, "DatePickerAgo").Value = from.Date;
+                    Ui.Field<DateTimePicker>(search, "TimePickerAgo").Value = from.AddMinutes(-1);
+                    Ui.Field<DateTimePicker>(search, "DatePicker").Value = to.Date;
+                    Ui.Field<DateTimePicker>(search, "TimePicker").Value = to.AddMinutes(1);
+                    Ui.Field<Button>(search, "button_Search").PerformClick();
+                    return Ui.Field<ListView>(search, "RsList").Items.Cast<ListViewItem>()
+                        .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                };
+                rows = find(false, first, second);
+                watts = find(true, watt, watt2);
+                Units.Write(Units.Unit1Address, "system/IEEE1888/HOST", "127.0.0.1:1", DateTime.Now);
+                find(true, watt, watt2);
+                status = Ui.Field<TextBox>(search, "textBox_Search").Text;
                 Done(main);
             });
             Assert.Equal(new[] { "0|1|コンセント1|" + first.ToString("g") + "|1.501", "0|2|コンセント2|" + second.ToString("g") + "|2.701" }, rows);
+            // 700 and 350 mWh in 7 minutes: 6 W and 3 W.
+            string span = "|" + watt.ToString("g") + "-" + watt2.ToString("g") + "|";
+            Assert.Equal(new[] { "0|1|コンセント1" + span + "6", "0|2|コンセント2" + span + "3" }, watts);
+            Assert.Equal("Storage IPアドレスが異なります", status);
         }
 
-        // J11: the newest reading of the outlets chosen in 設定, for the item chosen from the right-click menu.
+        // J11: the newest reading of the outlets chosen in 設定, for the item chosen from the right-click menu;
+        // 消費電力 is the rise of total energy per hour over the minutes since the reading before (here
+        // across the hour). 自動更新を許可する comes back checked when the pane is opened again.
         [Fact]
         public void Latest_data_pane_shows_the_newest_reading_of_the_chosen_outlets()
         {
-            DateTime time = new DateTime(2090, 1, 2, 3, 4, 0);
+            DateTime time = new DateTime(2090, 1, 2, 3, 4, 0), watt = time.AddMinutes(-6), watt2 = time.AddMinutes(1);
             Seed("CURRENT", time, 1100, 2200);
-            string[][] rows = new string[2][];
+            Seed("POWER", watt, 4000, 1000);
+            Seed("POWER", watt2, 4700, 1350);
+            string[][] rows = new string[4][];
+            bool auto = false;
             Ui.Run(() =>
             {
                 RsMain main = Start();
+                Func<RsNewData, string, string[]> show = (pane, item) =>
+                {
+                    Ui.Field<ToolStripMenuItem>(pane, item).PerformClick();
+                    Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Show").PerformClick();
+                    return Ui.Field<ListView>(pane, "RsList").Items.Cast<ListViewItem>()
+                        .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                };
                 foreach (bool storage in new[] { false, true })
                 {
                     Open(main, storage, "最新データ表示");
@@ -170,17 +210,29 @@ namespace SmartMultiTap.Tests
                         Ui.Field<Button>(pane, "button_setting").PerformClick();
                     }
                     Assert.Same(Ui.Field<ContextMenuStrip>(pane, "contextMenuStrip"), pane.ContextMenuStrip);
-                    Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Amp").PerformClick();
-                    Ui.Field<ToolStripMenuItem>(pane, "ToolStripMenuItem_Show").PerformClick();
-                    rows[storage ? 1 : 0] = Ui.Field<ListView>(pane, "RsList").Items.Cast<ListViewItem>()
-                        .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+                    rows[storage ? 1 : 0] = show(pane, "ToolStripMenuItem_Amp");
+                    rows[storage ? 3 : 2] = show(pane, "ToolStripMenuItem_WATT");
+                    Ui.Field<CheckBox>(pane, "checkBox_Auto").Checked = true;
                     main.treeView.SelectedNode = main.treeView.Nodes[0];
                 }
                 Done(main);
+                main = new RsMain();
+                main.Show();
+                Application.DoEvents();
+                if (main.treeView.Nodes.Count == 0) main.RsMain_Get_Tree();
+                Open(main, false, "最新データ表示");
+                auto = Ui.Field<CheckBox>(main.fRsNewData, "checkBox_Auto").Checked;
+                main.treeView.SelectedNode = main.treeView.Nodes[0];
+                main.Close();
             });
             string at = "|" + time.ToString("g") + "|";
             Assert.Equal(new[] { "電流(A)|0|1|コンセント1" + at + "1.1", "電流(A)|0|2|コンセント2" + at + "2.2" }, rows[0]);
             Assert.Equal(new[] { "電流(A)|0|1|コンセント1" + at + "1.101", "電流(A)|0|2|コンセント2" + at + "2.201" }, rows[1]);
+            // 700 and 350 mWh from 2:58 to 3:05: 6 W and 3 W.
+            string span = "|" + watt.ToString("g") + "-" + watt2.ToString("g") + "|";
+            foreach (int n in new[] { 2, 3 })
+                Assert.Equal(new[] { "消費電力(W)|0|1|コンセント1" + span + "6", "消費電力(W)|0|2|コンセント2" + span + "3" }, rows[n]);
+            Assert.True(auto);
         }
 
         // J11 総電力量 across a measuring stop: the unit counts again from zero after it, so a later
