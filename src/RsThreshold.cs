@@ -549,6 +549,13 @@ namespace SmartMultiTap
 				        {
 				            a.Endpoint.Address =
 				                new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+				            //Digest認証ユーザー名設定
+				            if(RsmainForm.DigestTime > DateTime.Now)
+				            {
+				                a.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+				                a.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+				                a.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+				            }
 				            break;
 				        }
 				        catch (UriFormatException e)

@@ -475,6 +475,13 @@ namespace SmartMultiTap
                     {
                         Uri uri = new Uri(RsmainForm.RsEndPointAdrs(SmaJointName));
                         client.Endpoint.Address = new EndpointAddress(uri);
+                        //認証確認
+                        if (RsmainForm.DigestTime > DateTime.Now)
+                        {
+                            client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                            client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                            client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                        }
                         break;
                     }
                     catch (System.UriFormatException exx)
@@ -951,6 +958,13 @@ namespace SmartMultiTap
                     {
                         Uri uri = new Uri(RsmainForm.RsEndPointAdrs(SmaJointName));
                         client.Endpoint.Address = new EndpointAddress(uri);
+                        //認証確認
+                        if (RsmainForm.DigestTime > DateTime.Now)
+                        {
+                            client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                            client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                            client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                        }
                         break;
                     }
                     catch (System.UriFormatException exx)
