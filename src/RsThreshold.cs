@@ -360,8 +360,8 @@ namespace SmartMultiTap
 								// TimeSpan(0, 0, n, 0) is n minutes. With the default 0,
 								// DigestTime equals now, so the new credentials are used only on
 								// the retry forced by fFound. A non-numeric entry makes int.Parse
-								// throw FormatException, which the outer catch takes, ending the
-								// save with no message.
+								// throw FormatException, which the outer catch shows, ending the
+								// save.
 								RsmainForm.DigestSpan = new TimeSpan(0, 0, int.Parse(PasswordCheck.textBox_Time.Text), 0);
 								RsmainForm.DigestUser = PasswordCheck.textBox_User.Text;
 								RsmainForm.DigestPass = PasswordCheck.textBox_Password1.Text;
@@ -397,9 +397,12 @@ namespace SmartMultiTap
 				// Re-reading after the write refreshes the list and edit controls from the strip.
 				RsThreshold_GetData();
 				textBox_Message_Threshold.Text = "設定完了";
+				// The unsaved-changes flag is cleared only once the save succeeded.
+				fChanged_Threshold = false;
 			}
-			catch
+			catch (Exception e)
 			{
+				textBox_Message_Threshold.Text = e.Message;
 			}
 			finally
 			{
@@ -408,8 +411,6 @@ namespace SmartMultiTap
 				System.Threading.Monitor.Exit(RsmainForm.syncObject);
 		
 				RsThreshold_EnableButton(true);
-				// The unsaved-changes flag is cleared whether the save succeeded or not.
-				fChanged_Threshold = false;
 			}
 		}
 	
@@ -1131,9 +1132,11 @@ namespace SmartMultiTap
 				// Re-read so the list shows the cleared rule.
 				RsThreshold_GetData();
 				textBox_Message_Threshold.Text = "削除完了";
+				fChanged_Threshold = false;
 			}
-			catch
+			catch (Exception e)
 			{
+				textBox_Message_Threshold.Text = e.Message;
 			}
 			finally
 			{
@@ -1142,7 +1145,6 @@ namespace SmartMultiTap
 				System.Threading.Monitor.Exit(RsmainForm.syncObject);
 		
 				RsThreshold_EnableButton(true);
-				fChanged_Threshold = false;
 			}
 		}
 

@@ -269,8 +269,8 @@ namespace SmartMultiTap
                             textBox_Message_Timer.Text = exx.Message;
                             textBox_Message_Timer.Text = "SmaJointにアクセスできません";
                             // Returning here still runs the finally block: the lock is released,
-                            // Expect100Continue restored, the buttons re-enabled and
-                            // fChanged_Timer cleared, although nothing was saved.
+                            // Expect100Continue restored and the buttons re-enabled;
+                            // fChanged_Timer stays set, as nothing was saved.
                             return;
                         }
                     }
@@ -356,8 +356,14 @@ namespace SmartMultiTap
                 // method's saved value for the outer finally.
                 RsTimer_GetData();
                 textBox_Message_Timer.Text = "設定完了";
+                // Cleared only once the save succeeded, so leaving after a failed save still
+                // asks for confirmation.
+                fChanged_Timer = false;
             }
-            catch { ;}
+            catch (Exception exx)
+            {
+                textBox_Message_Timer.Text = exx.Message;
+            }
             finally
             {
                 //Expect100を元に戻す
@@ -366,9 +372,6 @@ namespace SmartMultiTap
                 Monitor.Exit(RsmainForm.syncObject);
                 //ボタンコントロールを全て使用可に戻す
                 RsTimer_EnableButton(true);
-                // Cleared on every exit path, so closing the form after a failed save does not ask
-                // for confirmation.
-                fChanged_Timer = false;
             }
 
         }
@@ -1605,8 +1608,13 @@ namespace SmartMultiTap
                 // RsTimer_GetData shows --- for slots whose value starts with DELETE.
                 RsTimer_GetData();
                 textBox_Message_Timer.Text = "削除完了";
+                // Cleared only once the delete succeeded, as in RsTimer_SetData.
+                fChanged_Timer = false;
             }
-            catch { ;}
+            catch (Exception exx)
+            {
+                textBox_Message_Timer.Text = exx.Message;
+            }
             finally
             {
                 //Expect100を元に戻す
@@ -1615,8 +1623,6 @@ namespace SmartMultiTap
                 Monitor.Exit(RsmainForm.syncObject);
                 //ボタンコントロールを全て使用可に戻す
                 RsTimer_EnableButton(true);
-                // Cleared on every exit path, as in RsTimer_SetData.
-                fChanged_Timer = false;
             }
 
         }
