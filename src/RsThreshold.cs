@@ -377,8 +377,8 @@ namespace SmartMultiTap
 					}
 				}
 
-				// t now holds the reply. An error in its header is shown but does not stop the
-				// reload below.
+				// t now holds the reply. An error in its header is shown and ends the save, as the
+				// other error paths do.
 				if(t != null)
 				{
 					IEEE1888.header r = t.header;
@@ -390,13 +390,16 @@ namespace SmartMultiTap
 							string returnValueString = r.error.Value;
 							textBox_Message_Threshold.Text = returnValueString;
 							textBox_Message_Threshold.Text = "データがありません";
+							return;
 						}
 					}
 				}
 
 				// Re-reading after the write refreshes the list and edit controls from the strip.
+				// An error of that read stays shown in place of the completion message.
 				RsThreshold_GetData();
-				textBox_Message_Threshold.Text = "設定完了";
+				if (textBox_Message_Threshold.Text == "取得完了")
+					textBox_Message_Threshold.Text = "設定完了";
 				// The unsaved-changes flag is cleared only once the save succeeded.
 				fChanged_Threshold = false;
 			}
@@ -1125,13 +1128,15 @@ namespace SmartMultiTap
 							string returnValueString = r.error.Value;
 							textBox_Message_Threshold.Text = returnValueString;
 							textBox_Message_Threshold.Text = "データがありません";
+							return;
 						}
 					}
 				}
 
 				// Re-read so the list shows the cleared rule.
 				RsThreshold_GetData();
-				textBox_Message_Threshold.Text = "削除完了";
+				if (textBox_Message_Threshold.Text == "取得完了")
+					textBox_Message_Threshold.Text = "削除完了";
 				fChanged_Threshold = false;
 			}
 			catch (Exception e)

@@ -345,17 +345,21 @@ namespace SmartMultiTap
                             TempStr = theader.error.Value; //エラー内容
                             textBox_Message_Timer.Text = TempStr;//エラー内容
                             textBox_Message_Timer.Text = "データがありません";
+                            return;
                         }
                     }
 
                 }
 
-                // Reload so the list shows what the device now holds. This runs even after a
-                // header error, and the status is then set to 設定完了. RsTimer_GetData saves and
+                // Reload so the list shows what the device now holds. An error of that read stays
+                // shown in place of 設定完了. RsTimer_GetData saves and
                 // restores Expect100Continue and the lock around its own work, leaving this
                 // method's saved value for the outer finally.
                 RsTimer_GetData();
-                textBox_Message_Timer.Text = "設定完了";
+                if (textBox_Message_Timer.Text == "取得完了")
+                {
+                    textBox_Message_Timer.Text = "設定完了";
+                }
                 // Cleared only once the save succeeded, so leaving after a failed save still
                 // asks for confirmation.
                 fChanged_Timer = false;
@@ -1600,6 +1604,7 @@ namespace SmartMultiTap
                             TempStr = theader.error.Value; //エラー内容
                             textBox_Message_Timer.Text = TempStr;//エラー内容
                             textBox_Message_Timer.Text = "データがありません";
+                            return;
                         }
                     }
 
@@ -1607,7 +1612,10 @@ namespace SmartMultiTap
 
                 // RsTimer_GetData shows --- for slots whose value starts with DELETE.
                 RsTimer_GetData();
-                textBox_Message_Timer.Text = "削除完了";
+                if (textBox_Message_Timer.Text == "取得完了")
+                {
+                    textBox_Message_Timer.Text = "削除完了";
+                }
                 // Cleared only once the delete succeeded, as in RsTimer_SetData.
                 fChanged_Timer = false;
             }
