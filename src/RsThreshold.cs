@@ -917,8 +917,9 @@ namespace SmartMultiTap
 				// bars.
 				RsThreshold_SetProgressBar();
 			}
-			catch
+			catch (Exception e)
 			{
+				textBox_Message_Threshold.Text = e.Message;
 			}
 			finally
 			{

@@ -1386,7 +1386,10 @@ namespace SmartMultiTap
 //-----------------------------------------------------------------------------------
                 textBox_Message_Timer.Text = "取得完了";
             }
-            catch { ;}
+            catch (Exception exx)
+            {
+                textBox_Message_Timer.Text = exx.Message;
+            }
             finally
             {
                 //Expect100を元に戻す

@@ -327,6 +327,19 @@ namespace SmartMultiTap.Tests
                 deleted = Units.Read(Units.Unit1Address, "Tap/1/THRESHOLD/13/CONFIG");
                 Assert.False(Ui.Field<CheckBox>(pane, "checkBox_Mail").Checked);
 
+                // A rule that lists its outlets where the mask belongs: 取得 shows the read's error,
+                // and 設定 and 削除 keep it, as their reload meets the same rule.
+                Units.Write(Units.Unit1Address, "Tap/1/THRESHOLD/15/SWITCH", "1,3", DateTime.Now);
+                Click(pane, "button_Get");
+                string error = Text(pane, "textBox_Message_Threshold");
+                Assert.NotEqual("取得中", error);
+                Assert.NotEqual("取得完了", error);
+                Click(pane, "button_Set");
+                Assert.Equal(error, Text(pane, "textBox_Message_Threshold"));
+                Click(pane, "button_Delete");
+                Assert.Equal(error, Text(pane, "textBox_Message_Threshold"));
+                Units.Write(Units.Unit1Address, "Tap/1/THRESHOLD/15/SWITCH", "0", DateTime.Now);
+
                 Click(pane, "button_Trap");
                 Assert.True(main.fRsSmaJointNetWork.Visible);
                 Assert.Equal("ネットワーク", main.treeView.SelectedNode.Text);
@@ -393,6 +406,19 @@ namespace SmartMultiTap.Tests
                 Click(pane, "button_Delete");
                 Assert.Equal("削除完了", Text(pane, "textBox_Message_Timer"));
                 deleted = Units.Read(Units.Unit1Address, "Tap/1/Outlet/3/TIMER/5/CONFIG");
+
+                // A slot that names its days where the day mask belongs: reading the list shows the
+                // read's error, and 設定 and 削除 of timer 4 keep it, as their reload meets the same slot.
+                Units.Write(Units.Unit1Address, "Tap/1/Outlet/3/TIMER/7/CONFIG", "ENABLE,ON,EVERY,07:30,MON", DateTime.Now);
+                Ui.Field<ComboBox>(pane, "RsTimerNo").SelectedIndex = 3;
+                string error = Text(pane, "textBox_Message_Timer");
+                Assert.NotEqual("取得中", error);
+                Assert.NotEqual("取得完了", error);
+                Click(pane, "button_Set");
+                Assert.Equal(error, Text(pane, "textBox_Message_Timer"));
+                Click(pane, "button_Delete");
+                Assert.Equal(error, Text(pane, "textBox_Message_Timer"));
+                Units.Write(Units.Unit1Address, "Tap/1/Outlet/3/TIMER/7/CONFIG", "DELETE,OFF", DateTime.Now);
                 Ui.Field<CheckBox>(pane, "checkBox_Sunday").Checked = true;
                 LeaveAsks(main, pane);
                 main.Close();
