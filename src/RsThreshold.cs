@@ -360,8 +360,8 @@ namespace SmartMultiTap
 								// TimeSpan(0, 0, n, 0) is n minutes. With the default 0,
 								// DigestTime equals now, so the new credentials are used only on
 								// the retry forced by fFound. A non-numeric entry makes int.Parse
-								// throw FormatException, which the outer catch takes, ending the
-								// save with no message.
+								// throw FormatException, which the outer catch shows, ending the
+								// save.
 								RsmainForm.DigestSpan = new TimeSpan(0, 0, int.Parse(PasswordCheck.textBox_Time.Text), 0);
 								RsmainForm.DigestUser = PasswordCheck.textBox_User.Text;
 								RsmainForm.DigestPass = PasswordCheck.textBox_Password1.Text;
@@ -377,8 +377,8 @@ namespace SmartMultiTap
 					}
 				}
 
-				// t now holds the reply. An error in its header is shown but does not stop the
-				// reload below.
+				// t now holds the reply. An error in its header is shown and ends the save, as the
+				// other error paths do.
 				if(t != null)
 				{
 					IEEE1888.header r = t.header;
@@ -390,16 +390,22 @@ namespace SmartMultiTap
 							string returnValueString = r.error.Value;
 							textBox_Message_Threshold.Text = returnValueString;
 							textBox_Message_Threshold.Text = "データがありません";
+							return;
 						}
 					}
 				}
 
 				// Re-reading after the write refreshes the list and edit controls from the strip.
+				// An error of that read stays shown in place of the completion message.
 				RsThreshold_GetData();
-				textBox_Message_Threshold.Text = "設定完了";
+				if (textBox_Message_Threshold.Text == "取得完了")
+					textBox_Message_Threshold.Text = "設定完了";
+				// The unsaved-changes flag is cleared only once the save succeeded.
+				fChanged_Threshold = false;
 			}
-			catch
+			catch (Exception e)
 			{
+				textBox_Message_Threshold.Text = e.Message;
 			}
 			finally
 			{
@@ -408,8 +414,6 @@ namespace SmartMultiTap
 				System.Threading.Monitor.Exit(RsmainForm.syncObject);
 		
 				RsThreshold_EnableButton(true);
-				// The unsaved-changes flag is cleared whether the save succeeded or not.
-				fChanged_Threshold = false;
 			}
 		}
 	
@@ -549,6 +553,13 @@ namespace SmartMultiTap
 				        {
 				            a.Endpoint.Address =
 				                new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+				            //Digest認証ユーザー名設定
+				            if(RsmainForm.DigestTime > DateTime.Now)
+				            {
+				                a.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+				                a.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+				                a.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+				            }
 				            break;
 				        }
 				        catch (UriFormatException e)
@@ -906,8 +917,9 @@ namespace SmartMultiTap
 				// bars.
 				RsThreshold_SetProgressBar();
 			}
-			catch
+			catch (Exception e)
 			{
+				textBox_Message_Threshold.Text = e.Message;
 			}
 			finally
 			{
@@ -1117,16 +1129,20 @@ namespace SmartMultiTap
 							string returnValueString = r.error.Value;
 							textBox_Message_Threshold.Text = returnValueString;
 							textBox_Message_Threshold.Text = "データがありません";
+							return;
 						}
 					}
 				}
 
 				// Re-read so the list shows the cleared rule.
 				RsThreshold_GetData();
-				textBox_Message_Threshold.Text = "削除完了";
+				if (textBox_Message_Threshold.Text == "取得完了")
+					textBox_Message_Threshold.Text = "削除完了";
+				fChanged_Threshold = false;
 			}
-			catch
+			catch (Exception e)
 			{
+				textBox_Message_Threshold.Text = e.Message;
 			}
 			finally
 			{
@@ -1135,7 +1151,6 @@ namespace SmartMultiTap
 				System.Threading.Monitor.Exit(RsmainForm.syncObject);
 		
 				RsThreshold_EnableButton(true);
-				fChanged_Threshold = false;
 			}
 		}
 

@@ -269,8 +269,8 @@ namespace SmartMultiTap
                             textBox_Message_Timer.Text = exx.Message;
                             textBox_Message_Timer.Text = "SmaJointにアクセスできません";
                             // Returning here still runs the finally block: the lock is released,
-                            // Expect100Continue restored, the buttons re-enabled and
-                            // fChanged_Timer cleared, although nothing was saved.
+                            // Expect100Continue restored and the buttons re-enabled;
+                            // fChanged_Timer stays set, as nothing was saved.
                             return;
                         }
                     }
@@ -345,19 +345,29 @@ namespace SmartMultiTap
                             TempStr = theader.error.Value; //エラー内容
                             textBox_Message_Timer.Text = TempStr;//エラー内容
                             textBox_Message_Timer.Text = "データがありません";
+                            return;
                         }
                     }
 
                 }
 
-                // Reload so the list shows what the device now holds. This runs even after a
-                // header error, and the status is then set to 設定完了. RsTimer_GetData saves and
+                // Reload so the list shows what the device now holds. An error of that read stays
+                // shown in place of 設定完了. RsTimer_GetData saves and
                 // restores Expect100Continue and the lock around its own work, leaving this
                 // method's saved value for the outer finally.
                 RsTimer_GetData();
-                textBox_Message_Timer.Text = "設定完了";
+                if (textBox_Message_Timer.Text == "取得完了")
+                {
+                    textBox_Message_Timer.Text = "設定完了";
+                }
+                // Cleared only once the save succeeded, so leaving after a failed save still
+                // asks for confirmation.
+                fChanged_Timer = false;
             }
-            catch { ;}
+            catch (Exception exx)
+            {
+                textBox_Message_Timer.Text = exx.Message;
+            }
             finally
             {
                 //Expect100を元に戻す
@@ -366,9 +376,6 @@ namespace SmartMultiTap
                 Monitor.Exit(RsmainForm.syncObject);
                 //ボタンコントロールを全て使用可に戻す
                 RsTimer_EnableButton(true);
-                // Cleared on every exit path, so closing the form after a failed save does not ask
-                // for confirmation.
-                fChanged_Timer = false;
             }
 
         }
@@ -475,6 +482,13 @@ namespace SmartMultiTap
                     {
                         Uri uri = new Uri(RsmainForm.RsEndPointAdrs(SmaJointName));
                         client.Endpoint.Address = new EndpointAddress(uri);
+                        //認証確認
+                        if (RsmainForm.DigestTime > DateTime.Now)
+                        {
+                            client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                            client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                            client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                        }
                         break;
                     }
                     catch (System.UriFormatException exx)
@@ -951,6 +965,13 @@ namespace SmartMultiTap
                     {
                         Uri uri = new Uri(RsmainForm.RsEndPointAdrs(SmaJointName));
                         client.Endpoint.Address = new EndpointAddress(uri);
+                        //認証確認
+                        if (RsmainForm.DigestTime > DateTime.Now)
+                        {
+                            client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                            client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                            client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                        }
                         break;
                     }
                     catch (System.UriFormatException exx)
@@ -1365,7 +1386,10 @@ namespace SmartMultiTap
 //-----------------------------------------------------------------------------------
                 textBox_Message_Timer.Text = "取得完了";
             }
-            catch { ;}
+            catch (Exception exx)
+            {
+                textBox_Message_Timer.Text = exx.Message;
+            }
             finally
             {
                 //Expect100を元に戻す
@@ -1583,6 +1607,7 @@ namespace SmartMultiTap
                             TempStr = theader.error.Value; //エラー内容
                             textBox_Message_Timer.Text = TempStr;//エラー内容
                             textBox_Message_Timer.Text = "データがありません";
+                            return;
                         }
                     }
 
@@ -1590,9 +1615,17 @@ namespace SmartMultiTap
 
                 // RsTimer_GetData shows --- for slots whose value starts with DELETE.
                 RsTimer_GetData();
-                textBox_Message_Timer.Text = "削除完了";
+                if (textBox_Message_Timer.Text == "取得完了")
+                {
+                    textBox_Message_Timer.Text = "削除完了";
+                }
+                // Cleared only once the delete succeeded, as in RsTimer_SetData.
+                fChanged_Timer = false;
             }
-            catch { ;}
+            catch (Exception exx)
+            {
+                textBox_Message_Timer.Text = exx.Message;
+            }
             finally
             {
                 //Expect100を元に戻す
@@ -1601,8 +1634,6 @@ namespace SmartMultiTap
                 Monitor.Exit(RsmainForm.syncObject);
                 //ボタンコントロールを全て使用可に戻す
                 RsTimer_EnableButton(true);
-                // Cleared on every exit path, as in RsTimer_SetData.
-                fChanged_Timer = false;
             }
 
         }
