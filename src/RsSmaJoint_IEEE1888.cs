@@ -213,6 +213,10 @@ namespace SmartMultiTap
 						this.textBox_Message_IEEE1888.Text = "パスワードを正しく入力してください";
 						return;
 					}
+					finally
+					{
+						fiapserviceSoapClient.Abort();
+					}
 				}
 				
 				// An error header in the reply ends the method without the completion message.
@@ -233,8 +237,9 @@ namespace SmartMultiTap
 				}
 				this.textBox_Message_IEEE1888.Text = "設定完了";
 			}
-			catch
+			catch (Exception ex)
 			{
+				this.textBox_Message_IEEE1888.Text = ex.Message;
 			}
 			finally
 			{
@@ -257,6 +262,7 @@ namespace SmartMultiTap
 			bool expect100Continue;
 			bool flag = false;
 			int num4 = 0;
+			SmartMultiTap.IEEE1888.FIAPServiceSoapClient fiapserviceSoapClient = null;
 			this.RsSmaJoint_IEEE1888_EnableButton(false);
 			this.RsmainForm.TimerLabelShow(true);
 			expect100Continue = true;
@@ -283,8 +289,8 @@ namespace SmartMultiTap
 				query.key[3] = new SmartMultiTap.IEEE1888.key();
 				query.key[3].attrName = SmartMultiTap.IEEE1888.attrNameType.time;
 				query.key[3].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/IEEE1888/PREFIX";
-				// One client serves every page of the query.
-				SmartMultiTap.IEEE1888.FIAPServiceSoapClient fiapserviceSoapClient = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
+				// One client serves every page of the query. finally releases it.
+				fiapserviceSoapClient = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
 				while (true)
 				{
 					try
@@ -303,6 +309,15 @@ namespace SmartMultiTap
 						this.textBox_Message_IEEE1888.Text = "SmaJointにアクセスできません";
 						return;
 					}
+				}
+				// The cached digest credentials go on the client as in SetData while their period
+				// has not ended.
+				if (this.RsmainForm.DigestTime > DateTime.Now)
+				{
+					fiapserviceSoapClient.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
+					fiapserviceSoapClient.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
+					fiapserviceSoapClient.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+					this.RsmainForm.DigestTime = DateTime.Now + this.RsmainForm.DigestSpan;
 				}
 				num3 = 0;
 				flag = false;
@@ -413,8 +428,9 @@ namespace SmartMultiTap
 				}
 				this.textBox_Message_IEEE1888.Text = "取得完了";
 			}
-			catch
+			catch (Exception ex)
 			{
+				this.textBox_Message_IEEE1888.Text = ex.Message;
 			}
 			finally
 			{
@@ -423,6 +439,10 @@ namespace SmartMultiTap
 				this.RsSmaJoint_IEEE1888_EnableButton(true);
 				this.fChanged_IEEE1888 = false;
 				this.RsmainForm.TimerLabelShow(false);
+				if (fiapserviceSoapClient != null)
+				{
+					fiapserviceSoapClient.Abort();
+				}
 			}
 		}
 		

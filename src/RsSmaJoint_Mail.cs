@@ -658,6 +658,10 @@ namespace SmartMultiTap
 						this.textBox_Message_SMTP.Text = "パスワードを正しく入力してください";
 						return;
 					}
+					finally
+					{
+						IEEE1888Client.Abort();
+					}
 				}
 				//***エラーの確認
 				if (IEEE1888Transport != null)
@@ -679,6 +683,10 @@ namespace SmartMultiTap
 					}
 				}
 				this.textBox_Message_SMTP.Text = "設定完了";
+			}
+			catch (Exception ex)
+			{
+				this.textBox_Message_SMTP.Text = ex.Message;
 			}
 			finally
 			{
@@ -702,6 +710,7 @@ namespace SmartMultiTap
 			bool fFinish;
 			bool fExpect100Continue;
 			int iPassCnt;
+			IEEE1888.FIAPServiceSoapClient IEEE1888Client = null;
 			this.RsSmaJoint_Mail_EnableButton(false);
 			this.RsmainForm.TimerLabelShow(true);
 			fExpect100Continue = true;
@@ -736,7 +745,7 @@ namespace SmartMultiTap
 				IEEE1888Query.key[4].attrName = IEEE1888.attrNameType.time;
 				IEEE1888Query.key[4].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/SMTP/PASS";
 				//***データの取得
-				IEEE1888.FIAPServiceSoapClient IEEE1888Client = new IEEE1888.FIAPServiceSoapClient();
+				IEEE1888Client = new IEEE1888.FIAPServiceSoapClient();
 				iAux = 0;
 				while (true)
 				{
@@ -758,6 +767,15 @@ namespace SmartMultiTap
 						this.textBox_Message_SMTP.Text = "SmaJointにアクセスできません";
 						return;
 					}
+				}
+				// The cached digest credentials go on the client as in the set methods while the
+				// window in RsmainForm is still open.
+				if (this.RsmainForm.DigestTime > DateTime.Now)
+				{
+					IEEE1888Client.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
+					IEEE1888Client.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
+					IEEE1888Client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+					this.RsmainForm.DigestTime = DateTime.Now + this.RsmainForm.DigestSpan;
 				}
 				iPassCnt = 0;
 				fFinish = false;
@@ -882,8 +900,9 @@ namespace SmartMultiTap
 				}
 				this.textBox_Message_SMTP.Text = "取得完了";
 			}
-			catch
+			catch (Exception ex)
 			{
+				this.textBox_Message_SMTP.Text = ex.Message;
 			}
 			finally
 			{
@@ -895,6 +914,10 @@ namespace SmartMultiTap
 				// from counting as unsaved edits when the form closes.
 				this.fChanged_SMTP = false;
 				this.RsmainForm.TimerLabelShow(false);
+				if (IEEE1888Client != null)
+				{
+					IEEE1888Client.Abort();
+				}
 			}
 		}
 		//**********************************************************************
@@ -1039,6 +1062,10 @@ namespace SmartMultiTap
 						this.textBox_Message_Mail.Text = "パスワードを正しく入力してください";
 						return;
 					}
+					finally
+					{
+						IEEE1888Client.Abort();
+					}
 				}
 				//***エラーの確認
 				if (IEEE1888Transport != null)
@@ -1059,8 +1086,9 @@ namespace SmartMultiTap
 				}
 				this.textBox_Message_Mail.Text = "設定完了";
 			}
-			catch
+			catch (Exception ex)
 			{
+				this.textBox_Message_Mail.Text = ex.Message;
 			}
 			finally
 			{
@@ -1082,6 +1110,7 @@ namespace SmartMultiTap
 			bool fFinish;
 			bool fExpect100Continue;
 			int iPassCnt;
+			IEEE1888.FIAPServiceSoapClient IEEE1888Client = null;
 			this.RsSmaJoint_Mail_EnableButton(false);
 			fExpect100Continue = true;
 			this.textBox_Message_Mail.Text = "取得";
@@ -1114,7 +1143,7 @@ namespace SmartMultiTap
 				IEEE1888Query.key[5].attrName = IEEE1888.attrNameType.time;
 				IEEE1888Query.key[5].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/SMTP/SENDER";
 				//***データの取得
-				IEEE1888.FIAPServiceSoapClient IEEE1888Client = new IEEE1888.FIAPServiceSoapClient();
+				IEEE1888Client = new IEEE1888.FIAPServiceSoapClient();
 				iAux = 0;
 				while (true)
 				{
@@ -1134,6 +1163,15 @@ namespace SmartMultiTap
 						this.textBox_Message_Mail.Text = "SmaJointにアクセスできません";
 						return;
 					}
+				}
+				// The cached digest credentials go on the client as in the set methods while the
+				// window in RsmainForm is still open.
+				if (this.RsmainForm.DigestTime > DateTime.Now)
+				{
+					IEEE1888Client.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
+					IEEE1888Client.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
+					IEEE1888Client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+					this.RsmainForm.DigestTime = DateTime.Now + this.RsmainForm.DigestSpan;
 				}
 				iPassCnt = 0;
 				fFinish = false;
@@ -1239,8 +1277,9 @@ namespace SmartMultiTap
 				}
 				this.textBox_Message_Mail.Text = "取得完了";
 			}
-			catch
+			catch (Exception ex)
 			{
+				this.textBox_Message_Mail.Text = ex.Message;
 			}
 			finally
 			{
@@ -1250,6 +1289,10 @@ namespace SmartMultiTap
 				// Cleared after the boxes are filled, because their TextChanged handlers have just
 				// set it.
 				this.fChanged_Mail = false;
+				if (IEEE1888Client != null)
+				{
+					IEEE1888Client.Abort();
+				}
 			}
 		}
 		private void RsSmaJoint_Mail_Load(object sender, EventArgs e)
@@ -1421,6 +1464,10 @@ namespace SmartMultiTap
 						this.textBox_Message_Mail.Text = "パスワードを正しく入力してください";
 						return;
 					}
+					finally
+					{
+						IEEE1888Client.Abort();
+					}
 				}
 				//***エラーの確認
 				if (IEEE1888Transport != null)
@@ -1441,8 +1488,9 @@ namespace SmartMultiTap
 				}
 				this.textBox_Message_Mail.Text = "Testメール完了";
 			}
-			catch
+			catch (Exception ex)
 			{
+				this.textBox_Message_Mail.Text = ex.Message;
 			}
 			finally
 			{

@@ -309,6 +309,10 @@ namespace SmartMultiTap
                         textBox_Message_Measure.Text = "パスワードを正しく入力してください";
                         return;
                     }
+                    finally
+                    {
+                        proxy.Abort();
+                    }
                 }
 
                 //-------------------------------
@@ -334,8 +338,9 @@ namespace SmartMultiTap
 
                 textBox_Message_Measure.Text = "設定完了";
             }
-            catch
+            catch (Exception ex)
             {
+                textBox_Message_Measure.Text = ex.Message;
             }
             finally
             {
@@ -369,6 +374,7 @@ namespace SmartMultiTap
             bool fBack;
             bool fRetry = false;
             int RetryLoop = 0;
+            IEEE1888.FIAPServiceSoapClient proxy = null;
 
             //---------------------------
             //  ボタンを無効にする
@@ -417,7 +423,7 @@ namespace SmartMultiTap
                 //-------------------------------------------------------------
                 //  SmaJoint　データセット
                 //-------------------------------------------------------------
-                IEEE1888.FIAPServiceSoapClient proxy = new IEEE1888.FIAPServiceSoapClient();
+                proxy = new IEEE1888.FIAPServiceSoapClient();
 
                 //-------------------------------
                 //  URL設定
@@ -444,6 +450,15 @@ namespace SmartMultiTap
                             return;
                         }
                     }
+                }
+                // The cached digest credentials go on the query client as in SetData while their
+                // window is still open.
+                if (RsmainForm.DigestTime > System.DateTime.Now)
+                {
+                    proxy.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                    proxy.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                    proxy.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                    RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
                 }
                                
                 int iPos = 0;
@@ -641,8 +656,9 @@ namespace SmartMultiTap
                 textBox_Message_Measure.Text = "取得完了";
 
             }
-            catch
+            catch (Exception ex)
             {
+                textBox_Message_Measure.Text = ex.Message;
             }
             finally
             {
@@ -666,6 +682,10 @@ namespace SmartMultiTap
                 // change when the form closes.
                 fChanged_Measure = false;
                 RsmainForm.TimerLabelShow(false);
+                if (proxy != null)
+                {
+                    proxy.Abort();
+                }
             }
         }
 

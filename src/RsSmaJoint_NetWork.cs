@@ -215,6 +215,10 @@ namespace SmartMultiTap
                         this.textBox_Message_NetWork.Text = "パスワードを正しく入力してください";
                         return;
                     }
+                    finally
+                    {
+                        socket.Abort();
+                    }
                 }
                 // A header error means the device answered but refused the request.
                 if (stMessage != null)
@@ -241,8 +245,9 @@ namespace SmartMultiTap
                 this.textBox_Message_NetWork.Text = "設定完了";
 
             }
-            catch
+            catch (Exception ex)
             {
+                this.textBox_Message_NetWork.Text = ex.Message;
             }
             finally
             {
@@ -266,6 +271,7 @@ namespace SmartMultiTap
             bool bExpect;
             bool Cursor=false;
             int retry_count = 0;
+            FIAPServiceSoapClient socket = null;
 
             RsSmaJoint_NetWork_EnableButton(false);
             RsmainForm.TimerLabelShow(true);
@@ -275,17 +281,17 @@ namespace SmartMultiTap
             // CreateSubKey also creates the key when reading, so the first look at a new device
             // leaves an empty key.
             RegistryKey RsReadKey = Registry.CurrentUser.CreateSubKey(sReg);
+            // Null when no file was stored. Path.GetFileName passes null through and the box shows
+            // empty. The box is filled before the tick below, whose handler warns when it is empty.
+            this.MusicFileNmae = (String)RsReadKey.GetValue("RsMusicFile");
+            this.textBox_Music.Text = Path.GetFileName(this.MusicFileNmae);
+
             // A missing value comes back null, and Convert.ToBoolean(null) is false, so a new
             // device starts unchecked.
             if (Convert.ToBoolean(RsReadKey.GetValue("RsMusic")) == false)
                 this.checkBox_Music.Checked = false;
             else
                 this.checkBox_Music.Checked = true;
-
-            // Null when no file was stored. Path.GetFileName passes null through and the box shows
-            // empty.
-            this.MusicFileNmae = (String)RsReadKey.GetValue("RsMusicFile");
-            this.textBox_Music.Text = Path.GetFileName(this.MusicFileNmae);
             RsReadKey.Close();
 
             bExpect = true;
@@ -336,8 +342,8 @@ namespace SmartMultiTap
                 query.key[7].attrName = attrNameType.time;
                 query.key[7].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/MAC";
  
-                // One client serves all pages; this path never attaches digest credentials.
-                FIAPServiceSoapClient socket = new FIAPServiceSoapClient();
+                // One client serves all pages; finally releases it.
+                socket = new FIAPServiceSoapClient();
                 while (true)
                 {
                     try
@@ -356,6 +362,15 @@ namespace SmartMultiTap
                         this.textBox_Message_NetWork.Text = "SmaJointにアクセスできません";
                         return;
                     }
+                }
+                // The cached digest credentials go on the client as in SetData while their period
+                // is still running.
+                if (this.RsmainForm.DigestTime > DateTime.Now)
+                {
+                    socket.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
+                    socket.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
+                    socket.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+                    this.RsmainForm.DigestTime = DateTime.Now + this.RsmainForm.DigestSpan;
                 }
 
                 // k counts values across every point of every page, and the switch maps them to
@@ -481,8 +496,9 @@ namespace SmartMultiTap
 
                 this.textBox_Message_NetWork.Text = "取得完了";
             }
-            catch
+            catch (Exception ex)
             {
+                this.textBox_Message_NetWork.Text = ex.Message;
             }
             finally
             {
@@ -493,6 +509,10 @@ namespace SmartMultiTap
                 this.fChanged_NetWork = false;
 
                 RsmainForm.TimerLabelShow(false);
+                if (socket != null)
+                {
+                    socket.Abort();
+                }
 
             }
        }
@@ -712,6 +732,10 @@ namespace SmartMultiTap
                         this.textBox_Message_NetWork.Text = "パスワードを正しく入力してください";
                         return;
                     }
+                    finally
+                    {
+                        socket.Abort();
+                    }
                 }
                 if (stMessage != null)
                 {
@@ -736,8 +760,9 @@ namespace SmartMultiTap
 
                 this.textBox_Message_NetWork.Text = "Test SNMP完了";
             }
-            catch
+            catch (Exception ex)
             {
+                this.textBox_Message_NetWork.Text = ex.Message;
             }
             finally
             {

@@ -258,6 +258,10 @@ namespace SmartMultiTap
                         this.textBox_Message_NTP.Text = "パスワードを正しく入力してください";
                         return;
                     }
+                    finally
+                    {
+                        Proxy.Abort();
+                    }
                 }
                 //通信を行い、通信結果の処理を行う。
                 if (transport != null)
@@ -281,8 +285,9 @@ namespace SmartMultiTap
                 }
                 this.textBox_Message_NTP.Text = "設定完了";
             }
-            catch
+            catch (Exception ex)
             {
+                this.textBox_Message_NTP.Text = ex.Message;
             }
             finally
             {
@@ -305,6 +310,7 @@ namespace SmartMultiTap
             bool   oldval;
             bool   fCompleted = false;
             int    Err_Counter = 0;
+            IEEE1888.FIAPServiceSoapClient Login = null;
 
             string[] PointAttr;
 
@@ -342,7 +348,7 @@ namespace SmartMultiTap
                 }
 
                 //network通信
-                IEEE1888.FIAPServiceSoapClient Login = new IEEE1888.FIAPServiceSoapClient();
+                Login = new IEEE1888.FIAPServiceSoapClient();
                 // Only building the address is retried, up to three attempts. The query itself is
                 // not repeated after a failure.
                 while (true)
@@ -363,6 +369,15 @@ namespace SmartMultiTap
                         this.textBox_Message_NTP.Text = "SmaJointにアクセスできません";
                         return;
                     }
+                }
+                // The cached credentials go on the client as in the set methods while
+                // RsmainForm.DigestTime lies ahead.
+                if (RsmainForm.DigestTime > DateTime.Now)
+                {
+                    Login.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                    Login.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                    Login.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                    RsmainForm.DigestTime = DateTime.Now + RsmainForm.DigestSpan;
                 }
                 j = 0;
                 fCompleted = false;
@@ -472,8 +487,8 @@ namespace SmartMultiTap
                                             // which holds 93 entries, 0 to 92. A value outside
                                             // that range, or one that is not a number, throws
                                             // here. The read then ends in the outer catch, with
-                                            // any later values unapplied and the message left at
-                                            // "取得".
+                                            // any later values unapplied and the error shown in
+                                            // the message box.
                                             this.comboBox_Timezone.SelectedIndex = Int16.Parse(PointAttr[1]);
                                             break;
                                         default:
@@ -488,8 +503,9 @@ namespace SmartMultiTap
                 this.textBox_Message_NTP.Text = "取得完了";
             }
 
-            catch
+            catch (Exception ex)
             {
+                this.textBox_Message_NTP.Text = ex.Message;
             }
             finally
             {
@@ -498,6 +514,10 @@ namespace SmartMultiTap
                 RsSmaJoint_Time_EnableButton(true);
                 this.fChanged_NTP = false;
                 RsmainForm.TimerLabelShow(false);
+                if (Login != null)
+                {
+                    Login.Abort();
+                }
             }
         }
 
@@ -637,6 +657,10 @@ namespace SmartMultiTap
                         this.textBox_Message_Time.Text = "パスワードを正しく入力してください";
                         return;
                     }
+                    finally
+                    {
+                        Proxy.Abort();
+                    }
                 }
                 //通信を行い、通信結果の処理を行う。
                 if (transport != null)
@@ -658,8 +682,9 @@ namespace SmartMultiTap
                 }
                 textBox_Message_Time.Text = "設定完了";
             }
-            catch
+            catch (Exception ex)
             {
+                textBox_Message_Time.Text = ex.Message;
             }
             finally
             {
@@ -682,6 +707,7 @@ namespace SmartMultiTap
             bool oldval;
             bool fCompleted = false;
             int Err_Counter = 0;
+            IEEE1888.FIAPServiceSoapClient Login = null;
 
             string[] PointAttr;
 
@@ -709,7 +735,7 @@ namespace SmartMultiTap
                 }
 
                 //network通信
-                IEEE1888.FIAPServiceSoapClient Login = new IEEE1888.FIAPServiceSoapClient();
+                Login = new IEEE1888.FIAPServiceSoapClient();
                 while (true)
                 {
                     try
@@ -728,6 +754,15 @@ namespace SmartMultiTap
                         this.textBox_Message_Time.Text = "SmaJointにアクセスできません";
                         return;
                     }
+                }
+                // The cached credentials go on the client as in the set methods while
+                // RsmainForm.DigestTime lies ahead.
+                if (RsmainForm.DigestTime > DateTime.Now)
+                {
+                    Login.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                    Login.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                    Login.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                    RsmainForm.DigestTime = DateTime.Now + RsmainForm.DigestSpan;
                 }
                 j = 0;
                 fCompleted = false;
@@ -831,8 +866,9 @@ namespace SmartMultiTap
                 textBox_Message_Time.Text = "取得完了";
             }
 
-            catch
+            catch (Exception ex)
             {
+                textBox_Message_Time.Text = ex.Message;
             }
             finally
             {
@@ -840,6 +876,10 @@ namespace SmartMultiTap
                 System.Threading.Monitor.Exit(RsmainForm.syncObject);
                 RsSmaJoint_Time_EnableButton(true);
                 fChanged_Time = false;
+                if (Login != null)
+                {
+                    Login.Abort();
+                }
             }
         }
 

@@ -191,6 +191,11 @@ namespace SmartMultiTap.Tests
                 Assert.Equal("127.0.0.11:8081/other/", main.RsGetStorageAdrs(Units.Unit1).Replace("http://", ""));
                 for (int i = 0; i < 3; i++) Set(pane, boxes[i], before[i]);
                 Click(pane, "button_Set_IEEE1888");
+                // A switch value the pane cannot read is reported, not left at 取得.
+                Units.Write(Units.Unit1Address, "system/IEEE1888/CONFIG", "", DateTime.Now);
+                Click(pane, "button_Get_IEEE1888");
+                Assert.DoesNotContain("取得", Text(pane, "textBox_Message_IEEE1888"));
+                Units.Write(Units.Unit1Address, "system/IEEE1888/CONFIG", "OFF", DateTime.Now);
                 Set(pane, "textBox_IEEE1888_Prefix", "x");
                 LeaveAsks(main, pane);
                 main.Close();
@@ -275,6 +280,11 @@ namespace SmartMultiTap.Tests
                 Ui.Field<RadioButton>(pane, "radioButton_Stop").Checked = true;
                 Click(pane, "button_Set_Measure");
                 log = Units.Read(Units.Unit1Address, "system/LOG");
+                // An interval the pane cannot read is reported, not left at 取得.
+                Units.Write(Units.Unit1Address, "system/INTERVAL", "", DateTime.Now);
+                Click(pane, "button_Get_Measure");
+                Assert.DoesNotContain("取得", Text(pane, "textBox_Message_Measure"));
+                Units.Write(Units.Unit1Address, "system/INTERVAL", "1", DateTime.Now);
                 Ui.Field<ComboBox>(pane, "comboBox_Measure").SelectedIndex = 1;
                 LeaveAsks(main, pane);
                 main.Close();
