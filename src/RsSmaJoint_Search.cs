@@ -143,9 +143,10 @@ namespace SmartMultiTap
 			recvsend.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 100);
             strsize = 0;
 			// The first call passes no buffer and only writes the required byte count into
-			// strsize. The second call fills a buffer of exactly that size.
+			// strsize. The second call fills a buffer of that size, allocated at least as large as
+			// the eight-row struct that PtrToStructure copies out of it.
 			int ret = GetIpAddrTable(IntPtr.Zero, ref strsize, false);
-	        IntPtr buffer = Marshal.AllocHGlobal(strsize);
+	        IntPtr buffer = Marshal.AllocHGlobal(Math.Max(strsize, Marshal.SizeOf(typeof(RsSmaJoint_Search.MIB_IPADDRTABLE))));
 			ret = GetIpAddrTable(buffer, ref strsize, false);
 			if(ret == 0){
                 Marshal.ReadInt32(buffer);
@@ -196,7 +197,10 @@ namespace SmartMultiTap
 										     string.Format("{0:x2}-", data2[26]) +
 									         string.Format("{0:x2}", data2[27]);
 						        RsListItemJoint[ItemUse].Text = RsmainForm.RsGetName(pStr,0xff,0);
+						        // Under Mono, closing another key of the same path (RsGetName does) drops this one's values.
+						        MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RathPath);
 						        RsListItemJoint[ItemUse].Tag = pStr;
+						        RsListItemJoint[ItemUse].Name = pStr;
     					        // The counts are stored as strings and parsed on each read.
     					        SmaJointCount = System.Convert.ToUInt16(MainRegKey.GetValue("RsSmaJointCount"));
 						        for(zz = 0;zz < SmaJointCount;zz++)
@@ -256,8 +260,16 @@ namespace SmartMultiTap
 				                    pStr = "SmaJoint-" + string.Format("{0:x2}-", data2[25]) +
 										     string.Format("{0:x2}-", data2[26]) +
 										     string.Format("{0:x2}", data2[27]);
+							        // A unit that also answered the broadcast, or at another saved
+							        // address, is listed once.
+							        if (listView.Items.ContainsKey(pStr))
+							        {
+							            continue;
+							        }
 							        RsListItemJoint[ItemUse].Text = RsmainForm.RsGetName(pStr,0xff,0);
+							        MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RathPath);
 							        RsListItemJoint[ItemUse].Tag = pStr;
+							        RsListItemJoint[ItemUse].Name = pStr;
 							        SmaJointCount = System.Convert.ToUInt16(MainRegKey.GetValue("RsSmaJointCount"));
 							        for(zz = 0;zz < SmaJointCount;zz++)
 							        {
@@ -360,6 +372,7 @@ namespace SmartMultiTap
         	int zz;
         	int kk;
         	string WKStr;
+        	bool fAnswer = true;
 
 			Socket recvsend = new Socket(AddressFamily.InterNetwork,SocketType.Dgram,ProtocolType.Udp);
 			IPEndPoint ep;
@@ -405,9 +418,8 @@ namespace SmartMultiTap
             try
             {
 				ep = new IPEndPoint(IPAddress.Parse(textBox_IPADrs.Text),55778);
-				// Nothing is written unless a matching reply arrives at this address. A timeout or
-				// an unparsable address lands in the outer catch, which shows the message and
-				// returns.
+				// A timeout or an unparsable address lands in the outer catch. Then a saved address
+				// is still removed below, and any other is refused with the message.
 				recvsend.SendTo(data,ep);
                 while(true)
                 {
@@ -432,9 +444,7 @@ namespace SmartMultiTap
             }
             catch
             {
-                System.Windows.Forms.MessageBox.Show("そのIPアドレスにSmaJointが接続されていません");
-                recvsend.Close();
-				return;
+                fAnswer = false;
             }
 			recvsend.Close();
 
@@ -471,6 +481,12 @@ namespace SmartMultiTap
 			}
             if(zz == RsCount)
             {
+                if (fAnswer == false)
+                {
+                    System.Windows.Forms.MessageBox.Show("そのIPアドレスにSmaJointが接続されていません");
+                    MainRegKey.Close();
+                    return;
+                }
             	RsCount++;
 				MainRegKey.SetValue("RsSmaJointSearchCount", RsCount.ToString() );
 				MainRegKey.SetValue(string.Format("SmartJointSearch{0}",RsCount),textBox_IPADrs.Text);

@@ -81,6 +81,28 @@ namespace SmartMultiTap.Tests
             Assert.Contains(Units.Unit2 + " 00-C0-D0-A0-00-13 " + Units.Unit2Address, listed);
         }
 
+        // J03: the search ticks the units already registered, so 追加/削除 keeps them.
+        [Fact]
+        public void Search_ticks_the_registered_units()
+        {
+            List<bool> ticked = new List<bool>();
+            Ui.Run(() =>
+            {
+                RsMain main = StartWith(Units.Unit1, Units.Unit2);
+                using (new Dialogs(f =>
+                {
+                    foreach (ListViewItem item in Ui.Field<ListView>(f, "listView").Items) ticked.Add(item.Checked);
+                    Ui.Field<Button>(f, "button_OK").PerformClick();
+                }))
+                {
+                    Ui.Field<ToolStripMenuItem>(main, "ToolStripMenuItem_SmaJoint_Add").PerformClick();
+                }
+                Assert.Equal(new[] { Units.Unit1, Units.Unit2 }, main.treeView.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                main.Close();
+            });
+            Assert.Equal(new[] { true, true }, ticked);
+        }
+
         // J10: the unit's pane shows its name, and 設定 renames the unit and its node.
         [Fact]
         public void Unit_pane_renames_the_unit()
