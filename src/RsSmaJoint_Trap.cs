@@ -107,6 +107,41 @@ namespace SmartMultiTap
             TT.SetToolTip(ControlID, Message);
         }
         /// <summary>
+        /// Shows a message from the worker thread through the UI thread. Nothing is shown once the
+        /// form is closed.
+        /// </summary>
+        private void RsSmaJoint_Trap_ShowMessage(string Message)
+        {
+            try
+            {
+                if (this.IsDisposed == false)
+                {
+                    this.Invoke(new Action(() => { textBox_Message_TRAP.Text = Message; }));
+                }
+            }
+            catch (InvalidOperationException)
+            {
+                // The form was closed meanwhile (ObjectDisposedException is one of these).
+            }
+        }
+        /// <summary>
+        /// The address of this PC that the unit can call back: the local address of the route to
+        /// the unit. A UDP connect sends nothing; it only picks the route.
+        /// </summary>
+        private string RsSmaJoint_Trap_CallbackAdrs()
+        {
+            Socket Route = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            try
+            {
+                Route.Connect(new Uri(RsmainForm.RsEndPointAdrs(SmaJointName)).Host, 55779);
+                return ((IPEndPoint)Route.LocalEndPoint).Address.ToString();
+            }
+            finally
+            {
+                Route.Close();
+            }
+        }
+        /// <summary>
         /// This carries the selection to the worker thread. ConcentNo is already numbered from 1.
         /// </summary>
         public struct ThreadData
@@ -131,8 +166,6 @@ namespace SmartMultiTap
             int ConcentNo = State.ConcentNo;
 
             int index = 0;
-            string hostname = Dns.GetHostName();
-            System.Net.IPAddress[] adrList = Dns.GetHostAddresses(hostname);
 
             // 状態変化の定期通知開始要求
 
@@ -255,9 +288,8 @@ namespace SmartMultiTap
                         }
                         break;
                 }
-                // This uses the second address returned for the host name, so the host must report
-                // at least two addresses. The device calls back on this address and port 55779.
-                Query.callbackData = "http://" + adrList[1].ToString() + ":" + "55779" + "/axis"; ;
+                // The device calls back on this PC's address on the route to it, port 55779.
+                Query.callbackData = "http://" + RsSmaJoint_Trap_CallbackAdrs() + ":" + "55779" + "/axis"; ;
                 // 10000 is the lifetime requested for this subscription. The end and callback
                 // paths send 0 for the same id.
                 Query.ttl = "10000";
@@ -288,8 +320,8 @@ namespace SmartMultiTap
 
                         // エラー内容を表示
 
-                        textBox_Message_TRAP.Text = exception.Message;
-                        textBox_Message_TRAP.Text = "SmaJointにアクセスできません";
+                        RsSmaJoint_Trap_ShowMessage(exception.Message);
+                        RsSmaJoint_Trap_ShowMessage("SmaJointにアクセスできません");
                         return;
                     }
                 }
@@ -312,21 +344,21 @@ namespace SmartMultiTap
                     catch (EndpointNotFoundException exception)
                     {
                         // エラー内容を表示
-                        textBox_Message_TRAP.Text = exception.Message;
-                        textBox_Message_TRAP.Text = "IPアドレスが異なります";
+                        RsSmaJoint_Trap_ShowMessage(exception.Message);
+                        RsSmaJoint_Trap_ShowMessage("IPアドレスが異なります");
                         return;
                     }
                     catch (ProtocolException exception)
                     {
                         // エラー内容を表示
-                        textBox_Message_TRAP.Text = exception.Message;
+                        RsSmaJoint_Trap_ShowMessage(exception.Message);
                         return;
                     }
                     catch (TimeoutException exception)
                     {
                         // エラー内容を表示
-                        textBox_Message_TRAP.Text = exception.Message;
-                        textBox_Message_TRAP.Text = "タイムアウトエラー";
+                        RsSmaJoint_Trap_ShowMessage(exception.Message);
+                        RsSmaJoint_Trap_ShowMessage("タイムアウトエラー");
                         return;
                     }
 
@@ -359,8 +391,8 @@ namespace SmartMultiTap
                                 string errorCode = respHeader.error.type;
                                 string errorString = respHeader.error.Value;
                                 // エラー内容を表示
-                                textBox_Message_TRAP.Text = errorString;
-                                textBox_Message_TRAP.Text = "データがありません";
+                                RsSmaJoint_Trap_ShowMessage(errorString);
+                                RsSmaJoint_Trap_ShowMessage("データがありません");
                                 return;
                             }
                         }
@@ -434,7 +466,7 @@ namespace SmartMultiTap
 
                     // The XmlNode indexer matches the qualified name, prefix included. A sender
                     // using prefixes other than soapenv and ns2 matches nothing, and the null
-                    // result throws. The outer catch then closes the listener.
+                    // result throws. The outer catch then closes the listener and shows the error.
                     foreach (XmlNode countNode in xmldoc["soapenv:Envelope"]["soapenv:Body"]["ns2:dataRQ"]["transport"]["body"])
                     {
                         // <point>の時
@@ -480,7 +512,7 @@ namespace SmartMultiTap
                             // strPointId holds the id of the last point read from the body, or
                             // null if the body had no point.
                             newQuery.key[0].id = strPointId;
-                            newQuery.callbackData = "http://" + adrList[1].ToString() + ":" + "55779" + "/axis"; ;
+                            newQuery.callbackData = "http://" + RsSmaJoint_Trap_CallbackAdrs() + ":" + "55779" + "/axis"; ;
                             // The same query id is sent with ttl 0, which is also the value the
                             // cancel path in button_Trap_End_Click sends for a stored id.
                             newQuery.ttl = "0";
@@ -508,8 +540,8 @@ namespace SmartMultiTap
 
                                     // エラー内容を表示
 
-                                    textBox_Message_TRAP.Text = exception.Message;
-                                    textBox_Message_TRAP.Text = "SmaJointにアクセスできません";
+                                    RsSmaJoint_Trap_ShowMessage(exception.Message);
+                                    RsSmaJoint_Trap_ShowMessage("SmaJointにアクセスできません");
                                     return;
                                 }
                             }
@@ -530,21 +562,21 @@ namespace SmartMultiTap
                                 catch (EndpointNotFoundException exception)
                                 {
                                     // エラー内容を表示
-                                    textBox_Message_TRAP.Text = exception.Message;
-                                    textBox_Message_TRAP.Text = "IPアドレスが異なります";
+                                    RsSmaJoint_Trap_ShowMessage(exception.Message);
+                                    RsSmaJoint_Trap_ShowMessage("IPアドレスが異なります");
                                     return;
                                 }
                                 catch (ProtocolException exception)
                                 {
                                     // エラー内容を表示
-                                    textBox_Message_TRAP.Text = exception.Message;
+                                    RsSmaJoint_Trap_ShowMessage(exception.Message);
                                     return;
                                 }
                                 catch (TimeoutException exception)
                                 {
                                     // エラー内容を表示
-                                    textBox_Message_TRAP.Text = exception.Message;
-                                    textBox_Message_TRAP.Text = "タイムアウトエラー";
+                                    RsSmaJoint_Trap_ShowMessage(exception.Message);
+                                    RsSmaJoint_Trap_ShowMessage("タイムアウトエラー");
                                     return;
                                 }
 
@@ -573,7 +605,7 @@ namespace SmartMultiTap
                                             string errorCode = respHeader.error.type;
                                             string errorString = respHeader.error.Value;
                                             // エラー内容を表示
-                                            textBox_Message_TRAP.Text = errorString;
+                                            RsSmaJoint_Trap_ShowMessage(errorString);
                                             return;
                                         }
                                     }
@@ -586,25 +618,27 @@ namespace SmartMultiTap
 	            }
 	            catch (HttpListenerException hle)
 	            {
-		            textBox_Message_TRAP.Text = hle.Message;
+		            RsSmaJoint_Trap_ShowMessage(hle.Message);
 	            }
 	            catch (TimeoutException te)
 	            {
 		            // エラー内容を表示
-		            textBox_Message_TRAP.Text = te.Message;
-		            textBox_Message_TRAP.Text = "タイムアウトエラー";
+		            RsSmaJoint_Trap_ShowMessage(te.Message);
+		            RsSmaJoint_Trap_ShowMessage("タイムアウトエラー");
 		            return;
 	            }
 
 	            // Close frees port 55779. A later start builds a new listener on the same port.
 	            Server1888.Close();
             }
-            catch
+            catch (Exception ex)
             {
 
-                // Any other failure, including too few host addresses or missing XML nodes, ends
-                // here. The listener is closed and the method still reaches the button reset.
+                // Any other failure, such as missing XML nodes, ends here. The listener is closed
+                // and the error is shown and kept, as the other error paths keep theirs.
                 Server1888.Close();
+                RsSmaJoint_Trap_ShowMessage(ex.Message);
+                return;
             }
             finally
             {
@@ -612,12 +646,19 @@ namespace SmartMultiTap
                 System.Net.ServicePointManager.Expect100Continue = beforeConfig;
             }
 
+            // The form may have been closed meanwhile (FormClosed ends the wait): then there is
+            // nothing left to reset.
+            if (this.IsDisposed)
+            {
+                return;
+            }
+            try
+            {
 	            // ボタンの設定
                 this.Invoke(new Action(() =>
                 {
-                    // This runs on the UI thread through Invoke. It is reached after the outer
-                    // catch, but the early returns inside the try skip it, so the buttons then
-                    // stay in the started state.
+                    // This runs on the UI thread through Invoke. The early returns inside the try
+                    // and the outer catch skip it, so the buttons then stay in the started state.
                     button_Trap_Start.Enabled = true;
                     button_Trap_End.Enabled = false;
                     comboBox_TRAP.Enabled = true;
@@ -627,6 +668,11 @@ namespace SmartMultiTap
                     return;
                 }
                 ));
+            }
+            catch (InvalidOperationException)
+            {
+                // The form was closed between the test above and the call.
+            }
         }
 
         private void RsSmaJoint_Trap_Load(object sender, EventArgs e)
@@ -760,10 +806,6 @@ namespace SmartMultiTap
             // Abort stops the listener that the worker thread may be blocked on in GetContext.
             Server1888.Abort();
 
-            // ホスト名
-            string hostname = Dns.GetHostName();
-            System.Net.IPAddress[] adrList = Dns.GetHostAddresses(hostname);
-
             try
             {
                 // ノードの実体をXMLとするSOAP通信で使用
@@ -824,7 +866,7 @@ namespace SmartMultiTap
                             }
                             break;
                     }
-                    Query.callbackData = "http://" + adrList[1].ToString() + ":" + "55779" + "/axis"; ;
+                    Query.callbackData = "http://" + RsSmaJoint_Trap_CallbackAdrs() + ":" + "55779" + "/axis"; ;
                     // A ttl of 0 on an existing query id is the cancel request for that
                     // subscription.
                     Query.ttl = "0";
@@ -928,8 +970,9 @@ namespace SmartMultiTap
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                textBox_Message_TRAP.Text = ex.Message;
             }
             finally
             {
