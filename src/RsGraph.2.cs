@@ -856,13 +856,13 @@ namespace SmartMultiTap
                             RsChart.Legends.Add(legend);
                         }
 
+                        // Series are appended in the order outlet then day; the next one takes the
+                        // index after the last, also when this query produced no points.
+                        seriesNo = RsChart.Series.Count;
                         if (fNext)
                         {
                             break;
                         }
-                        // Series are appended in the order outlet then day, so seriesNo keeps pace
-                        // with them only while every query produced points.
-                        seriesNo++;
                     }
                 }
 

@@ -710,8 +710,8 @@ namespace SmartMultiTap
 											}
 										}
 										// A series is added on the first point of each
-										// outlet/period pair only. r counts those pairs and is the
-										// index used to fetch the series back.
+										// outlet/period pair only. r is the count of series before
+										// it, so it is the index used to fetch the series back.
 										if(RsGraphCount == 0)
 										{
 											RsChart.Series.Add(label.Text);
@@ -1494,8 +1494,10 @@ namespace SmartMultiTap
 								}
 							}
 						}
+						// r follows the series list: the next series takes the index after the last, also
+						// when this period gave no points or an error ended its queries.
+						r = RsChart.Series.Count;
 						if(fNextTap) break;
-						r++;
 					}
 				}
 			}
