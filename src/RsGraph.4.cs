@@ -17,6 +17,7 @@ namespace SmartMultiTap
 		{
 			// グラフの取得
 			bool x_saved = true;
+			bool fLocked = false;
 			RsmainForm.TimerLabelShow(true);
 
 			try
@@ -53,10 +54,9 @@ namespace SmartMultiTap
 
 						}
 
-						// The lock is taken inside the try, and the finally always releases it.
-						// Because of that, nothing between here and the finally may return early
-						// around the Exit.
-						System.Threading.Monitor.Enter(RsmainForm.syncObject);
+						// The lock is taken inside the try, and the finally releases it when it
+						// was taken, so a failure before this line exits no lock.
+						System.Threading.Monitor.Enter(RsmainForm.syncObject, ref fLocked);
 						// The global Expect100Continue setting is saved here and restored in the
 						// finally. This means the change only lasts while the graph data is
 						// fetched.
@@ -122,12 +122,15 @@ namespace SmartMultiTap
 						} else {
 							RsGraph_Get_1_4();
 						}
-			} catch {
+			} catch ( Exception ex ) {
+						label.Text = ex.Message;
 			} finally {
 						// This restores the state in reverse order of setup: first the HTTP
 						// setting, then the lock, then the busy label.
 						System.Net.ServicePointManager.Expect100Continue = x_saved;
-						System.Threading.Monitor.Exit(RsmainForm.syncObject);
+						if ( fLocked ) {
+							System.Threading.Monitor.Exit(RsmainForm.syncObject);
+						}
 						RsmainForm.TimerLabelShow(false);
 			}
 		}
@@ -264,8 +267,9 @@ namespace SmartMultiTap
 				RsTrackBar.Maximum = 60;
 			}
 			// The value is set before the ValueChanged handler is attached. As a result, restoring
-			// it during load neither rewrites the registry nor starts a fetch.
-			RsTrackBar.Value = wGraphCount;
+			// it during load neither rewrites the registry nor starts a fetch. A count above the
+			// track bar's range (kept as it is for the unit) shows as the maximum.
+			RsTrackBar.Value = Math.Min( wGraphCount, RsTrackBar.Maximum );
 			RsTrackBar.SmallChange = 1;
 			RsTrackBar.LargeChange = 10;
 			RsTrackBar.ValueChanged += new EventHandler(RsTrackBar_ValueChanged);

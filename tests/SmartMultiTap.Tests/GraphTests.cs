@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
+using Microsoft.Win32;
 using Xunit;
 
 namespace SmartMultiTap.Tests
@@ -75,6 +76,52 @@ namespace SmartMultiTap.Tests
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00=6", "03 : コンセント7: 00=7" }, bars[1]);
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00:07=6.001", "03 : コンセント7: 00:07=7.001" }, bars[2]);
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00=6.001", "03 : コンセント7: 00=7.001" }, bars[3]);
+        }
+
+        // The pane of グラフ表示 (storage or unit) of Unit1, opened in a new main window.
+        static RsMain OpenGraph(bool storage)
+        {
+            RsMain main = new RsMain();
+            main.Show();
+            Application.DoEvents();
+            if (main.treeView.Nodes.Count == 0) main.RsMain_Get_Tree();
+            TreeNode access = main.treeView.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == (storage ? "Storageアクセス" : "SmaJointアクセス"));
+            main.treeView.SelectedNode = access.Nodes.Cast<TreeNode>().Single(n => n.Text == "グラフ表示");
+            return main;
+        }
+
+        // J12 with saved settings out of the pane's range: a bar count above the track bar's
+        // maximum (from the unit) still opens the graph, and a slot naming no outlet (outlet 9)
+        // shows its error in the pane when 更新 fetches again.
+        [Fact]
+        public void Graph_pane_opens_with_saved_settings_out_of_range()
+        {
+            Units.Write(Units.Unit1Address, "Tap/1/Outlet/4/POWER", "4000", DateTime.Today.AddMinutes(7));
+            string[] bars = null;
+            int count = 0;
+            string error = null;
+            Ui.Run(() =>
+            {
+                Ui.ClearSettings();
+                Units.Register(Units.Unit1);
+                Action<string, int> save = (name, value) =>
+                {
+                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Ui.RegistryRoot + "\\" + Units.Unit1))
+                        key.SetValue(name, value.ToString());
+                };
+                save("1", (1 << 8) | 4);
+                save("RsGraphCount", 100);
+                RsMain main = OpenGraph(false);
+                count = Ui.Field<TrackBar>(main.fRsGraph, "RsTrackBar").Value;
+                bars = Bars(main.fRsGraph, "HH:mm", 0);
+                save("1", (1 << 8) | 9);
+                Ui.Field<Button>(main.fRsGraph, "RsUpdateBtn").PerformClick();
+                error = Ui.Field<Label>(main.fRsGraph, "label").Text;
+                main.Close();
+            });
+            Assert.Equal(60, count);
+            Assert.Equal(new[] { "01 : コンセント4: 00:07=4" }, bars);
+            Assert.Equal(new IndexOutOfRangeException().Message, error);
         }
 
         // J09: F5 in the main window fetches the open graph again, also when the pane was opened
