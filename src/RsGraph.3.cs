@@ -411,6 +411,9 @@ namespace SmartMultiTap
 							else if(wGraphKind == 3)
 							{
 								Title_2 = Title2[s].AddDays(1*p);
+								// A month shorter than 31 days ends at its last day: the next
+								// month's days would fall on its first day indexes.
+								if(Title_2.Month != Title2[s].Month) break;
 								Title_1 = Title_2.AddDays(1);
 								LengthStr[(r)] = (Int16)(p+1);
 							}

@@ -124,6 +124,40 @@ namespace SmartMultiTap.Tests
             Assert.Equal(new IndexOutOfRangeException().Message, error);
         }
 
+        // J12 kind 3 (daily by month) compared with a past month shorter than 31 days: the days
+        // after its end are the next month's and leave the month's first day as it is.
+        [Fact]
+        public void Month_graph_compares_a_short_month_by_its_own_days()
+        {
+            DateTime month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-2);
+            while (DateTime.DaysInMonth(month.Year, month.Month) == 31) month = month.AddMonths(-1);
+            Units.Write(Units.Unit1Address, "Tap/1/Outlet/5/POWER", "1000", month.AddMinutes(7));
+            Units.Write(Units.Unit1Address, "Tap/1/Outlet/5/POWER", "9000", month.AddMonths(1).AddMinutes(7));
+            string[] past = null;
+            Ui.Run(() =>
+            {
+                Ui.ClearSettings();
+                Units.Register(Units.Unit1);
+                RsMain main = OpenGraph(false);
+                using (new Dialogs(f =>
+                {
+                    Ui.Field<ComboBox[]>(f, "comboBox_Tap")[0].SelectedIndex = 1;
+                    Ui.Field<ComboBox[]>(f, "comboBox_Concent")[0].SelectedIndex = 5;
+                    ((RsSelect)f).comboBox_Kind.SelectedIndex = 3;
+                    ((RsSelect)f).checkBox_Comp.Checked = true;
+                    Ui.Field<Button>(f, "button_Save").PerformClick();
+                }))
+                {
+                    Ui.Field<Button>(main.fRsGraph, "RsSettingBtn").PerformClick();
+                }
+                Ui.Field<DateTimePicker>(main.fRsGraph, "RsDatePicker").Value = month;
+                past = main.fRsGraph.RsChart.Series.Cast<Series>().Where(s => s.Name.EndsWith("(過去)"))
+                    .Select(s => s.Name + ": " + s.Points[0].YValues[0]).ToArray();
+                main.Close();
+            });
+            Assert.Equal(new[] { "01 : コンセント5(過去): 1" }, past);
+        }
+
         // J09: F5 in the main window fetches the open graph again, also when the pane was opened
         // on an hourly graph (kind 1); a reading written after the pane opened shows then.
         [Fact]
