@@ -772,24 +772,22 @@ namespace SmartMultiTap
                                                 prevValue = curValue;
                                             }
                                             time = time.AddSeconds(-time.Second);
-                                            // The gap between readings is in minutes within the
-                                            // hour; an equal or earlier minute counts as wrapping
-                                            // past the hour. From 10:55 to 11:05 the gap is 60 + 5
-                                            // − 55 = 10.
-                                            if (time.Minute > prevTime.Minute)
+                                            // The gap between readings is the minutes between
+                                            // them; a reading at the same minute counts as an
+                                            // hour. From 10:55 to 12:05 the gap is 70.
+                                            if (time > prevTime)
                                             {
-                                                span = time.Minute - prevTime.Minute;
+                                                span = (int)(time - prevTime).TotalMinutes;
                                             }
                                             else
                                             {
                                                 span = 60 + time.Minute - prevTime.Minute;
                                             }
-                                            // Scales the energy delta to a per-hour rate using
-                                            // integer division. A 10-minute gap multiplies by 6,
-                                            // so 50 becomes 300, which is shown as 0.3 after
-                                            // dividing by 1000. A gap over 60 minutes gives a
-                                            // factor of zero.
-                                            prevValue *= 60u / (uint)span;
+                                            // Scales the energy delta to a per-hour rate: times
+                                            // 60, divided by the gap. A 10-minute gap turns 50
+                                            // into 300, which is shown as 0.3 after dividing by
+                                            // 1000; a 25-minute gap turns 50 into 120.
+                                            prevValue = (uint)(prevValue * 60UL / (uint)span);
                                             chartArea.AxisX.Interval = span;
                                             chartArea.AxisX2.Interval = span;
                                             chartArea.AxisX.IntervalOffset = span;
@@ -805,10 +803,12 @@ namespace SmartMultiTap
                                             series.Points.RemoveAt(slotIndex);
                                             series.Points.InsertXY(slotIndex, time, kw.ToString());
 
-                                            // The raw reading, not the computed delta, becomes the
-                                            // base for the next difference. The very first reading
-                                            // of the day only sets this base and is never plotted.
+                                            // The raw reading plus one, as for the first reading,
+                                            // not the computed delta, becomes the base for the next
+                                            // difference. The very first reading of the day only
+                                            // sets this base and is never plotted.
                                             prevValue = uint.Parse(valueStr);
+                                            prevValue++;
                                             prevTime = time.AddSeconds(-time.Second);
                                         }
                                     }
@@ -856,6 +856,7 @@ namespace SmartMultiTap
                             RsChart.Legends.Add(legend);
                         }
 
+                        client.Abort();
                         // Series are appended in the order outlet then day; the next one takes the
                         // index after the last, also when this query produced no points.
                         seriesNo = RsChart.Series.Count;

@@ -137,7 +137,7 @@ namespace SmartMultiTap
 			
 			s = 0;
 			// wGraphCount is overwritten with the bucket count for the chosen kind (24, 7, 31 or
-			// 12) and restored from wTemp at the end. Any early return skips that restore.
+			// 12) and restored from wTemp at the end, or before an error return.
 			Int16 wTemp = 0;
 			if(wGraphKind == 1)
 			{
@@ -597,6 +597,7 @@ namespace SmartMultiTap
 										if(RsmainForm.fRsGraph != null) RsmainForm.fRsGraph.timer_60.Enabled = false;
 										label.Text = error.Message;
 										label.Text = "SmaJointにアクセスできません";
+										wGraphCount = wTemp;
 										return;
 									}
 								}
@@ -614,12 +615,14 @@ namespace SmartMultiTap
 								label.Text = error.Message;
 								if(fStorage == false) label.Text = "IPアドレスが異なります";
 								else label.Text = "Storage IPアドレスが異なります";
+								wGraphCount = wTemp;
 								return;
 							}
 							catch(System.ServiceModel.ProtocolException error)
 							{
 								if(RsmainForm.fRsGraph != null) RsmainForm.fRsGraph.timer_60.Enabled = false;
 								label.Text = error.Message;
+								wGraphCount = wTemp;
 								return;
 							}
 							catch(System.TimeoutException error)
@@ -627,6 +630,7 @@ namespace SmartMultiTap
 								if(RsmainForm.fRsGraph != null) RsmainForm.fRsGraph.timer_60.Enabled = false;
 								label.Text = error.Message;
 								label.Text = "タイムアウトエラー";
+								wGraphCount = wTemp;
 								return;
 							}
 							catch(System.ServiceModel.CommunicationException error)
@@ -634,7 +638,12 @@ namespace SmartMultiTap
 								if(RsmainForm.fRsGraph != null) RsmainForm.fRsGraph.timer_60.Enabled = false;
 								string str3 = error.Message;
 								label.Text = "一度に取得するデータが多すぎます。時間軸を減らしてください。";
+								wGraphCount = wTemp;
 								return;
+							}
+							finally
+							{
+								OneClient.Abort();
 							}
 							if(OneTransport != null)
 							{

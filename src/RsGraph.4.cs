@@ -759,6 +759,7 @@ namespace SmartMultiTap
 			RsSelect SelectForm = new RsSelect(RsmainForm);
 			SelectForm.SmaJointName = SmaJointName;
 			hresult = SelectForm.ShowDialog();
+			SelectForm.Dispose();
 			if ( hresult == DialogResult.OK ) {
 				if ( MyRsChartArea != null ) {
 					AxisScaleView ViewX = MyRsChartArea.AxisX.ScaleView;

@@ -138,8 +138,9 @@ namespace SmartMultiTap
         //------------------------------------
         public void RsGraph_SetToolTip(Control ControlID, String Message)
         {
-            // A new ToolTip is created on every call, titled with the current window caption.
-            ToolTip tip = new ToolTip();
+            // A new ToolTip is created on every call, titled with the current window caption; it
+            // is kept in the form's components, so it is disposed with the form.
+            ToolTip tip = new ToolTip(this.components);
             tip.IsBalloon = true;
             tip.ToolTipTitle = this.Text;
             tip.ToolTipIcon = ToolTipIcon.Info;
@@ -159,18 +160,17 @@ namespace SmartMultiTap
             {
                 string mykey = @"Software\SYRATIX Systems\SmartMultiTap\" + SmaJointName + string.Format(@"\{0}", no);
                 RegistryKey regkey = Registry.CurrentUser.CreateSubKey(mykey);
-                // The form's Name property holds each entry text in turn, so after the loop it
-                // holds the tenth entry.
-                this.Name = (string)regkey.GetValue("Name");
-                if (this.Name == null)
+                // Each entry text is built in a local, so the form keeps its own Name.
+                string name = (string)regkey.GetValue("Name");
+                if (name == null)
                 {
-                    this.Name = string.Format("{0}.未設定", no);
+                    name = string.Format("{0}.未設定", no);
                 }
                 else
                 {
-                    this.Name = string.Format("{0}.{1}", no, this.Name);
+                    name = string.Format("{0}.{1}", no, name);
                 }
-                this.comboBox_Profile.Items.Add(this.Name);
+                this.comboBox_Profile.Items.Add(name);
                 regkey.Close();
             }
         }
@@ -251,6 +251,10 @@ namespace SmartMultiTap
                 }
                 catch
                 {
+                }
+                finally
+                {
+                    Client.Abort();
                 }
 
                 // 結果返却を含む応答メッセージを解析
