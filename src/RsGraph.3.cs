@@ -137,7 +137,7 @@ namespace SmartMultiTap
 			
 			s = 0;
 			// wGraphCount is overwritten with the bucket count for the chosen kind (24, 7, 31 or
-			// 12) and restored from wTemp at the end. Any early return skips that restore.
+			// 12) and restored from wTemp at the end, or before an error return.
 			Int16 wTemp = 0;
 			if(wGraphKind == 1)
 			{
@@ -411,6 +411,9 @@ namespace SmartMultiTap
 							else if(wGraphKind == 3)
 							{
 								Title_2 = Title2[s].AddDays(1*p);
+								// A month shorter than 31 days ends at its last day: the next
+								// month's days would fall on its first day indexes.
+								if(Title_2.Month != Title2[s].Month) break;
 								Title_1 = Title_2.AddDays(1);
 								LengthStr[(r)] = (Int16)(p+1);
 							}
@@ -594,6 +597,7 @@ namespace SmartMultiTap
 										if(RsmainForm.fRsGraph != null) RsmainForm.fRsGraph.timer_60.Enabled = false;
 										label.Text = error.Message;
 										label.Text = "SmaJointにアクセスできません";
+										wGraphCount = wTemp;
 										return;
 									}
 								}
@@ -611,12 +615,14 @@ namespace SmartMultiTap
 								label.Text = error.Message;
 								if(fStorage == false) label.Text = "IPアドレスが異なります";
 								else label.Text = "Storage IPアドレスが異なります";
+								wGraphCount = wTemp;
 								return;
 							}
 							catch(System.ServiceModel.ProtocolException error)
 							{
 								if(RsmainForm.fRsGraph != null) RsmainForm.fRsGraph.timer_60.Enabled = false;
 								label.Text = error.Message;
+								wGraphCount = wTemp;
 								return;
 							}
 							catch(System.TimeoutException error)
@@ -624,6 +630,7 @@ namespace SmartMultiTap
 								if(RsmainForm.fRsGraph != null) RsmainForm.fRsGraph.timer_60.Enabled = false;
 								label.Text = error.Message;
 								label.Text = "タイムアウトエラー";
+								wGraphCount = wTemp;
 								return;
 							}
 							catch(System.ServiceModel.CommunicationException error)
@@ -631,7 +638,12 @@ namespace SmartMultiTap
 								if(RsmainForm.fRsGraph != null) RsmainForm.fRsGraph.timer_60.Enabled = false;
 								string str3 = error.Message;
 								label.Text = "一度に取得するデータが多すぎます。時間軸を減らしてください。";
+								wGraphCount = wTemp;
 								return;
+							}
+							finally
+							{
+								OneClient.Abort();
 							}
 							if(OneTransport != null)
 							{
@@ -710,8 +722,8 @@ namespace SmartMultiTap
 											}
 										}
 										// A series is added on the first point of each
-										// outlet/period pair only. r counts those pairs and is the
-										// index used to fetch the series back.
+										// outlet/period pair only. r is the count of series before
+										// it, so it is the index used to fetch the series back.
 										if(RsGraphCount == 0)
 										{
 											RsChart.Series.Add(label.Text);
@@ -1494,8 +1506,10 @@ namespace SmartMultiTap
 								}
 							}
 						}
+						// r follows the series list: the next series takes the index after the last, also
+						// when this period gave no points or an error ended its queries.
+						r = RsChart.Series.Count;
 						if(fNextTap) break;
-						r++;
 					}
 				}
 			}

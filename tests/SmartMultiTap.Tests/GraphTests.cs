@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
+using Microsoft.Win32;
 using Xunit;
 
 namespace SmartMultiTap.Tests
@@ -75,6 +76,86 @@ namespace SmartMultiTap.Tests
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00=6", "03 : コンセント7: 00=7" }, bars[1]);
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00:07=6.001", "03 : コンセント7: 00:07=7.001" }, bars[2]);
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00=6.001", "03 : コンセント7: 00=7.001" }, bars[3]);
+        }
+
+        // The pane of グラフ表示 (storage or unit) of Unit1, opened in a new main window.
+        static RsMain OpenGraph(bool storage)
+        {
+            RsMain main = new RsMain();
+            main.Show();
+            Application.DoEvents();
+            if (main.treeView.Nodes.Count == 0) main.RsMain_Get_Tree();
+            TreeNode access = main.treeView.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == (storage ? "Storageアクセス" : "SmaJointアクセス"));
+            main.treeView.SelectedNode = access.Nodes.Cast<TreeNode>().Single(n => n.Text == "グラフ表示");
+            return main;
+        }
+
+        // J12 with saved settings out of the pane's range: a bar count above the track bar's
+        // maximum (from the unit) still opens the graph, and a slot naming no outlet (outlet 9)
+        // shows its error in the pane when 更新 fetches again.
+        [Fact]
+        public void Graph_pane_opens_with_saved_settings_out_of_range()
+        {
+            Units.Write(Units.Unit1Address, "Tap/1/Outlet/4/POWER", "4000", DateTime.Today.AddMinutes(7));
+            string[] bars = null;
+            int count = 0;
+            string error = null;
+            Ui.Run(() =>
+            {
+                Ui.ClearSettings();
+                Units.Register(Units.Unit1);
+                Action<string, int> save = (name, value) =>
+                {
+                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Ui.RegistryRoot + "\\" + Units.Unit1))
+                        key.SetValue(name, value.ToString());
+                };
+                save("1", (1 << 8) | 4);
+                save("RsGraphCount", 100);
+                RsMain main = OpenGraph(false);
+                count = Ui.Field<TrackBar>(main.fRsGraph, "RsTrackBar").Value;
+                bars = Bars(main.fRsGraph, "HH:mm", 0);
+                save("1", (1 << 8) | 9);
+                Ui.Field<Button>(main.fRsGraph, "RsUpdateBtn").PerformClick();
+                error = Ui.Field<Label>(main.fRsGraph, "label").Text;
+                main.Close();
+            });
+            Assert.Equal(60, count);
+            Assert.Equal(new[] { "01 : コンセント4: 00:07=4" }, bars);
+            Assert.Equal(new IndexOutOfRangeException().Message, error);
+        }
+
+        // J12 kind 3 (daily by month) compared with a past month shorter than 31 days: the days
+        // after its end are the next month's and leave the month's first day as it is.
+        [Fact]
+        public void Month_graph_compares_a_short_month_by_its_own_days()
+        {
+            DateTime month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-2);
+            while (DateTime.DaysInMonth(month.Year, month.Month) == 31) month = month.AddMonths(-1);
+            Units.Write(Units.Unit1Address, "Tap/1/Outlet/5/POWER", "1000", month.AddMinutes(7));
+            Units.Write(Units.Unit1Address, "Tap/1/Outlet/5/POWER", "9000", month.AddMonths(1).AddMinutes(7));
+            string[] past = null;
+            Ui.Run(() =>
+            {
+                Ui.ClearSettings();
+                Units.Register(Units.Unit1);
+                RsMain main = OpenGraph(false);
+                using (new Dialogs(f =>
+                {
+                    Ui.Field<ComboBox[]>(f, "comboBox_Tap")[0].SelectedIndex = 1;
+                    Ui.Field<ComboBox[]>(f, "comboBox_Concent")[0].SelectedIndex = 5;
+                    ((RsSelect)f).comboBox_Kind.SelectedIndex = 3;
+                    ((RsSelect)f).checkBox_Comp.Checked = true;
+                    Ui.Field<Button>(f, "button_Save").PerformClick();
+                }))
+                {
+                    Ui.Field<Button>(main.fRsGraph, "RsSettingBtn").PerformClick();
+                }
+                Ui.Field<DateTimePicker>(main.fRsGraph, "RsDatePicker").Value = month;
+                past = main.fRsGraph.RsChart.Series.Cast<Series>().Where(s => s.Name.EndsWith("(過去)"))
+                    .Select(s => s.Name + ": " + s.Points[0].YValues[0]).ToArray();
+                main.Close();
+            });
+            Assert.Equal(new[] { "01 : コンセント5(過去): 1" }, past);
         }
 
         // J09: F5 in the main window fetches the open graph again, also when the pane was opened
