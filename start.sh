@@ -1,8 +1,8 @@
 #!/usr/bin/env bash
 # Starts SmartMultiTap under Mono with the stand-ins it needs (see README.md):
 # two SmaJoint units (127.0.0.2 with four taps, 127.0.0.3 with two) and an IEEE1888 storage at
-# 127.0.0.1:8080/storage/, the TRAP callback address (.ci/veth), a PDF printer (CUPS) and an
-# Xvfb display when none is set. Builds first when the build is missing.
+# 127.0.0.1:8080/storage/, a PDF printer (CUPS) and an Xvfb display when none is set. Builds first
+# when the build is missing.
 set -u
 cd "$(dirname "$0")"
 # The program and the units state their times as Japanese time (+09:00).
@@ -18,8 +18,6 @@ if [ -z "${DISPLAY:-}" ]; then
   # A window manager activates the main window (its first activation builds the tree).
   command -v openbox >/dev/null && { openbox >/dev/null 2>&1 & }
 fi
-
-bash .ci/veth
 
 # The printer: cups-pdf as the default destination; a printed page lands in ~/PDF.
 if command -v cupsd >/dev/null; then
