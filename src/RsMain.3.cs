@@ -716,7 +716,9 @@ namespace SmartMultiTap
 							}
 						}
 					}
-				}catch{
+				}catch(Exception ex){
+					MessageBox.Show(ex.Message);
+					return(1);
 				}finally{
 					ServicePointManager.Expect100Continue = defaultEXCT;
 				}

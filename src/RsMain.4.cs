@@ -33,14 +33,15 @@ namespace SmartMultiTap
             // Starts at Now so that any earlier reading replaces it. If no tap returns a value,
             // the start time stays at the moment of the call.
             StopTime1 = DateTime.Now;
-            // Both lists are cleared first so that a failed call never leaves stale entries from
-            // an earlier call behind.
-            StopTime.Clear();
-            StopData.Clear();
 
             try
             {
                 System.Threading.Monitor.Enter(this.syncObject);
+                // Both lists are cleared first, under the lock, so that a failed call never leaves
+                // stale entries from an earlier call behind and a call that is still filling them
+                // keeps its entries.
+                StopTime.Clear();
+                StopData.Clear();
 
                 // The process-wide Expect100Continue setting is saved here and restored in the
                 // finally block. Turning it off makes each SOAP request go out without waiting for
@@ -314,6 +315,12 @@ namespace SmartMultiTap
                         return err_stat;
                     }
                     catch (TimeoutException ex)
+                    {
+                        String ShowStr;
+                        ShowStr = ex.Message;
+                        return err_stat;
+                    }
+                    catch (CommunicationException ex)
                     {
                         String ShowStr;
                         ShowStr = ex.Message;

@@ -307,11 +307,11 @@ namespace SmartMultiTap
                                             }
                                             else
                                             {
-                                                // A point with no values forces the outlet counter
-                                                // to its last value. The remaining outlets of this
-                                                // tap are then skipped for this window, and the next
-                                                // tap starts at outlet 1.
-                                                iConcentCount = 8;
+                                                // A point with no values leaves this outlet for
+                                                // this window (its other key asks for the same
+                                                // readings); the next outlet of the tap is still
+                                                // checked.
+                                                break;
                                             }
                                         }
                                     }

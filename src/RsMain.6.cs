@@ -13,12 +13,16 @@ namespace SmartMultiTap
 
     public partial class RsMain : Form
     {
+        // The duplicate-start mutex is kept for the window's life: a local would be collected and
+        // its handle closed, and a later second start would no longer find it.
+        private Mutex mu;
+
         private void RsMain_Load(object sender, EventArgs e)
         {
             ushort mc;
 
             // 二重起動チェック
-            Mutex mu = new Mutex(false, "SmartMultiTapStorage");
+            mu = new Mutex(false, "SmartMultiTapStorage");
             // WaitOne with a zero timeout does not block: if another instance already holds this
             // named mutex the call returns false at once and this window closes itself before
             // reading any settings.

@@ -204,7 +204,9 @@ namespace SmartMultiTap
 
                             sFile = (string)MyRegKeyCU.GetValue("RsMusicFile");
 
-                            if( sFile != null )
+                            // A file that has been moved or deleted plays nothing, as no file
+                            // does: the notice below is still shown and listening goes on.
+                            if( sFile != null && System.IO.File.Exists(sFile) )
                             {
                                 SoundPlayer player1 = new SoundPlayer(sFile);
                                 // Play returns at once. A file that is not a valid wav raises

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -78,6 +80,27 @@ namespace SmartMultiTap.Tests
             Assert.Contains("RsVersion", shown);
             Assert.Contains("SmartMultiTap", shown);
             Assert.Contains("Version " + typeof(RsMain).Assembly.GetName().Version, shown);
+        }
+
+        // The over-check (RsGetOverCheck, behind the data panes' 総電力量) finds where an outlet's
+        // counter drops, although an earlier outlet of the same tap has no readings.
+        [Fact]
+        public void Over_check_finds_a_drop_after_an_outlet_without_readings()
+        {
+            DateTime start = DateTime.Now.AddMinutes(-30);
+            start = start.AddTicks(-(start.Ticks % TimeSpan.TicksPerMinute));
+            Units.Write(Units.Unit2Address, "Tap/3/Outlet/2/POWER", "6000", start.AddMinutes(1));
+            Units.Write(Units.Unit2Address, "Tap/3/Outlet/2/POWER", "100", start.AddMinutes(3));
+            string[] drops = null;
+            Ui.Run(() =>
+            {
+                RsMain main = new RsMain();
+                main.StopTime.Add(start.ToString());
+                main.RsGetOverCheck(false, null, "http://" + Units.Unit2Address + ":80/services/SmaJoint/");
+                drops = main.OverTime[3 * 8 + 2 - 1].Cast<string>().ToArray();
+                main.Dispose();
+            });
+            Assert.Equal(new[] { start.AddMinutes(3).ToString() }, drops);
         }
     }
 }
