@@ -490,6 +490,7 @@ namespace SmartMultiTap
               // Stored names are Base64 of Shift_JIS bytes (code page 932).
               Encoding RsEnc = Encoding.GetEncoding(932);
               BfNameByte = Convert.FromBase64String(Joint1row1[1]);
+              FiapClient.Abort();
               return RsEnc.GetString(BfNameByte);
 		        }
 		      }
@@ -631,6 +632,7 @@ namespace SmartMultiTap
 		        }
 		      }
 	      }
+        FiapClient.Abort();
       }
       catch
       {
@@ -765,6 +767,7 @@ namespace SmartMultiTap
 		        }
 		      }
 	      }
+        FiapClient.Abort();
       }
       catch
       {

@@ -214,6 +214,7 @@ namespace SmartMultiTap
                             }//b1 != null
                         }
                     }
+                    proxy1.Abort();
                 }
 
                 err_count = 0;
@@ -390,6 +391,7 @@ namespace SmartMultiTap
                         }//if(b3 != null)               
                     }
                 }
+                proxy3.Abort();
                 // The retry count is reset so the POWER queries get their own three address
                 // attempts.
                 err_count = 0;
@@ -524,6 +526,10 @@ namespace SmartMultiTap
                         String ShowStr;
                         ShowStr = ex.Message;
                         return err_stat;
+                    }
+                    finally
+                    {
+                        proxy4.Abort();
                     }
                     if (retval4 != null)
                     {
@@ -711,6 +717,10 @@ namespace SmartMultiTap
                     String ShowStr;
                     ShowStr = ex.Message;
                     return err_stat;
+                }
+                finally
+                {
+                    proxy1.Abort();
                 }
                 if (retval1 != null)
                 {
@@ -927,6 +937,10 @@ namespace SmartMultiTap
                     String ShowStr;
                     ShowStr = ex.Message;
                     return err_stat;
+                }
+                finally
+                {
+                    proxy1.Abort();
                 }
                 /*--------------------------------------------------------------------------*/
                 //結果

@@ -229,6 +229,10 @@ namespace SmartMultiTap
                                     string strMsg = ex.Message;
                                     return 0;     // 接続せず
                                 }
+                                finally
+                                {
+                                    client.Abort();
+                                }
 
                                 if (transport != null)
                                 {
@@ -462,6 +466,10 @@ namespace SmartMultiTap
                     string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
+                finally
+                {
+                    client.Abort();
+                }
 
                 if (transport != null)
                 {
@@ -667,6 +675,10 @@ namespace SmartMultiTap
                 {
                     string strMsg = ex.Message;
                     return 0;     // 接続せず
+                }
+                finally
+                {
+                    client.Abort();
                 }
 
                 if (transport != null)

@@ -470,7 +470,9 @@ namespace SmartMultiTap
 											taps = System.Convert.ToUInt16(regkey.GetValue("RsSmaJointCount"));
 											for(k=0; k<taps; k++){
 												RegTemp = System.Convert.ToString(regkey.GetValue(string.Format("SmartJoint{0}", k+1)));
-												if(string.Compare(RegTemp,FromIp) == 0){
+												// A device that the broadcast pass already added
+												// is not added twice.
+												if(string.Compare(RegTemp,FromIp) == 0 && Array.FindIndex(node, 0, cnt, n => FromIp.Equals(n.Tag)) < 0){
 
 													// This block mirrors the broadcast pass and must
 													// keep the same slot layout, so both passes give

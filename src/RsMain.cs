@@ -288,7 +288,7 @@ namespace SmartMultiTap
                 float FontSize = 20;
                 DateTime t = DateTime.Now;
                 string strDate = "作成日時 : " + t.ToString("yyyy-MM-dd HH:mm") + "\n作成者   : " + System.Environment.UserName;
-                g.DrawString(strDate, new Font(FontFamily.GenericSansSerif, FontSize), Brushes.Black, 600, 10);                
+                using (Font font = new Font(FontFamily.GenericSansSerif, FontSize)) g.DrawString(strDate, font, Brushes.Black, 600, 10);
                 g.Dispose();
             }
             
@@ -315,7 +315,7 @@ namespace SmartMultiTap
                 StringFormat sf = new StringFormat();
                 sf.Alignment = StringAlignment.Center;
                 sf.LineAlignment = StringAlignment.Center;
-                g.DrawString(PName.textBox_Title.Text , new Font(FontFamily.GenericSansSerif, FontSize), Brushes.Black, rect, sf);
+                using (Font font = new Font(FontFamily.GenericSansSerif, FontSize)) g.DrawString(PName.textBox_Title.Text , font, Brushes.Black, rect, sf);
                 g.Dispose();
             }
 
@@ -329,6 +329,10 @@ namespace SmartMultiTap
                 g.DrawImage(image2, 10, 670, 1080, 100);
                 g.Dispose();
             }
+            // The three bands are drawn into the page: only the page is kept.
+            image.Dispose();
+            bitmap1.Dispose();
+            image2.Dispose();
             return finalImage;
         }
 
