@@ -33,14 +33,15 @@ namespace SmartMultiTap
             // Starts at Now so that any earlier reading replaces it. If no tap returns a value,
             // the start time stays at the moment of the call.
             StopTime1 = DateTime.Now;
-            // Both lists are cleared first so that a failed call never leaves stale entries from
-            // an earlier call behind.
-            StopTime.Clear();
-            StopData.Clear();
 
             try
             {
                 System.Threading.Monitor.Enter(this.syncObject);
+                // Both lists are cleared first, under the lock, so that a failed call never leaves
+                // stale entries from an earlier call behind and a call that is still filling them
+                // keeps its entries.
+                StopTime.Clear();
+                StopData.Clear();
 
                 // The process-wide Expect100Continue setting is saved here and restored in the
                 // finally block. Turning it off makes each SOAP request go out without waiting for
@@ -213,6 +214,7 @@ namespace SmartMultiTap
                             }//b1 != null
                         }
                     }
+                    proxy1.Abort();
                 }
 
                 err_count = 0;
@@ -319,6 +321,12 @@ namespace SmartMultiTap
                         ShowStr = ex.Message;
                         return err_stat;
                     }
+                    catch (CommunicationException ex)
+                    {
+                        String ShowStr;
+                        ShowStr = ex.Message;
+                        return err_stat;
+                    }
                     /*--------------------------------------------------------------------------*/
                     //結果
                     if (retval3 != null)
@@ -383,6 +391,7 @@ namespace SmartMultiTap
                         }//if(b3 != null)               
                     }
                 }
+                proxy3.Abort();
                 // The retry count is reset so the POWER queries get their own three address
                 // attempts.
                 err_count = 0;
@@ -517,6 +526,10 @@ namespace SmartMultiTap
                         String ShowStr;
                         ShowStr = ex.Message;
                         return err_stat;
+                    }
+                    finally
+                    {
+                        proxy4.Abort();
                     }
                     if (retval4 != null)
                     {
@@ -704,6 +717,10 @@ namespace SmartMultiTap
                     String ShowStr;
                     ShowStr = ex.Message;
                     return err_stat;
+                }
+                finally
+                {
+                    proxy1.Abort();
                 }
                 if (retval1 != null)
                 {
@@ -920,6 +937,10 @@ namespace SmartMultiTap
                     String ShowStr;
                     ShowStr = ex.Message;
                     return err_stat;
+                }
+                finally
+                {
+                    proxy1.Abort();
                 }
                 /*--------------------------------------------------------------------------*/
                 //結果
