@@ -76,7 +76,7 @@ namespace SmartMultiTap.Tests
         [Fact]
         public void Save_pane_writes_the_readings_of_the_period_to_CSV()
         {
-            DateTime time = new DateTime(2003, 5, 6, 7, 8, 0), watt = time.AddHours(2);
+            DateTime time = DateTime.Today.AddDays(-20).AddHours(7).AddMinutes(8), watt = time.AddHours(2);
             Seed("CURRENT", time, 1200, 3400);
             Seed("POWER", watt, 4000, 1000);
             Seed("POWER", watt.AddMinutes(7), 4700, 1350);
@@ -133,7 +133,7 @@ namespace SmartMultiTap.Tests
         [Fact]
         public void Search_pane_shows_the_peak_of_each_outlet()
         {
-            DateTime first = new DateTime(2003, 6, 7, 8, 1, 0), second = first.AddMinutes(1);
+            DateTime first = DateTime.Today.AddDays(-10).AddHours(8).AddMinutes(1), second = first.AddMinutes(1);
             DateTime watt = first.AddHours(2), watt2 = watt.AddMinutes(7);
             Seed("CURRENT", first, 1500, 2500);
             Seed("CURRENT", second, 900, 2700);

@@ -38,9 +38,7 @@ namespace SmartMultiTap.Tests
                 catch (Exception e) { error = e; }
                 finally { done.Set(); }
             });
-            // A data pane over years of readings runs the over-check on all 32 outlets of each year
-            // (one query each): opening it for the unit and for the storage can take minutes.
-            if (!done.WaitOne(TimeSpan.FromMinutes(10)))
+            if (!done.WaitOne(TimeSpan.FromMinutes(3)))
                 throw new TimeoutException("UI thread did not finish");
             if (error != null)
                 throw new Exception("on the UI thread: " + error.Message, error);
