@@ -8,11 +8,13 @@ using Xunit;
 
 namespace SmartMultiTap.Tests
 {
-    /// <summary>The graph pane (J12), from the unit and from the storage it uploads to.</summary>
+    /// <summary>The graph pane (J12), from the unit and from the storage it uploads to. On Unit2,
+    /// which no test sets measuring: a reading the measure test leaves in the hour of a bar would
+    /// change the bar.</summary>
     [Collection("program")]
     public class GraphTests
     {
-        const string StoragePrefix = "http://telterix.com/SmartMultiTap/" + Units.Unit1 + "/";
+        const string StoragePrefix = "http://telterix.com/SmartMultiTap/" + Units.Unit2 + "/";
 
         // The series of the chart as "name: time=value" of its non-zero points. Hourly points sit
         // inside their hour (at half past, or at the current minute plus 30 when they take the
@@ -32,15 +34,15 @@ namespace SmartMultiTap.Tests
             DateTime time = DateTime.Today.AddMinutes(7);
             for (int o = 6; o <= 7; o++)
             {
-                Units.Write(Units.Unit1Address, "Tap/0/Outlet/" + o + "/POWER", (o * 1000).ToString(), time);
+                Units.Write(Units.Unit2Address, "Tap/0/Outlet/" + o + "/POWER", (o * 1000).ToString(), time);
                 Units.WriteStorage(StoragePrefix + "Tap/0/Outlet/" + o + "/POWER", (o * 1000 + 1).ToString(), time);
             }
             string[][] bars = new string[4][];
             Ui.Run(() =>
             {
                 Ui.ClearSettings();
-                Units.Register(Units.Unit1);
-                Units.Write(Units.Unit1Address, "system/IEEE1888/HOST", Units.Storage, DateTime.Now);
+                Units.Register(Units.Unit2);
+                Units.Write(Units.Unit2Address, "system/IEEE1888/HOST", Units.Storage, DateTime.Now);
                 RsMain main = new RsMain();
                 main.Show();
                 Application.DoEvents();
@@ -70,7 +72,7 @@ namespace SmartMultiTap.Tests
                     main.treeView.SelectedNode = main.treeView.Nodes[0];
                 }
                 main.Close();
-                Units.Write(Units.Unit1Address, "system/IEEE1888/HOST", "127.0.0.1:8080", DateTime.Now);
+                Units.Write(Units.Unit2Address, "system/IEEE1888/HOST", "127.0.0.1:8080", DateTime.Now);
             });
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00:07=6", "03 : コンセント7: 00:07=7" }, bars[0]);
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00=6", "03 : コンセント7: 00=7" }, bars[1]);
@@ -78,7 +80,7 @@ namespace SmartMultiTap.Tests
             Assert.Equal(new[] { "01 : コンセント5:", "02 : コンセント6: 00=6.001", "03 : コンセント7: 00=7.001" }, bars[3]);
         }
 
-        // The pane of グラフ表示 (storage or unit) of Unit1, opened in a new main window.
+        // The pane of グラフ表示 (storage or unit) of Unit2, opened in a new main window.
         static RsMain OpenGraph(bool storage)
         {
             RsMain main = new RsMain();
@@ -96,17 +98,17 @@ namespace SmartMultiTap.Tests
         [Fact]
         public void Graph_pane_opens_with_saved_settings_out_of_range()
         {
-            Units.Write(Units.Unit1Address, "Tap/1/Outlet/4/POWER", "4000", DateTime.Today.AddMinutes(7));
+            Units.Write(Units.Unit2Address, "Tap/1/Outlet/4/POWER", "4000", DateTime.Today.AddMinutes(7));
             string[] bars = null;
             int count = 0;
             string error = null;
             Ui.Run(() =>
             {
                 Ui.ClearSettings();
-                Units.Register(Units.Unit1);
+                Units.Register(Units.Unit2);
                 Action<string, int> save = (name, value) =>
                 {
-                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Ui.RegistryRoot + "\\" + Units.Unit1))
+                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Ui.RegistryRoot + "\\" + Units.Unit2))
                         key.SetValue(name, value.ToString());
                 };
                 save("1", (1 << 8) | 4);
@@ -131,13 +133,13 @@ namespace SmartMultiTap.Tests
         {
             DateTime month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-2);
             while (DateTime.DaysInMonth(month.Year, month.Month) == 31) month = month.AddMonths(-1);
-            Units.Write(Units.Unit1Address, "Tap/1/Outlet/5/POWER", "1000", month.AddMinutes(7));
-            Units.Write(Units.Unit1Address, "Tap/1/Outlet/5/POWER", "9000", month.AddMonths(1).AddMinutes(7));
+            Units.Write(Units.Unit2Address, "Tap/1/Outlet/5/POWER", "1000", month.AddMinutes(7));
+            Units.Write(Units.Unit2Address, "Tap/1/Outlet/5/POWER", "9000", month.AddMonths(1).AddMinutes(7));
             string[] past = null;
             Ui.Run(() =>
             {
                 Ui.ClearSettings();
-                Units.Register(Units.Unit1);
+                Units.Register(Units.Unit2);
                 RsMain main = OpenGraph(false);
                 using (new Dialogs(f =>
                 {
@@ -167,7 +169,7 @@ namespace SmartMultiTap.Tests
             Ui.Run(() =>
             {
                 Ui.ClearSettings();
-                Units.Register(Units.Unit1);
+                Units.Register(Units.Unit2);
                 RsMain main = new RsMain();
                 main.Show();
                 Application.DoEvents();
@@ -188,7 +190,7 @@ namespace SmartMultiTap.Tests
                 main.treeView.SelectedNode = main.treeView.Nodes[0];
                 main.treeView.SelectedNode = graph;
                 before = Bars(main.fRsGraph, "HH", -30);
-                Units.Write(Units.Unit1Address, "Tap/0/Outlet/8/POWER", "8000", DateTime.Today.AddMinutes(67));
+                Units.Write(Units.Unit2Address, "Tap/0/Outlet/8/POWER", "8000", DateTime.Today.AddMinutes(67));
                 typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { new KeyEventArgs(Keys.F5) });
                 after = Bars(main.fRsGraph, "HH", -30);
                 main.Close();
