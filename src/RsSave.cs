@@ -675,12 +675,19 @@ namespace SmartMultiTap
             finally
             {
                 // An export that ends early, such as at an error while an outlet's column is
-                // being written, closes the copy and the CSV here as well.
+                // being written, closes the copy and the CSV here as well. The copy is left only
+                // by an outlet whose column was not finished; it holds the CSV as it was before
+                // that outlet, so it is put back in place of the partly rewritten file.
                 if (sr != null)
                 {
                     sr.Close();
                 }
                 sw.Close();
+                if (File.Exists(newFileName))
+                {
+                    File.Copy(newFileName, fileName, true);
+                    File.Delete(newFileName);
+                }
                 ServicePointManager.Expect100Continue = fU; // restore
                 Monitor.Exit(RsmainForm.syncObject);        //Exclusive で排他している関係。 Tick関係が止まっている
                 RsSave_EnableButton(true);

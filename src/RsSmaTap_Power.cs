@@ -374,6 +374,7 @@ namespace SmartMultiTap
                         }
                         textBox_Message_Power.Text = er.Message;
                         textBox_Message_Power.Text = "SmaJointにアクセスできません";
+                        fRead = true;
                         return;
                     }
                 }
@@ -403,18 +404,21 @@ namespace SmartMultiTap
                         // IPアドレス設定エラー
                         textBox_Message_Power.Text = er.Message;
                         textBox_Message_Power.Text = "IPアドレスが異なります";
+                        fRead = true;
                         return;
                     }
                     catch (ProtocolException er)
                     {
                         // iPoint接続不可
                         textBox_Message_Power.Text = er.Message;
+                        fRead = true;
                         return;
                     }
                     catch (TimeoutException er)
                     {
                         string Message = er.Message;
                         textBox_Message_Power.Text = "タイムアウトエラー";
+                        fRead = true;
                         return;
                     }
 
@@ -444,6 +448,7 @@ namespace SmartMultiTap
                                 string error = header.error.Value;
                                 textBox_Message_Power.Text = error;
                                 textBox_Message_Power.Text = "データがありません";
+                                fRead = true;
                                 return;
                             }
                         }
@@ -573,7 +578,8 @@ namespace SmartMultiTap
                                     {
                                         textBox_Message_Power.Text = "UNCONNECTED";
                                         // fRead marks that some outlet reported UNCONNECTED or
-                                        // UNUSUAL. Set then stays disabled after this read.
+                                        // UNUSUAL, or that the read failed. Set then stays
+                                        // disabled after this read.
                                         fRead = true;
                                     }
                                     else if (Data[1].CompareTo("UNUSUAL") == 0)
@@ -591,6 +597,7 @@ namespace SmartMultiTap
             catch (Exception er)
             {
                 textBox_Message_Power.Text = er.Message;
+                fRead = true;
             }
             finally
             {

@@ -149,7 +149,8 @@ namespace SmartMultiTap.Tests
             Units.Write(Units.Unit1Address, "Tap/0/Outlet/3/SWITCH", "ON", DateTime.Now);
         }
 
-        // An outlet whose switch holds no text: the pane says why the read stopped.
+        // An outlet whose switch holds no text: the pane says why the read stopped, and its
+        // outlets cannot be set from the partial read.
         [Fact]
         public void Power_pane_shows_why_a_read_failed()
         {
@@ -163,6 +164,7 @@ namespace SmartMultiTap.Tests
                     RsMain main = StartWith(Units.Unit1);
                     main.treeView.SelectedNode = Child(Tap(main, 0, 3), "電源ON/OFF");
                     Assert.Equal(expected, Ui.Field<TextBox>(main.fRsSmaTapPower, "textBox_Message_Power").Text);
+                    Assert.False(Ui.Field<Button>(main.fRsSmaTapPower, "button_Set_Power").Enabled);
                     main.Close();
                 });
             }
