@@ -384,6 +384,7 @@ namespace SmartMultiTap
       bool oldValue = true;
       bool bCheck_http = false;
       int IpRetryCount = 0;
+      SmartMultiTap.IEEE1888.FIAPServiceSoapClient FiapClient = null;
 
       try
       {
@@ -412,7 +413,7 @@ namespace SmartMultiTap
                               @"/Outlet/" + (ConcentCount).ToString() + @"/NAME";
           }
         }
-        SmartMultiTap.IEEE1888.FIAPServiceSoapClient FiapClient = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
+        FiapClient = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
         // Endpoint lookup is retried up to three times when it yields an address that is not a
         // valid URI, then gives up with null.
         while(true)
@@ -490,7 +491,6 @@ namespace SmartMultiTap
               // Stored names are Base64 of Shift_JIS bytes (code page 932).
               Encoding RsEnc = Encoding.GetEncoding(932);
               BfNameByte = Convert.FromBase64String(Joint1row1[1]);
-              FiapClient.Abort();
               return RsEnc.GetString(BfNameByte);
 		        }
 		      }
@@ -501,6 +501,7 @@ namespace SmartMultiTap
       }
       finally
       {
+        if (FiapClient != null) FiapClient.Abort();
         ServicePointManager.Expect100Continue = oldValue;
         Monitor.Exit(syncObject);
       }
@@ -519,6 +520,7 @@ namespace SmartMultiTap
       int i, j;
       int NameCount;
       int IpRetryCount = 0;
+      SmartMultiTap.IEEE1888.FIAPServiceSoapClient FiapClient = null;
 
       try
       {
@@ -538,7 +540,7 @@ namespace SmartMultiTap
 		      Query.key[NameCount].id = @"http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (i).ToString() + @"/NAME";
 		      NameCount++;
         }
-        SmartMultiTap.IEEE1888.FIAPServiceSoapClient FiapClient = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
+        FiapClient = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
         while(true)
         {
           try
@@ -632,13 +634,13 @@ namespace SmartMultiTap
 		        }
 		      }
 	      }
-        FiapClient.Abort();
       }
       catch
       {
       }
       finally
       {
+        if (FiapClient != null) FiapClient.Abort();
         ServicePointManager.Expect100Continue = oldValue;
         Monitor.Exit(syncObject);
       }
@@ -656,6 +658,7 @@ namespace SmartMultiTap
       int i, j;
       int NameCount;
       int IpRetryCount = 0;
+      SmartMultiTap.IEEE1888.FIAPServiceSoapClient FiapClient = null;
 
       try
       {
@@ -674,7 +677,7 @@ namespace SmartMultiTap
 				  Query.key[NameCount].id = @"http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (TapCount).ToString() + @"/Outlet/" + (i).ToString() + @"/NAME";
 		      NameCount++;
         }
-        SmartMultiTap.IEEE1888.FIAPServiceSoapClient FiapClient = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
+        FiapClient = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
         while(true)
         {
           try
@@ -767,13 +770,13 @@ namespace SmartMultiTap
 		        }
 		      }
 	      }
-        FiapClient.Abort();
       }
       catch
       {
       }
       finally
       {
+        if (FiapClient != null) FiapClient.Abort();
         ServicePointManager.Expect100Continue = oldValue;
         Monitor.Exit(syncObject);
       }

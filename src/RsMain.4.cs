@@ -27,6 +27,7 @@ namespace SmartMultiTap
             int i;
 
             bool tmp_Other_Sandbox = true;
+            FIAPServiceSoapClient proxy1 = null, proxy3 = null, proxy4 = null;
 
             ii = 0;
             uu = 1;
@@ -83,7 +84,7 @@ namespace SmartMultiTap
                     }
                     /*--------------------------------------------------------------------------*/
                     //通信　呪文
-                    FIAPServiceSoapClient proxy1 = new FIAPServiceSoapClient();
+                    proxy1 = new FIAPServiceSoapClient();
                     while (true)
                     {
                         try
@@ -260,7 +261,7 @@ namespace SmartMultiTap
                 pp++;//url
                 /*--------------------------------------------------------------------------*/
                 //通信　呪文
-                FIAPServiceSoapClient proxy3 = new FIAPServiceSoapClient();
+                proxy3 = new FIAPServiceSoapClient();
                 while (true)
                 {
                     try
@@ -463,7 +464,7 @@ namespace SmartMultiTap
                     }
                     //通信　呪文
                     /*--------------------------------------------------------------------------*/
-                    FIAPServiceSoapClient proxy4 = new FIAPServiceSoapClient();
+                    proxy4 = new FIAPServiceSoapClient();
 
                     while (true)
                     {
@@ -588,6 +589,10 @@ namespace SmartMultiTap
             }
             finally
             {
+                // The clients are released on the early returns too.
+                if (proxy1 != null) proxy1.Abort();
+                if (proxy3 != null) proxy3.Abort();
+                if (proxy4 != null) proxy4.Abort();
                 System.Net.ServicePointManager.Expect100Continue = tmp_Other_Sandbox;
                 System.Threading.Monitor.Exit(this.syncObject);
             }

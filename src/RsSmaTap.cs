@@ -492,6 +492,7 @@ namespace SmartMultiTap
             bool end;
             bool Expect = true;
             int iReTry = 0;
+            SmartMultiTap.IEEE1888.FIAPServiceSoapClient Cul = null;
 
             RsSmaTap_EnableButton(false);
             RsmainForm.TimerLabelShow(true);
@@ -527,7 +528,7 @@ namespace SmartMultiTap
                 j++;
                 key[] keys = cur.key;
 
-                SmartMultiTap.IEEE1888.FIAPServiceSoapClient Cul = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
+                Cul = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
                 for (; ; )
                 {
                     try
@@ -680,8 +681,6 @@ namespace SmartMultiTap
                         }
                     }
                 }
-                // The client is released once every page is read.
-                Cul.Abort();
                 textBox_Message.Text = "取得完了";
             }
             catch (Exception ex)
@@ -690,6 +689,7 @@ namespace SmartMultiTap
             }
             finally
             {
+                if (Cul != null) Cul.Abort();
                 System.Net.ServicePointManager.Expect100Continue = Expect;
                 System.Threading.Monitor.Exit(RsmainForm.syncObject);
                 RsSmaTap_EnableButton(true);

@@ -413,6 +413,7 @@ namespace SmartMultiTap
             string error_message;
             bool endflag = false;
             int ConnectRetryCount = 0;
+            FIAPServiceSoapClient client = null;
 
             RsSmaJointName.Text = this.SmaJointName;
             RsSmaTapName.Text = this.SmaTapName;
@@ -454,7 +455,7 @@ namespace SmartMultiTap
                 }
                 key[] keys = queryObj.key;
 
-                FIAPServiceSoapClient client = new FIAPServiceSoapClient();
+                client = new FIAPServiceSoapClient();
 
                 while (true)
                 {
@@ -755,8 +756,6 @@ namespace SmartMultiTap
                         }
                     }
                 }
-                // The client is released once every page is read.
-                client.Abort();
                 textBox_Message_Return.Text = "取得完了";
             }
             catch (Exception Excep)
@@ -765,6 +764,7 @@ namespace SmartMultiTap
             }
             finally
             {
+                if (client != null) client.Abort();
                 ServicePointManager.Expect100Continue = p;
                 Monitor.Exit(RsmainForm.syncObject);
 
