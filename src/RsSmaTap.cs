@@ -350,27 +350,27 @@ namespace SmartMultiTap
                     transport1.body.pointSet[0] = new pointSet();
                     transport1.body.pointSet[0].id = "http://telterix.com/SmartMultiTap/SmaJoint";
                     transport1.body.pointSet[0].point = points1;
-                    SmartMultiTap.IEEE1888.FIAPServiceSoapClient Cul = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
+                    SmartMultiTap.IEEE1888.FIAPServiceSoapClient client = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
                     try
                     {
-                        Cul.Endpoint.Address = new EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+                        client.Endpoint.Address = new EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
                         // Credentials are sent only while the digest login window is still open,
                         // or right after a new password was entered. Each authenticated call
                         // pushes DigestTime out by DigestSpan, so the window slides with use.
                         if (RsmainForm.DigestTime > DateTime.Now || fDigestTime)
                         {
-                            Cul.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-                            Cul.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-                            Cul.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+                            client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                            client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                            client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
                             RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
                             fDigestTime = false;
                         }
                         // A normal return leaves the loop; every failure below either retries or
                         // returns.
-                        Cul.data(ref transport1);
+                        client.data(ref transport1);
                         break;
                     }
-                    catch (UriFormatException ulrEx)
+                    catch (UriFormatException uriEx)
                     {
                         iReTry++;
                         // A malformed endpoint address is tried three times in all before giving
@@ -379,7 +379,7 @@ namespace SmartMultiTap
                         {
                             continue;
                         }
-                        textBox_Message.Text = ulrEx.Message;
+                        textBox_Message.Text = uriEx.Message;
                         textBox_Message.Text = "SmaJointにアクセスできません";
                         return;
                     }
@@ -434,7 +434,7 @@ namespace SmartMultiTap
                     }
                     finally
                     {
-                        Cul.Abort();
+                        client.Abort();
                     }
                 }
                 // The response can carry an error in its header even when the call itself
@@ -492,7 +492,7 @@ namespace SmartMultiTap
             bool end;
             bool Expect = true;
             int iReTry = 0;
-            SmartMultiTap.IEEE1888.FIAPServiceSoapClient Cul = null;
+            SmartMultiTap.IEEE1888.FIAPServiceSoapClient client = null;
 
             RsSmaTap_EnableButton(false);
             RsmainForm.TimerLabelShow(true);
@@ -528,24 +528,24 @@ namespace SmartMultiTap
                 j++;
                 key[] keys = cur.key;
 
-                Cul = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
+                client = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
                 for (; ; )
                 {
                     try
                     {
                         // Building the address is retried on UriFormatException, three attempts in
                         // all.
-                        Cul.Endpoint.Address = new EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+                        client.Endpoint.Address = new EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
                         break;
                     }
-                    catch (UriFormatException ulrEx)
+                    catch (UriFormatException uriEx)
                     {
                         iReTry++;
                         if (iReTry < 3)
                         {
                             continue;
                         }
-                        textBox_Message.Text = ulrEx.Message;
+                        textBox_Message.Text = uriEx.Message;
                         textBox_Message.Text = "SmaJointにアクセスできません";
                         return;
                     }
@@ -561,7 +561,7 @@ namespace SmartMultiTap
                     transport1.header.query = cur;
                     try
                     {
-                        Cul.query(ref transport1);
+                        client.query(ref transport1);
                     }
                     catch (EndpointNotFoundException EndEx)
                     {
@@ -689,7 +689,7 @@ namespace SmartMultiTap
             }
             finally
             {
-                if (Cul != null) Cul.Abort();
+                if (client != null) client.Abort();
                 System.Net.ServicePointManager.Expect100Continue = Expect;
                 System.Threading.Monitor.Exit(RsmainForm.syncObject);
                 RsSmaTap_EnableButton(true);
