@@ -394,9 +394,8 @@ namespace SmartMultiTap
                         textBox_Message.Text = ProEx.Message;
                         return;
                     }
-                    catch (TimeoutException timeEx)
+                    catch (TimeoutException)
                     {
-                        string strErr = timeEx.Message;
                         textBox_Message.Text = "タイムアウトエラー";
                         return;
                     }
@@ -447,7 +446,6 @@ namespace SmartMultiTap
                         error error1 = header1.error;
                         if (error1 != null)
                         {
-                            string code = error1.type;
                             string description = error1.Value;
                             textBox_Message.Text = description;
                             textBox_Message.Text = "データがありません";
@@ -574,9 +572,8 @@ namespace SmartMultiTap
                         textBox_Message.Text = ProEx.Message;
                         return;
                     }
-                    catch (TimeoutException timeEx)
+                    catch (TimeoutException)
                     {
-                        string strErr = timeEx.Message;
                         textBox_Message.Text = "タイムアウトエラー";
                         return;
                     }
@@ -601,7 +598,6 @@ namespace SmartMultiTap
                             error error1 = header1.error;
                             if (error1 != null)
                             {
-                                string code = error1.type;
                                 string description = error1.Value;
                                 textBox_Message.Text = description;
                                 textBox_Message.Text = "データがありません";

@@ -391,9 +391,8 @@ namespace SmartMultiTap
                             textBox_Message_Name.Text = ex5.Message;
                             return;
                         }
-                        catch (System.TimeoutException ex6)
+                        catch (System.TimeoutException)
                         {
-                            String Mes = ex6.Message;
                             textBox_Message_Name.Text = "タイムアウトエラー";
                             return;
                         }
@@ -443,10 +442,8 @@ namespace SmartMultiTap
                         header h = paramTransport.header;
                         if (h != null)
                         {
-                            String OK = h.OK;
                             if (h.error != null)
                             {
-                                string str_type = h.error.type;
                                 textBox_Message_Name.Text = h.error.Value;
                                 textBox_Message_Name.Text = "データがありません";
                                 return;
@@ -610,9 +607,8 @@ namespace SmartMultiTap
                             textBox_Message_Name.Text = ex5.Message;
                             return;
                         }
-                        catch (System.TimeoutException ex6)
+                        catch (System.TimeoutException)
                         {
-                            String Mes = ex6.Message;
                             textBox_Message_Name.Text = "タイムアウトエラー";
                             return;
                         }
@@ -635,7 +631,6 @@ namespace SmartMultiTap
                                 }
                                 if (h.error != null)
                                 {
-                                    string str_type = h.error.type;
                                     string str_error;
                                     str_error = h.error.Value;
                                     textBox_Message_Name.Text = str_error;

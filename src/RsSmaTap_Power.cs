@@ -200,9 +200,8 @@ namespace SmartMultiTap
                         textBox_Message_Power.Text = er.Message;
                         return;
                     }
-                    catch (TimeoutException er)
+                    catch (TimeoutException)
                     {
-                        string Message = er.Message;
                         textBox_Message_Power.Text = "タイムアウトエラー";
                         return;
                     }
@@ -414,9 +413,8 @@ namespace SmartMultiTap
                         fRead = true;
                         return;
                     }
-                    catch (TimeoutException er)
+                    catch (TimeoutException)
                     {
-                        string Message = er.Message;
                         textBox_Message_Power.Text = "タイムアウトエラー";
                         fRead = true;
                         return;

@@ -308,10 +308,8 @@ namespace SmartMultiTap
 
                         return;
                     }
-                    catch (TimeoutException TimeProblem)
+                    catch (TimeoutException)
                     {
-                        string getTime = TimeProblem.Message;
-
                         textBox_Message_Return.Text = "タイムアウトエラー";
 
                         return;
@@ -361,14 +359,9 @@ namespace SmartMultiTap
                     header headerObj = transportObj.header;
                     if (headerObj != null)
                     {
-                        //戻りステータスの確認
-                        var successFlag = headerObj.OK;
-
                         // errorオブジェクトのnullチェック
                         if (headerObj.error != null)
                         {
-                            //エラーデータ
-                            string errorType = headerObj.error.type;
                             //エラーメッセージ
                             error_message = headerObj.error.Value;
                             textBox_Message_Return.Text = error_message;
@@ -406,7 +399,7 @@ namespace SmartMultiTap
         public void RsSmaTap_Return_GetData()
         {
             //コネクション受信数カウント
-            int setPointCnt, valueCnt, read_itemCnt;
+            int setPointCnt, valueCnt;
             int cnt;
 
             //エラーメッセージ受け取り用
@@ -509,10 +502,8 @@ namespace SmartMultiTap
 
                         return;
                     }
-                    catch (TimeoutException TimeProblem)
+                    catch (TimeoutException)
                     {
-                        string getTime = TimeProblem.Message;
-
                         textBox_Message_Return.Text = "タイムアウトエラー";
 
                         return;
@@ -541,8 +532,6 @@ namespace SmartMultiTap
                             // errorオブジェクトのnullチェック
                             if (headerObj.error != null)
                             {
-                                //エラーデータ
-                                string errorType = headerObj.error.type;
                                 //エラーメッセージ
                                 error_message = headerObj.error.Value;
                                 textBox_Message_Return.Text = error_message;
