@@ -467,7 +467,7 @@ namespace SmartMultiTap
                                 for (j = 0; value != null && j < value.Length; j++)
                                 {
                                     DateTime xTime;
-                                    xTime = (DateTime)value[j].time;
+                                    xTime = value[j].time;
 
                                     string[] Data = new string[2];
                                     Data[0] = xTime.ToString("HH:mm:ss");
