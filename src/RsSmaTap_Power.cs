@@ -315,7 +315,7 @@ namespace SmartMultiTap
             pictureBox_RsConcent8.Image = OffBitmap;
 
             int ErrCnt = 0;
-            bool fRead = false;
+            bool fDisableSet = false;
             fExpect = true;
             textBox_Message_Power.Text = "取得";
             try
@@ -373,7 +373,7 @@ namespace SmartMultiTap
                         }
                         textBox_Message_Power.Text = er.Message;
                         textBox_Message_Power.Text = "SmaJointにアクセスできません";
-                        fRead = true;
+                        fDisableSet = true;
                         return;
                     }
                 }
@@ -403,20 +403,20 @@ namespace SmartMultiTap
                         // IPアドレス設定エラー
                         textBox_Message_Power.Text = er.Message;
                         textBox_Message_Power.Text = "IPアドレスが異なります";
-                        fRead = true;
+                        fDisableSet = true;
                         return;
                     }
                     catch (ProtocolException er)
                     {
                         // iPoint接続不可
                         textBox_Message_Power.Text = er.Message;
-                        fRead = true;
+                        fDisableSet = true;
                         return;
                     }
                     catch (TimeoutException)
                     {
                         textBox_Message_Power.Text = "タイムアウトエラー";
-                        fRead = true;
+                        fDisableSet = true;
                         return;
                     }
 
@@ -446,7 +446,7 @@ namespace SmartMultiTap
                                 string error = header.error.Value;
                                 textBox_Message_Power.Text = error;
                                 textBox_Message_Power.Text = "データがありません";
-                                fRead = true;
+                                fDisableSet = true;
                                 return;
                             }
                         }
@@ -575,15 +575,15 @@ namespace SmartMultiTap
                                     else if (Data[1].CompareTo("UNCONNECTED") == 0)
                                     {
                                         textBox_Message_Power.Text = "UNCONNECTED";
-                                        // fRead marks that some outlet reported UNCONNECTED or
-                                        // UNUSUAL, or that the read failed. Set then stays
+                                        // fDisableSet marks that some outlet reported UNCONNECTED
+                                        // or UNUSUAL, or that the read failed. Set then stays
                                         // disabled after this read.
-                                        fRead = true;
+                                        fDisableSet = true;
                                     }
                                     else if (Data[1].CompareTo("UNUSUAL") == 0)
                                     {
                                         textBox_Message_Power.Text = "UNUSUAL";
-                                        fRead = true;
+                                        fDisableSet = true;
                                     }
                                 }
                             }
@@ -595,7 +595,7 @@ namespace SmartMultiTap
             catch (Exception er)
             {
                 textBox_Message_Power.Text = er.Message;
-                fRead = true;
+                fDisableSet = true;
             }
             finally
             {
@@ -605,8 +605,9 @@ namespace SmartMultiTap
 
                 RsSmaTap_Power_EnableButton(true);
                 // This runs after the buttons are re-enabled, so it overrides the enable for Set
-                // only. fRead starts false on every read, so a later clean read enables Set again.
-                if (fRead)
+                // only. fDisableSet starts false on every read, so a later clean read enables Set
+                // again.
+                if (fDisableSet)
                 {
                     button_Set_Power.Enabled = false;
                 }
