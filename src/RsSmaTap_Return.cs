@@ -67,14 +67,14 @@ namespace SmartMultiTap
             int ConnectRetryCount = 0;
             bool fDigestRetryOK = false;
 
-            bool p;
+            bool fExpect;
 
             // Both buttons are disabled for the duration, and the finally re-enables them on every
             // exit.
             RsSmaTap_Return_EnableButton(false);
-            // p starts as true, so true is what the finally restores if the saved value is never
-            // read.
-            p = true;
+            // fExpect starts as true, so true is what the finally restores if the saved value is
+            // never read.
+            fExpect = true;
             textBox_Message_Return.Text = "設定";
             try
             {
@@ -84,10 +84,10 @@ namespace SmartMultiTap
                 Monitor.Enter(RsmainForm.syncObject);
 
                 //一時的にExpect100Continueを無効化
-                p = ServicePointManager.Expect100Continue;
+                fExpect = ServicePointManager.Expect100Continue;
                 // Expect100Continue is process-wide in ServicePointManager. The previous value is
-                // saved in p and put back in the finally, so other requests see their own setting
-                // again.
+                // saved in fExpect and put back in the finally, so other requests see their own
+                // setting again.
                 ServicePointManager.Expect100Continue = false;
 
                 transport transportObj;
@@ -385,7 +385,7 @@ namespace SmartMultiTap
             finally
             {
                 // This restores the process-wide setting saved before the call.
-                ServicePointManager.Expect100Continue = p;
+                ServicePointManager.Expect100Continue = fExpect;
                 Monitor.Exit(RsmainForm.syncObject);
 
                 RsSmaTap_Return_EnableButton(true);
@@ -416,15 +416,15 @@ namespace SmartMultiTap
             // This is paired with TimerLabelShow(false) in the finally.
             RsmainForm.TimerLabelShow(true);
 
-            bool p;
-            p = true;
+            bool fExpect;
+            fExpect = true;
             textBox_Message_Return.Text = "取得";
             try
             {
                 Monitor.Enter(RsmainForm.syncObject);
 
                 //一時的にExpect100Continueを無効化
-                p = ServicePointManager.Expect100Continue;
+                fExpect = ServicePointManager.Expect100Continue;
                 ServicePointManager.Expect100Continue = false;
 
                 // 検索条件の作成
@@ -754,7 +754,7 @@ namespace SmartMultiTap
             finally
             {
                 if (client != null) client.Abort();
-                ServicePointManager.Expect100Continue = p;
+                ServicePointManager.Expect100Continue = fExpect;
                 Monitor.Exit(RsmainForm.syncObject);
 
                 RsSmaTap_Return_EnableButton(true);
