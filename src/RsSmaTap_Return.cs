@@ -568,26 +568,26 @@ namespace SmartMultiTap
                                 {
                                     // valueオブジェクトからのデータ取得
                                     DateTime measureTime = returnvalue_Array[valueCnt].time;// 測定時刻
-                                    String[] getpointIDArray = { measureTime.ToString("HH:mm:ss"),                 // 測定時刻
+                                    String[] timeValueArray = { measureTime.ToString("HH:mm:ss"),                 // 測定時刻
                                                              returnvalue_Array[valueCnt].Value };                 // 測定値
 
                                     // An unknown string leaves that box unchanged.
                                     if (cnt == 0)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent1.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent1.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent1.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent1.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -595,20 +595,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 1)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent2.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent2.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent2.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent2.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -616,20 +616,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 2)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent3.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent3.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent3.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent3.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -637,20 +637,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 3)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent4.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent4.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent4.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent4.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -658,20 +658,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 4)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent5.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent5.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent5.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent5.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -679,20 +679,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 5)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent6.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent6.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent6.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent6.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -700,20 +700,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 6)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent7.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent7.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent7.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent7.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -721,20 +721,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 7)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent8.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent8.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent8.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent8.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
