@@ -497,7 +497,7 @@ namespace SmartMultiTap
             int QueryNum;
             int i, j, k;
             Boolean flg100Continue;
-            Boolean isRunning = false;
+            Boolean isFinished = false;
             int Errcount = 0;
 
             // The labels are filled from the public fields, which the caller sets before this
@@ -582,11 +582,11 @@ namespace SmartMultiTap
 
                     // QueryNum now picks the target box: 0 for outlet 1 to 7 for outlet 8.
                     QueryNum = 0;
-                    isRunning = false;
-                    // isRunning becomes true once a reply without a cursor arrives. The reply's
+                    isFinished = false;
+                    // isFinished becomes true once a reply without a cursor arrives. The reply's
                     // query replaces paramQuery, so any cursor it carries is sent back to fetch
                     // the next page.
-                    while (!isRunning)
+                    while (!isFinished)
                     {
                         transport paramTransport = new transport();
                         // header付加
@@ -626,7 +626,7 @@ namespace SmartMultiTap
                                     string str_Cursor = paramQuery.cursor;
                                     if (str_Cursor == null)
                                     {
-                                        isRunning = true;
+                                        isFinished = true;
                                     }
                                 }
                                 if (h.error != null)
