@@ -139,38 +139,38 @@ namespace SmartMultiTap
                             paramSetPoint[QueryNum - 1].value[0].timeSpecified = true;
 
                             // 文字列解析
-                            string TextID = "";
+                            string ConcentName = "";
                             if (QueryNum == 1)
                             {
-                                TextID = textBox_RsConcent1.Text;
+                                ConcentName = textBox_RsConcent1.Text;
                             }
                             else if (QueryNum == 2)
                             {
-                                TextID = textBox_RsConcent2.Text;
+                                ConcentName = textBox_RsConcent2.Text;
                             }
                             else if (QueryNum == 3)
                             {
-                                TextID = textBox_RsConcent3.Text;
+                                ConcentName = textBox_RsConcent3.Text;
                             }
                             else if (QueryNum == 4)
                             {
-                                TextID = textBox_RsConcent4.Text;
+                                ConcentName = textBox_RsConcent4.Text;
                             }
                             else if (QueryNum == 5)
                             {
-                                TextID = textBox_RsConcent5.Text;
+                                ConcentName = textBox_RsConcent5.Text;
                             }
                             else if (QueryNum == 6)
                             {
-                                TextID = textBox_RsConcent6.Text;
+                                ConcentName = textBox_RsConcent6.Text;
                             }
                             else if (QueryNum == 7)
                             {
-                                TextID = textBox_RsConcent7.Text;
+                                ConcentName = textBox_RsConcent7.Text;
                             }
                             else if (QueryNum == 8)
                             {
-                                TextID = textBox_RsConcent8.Text;
+                                ConcentName = textBox_RsConcent8.Text;
                             }
 
                             // Valueの値を変更
@@ -322,7 +322,7 @@ namespace SmartMultiTap
                             // "A1" becomes bytes 41 31, which becomes "QTE=". An empty box gives
                             // an empty string. Characters with no mapping in code page 932 become
                             // '?' under the default replacement fallback.
-                            byte[] buff = enc.GetBytes(TextID);
+                            byte[] buff = enc.GetBytes(ConcentName);
                             paramSetPoint[QueryNum - 1].value[0].Value = Convert.ToBase64String(buff);
 
 
