@@ -731,8 +731,8 @@ namespace SmartMultiTap
 
         private void button_Trap_Click(object sender, EventArgs e)
         {
-            TreeNode rootNode;
-            TreeNode parentNode;
+            TreeNode tapNode;
+            TreeNode jointAccessNode;
 
             // Yes discards the edits by clearing fChanged, so closing this form later does not ask
             // again.
@@ -746,11 +746,11 @@ namespace SmartMultiTap
                 }
                 fChanged = false;
             }
-            rootNode = RsmainForm.treeView.SelectedNode;
+            tapNode = RsmainForm.treeView.SelectedNode;
             // The selection moves into the node before this node's parent, to its first child's
             // first child. This depends on that tree layout; a missing Parent or PrevNode throws.
-            parentNode = rootNode.Parent.PrevNode;
-            RsmainForm.treeView.SelectedNode = parentNode.FirstNode.FirstNode;
+            jointAccessNode = tapNode.Parent.PrevNode;
+            RsmainForm.treeView.SelectedNode = jointAccessNode.FirstNode.FirstNode;
             RsSmaJoint_NetWork NetWorkForm;
 
             // 画面取得
@@ -785,8 +785,8 @@ namespace SmartMultiTap
 
         private void button_Mail_Click(object sender, EventArgs e)
         {
-            TreeNode rootNode;
-            TreeNode parentNode;
+            TreeNode tapNode;
+            TreeNode jointAccessNode;
 
             if (fChanged)
             {
@@ -798,10 +798,10 @@ namespace SmartMultiTap
                 }
                 fChanged = false;
             }
-            rootNode = RsmainForm.treeView.SelectedNode;
-            parentNode = rootNode.Parent.PrevNode;
+            tapNode = RsmainForm.treeView.SelectedNode;
+            jointAccessNode = tapNode.Parent.PrevNode;
             // Same path as button_Trap_Click, but it picks the last child instead of the first.
-            RsmainForm.treeView.SelectedNode = parentNode.FirstNode.LastNode;
+            RsmainForm.treeView.SelectedNode = jointAccessNode.FirstNode.LastNode;
             RsSmaJoint_Mail MailForm;
 
             // 画面取得
