@@ -350,27 +350,27 @@ namespace SmartMultiTap
                     transport1.body.pointSet[0] = new pointSet();
                     transport1.body.pointSet[0].id = "http://telterix.com/SmartMultiTap/SmaJoint";
                     transport1.body.pointSet[0].point = points1;
-                    SmartMultiTap.IEEE1888.FIAPServiceSoapClient Cul = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
+                    SmartMultiTap.IEEE1888.FIAPServiceSoapClient client = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
                     try
                     {
-                        Cul.Endpoint.Address = new EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+                        client.Endpoint.Address = new EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
                         // Credentials are sent only while the digest login window is still open,
                         // or right after a new password was entered. Each authenticated call
                         // pushes DigestTime out by DigestSpan, so the window slides with use.
                         if (RsmainForm.DigestTime > DateTime.Now || fDigestTime)
                         {
-                            Cul.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-                            Cul.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-                            Cul.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+                            client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                            client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                            client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
                             RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
                             fDigestTime = false;
                         }
                         // A normal return leaves the loop; every failure below either retries or
                         // returns.
-                        Cul.data(ref transport1);
+                        client.data(ref transport1);
                         break;
                     }
-                    catch (UriFormatException ulrEx)
+                    catch (UriFormatException uriEx)
                     {
                         iReTry++;
                         // A malformed endpoint address is tried three times in all before giving
@@ -379,7 +379,7 @@ namespace SmartMultiTap
                         {
                             continue;
                         }
-                        textBox_Message.Text = ulrEx.Message;
+                        textBox_Message.Text = uriEx.Message;
                         textBox_Message.Text = "SmaJointにアクセスできません";
                         return;
                     }
@@ -394,9 +394,8 @@ namespace SmartMultiTap
                         textBox_Message.Text = ProEx.Message;
                         return;
                     }
-                    catch (TimeoutException timeEx)
+                    catch (TimeoutException)
                     {
-                        string strErr = timeEx.Message;
                         textBox_Message.Text = "タイムアウトエラー";
                         return;
                     }
@@ -434,7 +433,7 @@ namespace SmartMultiTap
                     }
                     finally
                     {
-                        Cul.Abort();
+                        client.Abort();
                     }
                 }
                 // The response can carry an error in its header even when the call itself
@@ -447,7 +446,6 @@ namespace SmartMultiTap
                         error error1 = header1.error;
                         if (error1 != null)
                         {
-                            string code = error1.type;
                             string description = error1.Value;
                             textBox_Message.Text = description;
                             textBox_Message.Text = "データがありません";
@@ -492,7 +490,7 @@ namespace SmartMultiTap
             bool end;
             bool Expect = true;
             int iReTry = 0;
-            SmartMultiTap.IEEE1888.FIAPServiceSoapClient Cul = null;
+            SmartMultiTap.IEEE1888.FIAPServiceSoapClient client = null;
 
             RsSmaTap_EnableButton(false);
             RsmainForm.TimerLabelShow(true);
@@ -528,24 +526,24 @@ namespace SmartMultiTap
                 j++;
                 key[] keys = cur.key;
 
-                Cul = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
+                client = new SmartMultiTap.IEEE1888.FIAPServiceSoapClient();
                 for (; ; )
                 {
                     try
                     {
                         // Building the address is retried on UriFormatException, three attempts in
                         // all.
-                        Cul.Endpoint.Address = new EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+                        client.Endpoint.Address = new EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
                         break;
                     }
-                    catch (UriFormatException ulrEx)
+                    catch (UriFormatException uriEx)
                     {
                         iReTry++;
                         if (iReTry < 3)
                         {
                             continue;
                         }
-                        textBox_Message.Text = ulrEx.Message;
+                        textBox_Message.Text = uriEx.Message;
                         textBox_Message.Text = "SmaJointにアクセスできません";
                         return;
                     }
@@ -561,7 +559,7 @@ namespace SmartMultiTap
                     transport1.header.query = cur;
                     try
                     {
-                        Cul.query(ref transport1);
+                        client.query(ref transport1);
                     }
                     catch (EndpointNotFoundException EndEx)
                     {
@@ -574,9 +572,8 @@ namespace SmartMultiTap
                         textBox_Message.Text = ProEx.Message;
                         return;
                     }
-                    catch (TimeoutException timeEx)
+                    catch (TimeoutException)
                     {
-                        string strErr = timeEx.Message;
                         textBox_Message.Text = "タイムアウトエラー";
                         return;
                     }
@@ -601,7 +598,6 @@ namespace SmartMultiTap
                             error error1 = header1.error;
                             if (error1 != null)
                             {
-                                string code = error1.type;
                                 string description = error1.Value;
                                 textBox_Message.Text = description;
                                 textBox_Message.Text = "データがありません";
@@ -689,7 +685,7 @@ namespace SmartMultiTap
             }
             finally
             {
-                if (Cul != null) Cul.Abort();
+                if (client != null) client.Abort();
                 System.Net.ServicePointManager.Expect100Continue = Expect;
                 System.Threading.Monitor.Exit(RsmainForm.syncObject);
                 RsSmaTap_EnableButton(true);
@@ -735,8 +731,8 @@ namespace SmartMultiTap
 
         private void button_Trap_Click(object sender, EventArgs e)
         {
-            TreeNode rootNode;
-            TreeNode parentNode;
+            TreeNode tapNode;
+            TreeNode jointAccessNode;
 
             // Yes discards the edits by clearing fChanged, so closing this form later does not ask
             // again.
@@ -750,11 +746,11 @@ namespace SmartMultiTap
                 }
                 fChanged = false;
             }
-            rootNode = RsmainForm.treeView.SelectedNode;
+            tapNode = RsmainForm.treeView.SelectedNode;
             // The selection moves into the node before this node's parent, to its first child's
             // first child. This depends on that tree layout; a missing Parent or PrevNode throws.
-            parentNode = rootNode.Parent.PrevNode;
-            RsmainForm.treeView.SelectedNode = parentNode.FirstNode.FirstNode;
+            jointAccessNode = tapNode.Parent.PrevNode;
+            RsmainForm.treeView.SelectedNode = jointAccessNode.FirstNode.FirstNode;
             RsSmaJoint_NetWork NetWorkForm;
 
             // 画面取得
@@ -789,8 +785,8 @@ namespace SmartMultiTap
 
         private void button_Mail_Click(object sender, EventArgs e)
         {
-            TreeNode rootNode;
-            TreeNode parentNode;
+            TreeNode tapNode;
+            TreeNode jointAccessNode;
 
             if (fChanged)
             {
@@ -802,10 +798,10 @@ namespace SmartMultiTap
                 }
                 fChanged = false;
             }
-            rootNode = RsmainForm.treeView.SelectedNode;
-            parentNode = rootNode.Parent.PrevNode;
+            tapNode = RsmainForm.treeView.SelectedNode;
+            jointAccessNode = tapNode.Parent.PrevNode;
             // Same path as button_Trap_Click, but it picks the last child instead of the first.
-            RsmainForm.treeView.SelectedNode = parentNode.FirstNode.LastNode;
+            RsmainForm.treeView.SelectedNode = jointAccessNode.FirstNode.LastNode;
             RsSmaJoint_Mail MailForm;
 
             // 画面取得

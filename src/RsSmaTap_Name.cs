@@ -139,38 +139,38 @@ namespace SmartMultiTap
                             paramSetPoint[QueryNum - 1].value[0].timeSpecified = true;
 
                             // 文字列解析
-                            string TextID = "";
+                            string ConcentName = "";
                             if (QueryNum == 1)
                             {
-                                TextID = textBox_RsConcent1.Text;
+                                ConcentName = textBox_RsConcent1.Text;
                             }
                             else if (QueryNum == 2)
                             {
-                                TextID = textBox_RsConcent2.Text;
+                                ConcentName = textBox_RsConcent2.Text;
                             }
                             else if (QueryNum == 3)
                             {
-                                TextID = textBox_RsConcent3.Text;
+                                ConcentName = textBox_RsConcent3.Text;
                             }
                             else if (QueryNum == 4)
                             {
-                                TextID = textBox_RsConcent4.Text;
+                                ConcentName = textBox_RsConcent4.Text;
                             }
                             else if (QueryNum == 5)
                             {
-                                TextID = textBox_RsConcent5.Text;
+                                ConcentName = textBox_RsConcent5.Text;
                             }
                             else if (QueryNum == 6)
                             {
-                                TextID = textBox_RsConcent6.Text;
+                                ConcentName = textBox_RsConcent6.Text;
                             }
                             else if (QueryNum == 7)
                             {
-                                TextID = textBox_RsConcent7.Text;
+                                ConcentName = textBox_RsConcent7.Text;
                             }
                             else if (QueryNum == 8)
                             {
-                                TextID = textBox_RsConcent8.Text;
+                                ConcentName = textBox_RsConcent8.Text;
                             }
 
                             // Valueの値を変更
@@ -322,7 +322,7 @@ namespace SmartMultiTap
                             // "A1" becomes bytes 41 31, which becomes "QTE=". An empty box gives
                             // an empty string. Characters with no mapping in code page 932 become
                             // '?' under the default replacement fallback.
-                            byte[] buff = enc.GetBytes(TextID);
+                            byte[] buff = enc.GetBytes(ConcentName);
                             paramSetPoint[QueryNum - 1].value[0].Value = Convert.ToBase64String(buff);
 
 
@@ -391,9 +391,8 @@ namespace SmartMultiTap
                             textBox_Message_Name.Text = ex5.Message;
                             return;
                         }
-                        catch (System.TimeoutException ex6)
+                        catch (System.TimeoutException)
                         {
-                            String Mes = ex6.Message;
                             textBox_Message_Name.Text = "タイムアウトエラー";
                             return;
                         }
@@ -443,10 +442,8 @@ namespace SmartMultiTap
                         header h = paramTransport.header;
                         if (h != null)
                         {
-                            String OK = h.OK;
                             if (h.error != null)
                             {
-                                string str_type = h.error.type;
                                 textBox_Message_Name.Text = h.error.Value;
                                 textBox_Message_Name.Text = "データがありません";
                                 return;
@@ -500,7 +497,7 @@ namespace SmartMultiTap
             int QueryNum;
             int i, j, k;
             Boolean flg100Continue;
-            Boolean isRunning = false;
+            Boolean isFinished = false;
             int Errcount = 0;
 
             // The labels are filled from the public fields, which the caller sets before this
@@ -585,11 +582,11 @@ namespace SmartMultiTap
 
                     // QueryNum now picks the target box: 0 for outlet 1 to 7 for outlet 8.
                     QueryNum = 0;
-                    isRunning = false;
-                    // isRunning becomes true once a reply without a cursor arrives. The reply's
+                    isFinished = false;
+                    // isFinished becomes true once a reply without a cursor arrives. The reply's
                     // query replaces paramQuery, so any cursor it carries is sent back to fetch
                     // the next page.
-                    while (!isRunning)
+                    while (!isFinished)
                     {
                         transport paramTransport = new transport();
                         // header付加
@@ -610,9 +607,8 @@ namespace SmartMultiTap
                             textBox_Message_Name.Text = ex5.Message;
                             return;
                         }
-                        catch (System.TimeoutException ex6)
+                        catch (System.TimeoutException)
                         {
-                            String Mes = ex6.Message;
                             textBox_Message_Name.Text = "タイムアウトエラー";
                             return;
                         }
@@ -630,12 +626,11 @@ namespace SmartMultiTap
                                     string str_Cursor = paramQuery.cursor;
                                     if (str_Cursor == null)
                                     {
-                                        isRunning = true;
+                                        isFinished = true;
                                     }
                                 }
                                 if (h.error != null)
                                 {
-                                    string str_type = h.error.type;
                                     string str_error;
                                     str_error = h.error.Value;
                                     textBox_Message_Name.Text = str_error;

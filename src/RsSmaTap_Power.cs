@@ -200,9 +200,8 @@ namespace SmartMultiTap
                         textBox_Message_Power.Text = er.Message;
                         return;
                     }
-                    catch (TimeoutException er)
+                    catch (TimeoutException)
                     {
-                        string Message = er.Message;
                         textBox_Message_Power.Text = "タイムアウトエラー";
                         return;
                     }
@@ -316,7 +315,7 @@ namespace SmartMultiTap
             pictureBox_RsConcent8.Image = OffBitmap;
 
             int ErrCnt = 0;
-            bool fRead = false;
+            bool fDisableSet = false;
             fExpect = true;
             textBox_Message_Power.Text = "取得";
             try
@@ -374,7 +373,7 @@ namespace SmartMultiTap
                         }
                         textBox_Message_Power.Text = er.Message;
                         textBox_Message_Power.Text = "SmaJointにアクセスできません";
-                        fRead = true;
+                        fDisableSet = true;
                         return;
                     }
                 }
@@ -404,21 +403,20 @@ namespace SmartMultiTap
                         // IPアドレス設定エラー
                         textBox_Message_Power.Text = er.Message;
                         textBox_Message_Power.Text = "IPアドレスが異なります";
-                        fRead = true;
+                        fDisableSet = true;
                         return;
                     }
                     catch (ProtocolException er)
                     {
                         // iPoint接続不可
                         textBox_Message_Power.Text = er.Message;
-                        fRead = true;
+                        fDisableSet = true;
                         return;
                     }
-                    catch (TimeoutException er)
+                    catch (TimeoutException)
                     {
-                        string Message = er.Message;
                         textBox_Message_Power.Text = "タイムアウトエラー";
-                        fRead = true;
+                        fDisableSet = true;
                         return;
                     }
 
@@ -448,7 +446,7 @@ namespace SmartMultiTap
                                 string error = header.error.Value;
                                 textBox_Message_Power.Text = error;
                                 textBox_Message_Power.Text = "データがありません";
-                                fRead = true;
+                                fDisableSet = true;
                                 return;
                             }
                         }
@@ -469,7 +467,7 @@ namespace SmartMultiTap
                                 for (j = 0; value != null && j < value.Length; j++)
                                 {
                                     DateTime xTime;
-                                    xTime = (DateTime)value[j].time;
+                                    xTime = value[j].time;
 
                                     string[] Data = new string[2];
                                     Data[0] = xTime.ToString("HH:mm:ss");
@@ -577,15 +575,15 @@ namespace SmartMultiTap
                                     else if (Data[1].CompareTo("UNCONNECTED") == 0)
                                     {
                                         textBox_Message_Power.Text = "UNCONNECTED";
-                                        // fRead marks that some outlet reported UNCONNECTED or
-                                        // UNUSUAL, or that the read failed. Set then stays
+                                        // fDisableSet marks that some outlet reported UNCONNECTED
+                                        // or UNUSUAL, or that the read failed. Set then stays
                                         // disabled after this read.
-                                        fRead = true;
+                                        fDisableSet = true;
                                     }
                                     else if (Data[1].CompareTo("UNUSUAL") == 0)
                                     {
                                         textBox_Message_Power.Text = "UNUSUAL";
-                                        fRead = true;
+                                        fDisableSet = true;
                                     }
                                 }
                             }
@@ -597,7 +595,7 @@ namespace SmartMultiTap
             catch (Exception er)
             {
                 textBox_Message_Power.Text = er.Message;
-                fRead = true;
+                fDisableSet = true;
             }
             finally
             {
@@ -607,8 +605,9 @@ namespace SmartMultiTap
 
                 RsSmaTap_Power_EnableButton(true);
                 // This runs after the buttons are re-enabled, so it overrides the enable for Set
-                // only. fRead starts false on every read, so a later clean read enables Set again.
-                if (fRead)
+                // only. fDisableSet starts false on every read, so a later clean read enables Set
+                // again.
+                if (fDisableSet)
                 {
                     button_Set_Power.Enabled = false;
                 }

@@ -67,14 +67,14 @@ namespace SmartMultiTap
             int ConnectRetryCount = 0;
             bool fDigestRetryOK = false;
 
-            bool p;
+            bool fExpect;
 
             // Both buttons are disabled for the duration, and the finally re-enables them on every
             // exit.
             RsSmaTap_Return_EnableButton(false);
-            // p starts as true, so true is what the finally restores if the saved value is never
-            // read.
-            p = true;
+            // fExpect starts as true, so true is what the finally restores if the saved value is
+            // never read.
+            fExpect = true;
             textBox_Message_Return.Text = "設定";
             try
             {
@@ -84,10 +84,10 @@ namespace SmartMultiTap
                 Monitor.Enter(RsmainForm.syncObject);
 
                 //一時的にExpect100Continueを無効化
-                p = ServicePointManager.Expect100Continue;
+                fExpect = ServicePointManager.Expect100Continue;
                 // Expect100Continue is process-wide in ServicePointManager. The previous value is
-                // saved in p and put back in the finally, so other requests see their own setting
-                // again.
+                // saved in fExpect and put back in the finally, so other requests see their own
+                // setting again.
                 ServicePointManager.Expect100Continue = false;
 
                 transport transportObj;
@@ -308,10 +308,8 @@ namespace SmartMultiTap
 
                         return;
                     }
-                    catch (TimeoutException TimeProblem)
+                    catch (TimeoutException)
                     {
-                        string getTime = TimeProblem.Message;
-
                         textBox_Message_Return.Text = "タイムアウトエラー";
 
                         return;
@@ -361,14 +359,9 @@ namespace SmartMultiTap
                     header headerObj = transportObj.header;
                     if (headerObj != null)
                     {
-                        //戻りステータスの確認
-                        var successFlag = headerObj.OK;
-
                         // errorオブジェクトのnullチェック
                         if (headerObj.error != null)
                         {
-                            //エラーデータ
-                            string errorType = headerObj.error.type;
                             //エラーメッセージ
                             error_message = headerObj.error.Value;
                             textBox_Message_Return.Text = error_message;
@@ -392,7 +385,7 @@ namespace SmartMultiTap
             finally
             {
                 // This restores the process-wide setting saved before the call.
-                ServicePointManager.Expect100Continue = p;
+                ServicePointManager.Expect100Continue = fExpect;
                 Monitor.Exit(RsmainForm.syncObject);
 
                 RsSmaTap_Return_EnableButton(true);
@@ -406,7 +399,7 @@ namespace SmartMultiTap
         public void RsSmaTap_Return_GetData()
         {
             //コネクション受信数カウント
-            int setPointCnt, valueCnt, read_itemCnt;
+            int setPointCnt, valueCnt;
             int cnt;
 
             //エラーメッセージ受け取り用
@@ -423,15 +416,15 @@ namespace SmartMultiTap
             // This is paired with TimerLabelShow(false) in the finally.
             RsmainForm.TimerLabelShow(true);
 
-            bool p;
-            p = true;
+            bool fExpect;
+            fExpect = true;
             textBox_Message_Return.Text = "取得";
             try
             {
                 Monitor.Enter(RsmainForm.syncObject);
 
                 //一時的にExpect100Continueを無効化
-                p = ServicePointManager.Expect100Continue;
+                fExpect = ServicePointManager.Expect100Continue;
                 ServicePointManager.Expect100Continue = false;
 
                 // 検索条件の作成
@@ -509,10 +502,8 @@ namespace SmartMultiTap
 
                         return;
                     }
-                    catch (TimeoutException TimeProblem)
+                    catch (TimeoutException)
                     {
-                        string getTime = TimeProblem.Message;
-
                         textBox_Message_Return.Text = "タイムアウトエラー";
 
                         return;
@@ -541,8 +532,6 @@ namespace SmartMultiTap
                             // errorオブジェクトのnullチェック
                             if (headerObj.error != null)
                             {
-                                //エラーデータ
-                                string errorType = headerObj.error.type;
                                 //エラーメッセージ
                                 error_message = headerObj.error.Value;
                                 textBox_Message_Return.Text = error_message;
@@ -579,26 +568,26 @@ namespace SmartMultiTap
                                 {
                                     // valueオブジェクトからのデータ取得
                                     DateTime measureTime = returnvalue_Array[valueCnt].time;// 測定時刻
-                                    String[] getpointIDArray = { measureTime.ToString("HH:mm:ss"),                 // 測定時刻
+                                    String[] timeValueArray = { measureTime.ToString("HH:mm:ss"),                 // 測定時刻
                                                              returnvalue_Array[valueCnt].Value };                 // 測定値
 
                                     // An unknown string leaves that box unchanged.
                                     if (cnt == 0)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent1.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent1.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent1.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent1.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -606,20 +595,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 1)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent2.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent2.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent2.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent2.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -627,20 +616,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 2)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent3.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent3.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent3.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent3.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -648,20 +637,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 3)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent4.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent4.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent4.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent4.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -669,20 +658,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 4)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent5.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent5.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent5.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent5.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -690,20 +679,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 5)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent6.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent6.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent6.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent6.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -711,20 +700,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 6)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent7.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent7.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent7.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent7.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -732,20 +721,20 @@ namespace SmartMultiTap
                                     }
                                     else if (cnt == 7)
                                     {
-                                        if (getpointIDArray[1].CompareTo("ON") == 0)
+                                        if (timeValueArray[1].CompareTo("ON") == 0)
                                         {
                                             comboBox_RsConcent8.SelectedIndex = 0;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("OFF") == 0)
+                                        else if (timeValueArray[1].CompareTo("OFF") == 0)
                                         {
                                             comboBox_RsConcent8.SelectedIndex = 1;
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNCONNECTED") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNCONNECTED") == 0)
                                         {
                                             comboBox_RsConcent8.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "接続していません";
                                         }
-                                        else if (getpointIDArray[1].CompareTo("UNUSUAL") == 0)
+                                        else if (timeValueArray[1].CompareTo("UNUSUAL") == 0)
                                         {
                                             comboBox_RsConcent8.SelectedIndex = -1;
                                             textBox_Message_Return.Text = "使用していません";
@@ -765,7 +754,7 @@ namespace SmartMultiTap
             finally
             {
                 if (client != null) client.Abort();
-                ServicePointManager.Expect100Continue = p;
+                ServicePointManager.Expect100Continue = fExpect;
                 Monitor.Exit(RsmainForm.syncObject);
 
                 RsSmaTap_Return_EnableButton(true);
