@@ -333,10 +333,8 @@ namespace SmartMultiTap
 
 						return;
 					}
-					catch (System.TimeoutException e)
+					catch (System.TimeoutException)
 					{
-						string hoge = e.Message;
-
 						textBox_Message_Threshold.Text = "タイムアウトエラー";
 
 						return;
@@ -386,7 +384,6 @@ namespace SmartMultiTap
 					{
 						if (r.error != null)
 						{
-							string returnValue = r.error.type;
 							string returnValueString = r.error.Value;
 							textBox_Message_Threshold.Text = returnValueString;
 							textBox_Message_Threshold.Text = "データがありません";
@@ -503,9 +500,8 @@ namespace SmartMultiTap
 				{
 					//クエリー文作成
 					IEEE1888.query t = new IEEE1888.query();
-					IEEE1888.query q = t;
 					query_uuid = System.Guid.NewGuid().ToString();
-					q.id = query_uuid;				//ユニークID
+					t.id = query_uuid;				//ユニークID
 					t.type = IEEE1888.queryType.storage;	//輸送方式
 					// The six keys must stay in the order CONFIG, MODE, SWITCH, START, END, VALUE.
 					// Replies are decoded by position through Flag, not by point id.
@@ -604,17 +600,14 @@ namespace SmartMultiTap
 							textBox_Message_Threshold.Text = e.Message;
 							return;
 						}
-						catch (System.TimeoutException e)
+						catch (System.TimeoutException)
 						{
-							string hoge = e.Message;
-
 							textBox_Message_Threshold.Text = "タイムアウトエラー";
 							return;
 						}
 
 						if (o != null)
 						{
-							IEEE1888.pointSet[] pointSet;
 							IEEE1888.point[] point;
 							IEEE1888.value[] value;
 
@@ -628,13 +621,11 @@ namespace SmartMultiTap
 									// The returned query carries the cursor, so it replaces t for
 									// the next request.
 									t = p.query;
-									string xxx = t.cursor;
-									if (xxx == null)
+									if (t.cursor == null)
 										fEnd = true;
 								}
 								if (p.error != null)
 								{
-									string returnValue = p.error.type;
 									string returnValueString = p.error.Value;
 									textBox_Message_Threshold.Text = returnValueString;
 									textBox_Message_Threshold.Text = "データがありません";
@@ -646,12 +637,9 @@ namespace SmartMultiTap
 
 							if (body != null)
 							{
-								pointSet = body.pointSet;
-
 								point = body.point;
 								for (i = 0; point != null && i < point.Length; i++)
 								{
-									string pointid = point[i].id;
 									value = point[i].value;
 									for (int j = 0; value != null && j < value.Length; j++)
 									{
@@ -1081,10 +1069,8 @@ namespace SmartMultiTap
 
 						return;
 					}
-					catch (System.TimeoutException e)
+					catch (System.TimeoutException)
 					{
-						string hoge = e.Message;
-
 						textBox_Message_Threshold.Text = "タイムアウトエラー";
 
 						return;
@@ -1125,7 +1111,6 @@ namespace SmartMultiTap
 					{
 						if (r.error != null)
 						{
-							string returnValue = r.error.type;
 							string returnValueString = r.error.Value;
 							textBox_Message_Threshold.Text = returnValueString;
 							textBox_Message_Threshold.Text = "データがありません";
