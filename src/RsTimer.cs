@@ -285,9 +285,8 @@ namespace SmartMultiTap
                         textBox_Message_Timer.Text = exx.Message;
                         return;
                     }
-                    catch (System.TimeoutException exx)
+                    catch (System.TimeoutException)
                     {
-                        string MyStr = exx.Message;
                         textBox_Message_Timer.Text = "タイムアウトエラー";
                         return;
                     }
@@ -341,7 +340,6 @@ namespace SmartMultiTap
                         // エラー
                         if (theader.error != null)
                         {
-                            TempStr = theader.error.type; //エラータイプ
                             TempStr = theader.error.Value; //エラー内容
                             textBox_Message_Timer.Text = TempStr;//エラー内容
                             textBox_Message_Timer.Text = "データがありません";
@@ -537,9 +535,8 @@ namespace SmartMultiTap
                         textBox_Message_Timer.Text = exx.Message;
                         return;
                     }
-                    catch (System.TimeoutException exx)
+                    catch (System.TimeoutException)
                     {
-                        string MyStr = exx.Message;
                         textBox_Message_Timer.Text = "タイムアウトエラー";
                         return;
                     }
@@ -571,7 +568,6 @@ namespace SmartMultiTap
                             // エラー
                             if (theader.error != null)
                             {
-                                TempStr = theader.error.type; //エラータイプ
                                 TempStr = theader.error.Value; //エラー内容
                                 textBox_Message_Timer.Text = TempStr;//エラー内容
                                 textBox_Message_Timer.Text = "データがありません";
@@ -594,8 +590,6 @@ namespace SmartMultiTap
                             for (k = 0; tpoints != null && k < tpoints.Length; k++)
                             {
                                 //** タイマー応答データの読込と設定 **
-                                string MyInfo;
-                                MyInfo = tpoints[k].id;
                                 IEEE1888.value[] MyValue;
                                 MyValue = tpoints[k].value;
                                 //
@@ -1014,9 +1008,8 @@ namespace SmartMultiTap
                         textBox_Message_Timer.Text = exx.Message;
                         return;
                     }
-                    catch (System.TimeoutException exx)
+                    catch (System.TimeoutException)
                     {
-                        string MyStr = exx.Message;
                         textBox_Message_Timer.Text = "タイムアウトエラー";
                         return;
                     }
@@ -1046,7 +1039,6 @@ namespace SmartMultiTap
                             // エラー
                             if (theader.error != null)
                             {
-                                TempStr = theader.error.type; //エラータイプ
                                 TempStr = theader.error.Value; //エラー内容
                                 textBox_Message_Timer.Text = TempStr;//エラー内容
                                 textBox_Message_Timer.Text = "データがありません";
@@ -1069,8 +1061,6 @@ namespace SmartMultiTap
                             for (k = 0; tpoints != null && k < tpoints.Length; k++)
                             {
                                 //** タイマー応答データの読込と設定 **
-                                string MyInfo;
-                                MyInfo = tpoints[k].id;
                                 IEEE1888.value[] MyValue;
                                 MyValue = tpoints[k].value;
                                 //
@@ -1556,9 +1546,8 @@ namespace SmartMultiTap
                         textBox_Message_Timer.Text = exx.Message;
                         return;
                     }
-                    catch (System.TimeoutException exx)
+                    catch (System.TimeoutException)
                     {
-                        string MyStr = exx.Message;
                         textBox_Message_Timer.Text = "タイムアウトエラー";
                         return;
                     }
@@ -1603,7 +1592,6 @@ namespace SmartMultiTap
                         // エラー
                         if (theader.error != null)
                         {
-                            TempStr = theader.error.type; //エラータイプ
                             TempStr = theader.error.Value; //エラー内容
                             textBox_Message_Timer.Text = TempStr;//エラー内容
                             textBox_Message_Timer.Text = "データがありません";
