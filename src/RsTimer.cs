@@ -15,13 +15,13 @@ namespace SmartMultiTap
         /// Outlet names of the selected tap, one per outlet; RsTimer_GetData reads all
         /// ConcentCountMax entries.
         /// </summary>
-        public string[] MyName = new string[8];
+        public string[] MyName = new string[ConcentCountMax];
         /// <summary>
         /// Tap names shown in the tap list; RsTimer_GetData reads all TapCountMax entries.
         /// </summary>
-        public string[] MyTapName = new string[4];
+        public string[] MyTapName = new string[TapCountMax];
         /// <summary>
-        /// The array sizes above must match these counts, since RsTimer_GetData indexes MyTapName
+        /// The arrays above are sized from these counts, and RsTimer_GetData indexes MyTapName
         /// and MyName up to them.
         /// </summary>
         private const int TapCountMax = 4;
@@ -1723,7 +1723,7 @@ namespace SmartMultiTap
             // Copies the eight outlet names of the chosen tap from RsmainForm, so the outlet list
             // rebuilt by RsTimer_GetData shows that tap's names. An index outside 0 to 3 leaves
             // MyName unchanged.
-            for (int MyCount = 0; MyCount < 8; MyCount++)
+            for (int MyCount = 0; MyCount < ConcentCountMax; MyCount++)
             {
                 if (RsSmaTapID.SelectedIndex == 0)
                 {
