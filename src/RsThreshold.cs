@@ -157,7 +157,7 @@ namespace SmartMultiTap
 			int key_id;
 			int Num=0;
 			int RetryCount = 0;
-			bool fFound = false;
+			bool fNewPassword = false;
 			IEEE1888.transport t;
 			RsThreshold_EnableButton(false);
 			textBox_Message_Threshold.Text = "設定中";
@@ -280,25 +280,25 @@ namespace SmartMultiTap
 					t.body.pointSet[0].point = p;
 					
 					//FIAPServiceクライアント作成
-					IEEE1888.FIAPServiceSoapClient a = new IEEE1888.FIAPServiceSoapClient();
+					IEEE1888.FIAPServiceSoapClient client = new IEEE1888.FIAPServiceSoapClient();
 
 					//SmaJoint選択
 					try
 					{
-						a.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+						client.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
 
 						//Digest認証ユーザー名と認証時間設定
-						if(RsmainForm.DigestTime > DateTime.Now || fFound)
+						if(RsmainForm.DigestTime > DateTime.Now || fNewPassword)
 						{
-							a.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-							a.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-							a.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+							client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+							client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+							client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
 							RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
-							fFound = false;
+							fNewPassword = false;
 						}
 
 						//データ送信
-						a.data(ref t);
+						client.data(ref t);
 
 						//エラーなき場合while文ループからの脱出
 						break;
@@ -357,14 +357,14 @@ namespace SmartMultiTap
 							{
 								// TimeSpan(0, 0, n, 0) is n minutes. With the default 0,
 								// DigestTime equals now, so the new credentials are used only on
-								// the retry forced by fFound. A non-numeric entry makes int.Parse
+								// the retry forced by fNewPassword. A non-numeric entry makes int.Parse
 								// throw FormatException, which the outer catch shows, ending the
 								// save.
 								RsmainForm.DigestSpan = new TimeSpan(0, 0, int.Parse(PasswordCheck.textBox_Time.Text), 0);
 								RsmainForm.DigestUser = PasswordCheck.textBox_User.Text;
 								RsmainForm.DigestPass = PasswordCheck.textBox_Password1.Text;
 								RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
-								fFound = true;	//再設定
+								fNewPassword = true;	//再設定
 								continue;
 							}
 						}
@@ -539,7 +539,7 @@ namespace SmartMultiTap
 					t.key[Flag].attrName = IEEE1888.attrNameType.time;
 					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/VALUE";
 					Flag++;
-				    IEEE1888.FIAPServiceSoapClient a = new IEEE1888.FIAPServiceSoapClient();
+				    IEEE1888.FIAPServiceSoapClient client = new IEEE1888.FIAPServiceSoapClient();
 
 				    // Only building the address is retried here. RetryCount is not reset per key,
 				    // so three address failures across the whole call end it.
@@ -547,14 +547,14 @@ namespace SmartMultiTap
 				    {
 				        try
 				        {
-				            a.Endpoint.Address =
+				            client.Endpoint.Address =
 				                new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
 				            //Digest認証ユーザー名設定
 				            if(RsmainForm.DigestTime > DateTime.Now)
 				            {
-				                a.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-				                a.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-				                a.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+				                client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+				                client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+				                client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
 				            }
 				            break;
 				        }
@@ -587,7 +587,7 @@ namespace SmartMultiTap
 
 						try
 						{
-							a.query(ref o);
+							client.query(ref o);
 						}
 						catch (System.ServiceModel.EndpointNotFoundException e)
 						{
@@ -938,7 +938,7 @@ namespace SmartMultiTap
 			int key_id;
 			int Num=0;
 			int RetryCount = 0;
-			bool fFound = false;
+			bool fNewPassword = false;
 			IEEE1888.transport t;
 			RsThreshold_EnableButton(false);
 			textBox_Message_Threshold.Text = "削除中";
@@ -1022,25 +1022,25 @@ namespace SmartMultiTap
 					t.body.pointSet[0].point = p;
 					
 					//FIAPServiceクライアント作成
-					IEEE1888.FIAPServiceSoapClient a = new IEEE1888.FIAPServiceSoapClient();
+					IEEE1888.FIAPServiceSoapClient client = new IEEE1888.FIAPServiceSoapClient();
 
 					//SmaJoint選択
 					try
 					{
-						a.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+						client.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
 
 						//Digest認証ユーザー名と認証時間設定
-						if(RsmainForm.DigestTime > DateTime.Now || fFound)
+						if(RsmainForm.DigestTime > DateTime.Now || fNewPassword)
 						{
-							a.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-							a.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-							a.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+							client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+							client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+							client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
 							RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
-							fFound = false;
+							fNewPassword = false;
 						}
 
 						//データ送信
-						a.data(ref t);
+						client.data(ref t);
 
 						//エラーなき場合while文ループからの脱出
 						break;
@@ -1093,7 +1093,7 @@ namespace SmartMultiTap
 								RsmainForm.DigestUser = PasswordCheck.textBox_User.Text;
 								RsmainForm.DigestPass = PasswordCheck.textBox_Password1.Text;
 								RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
-								fFound = true;	//再設定
+								fNewPassword = true;	//再設定
 								continue;
 							}
 						}
