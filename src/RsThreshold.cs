@@ -424,10 +424,10 @@ namespace SmartMultiTap
 			int RetryCount = 0;	//繰り返し回数
 			int tap_id;
 			int key_id;
-			int Flag;
+			int Field;
 			int SwitchBits;
 			bool SaveContext;
-			bool Cond;
+			bool fDisabled;
 			bool fEnd;
 
 			string query_uuid;
@@ -504,41 +504,41 @@ namespace SmartMultiTap
 					t.id = query_uuid;				//ユニークID
 					t.type = IEEE1888.queryType.storage;	//輸送方式
 					// The six keys must stay in the order CONFIG, MODE, SWITCH, START, END, VALUE.
-					// Replies are decoded by position through Flag, not by point id.
+					// Replies are decoded by position through Field, not by point id.
 					t.key = new IEEE1888.key[6];
 					
-					Flag = 0;
-					t.key[Flag] = new IEEE1888.key();
-					// No select is set on the keys. Flag advances once per returned value, so the
+					Field = 0;
+					t.key[Field] = new IEEE1888.key();
+					// No select is set on the keys. Field advances once per returned value, so the
 					// field mapping holds only while each point returns exactly one value.
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/CONFIG";
-					Flag++;
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/CONFIG";
+					Field++;
 
-					t.key[Flag] = new IEEE1888.key();
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/MODE";
-					Flag++;
+					t.key[Field] = new IEEE1888.key();
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/MODE";
+					Field++;
 				
-					t.key[Flag] = new IEEE1888.key();
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/SWITCH";
-					Flag++;
+					t.key[Field] = new IEEE1888.key();
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/SWITCH";
+					Field++;
 
-					t.key[Flag] = new IEEE1888.key();
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/START";
-					Flag++;
+					t.key[Field] = new IEEE1888.key();
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/START";
+					Field++;
 
-					t.key[Flag] = new IEEE1888.key();
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/END";
-					Flag++;
+					t.key[Field] = new IEEE1888.key();
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/END";
+					Field++;
 
-					t.key[Flag] = new IEEE1888.key();
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/VALUE";
-					Flag++;
+					t.key[Field] = new IEEE1888.key();
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/VALUE";
+					Field++;
 				    IEEE1888.FIAPServiceSoapClient client = new IEEE1888.FIAPServiceSoapClient();
 
 				    // Only building the address is retried here. RetryCount is not reset per key,
@@ -571,13 +571,13 @@ namespace SmartMultiTap
 				        }
 				    }
 
-					// Cond, Flag and fEnd are reset for each key. Cond marks a rule whose CONFIG
-					// is DISABLE.
-					Cond = false;
-					Flag = 0;
+					// fDisabled, Field and fEnd are reset for each key. fDisabled marks a rule
+					// whose CONFIG is DISABLE.
+					fDisabled = false;
+					Field = 0;
 					fEnd = false;
 					// Paged reply. While the OK header returns a query with a cursor, that query
-					// is sent again to fetch the next part, and a null cursor ends the key. Flag
+					// is sent again to fetch the next part, and a null cursor ends the key. Field
 					// carries over between parts.
 					while (!fEnd)
 					{
@@ -648,7 +648,7 @@ namespace SmartMultiTap
 										strObj.Add(time.ToString("HH:mm:ss"));
 										strObj.Add(value[j].Value);
 
-										if (Flag == 0)
+										if (Field == 0)
 										{
 											// Only the rule picked in RsThresholdNo loads the edit
 											// controls; every rule gets a list row.
@@ -664,7 +664,7 @@ namespace SmartMultiTap
 												// ALARM, POWEROFF. An unknown value leaves all three
 												// boxes unchecked.
 												if (strObj[1].CompareTo("DISABLE") == 0)
-													Cond = true;	//Cond=trueはコンセント未選択
+													fDisabled = true;	//fDisabled=trueはコンセント未選択
 												else if (strObj[1].CompareTo("MAIL") == 0)
 													checkBox_Mail.Checked = true;
 												else if (strObj[1].CompareTo("ALARM") == 0)
@@ -717,7 +717,7 @@ namespace SmartMultiTap
 											// Set for every row, not only the selected one, since
 											// the MODE column of the same row reads it next.
 											if (strObj[1].CompareTo("DISABLE") == 0)
-												Cond = true;	//Cond=trueはコンセント未選択
+												fDisabled = true;	//fDisabled=trueはコンセント未選択
 
 											// The row is created on the CONFIG value and gets one
 											// sub-item per later field. It is added to the list
@@ -737,7 +737,7 @@ namespace SmartMultiTap
 											else
 												item[key_id-1].SubItems.Add("---");
 										}
-										else if (Flag == 1)
+										else if (Field == 1)
 										{
 											if (key_id - 1 == RsThresholdNo.SelectedIndex)
 											{
@@ -749,7 +749,7 @@ namespace SmartMultiTap
 												{
 													if (strObj[1].CompareTo("EST") == 0)
 													{
-														if(!Cond)			//Cond= true はコンセント未選択
+														if(!fDisabled)			//fDisabled= true はコンセント未選択
 															radioButton_EST.Checked = true;
 													}
 
@@ -768,7 +768,7 @@ namespace SmartMultiTap
 												// with CONFIG DISABLE. A disabled rule therefore
 												// shows "---" here rather than the EST mode name,
 												// and its EST button is not checked.
-												if(!Cond)			//Cond= true はコンセント未選択
+												if(!fDisabled)			//fDisabled= true はコンセント未選択
 													item[key_id-1].SubItems.Add("総電力量");
 												else
 													item[key_id-1].SubItems.Add("---");
@@ -778,7 +778,7 @@ namespace SmartMultiTap
 											else if (strObj[1].CompareTo("DIFFLOWER") == 0)
 												item[key_id-1].SubItems.Add("指定期間の消費電力下限");
 										}
-										else if (Flag == 2)
+										else if (Field == 2)
 										{
 											if (key_id - 1 == RsThresholdNo.SelectedIndex)
 											{
@@ -844,7 +844,7 @@ namespace SmartMultiTap
 											else
 												item[key_id-1].SubItems.Add("---");
 										}
-										else if (Flag == 3)
+										else if (Field == 3)
 										{
 											if (key_id - 1 == RsThresholdNo.SelectedIndex)
 											{
@@ -860,7 +860,7 @@ namespace SmartMultiTap
 											else
 												item[key_id-1].SubItems.Add("---");
 										}
-										else if (Flag == 4)
+										else if (Field == 4)
 										{
 											if (key_id - 1 == RsThresholdNo.SelectedIndex)
 											{
@@ -876,7 +876,7 @@ namespace SmartMultiTap
 											else
 												item[key_id-1].SubItems.Add("---");
 										}
-										else if (Flag == 5)
+										else if (Field == 5)
 										{
 											if (key_id - 1 == RsThresholdNo.SelectedIndex)
 											{
@@ -891,7 +891,7 @@ namespace SmartMultiTap
 
 											listView.Items.Add(item[key_id-1]);
 										}
-										Flag++;
+										Field++;
 									}
 								}
 							}
