@@ -449,7 +449,7 @@ namespace SmartMultiTap
                 System.Net.ServicePointManager.Expect100Continue = false;
 
 
-                int MyConcentNo, MyTapID, MyTimerNo;
+                int MyConcentNo, MyTapID, MySelectDay;
                 //※配列番号が０から始まるため、正しい番号に更新する[+1]
                 MyConcentNo = RsConcentNo.SelectedIndex + 1;
                 // Tap id stays zero-based and outlet one-based, as in RsTimer_SetData.
@@ -781,18 +781,17 @@ namespace SmartMultiTap
                                                     TimePicker.Value = MyTaximer1;
                                                     //
                                                     MyTax41 = MyTax3.Substring(12);
-                                                    // MyTimerNo here holds the day mask, not a slot
-                                                    // number. A non-numeric mask throws and ends the
-                                                    // read in the outer catch.
-                                                    MyTimerNo = int.Parse(MyTax41);
+                                                    // A non-numeric mask throws and ends the read in
+                                                    // the outer catch.
+                                                    MySelectDay = int.Parse(MyTax41);
                                                     MyTax41 = "";
-                                                    if ((MyTimerNo & 0x01) == 0x01) { checkBox_Sunday.Checked = true; } else { checkBox_Sunday.Checked = false; } //日曜日
-                                                    if ((MyTimerNo & 0x02) == 0x02) { checkBox_Monday.Checked = true; } else { checkBox_Monday.Checked = false; } //月曜日
-                                                    if ((MyTimerNo & 0x04) == 0x04) { checkBox_Tuesday.Checked = true; } else { checkBox_Tuesday.Checked = false; } //火曜日
-                                                    if ((MyTimerNo & 0x08) == 0x08) { checkBox_Wednesday.Checked = true; } else { checkBox_Wednesday.Checked = false; } //水曜日
-                                                    if ((MyTimerNo & 0x10) == 0x10) { checkBox_Thursday.Checked = true; } else { checkBox_Thursday.Checked = false; } //木曜日
-                                                    if ((MyTimerNo & 0x20) == 0x20) { checkBox_Friday.Checked = true; } else { checkBox_Friday.Checked = false; } //金曜日
-                                                    if ((MyTimerNo & 0x40) == 0x40) { checkBox_Saturday.Checked = true; } else { checkBox_Saturday.Checked = false; } //土曜日
+                                                    if ((MySelectDay & 0x01) == 0x01) { checkBox_Sunday.Checked = true; } else { checkBox_Sunday.Checked = false; } //日曜日
+                                                    if ((MySelectDay & 0x02) == 0x02) { checkBox_Monday.Checked = true; } else { checkBox_Monday.Checked = false; } //月曜日
+                                                    if ((MySelectDay & 0x04) == 0x04) { checkBox_Tuesday.Checked = true; } else { checkBox_Tuesday.Checked = false; } //火曜日
+                                                    if ((MySelectDay & 0x08) == 0x08) { checkBox_Wednesday.Checked = true; } else { checkBox_Wednesday.Checked = false; } //水曜日
+                                                    if ((MySelectDay & 0x10) == 0x10) { checkBox_Thursday.Checked = true; } else { checkBox_Thursday.Checked = false; } //木曜日
+                                                    if ((MySelectDay & 0x20) == 0x20) { checkBox_Friday.Checked = true; } else { checkBox_Friday.Checked = false; } //金曜日
+                                                    if ((MySelectDay & 0x40) == 0x40) { checkBox_Saturday.Checked = true; } else { checkBox_Saturday.Checked = false; } //土曜日
                                                 }
                                             }
                                         }
@@ -894,18 +893,18 @@ namespace SmartMultiTap
                                             }
                                             //
                                             MyTax41 = MyTax3.Substring(12);
-                                            MyTimerNo = int.Parse(MyTax41);
+                                            MySelectDay = int.Parse(MyTax41);
                                             MyTax41 = "";
                                             // Days are listed Sunday first: mask 42 gives 月水金,
                                             // shown as 月水金(07:05). A mask of 0 leaves the list
                                             // empty and the row shows ---.
-                                            if ((MyTimerNo & 0x01) == 0x01) { MyTax41 = MyTax41 + "日"; } //日曜日
-                                            if ((MyTimerNo & 0x02) == 0x02) { MyTax41 = MyTax41 + "月"; } //月曜日
-                                            if ((MyTimerNo & 0x04) == 0x04) { MyTax41 = MyTax41 + "火"; } //火曜日
-                                            if ((MyTimerNo & 0x08) == 0x08) { MyTax41 = MyTax41 + "水"; } //水曜日
-                                            if ((MyTimerNo & 0x10) == 0x10) { MyTax41 = MyTax41 + "木"; } //木曜日
-                                            if ((MyTimerNo & 0x20) == 0x20) { MyTax41 = MyTax41 + "金"; } //金曜日
-                                            if ((MyTimerNo & 0x40) == 0x40) { MyTax41 = MyTax41 + "土"; } //土曜日
+                                            if ((MySelectDay & 0x01) == 0x01) { MyTax41 = MyTax41 + "日"; } //日曜日
+                                            if ((MySelectDay & 0x02) == 0x02) { MyTax41 = MyTax41 + "月"; } //月曜日
+                                            if ((MySelectDay & 0x04) == 0x04) { MyTax41 = MyTax41 + "火"; } //火曜日
+                                            if ((MySelectDay & 0x08) == 0x08) { MyTax41 = MyTax41 + "水"; } //水曜日
+                                            if ((MySelectDay & 0x10) == 0x10) { MyTax41 = MyTax41 + "木"; } //木曜日
+                                            if ((MySelectDay & 0x20) == 0x20) { MyTax41 = MyTax41 + "金"; } //金曜日
+                                            if ((MySelectDay & 0x40) == 0x40) { MyTax41 = MyTax41 + "土"; } //土曜日
                                             //
                                             MyTax4 = MyTax3.Substring(6, 5);
                                             if (MyTax4.Length != 0)
@@ -1223,15 +1222,15 @@ namespace SmartMultiTap
                                                     TimePicker.Value = MyTaximer1;
                                                     //
                                                     MyTax41 = MyTax3.Substring(12);
-                                                    MyTimerNo = int.Parse(MyTax41);
+                                                    MySelectDay = int.Parse(MyTax41);
                                                     MyTax41 = "";
-                                                    if ((MyTimerNo & 0x01) == 0x01) { checkBox_Sunday.Checked = true; } else { checkBox_Sunday.Checked = false; } //日曜日
-                                                    if ((MyTimerNo & 0x02) == 0x02) { checkBox_Monday.Checked = true; } else { checkBox_Monday.Checked = false; } //月曜日
-                                                    if ((MyTimerNo & 0x04) == 0x04) { checkBox_Tuesday.Checked = true; } else { checkBox_Tuesday.Checked = false; } //火曜日
-                                                    if ((MyTimerNo & 0x08) == 0x08) { checkBox_Wednesday.Checked = true; } else { checkBox_Wednesday.Checked = false; } //水曜日
-                                                    if ((MyTimerNo & 0x10) == 0x10) { checkBox_Thursday.Checked = true; } else { checkBox_Thursday.Checked = false; } //木曜日
-                                                    if ((MyTimerNo & 0x20) == 0x20) { checkBox_Friday.Checked = true; } else { checkBox_Friday.Checked = false; } //金曜日
-                                                    if ((MyTimerNo & 0x40) == 0x40) { checkBox_Saturday.Checked = true; } else { checkBox_Saturday.Checked = false; } //土曜日
+                                                    if ((MySelectDay & 0x01) == 0x01) { checkBox_Sunday.Checked = true; } else { checkBox_Sunday.Checked = false; } //日曜日
+                                                    if ((MySelectDay & 0x02) == 0x02) { checkBox_Monday.Checked = true; } else { checkBox_Monday.Checked = false; } //月曜日
+                                                    if ((MySelectDay & 0x04) == 0x04) { checkBox_Tuesday.Checked = true; } else { checkBox_Tuesday.Checked = false; } //火曜日
+                                                    if ((MySelectDay & 0x08) == 0x08) { checkBox_Wednesday.Checked = true; } else { checkBox_Wednesday.Checked = false; } //水曜日
+                                                    if ((MySelectDay & 0x10) == 0x10) { checkBox_Thursday.Checked = true; } else { checkBox_Thursday.Checked = false; } //木曜日
+                                                    if ((MySelectDay & 0x20) == 0x20) { checkBox_Friday.Checked = true; } else { checkBox_Friday.Checked = false; } //金曜日
+                                                    if ((MySelectDay & 0x40) == 0x40) { checkBox_Saturday.Checked = true; } else { checkBox_Saturday.Checked = false; } //土曜日
                                                 }
                                             }
                                         }
@@ -1330,15 +1329,15 @@ namespace SmartMultiTap
                                             }
                                             //
                                             MyTax41 = MyTax3.Substring(12);
-                                            MyTimerNo = int.Parse(MyTax41);
+                                            MySelectDay = int.Parse(MyTax41);
                                             MyTax41 = "";
-                                            if ((MyTimerNo & 0x01) == 0x01) { MyTax41 = MyTax41 + "日"; } //日曜日
-                                            if ((MyTimerNo & 0x02) == 0x02) { MyTax41 = MyTax41 + "月"; } //月曜日
-                                            if ((MyTimerNo & 0x04) == 0x04) { MyTax41 = MyTax41 + "火"; } //火曜日
-                                            if ((MyTimerNo & 0x08) == 0x08) { MyTax41 = MyTax41 + "水"; } //水曜日
-                                            if ((MyTimerNo & 0x10) == 0x10) { MyTax41 = MyTax41 + "木"; } //木曜日
-                                            if ((MyTimerNo & 0x20) == 0x20) { MyTax41 = MyTax41 + "金"; } //金曜日
-                                            if ((MyTimerNo & 0x40) == 0x40) { MyTax41 = MyTax41 + "土"; } //土曜日
+                                            if ((MySelectDay & 0x01) == 0x01) { MyTax41 = MyTax41 + "日"; } //日曜日
+                                            if ((MySelectDay & 0x02) == 0x02) { MyTax41 = MyTax41 + "月"; } //月曜日
+                                            if ((MySelectDay & 0x04) == 0x04) { MyTax41 = MyTax41 + "火"; } //火曜日
+                                            if ((MySelectDay & 0x08) == 0x08) { MyTax41 = MyTax41 + "水"; } //水曜日
+                                            if ((MySelectDay & 0x10) == 0x10) { MyTax41 = MyTax41 + "木"; } //木曜日
+                                            if ((MySelectDay & 0x20) == 0x20) { MyTax41 = MyTax41 + "金"; } //金曜日
+                                            if ((MySelectDay & 0x40) == 0x40) { MyTax41 = MyTax41 + "土"; } //土曜日
                                             //
                                             MyTax4 = MyTax3.Substring(6, 5);
                                             if (MyTax4.Length != 0)
