@@ -97,7 +97,7 @@ namespace SmartMultiTap
 
             // The initial true only matters if the finally block runs before the current setting
             // is captured below.
-            bool ProxySave = true;
+            bool Expect100Save = true;
             int MyConcentNo, MyTapID, MyTimerNo,MySelectDay;
             // Shared by the address retries and the password retries below, so failures of both
             // kinds count toward the same limits.
@@ -122,7 +122,7 @@ namespace SmartMultiTap
                 // ServicePointManager settings are process-wide, so the current value is saved
                 // here and restored in finally. With Expect100Continue off, HTTP requests send
                 // their body at once instead of first waiting for a 100 Continue reply.
-                ProxySave = System.Net.ServicePointManager.Expect100Continue;
+                Expect100Save = System.Net.ServicePointManager.Expect100Continue;
                 //Expect100を無効化
                 System.Net.ServicePointManager.Expect100Continue = false;
 
@@ -369,7 +369,7 @@ namespace SmartMultiTap
             finally
             {
                 //Expect100を元に戻す
-                System.Net.ServicePointManager.Expect100Continue = ProxySave;
+                System.Net.ServicePointManager.Expect100Continue = Expect100Save;
                 //スレッドとの競合防止の解除
                 Monitor.Exit(RsmainForm.syncObject);
                 //ボタンコントロールを全て使用可に戻す
@@ -401,27 +401,27 @@ namespace SmartMultiTap
             // would call RsTimer_GetData again.
             fLoad = false;
             //
-            int SaveSmaTapCount;
+            int SaveSelectedIndex;
 
             //コンセント表示を更新する
-            SaveSmaTapCount = RsSmaTapID.SelectedIndex;
+            SaveSelectedIndex = RsSmaTapID.SelectedIndex;
             RsSmaTapID.Items.Clear();
             for (i = 0; i < TapCountMax; i++)//コンボボックスリスト
             {
                 //項目を表示順で登録
                 RsSmaTapID.Items.Add(String.Format("{0:d2}", i) + " : " + MyTapName[i]);
             }
-            RsSmaTapID.SelectedIndex = SaveSmaTapCount;
+            RsSmaTapID.SelectedIndex = SaveSelectedIndex;
 
             //コンセント表示を更新する
-            SaveSmaTapCount = RsConcentNo.SelectedIndex;
+            SaveSelectedIndex = RsConcentNo.SelectedIndex;
             RsConcentNo.Items.Clear();
             for (i = 0; i < ConcentCountMax; i++)//コンボボックスリスト
             {
                 //項目を表示順で登録
                 RsConcentNo.Items.Add(String.Format("{0:d2}", (i + 1)) + " : " + MyName[i]);
             }
-            RsConcentNo.SelectedIndex = SaveSmaTapCount;
+            RsConcentNo.SelectedIndex = SaveSelectedIndex;
             //
             fLoad = true;
 
@@ -436,14 +436,14 @@ namespace SmartMultiTap
             //画面のコントロールをオートリフレッシュする
             this.Refresh();
 
-            bool ProxySave = true;
+            bool Expect100Save = true;
             try
             {
                 //設定データ読込（スレッド非同期処理実施中はスキップ）
                 //※スレッドとの競合防止
                 Monitor.Enter(RsmainForm.syncObject);
                 //
-                ProxySave = System.Net.ServicePointManager.Expect100Continue;
+                Expect100Save = System.Net.ServicePointManager.Expect100Continue;
                 // Saved and restored as in RsTimer_SetData. When called from there, the saved
                 // value is already false and the outer method restores the original.
                 System.Net.ServicePointManager.Expect100Continue = false;
@@ -508,10 +508,10 @@ namespace SmartMultiTap
                 // slot number comes from the order of values in the replies, not from the point
                 // id, so the device must return one value per key in key order.
                 i = 0;
-                bool cmp = false;
+                bool fEnd = false;
                 // Paging: while the reply's query carries a cursor, the returned query, cursor
                 // included, is sent again to fetch the next part. A null cursor ends the batch.
-                while (!cmp)
+                while (!fEnd)
                 {
                     //RSにクエリ送信
                     IEEE1888.transport transport = new IEEE1888.transport();
@@ -561,7 +561,7 @@ namespace SmartMultiTap
                                 string q_cur = q.cursor;
                                 if (q_cur == null)
                                 {
-                                    cmp = true;
+                                    fEnd = true;
                                 }
                             }
 
@@ -984,8 +984,8 @@ namespace SmartMultiTap
                 }
                 // Starting at TimerSpace makes the first value of this batch slot 6.
                 i = TimerSpace;
-                cmp = false;
-                while (!cmp)
+                fEnd = false;
+                while (!fEnd)
                 {
                     //RSにクエリ送信
                     IEEE1888.transport transport = new IEEE1888.transport();
@@ -1031,7 +1031,7 @@ namespace SmartMultiTap
                                 string q_cur = q.cursor;
                                 if (q_cur == null)
                                 {
-                                    cmp = true;
+                                    fEnd = true;
                                 }
                             }
 
@@ -1382,7 +1382,7 @@ namespace SmartMultiTap
             finally
             {
                 //Expect100を元に戻す
-                System.Net.ServicePointManager.Expect100Continue = ProxySave;
+                System.Net.ServicePointManager.Expect100Continue = Expect100Save;
                 Monitor.Exit(RsmainForm.syncObject);
                 //
                 RsTimer_EnableButton(true);
@@ -1407,7 +1407,7 @@ namespace SmartMultiTap
             // fields differ.
             DateTime Now = new DateTime(NowDateTime1.Year, NowDateTime1.Month, NowDateTime1.Day, NowDateTime1.Hour, NowDateTime1.Minute, 0, DateTimeKind.Local);
 
-            bool ProxySave = true;
+            bool Expect100Save = true;
             int MyConcentNo, MyTapID, MyTimerNo, MySelectDay;
             int MyPassCheckCount = 0;
             bool MyPassFlg = false;
@@ -1423,7 +1423,7 @@ namespace SmartMultiTap
                 //タイマー設定データ設定（スレッド非同期処理実施中はスキップ）
                 //※スレッドとの競合防止
                 Monitor.Enter(RsmainForm.syncObject);
-                ProxySave = System.Net.ServicePointManager.Expect100Continue;
+                Expect100Save = System.Net.ServicePointManager.Expect100Continue;
                 //Expect100を無効化
                 System.Net.ServicePointManager.Expect100Continue = false;
 
@@ -1616,7 +1616,7 @@ namespace SmartMultiTap
             finally
             {
                 //Expect100を元に戻す
-                System.Net.ServicePointManager.Expect100Continue = ProxySave;
+                System.Net.ServicePointManager.Expect100Continue = Expect100Save;
                 //スレッドとの競合防止の解除
                 Monitor.Exit(RsmainForm.syncObject);
                 //ボタンコントロールを全て使用可に戻す
