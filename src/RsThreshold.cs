@@ -157,7 +157,7 @@ namespace SmartMultiTap
 			int key_id;
 			int Num=0;
 			int RetryCount = 0;
-			bool fFound = false;
+			bool fNewPassword = false;
 			IEEE1888.transport t;
 			RsThreshold_EnableButton(false);
 			textBox_Message_Threshold.Text = "設定中";
@@ -280,25 +280,25 @@ namespace SmartMultiTap
 					t.body.pointSet[0].point = p;
 					
 					//FIAPServiceクライアント作成
-					IEEE1888.FIAPServiceSoapClient a = new IEEE1888.FIAPServiceSoapClient();
+					IEEE1888.FIAPServiceSoapClient client = new IEEE1888.FIAPServiceSoapClient();
 
 					//SmaJoint選択
 					try
 					{
-						a.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+						client.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
 
 						//Digest認証ユーザー名と認証時間設定
-						if(RsmainForm.DigestTime > DateTime.Now || fFound)
+						if(RsmainForm.DigestTime > DateTime.Now || fNewPassword)
 						{
-							a.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-							a.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-							a.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+							client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+							client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+							client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
 							RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
-							fFound = false;
+							fNewPassword = false;
 						}
 
 						//データ送信
-						a.data(ref t);
+						client.data(ref t);
 
 						//エラーなき場合while文ループからの脱出
 						break;
@@ -333,10 +333,8 @@ namespace SmartMultiTap
 
 						return;
 					}
-					catch (System.TimeoutException e)
+					catch (System.TimeoutException)
 					{
-						string hoge = e.Message;
-
 						textBox_Message_Threshold.Text = "タイムアウトエラー";
 
 						return;
@@ -359,14 +357,14 @@ namespace SmartMultiTap
 							{
 								// TimeSpan(0, 0, n, 0) is n minutes. With the default 0,
 								// DigestTime equals now, so the new credentials are used only on
-								// the retry forced by fFound. A non-numeric entry makes int.Parse
+								// the retry forced by fNewPassword. A non-numeric entry makes int.Parse
 								// throw FormatException, which the outer catch shows, ending the
 								// save.
 								RsmainForm.DigestSpan = new TimeSpan(0, 0, int.Parse(PasswordCheck.textBox_Time.Text), 0);
 								RsmainForm.DigestUser = PasswordCheck.textBox_User.Text;
 								RsmainForm.DigestPass = PasswordCheck.textBox_Password1.Text;
 								RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
-								fFound = true;	//再設定
+								fNewPassword = true;	//再設定
 								continue;
 							}
 						}
@@ -386,7 +384,6 @@ namespace SmartMultiTap
 					{
 						if (r.error != null)
 						{
-							string returnValue = r.error.type;
 							string returnValueString = r.error.Value;
 							textBox_Message_Threshold.Text = returnValueString;
 							textBox_Message_Threshold.Text = "データがありません";
@@ -427,10 +424,10 @@ namespace SmartMultiTap
 			int RetryCount = 0;	//繰り返し回数
 			int tap_id;
 			int key_id;
-			int Flag;
+			int Field;
 			int SwitchBits;
 			bool SaveContext;
-			bool Cond;
+			bool fDisabled;
 			bool fEnd;
 
 			string query_uuid;
@@ -503,47 +500,46 @@ namespace SmartMultiTap
 				{
 					//クエリー文作成
 					IEEE1888.query t = new IEEE1888.query();
-					IEEE1888.query q = t;
 					query_uuid = System.Guid.NewGuid().ToString();
-					q.id = query_uuid;				//ユニークID
+					t.id = query_uuid;				//ユニークID
 					t.type = IEEE1888.queryType.storage;	//輸送方式
 					// The six keys must stay in the order CONFIG, MODE, SWITCH, START, END, VALUE.
-					// Replies are decoded by position through Flag, not by point id.
+					// Replies are decoded by position through Field, not by point id.
 					t.key = new IEEE1888.key[6];
 					
-					Flag = 0;
-					t.key[Flag] = new IEEE1888.key();
-					// No select is set on the keys. Flag advances once per returned value, so the
+					Field = 0;
+					t.key[Field] = new IEEE1888.key();
+					// No select is set on the keys. Field advances once per returned value, so the
 					// field mapping holds only while each point returns exactly one value.
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/CONFIG";
-					Flag++;
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/CONFIG";
+					Field++;
 
-					t.key[Flag] = new IEEE1888.key();
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/MODE";
-					Flag++;
+					t.key[Field] = new IEEE1888.key();
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/MODE";
+					Field++;
 				
-					t.key[Flag] = new IEEE1888.key();
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/SWITCH";
-					Flag++;
+					t.key[Field] = new IEEE1888.key();
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/SWITCH";
+					Field++;
 
-					t.key[Flag] = new IEEE1888.key();
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/START";
-					Flag++;
+					t.key[Field] = new IEEE1888.key();
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/START";
+					Field++;
 
-					t.key[Flag] = new IEEE1888.key();
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/END";
-					Flag++;
+					t.key[Field] = new IEEE1888.key();
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/END";
+					Field++;
 
-					t.key[Flag] = new IEEE1888.key();
-					t.key[Flag].attrName = IEEE1888.attrNameType.time;
-					t.key[Flag].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/VALUE";
-					Flag++;
-				    IEEE1888.FIAPServiceSoapClient a = new IEEE1888.FIAPServiceSoapClient();
+					t.key[Field] = new IEEE1888.key();
+					t.key[Field].attrName = IEEE1888.attrNameType.time;
+					t.key[Field].id = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + tap_id.ToString() + "/THRESHOLD/" + key_id.ToString() + "/VALUE";
+					Field++;
+				    IEEE1888.FIAPServiceSoapClient client = new IEEE1888.FIAPServiceSoapClient();
 
 				    // Only building the address is retried here. RetryCount is not reset per key,
 				    // so three address failures across the whole call end it.
@@ -551,14 +547,14 @@ namespace SmartMultiTap
 				    {
 				        try
 				        {
-				            a.Endpoint.Address =
+				            client.Endpoint.Address =
 				                new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
 				            //Digest認証ユーザー名設定
 				            if(RsmainForm.DigestTime > DateTime.Now)
 				            {
-				                a.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-				                a.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-				                a.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+				                client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+				                client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+				                client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
 				            }
 				            break;
 				        }
@@ -575,13 +571,13 @@ namespace SmartMultiTap
 				        }
 				    }
 
-					// Cond, Flag and fEnd are reset for each key. Cond marks a rule whose CONFIG
-					// is DISABLE.
-					Cond = false;
-					Flag = 0;
+					// fDisabled, Field and fEnd are reset for each key. fDisabled marks a rule
+					// whose CONFIG is DISABLE.
+					fDisabled = false;
+					Field = 0;
 					fEnd = false;
 					// Paged reply. While the OK header returns a query with a cursor, that query
-					// is sent again to fetch the next part, and a null cursor ends the key. Flag
+					// is sent again to fetch the next part, and a null cursor ends the key. Field
 					// carries over between parts.
 					while (!fEnd)
 					{
@@ -591,7 +587,7 @@ namespace SmartMultiTap
 
 						try
 						{
-							a.query(ref o);
+							client.query(ref o);
 						}
 						catch (System.ServiceModel.EndpointNotFoundException e)
 						{
@@ -604,17 +600,14 @@ namespace SmartMultiTap
 							textBox_Message_Threshold.Text = e.Message;
 							return;
 						}
-						catch (System.TimeoutException e)
+						catch (System.TimeoutException)
 						{
-							string hoge = e.Message;
-
 							textBox_Message_Threshold.Text = "タイムアウトエラー";
 							return;
 						}
 
 						if (o != null)
 						{
-							IEEE1888.pointSet[] pointSet;
 							IEEE1888.point[] point;
 							IEEE1888.value[] value;
 
@@ -628,13 +621,11 @@ namespace SmartMultiTap
 									// The returned query carries the cursor, so it replaces t for
 									// the next request.
 									t = p.query;
-									string xxx = t.cursor;
-									if (xxx == null)
+									if (t.cursor == null)
 										fEnd = true;
 								}
 								if (p.error != null)
 								{
-									string returnValue = p.error.type;
 									string returnValueString = p.error.Value;
 									textBox_Message_Threshold.Text = returnValueString;
 									textBox_Message_Threshold.Text = "データがありません";
@@ -646,12 +637,9 @@ namespace SmartMultiTap
 
 							if (body != null)
 							{
-								pointSet = body.pointSet;
-
 								point = body.point;
 								for (i = 0; point != null && i < point.Length; i++)
 								{
-									string pointid = point[i].id;
 									value = point[i].value;
 									for (int j = 0; value != null && j < value.Length; j++)
 									{
@@ -660,7 +648,7 @@ namespace SmartMultiTap
 										strObj.Add(time.ToString("HH:mm:ss"));
 										strObj.Add(value[j].Value);
 
-										if (Flag == 0)
+										if (Field == 0)
 										{
 											// Only the rule picked in RsThresholdNo loads the edit
 											// controls; every rule gets a list row.
@@ -676,7 +664,7 @@ namespace SmartMultiTap
 												// ALARM, POWEROFF. An unknown value leaves all three
 												// boxes unchecked.
 												if (strObj[1].CompareTo("DISABLE") == 0)
-													Cond = true;	//Cond=trueはコンセント未選択
+													fDisabled = true;	//fDisabled=trueはコンセント未選択
 												else if (strObj[1].CompareTo("MAIL") == 0)
 													checkBox_Mail.Checked = true;
 												else if (strObj[1].CompareTo("ALARM") == 0)
@@ -729,7 +717,7 @@ namespace SmartMultiTap
 											// Set for every row, not only the selected one, since
 											// the MODE column of the same row reads it next.
 											if (strObj[1].CompareTo("DISABLE") == 0)
-												Cond = true;	//Cond=trueはコンセント未選択
+												fDisabled = true;	//fDisabled=trueはコンセント未選択
 
 											// The row is created on the CONFIG value and gets one
 											// sub-item per later field. It is added to the list
@@ -749,7 +737,7 @@ namespace SmartMultiTap
 											else
 												item[key_id-1].SubItems.Add("---");
 										}
-										else if (Flag == 1)
+										else if (Field == 1)
 										{
 											if (key_id - 1 == RsThresholdNo.SelectedIndex)
 											{
@@ -761,7 +749,7 @@ namespace SmartMultiTap
 												{
 													if (strObj[1].CompareTo("EST") == 0)
 													{
-														if(!Cond)			//Cond= true はコンセント未選択
+														if(!fDisabled)			//fDisabled= true はコンセント未選択
 															radioButton_EST.Checked = true;
 													}
 
@@ -780,7 +768,7 @@ namespace SmartMultiTap
 												// with CONFIG DISABLE. A disabled rule therefore
 												// shows "---" here rather than the EST mode name,
 												// and its EST button is not checked.
-												if(!Cond)			//Cond= true はコンセント未選択
+												if(!fDisabled)			//fDisabled= true はコンセント未選択
 													item[key_id-1].SubItems.Add("総電力量");
 												else
 													item[key_id-1].SubItems.Add("---");
@@ -790,7 +778,7 @@ namespace SmartMultiTap
 											else if (strObj[1].CompareTo("DIFFLOWER") == 0)
 												item[key_id-1].SubItems.Add("指定期間の消費電力下限");
 										}
-										else if (Flag == 2)
+										else if (Field == 2)
 										{
 											if (key_id - 1 == RsThresholdNo.SelectedIndex)
 											{
@@ -856,7 +844,7 @@ namespace SmartMultiTap
 											else
 												item[key_id-1].SubItems.Add("---");
 										}
-										else if (Flag == 3)
+										else if (Field == 3)
 										{
 											if (key_id - 1 == RsThresholdNo.SelectedIndex)
 											{
@@ -872,7 +860,7 @@ namespace SmartMultiTap
 											else
 												item[key_id-1].SubItems.Add("---");
 										}
-										else if (Flag == 4)
+										else if (Field == 4)
 										{
 											if (key_id - 1 == RsThresholdNo.SelectedIndex)
 											{
@@ -888,7 +876,7 @@ namespace SmartMultiTap
 											else
 												item[key_id-1].SubItems.Add("---");
 										}
-										else if (Flag == 5)
+										else if (Field == 5)
 										{
 											if (key_id - 1 == RsThresholdNo.SelectedIndex)
 											{
@@ -903,7 +891,7 @@ namespace SmartMultiTap
 
 											listView.Items.Add(item[key_id-1]);
 										}
-										Flag++;
+										Field++;
 									}
 								}
 							}
@@ -950,7 +938,7 @@ namespace SmartMultiTap
 			int key_id;
 			int Num=0;
 			int RetryCount = 0;
-			bool fFound = false;
+			bool fNewPassword = false;
 			IEEE1888.transport t;
 			RsThreshold_EnableButton(false);
 			textBox_Message_Threshold.Text = "削除中";
@@ -1034,25 +1022,25 @@ namespace SmartMultiTap
 					t.body.pointSet[0].point = p;
 					
 					//FIAPServiceクライアント作成
-					IEEE1888.FIAPServiceSoapClient a = new IEEE1888.FIAPServiceSoapClient();
+					IEEE1888.FIAPServiceSoapClient client = new IEEE1888.FIAPServiceSoapClient();
 
 					//SmaJoint選択
 					try
 					{
-						a.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+						client.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
 
 						//Digest認証ユーザー名と認証時間設定
-						if(RsmainForm.DigestTime > DateTime.Now || fFound)
+						if(RsmainForm.DigestTime > DateTime.Now || fNewPassword)
 						{
-							a.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-							a.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-							a.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+							client.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+							client.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+							client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
 							RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
-							fFound = false;
+							fNewPassword = false;
 						}
 
 						//データ送信
-						a.data(ref t);
+						client.data(ref t);
 
 						//エラーなき場合while文ループからの脱出
 						break;
@@ -1081,10 +1069,8 @@ namespace SmartMultiTap
 
 						return;
 					}
-					catch (System.TimeoutException e)
+					catch (System.TimeoutException)
 					{
-						string hoge = e.Message;
-
 						textBox_Message_Threshold.Text = "タイムアウトエラー";
 
 						return;
@@ -1107,7 +1093,7 @@ namespace SmartMultiTap
 								RsmainForm.DigestUser = PasswordCheck.textBox_User.Text;
 								RsmainForm.DigestPass = PasswordCheck.textBox_Password1.Text;
 								RsmainForm.DigestTime = System.DateTime.Now + RsmainForm.DigestSpan;
-								fFound = true;	//再設定
+								fNewPassword = true;	//再設定
 								continue;
 							}
 						}
@@ -1125,7 +1111,6 @@ namespace SmartMultiTap
 					{
 						if (r.error != null)
 						{
-							string returnValue = r.error.type;
 							string returnValueString = r.error.Value;
 							textBox_Message_Threshold.Text = returnValueString;
 							textBox_Message_Threshold.Text = "データがありません";

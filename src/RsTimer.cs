@@ -15,13 +15,13 @@ namespace SmartMultiTap
         /// Outlet names of the selected tap, one per outlet; RsTimer_GetData reads all
         /// ConcentCountMax entries.
         /// </summary>
-        public string[] MyName = new string[8];
+        public string[] MyName = new string[ConcentCountMax];
         /// <summary>
         /// Tap names shown in the tap list; RsTimer_GetData reads all TapCountMax entries.
         /// </summary>
-        public string[] MyTapName = new string[4];
+        public string[] MyTapName = new string[TapCountMax];
         /// <summary>
-        /// The array sizes above must match these counts, since RsTimer_GetData indexes MyTapName
+        /// The arrays above are sized from these counts, and RsTimer_GetData indexes MyTapName
         /// and MyName up to them.
         /// </summary>
         private const int TapCountMax = 4;
@@ -97,7 +97,7 @@ namespace SmartMultiTap
 
             // The initial true only matters if the finally block runs before the current setting
             // is captured below.
-            bool ProxySave = true;
+            bool Expect100Save = true;
             int MyConcentNo, MyTapID, MyTimerNo,MySelectDay;
             // Shared by the address retries and the password retries below, so failures of both
             // kinds count toward the same limits.
@@ -122,7 +122,7 @@ namespace SmartMultiTap
                 // ServicePointManager settings are process-wide, so the current value is saved
                 // here and restored in finally. With Expect100Continue off, HTTP requests send
                 // their body at once instead of first waiting for a 100 Continue reply.
-                ProxySave = System.Net.ServicePointManager.Expect100Continue;
+                Expect100Save = System.Net.ServicePointManager.Expect100Continue;
                 //Expect100を無効化
                 System.Net.ServicePointManager.Expect100Continue = false;
 
@@ -285,9 +285,8 @@ namespace SmartMultiTap
                         textBox_Message_Timer.Text = exx.Message;
                         return;
                     }
-                    catch (System.TimeoutException exx)
+                    catch (System.TimeoutException)
                     {
-                        string MyStr = exx.Message;
                         textBox_Message_Timer.Text = "タイムアウトエラー";
                         return;
                     }
@@ -341,7 +340,6 @@ namespace SmartMultiTap
                         // エラー
                         if (theader.error != null)
                         {
-                            TempStr = theader.error.type; //エラータイプ
                             TempStr = theader.error.Value; //エラー内容
                             textBox_Message_Timer.Text = TempStr;//エラー内容
                             textBox_Message_Timer.Text = "データがありません";
@@ -371,7 +369,7 @@ namespace SmartMultiTap
             finally
             {
                 //Expect100を元に戻す
-                System.Net.ServicePointManager.Expect100Continue = ProxySave;
+                System.Net.ServicePointManager.Expect100Continue = Expect100Save;
                 //スレッドとの競合防止の解除
                 Monitor.Exit(RsmainForm.syncObject);
                 //ボタンコントロールを全て使用可に戻す
@@ -403,27 +401,27 @@ namespace SmartMultiTap
             // would call RsTimer_GetData again.
             fLoad = false;
             //
-            int SaveSmaTapCount;
+            int SaveSelectedIndex;
 
             //コンセント表示を更新する
-            SaveSmaTapCount = RsSmaTapID.SelectedIndex;
+            SaveSelectedIndex = RsSmaTapID.SelectedIndex;
             RsSmaTapID.Items.Clear();
             for (i = 0; i < TapCountMax; i++)//コンボボックスリスト
             {
                 //項目を表示順で登録
                 RsSmaTapID.Items.Add(String.Format("{0:d2}", i) + " : " + MyTapName[i]);
             }
-            RsSmaTapID.SelectedIndex = SaveSmaTapCount;
+            RsSmaTapID.SelectedIndex = SaveSelectedIndex;
 
             //コンセント表示を更新する
-            SaveSmaTapCount = RsConcentNo.SelectedIndex;
+            SaveSelectedIndex = RsConcentNo.SelectedIndex;
             RsConcentNo.Items.Clear();
             for (i = 0; i < ConcentCountMax; i++)//コンボボックスリスト
             {
                 //項目を表示順で登録
                 RsConcentNo.Items.Add(String.Format("{0:d2}", (i + 1)) + " : " + MyName[i]);
             }
-            RsConcentNo.SelectedIndex = SaveSmaTapCount;
+            RsConcentNo.SelectedIndex = SaveSelectedIndex;
             //
             fLoad = true;
 
@@ -438,20 +436,20 @@ namespace SmartMultiTap
             //画面のコントロールをオートリフレッシュする
             this.Refresh();
 
-            bool ProxySave = true;
+            bool Expect100Save = true;
             try
             {
                 //設定データ読込（スレッド非同期処理実施中はスキップ）
                 //※スレッドとの競合防止
                 Monitor.Enter(RsmainForm.syncObject);
                 //
-                ProxySave = System.Net.ServicePointManager.Expect100Continue;
+                Expect100Save = System.Net.ServicePointManager.Expect100Continue;
                 // Saved and restored as in RsTimer_SetData. When called from there, the saved
                 // value is already false and the outer method restores the original.
                 System.Net.ServicePointManager.Expect100Continue = false;
 
 
-                int MyConcentNo, MyTapID, MyTimerNo;
+                int MyConcentNo, MyTapID, MySelectDay;
                 //※配列番号が０から始まるため、正しい番号に更新する[+1]
                 MyConcentNo = RsConcentNo.SelectedIndex + 1;
                 // Tap id stays zero-based and outlet one-based, as in RsTimer_SetData.
@@ -510,10 +508,10 @@ namespace SmartMultiTap
                 // slot number comes from the order of values in the replies, not from the point
                 // id, so the device must return one value per key in key order.
                 i = 0;
-                bool cmp = false;
+                bool fEnd = false;
                 // Paging: while the reply's query carries a cursor, the returned query, cursor
                 // included, is sent again to fetch the next part. A null cursor ends the batch.
-                while (!cmp)
+                while (!fEnd)
                 {
                     //RSにクエリ送信
                     IEEE1888.transport transport = new IEEE1888.transport();
@@ -537,9 +535,8 @@ namespace SmartMultiTap
                         textBox_Message_Timer.Text = exx.Message;
                         return;
                     }
-                    catch (System.TimeoutException exx)
+                    catch (System.TimeoutException)
                     {
-                        string MyStr = exx.Message;
                         textBox_Message_Timer.Text = "タイムアウトエラー";
                         return;
                     }
@@ -564,14 +561,13 @@ namespace SmartMultiTap
                                 string q_cur = q.cursor;
                                 if (q_cur == null)
                                 {
-                                    cmp = true;
+                                    fEnd = true;
                                 }
                             }
 
                             // エラー
                             if (theader.error != null)
                             {
-                                TempStr = theader.error.type; //エラータイプ
                                 TempStr = theader.error.Value; //エラー内容
                                 textBox_Message_Timer.Text = TempStr;//エラー内容
                                 textBox_Message_Timer.Text = "データがありません";
@@ -594,8 +590,6 @@ namespace SmartMultiTap
                             for (k = 0; tpoints != null && k < tpoints.Length; k++)
                             {
                                 //** タイマー応答データの読込と設定 **
-                                string MyInfo;
-                                MyInfo = tpoints[k].id;
                                 IEEE1888.value[] MyValue;
                                 MyValue = tpoints[k].value;
                                 //
@@ -787,18 +781,17 @@ namespace SmartMultiTap
                                                     TimePicker.Value = MyTaximer1;
                                                     //
                                                     MyTax41 = MyTax3.Substring(12);
-                                                    // MyTimerNo here holds the day mask, not a slot
-                                                    // number. A non-numeric mask throws and ends the
-                                                    // read in the outer catch.
-                                                    MyTimerNo = int.Parse(MyTax41);
+                                                    // A non-numeric mask throws and ends the read in
+                                                    // the outer catch.
+                                                    MySelectDay = int.Parse(MyTax41);
                                                     MyTax41 = "";
-                                                    if ((MyTimerNo & 0x01) == 0x01) { checkBox_Sunday.Checked = true; } else { checkBox_Sunday.Checked = false; } //日曜日
-                                                    if ((MyTimerNo & 0x02) == 0x02) { checkBox_Monday.Checked = true; } else { checkBox_Monday.Checked = false; } //月曜日
-                                                    if ((MyTimerNo & 0x04) == 0x04) { checkBox_Tuesday.Checked = true; } else { checkBox_Tuesday.Checked = false; } //火曜日
-                                                    if ((MyTimerNo & 0x08) == 0x08) { checkBox_Wednesday.Checked = true; } else { checkBox_Wednesday.Checked = false; } //水曜日
-                                                    if ((MyTimerNo & 0x10) == 0x10) { checkBox_Thursday.Checked = true; } else { checkBox_Thursday.Checked = false; } //木曜日
-                                                    if ((MyTimerNo & 0x20) == 0x20) { checkBox_Friday.Checked = true; } else { checkBox_Friday.Checked = false; } //金曜日
-                                                    if ((MyTimerNo & 0x40) == 0x40) { checkBox_Saturday.Checked = true; } else { checkBox_Saturday.Checked = false; } //土曜日
+                                                    if ((MySelectDay & 0x01) == 0x01) { checkBox_Sunday.Checked = true; } else { checkBox_Sunday.Checked = false; } //日曜日
+                                                    if ((MySelectDay & 0x02) == 0x02) { checkBox_Monday.Checked = true; } else { checkBox_Monday.Checked = false; } //月曜日
+                                                    if ((MySelectDay & 0x04) == 0x04) { checkBox_Tuesday.Checked = true; } else { checkBox_Tuesday.Checked = false; } //火曜日
+                                                    if ((MySelectDay & 0x08) == 0x08) { checkBox_Wednesday.Checked = true; } else { checkBox_Wednesday.Checked = false; } //水曜日
+                                                    if ((MySelectDay & 0x10) == 0x10) { checkBox_Thursday.Checked = true; } else { checkBox_Thursday.Checked = false; } //木曜日
+                                                    if ((MySelectDay & 0x20) == 0x20) { checkBox_Friday.Checked = true; } else { checkBox_Friday.Checked = false; } //金曜日
+                                                    if ((MySelectDay & 0x40) == 0x40) { checkBox_Saturday.Checked = true; } else { checkBox_Saturday.Checked = false; } //土曜日
                                                 }
                                             }
                                         }
@@ -900,18 +893,18 @@ namespace SmartMultiTap
                                             }
                                             //
                                             MyTax41 = MyTax3.Substring(12);
-                                            MyTimerNo = int.Parse(MyTax41);
+                                            MySelectDay = int.Parse(MyTax41);
                                             MyTax41 = "";
                                             // Days are listed Sunday first: mask 42 gives 月水金,
                                             // shown as 月水金(07:05). A mask of 0 leaves the list
                                             // empty and the row shows ---.
-                                            if ((MyTimerNo & 0x01) == 0x01) { MyTax41 = MyTax41 + "日"; } //日曜日
-                                            if ((MyTimerNo & 0x02) == 0x02) { MyTax41 = MyTax41 + "月"; } //月曜日
-                                            if ((MyTimerNo & 0x04) == 0x04) { MyTax41 = MyTax41 + "火"; } //火曜日
-                                            if ((MyTimerNo & 0x08) == 0x08) { MyTax41 = MyTax41 + "水"; } //水曜日
-                                            if ((MyTimerNo & 0x10) == 0x10) { MyTax41 = MyTax41 + "木"; } //木曜日
-                                            if ((MyTimerNo & 0x20) == 0x20) { MyTax41 = MyTax41 + "金"; } //金曜日
-                                            if ((MyTimerNo & 0x40) == 0x40) { MyTax41 = MyTax41 + "土"; } //土曜日
+                                            if ((MySelectDay & 0x01) == 0x01) { MyTax41 = MyTax41 + "日"; } //日曜日
+                                            if ((MySelectDay & 0x02) == 0x02) { MyTax41 = MyTax41 + "月"; } //月曜日
+                                            if ((MySelectDay & 0x04) == 0x04) { MyTax41 = MyTax41 + "火"; } //火曜日
+                                            if ((MySelectDay & 0x08) == 0x08) { MyTax41 = MyTax41 + "水"; } //水曜日
+                                            if ((MySelectDay & 0x10) == 0x10) { MyTax41 = MyTax41 + "木"; } //木曜日
+                                            if ((MySelectDay & 0x20) == 0x20) { MyTax41 = MyTax41 + "金"; } //金曜日
+                                            if ((MySelectDay & 0x40) == 0x40) { MyTax41 = MyTax41 + "土"; } //土曜日
                                             //
                                             MyTax4 = MyTax3.Substring(6, 5);
                                             if (MyTax4.Length != 0)
@@ -991,8 +984,8 @@ namespace SmartMultiTap
                 }
                 // Starting at TimerSpace makes the first value of this batch slot 6.
                 i = TimerSpace;
-                cmp = false;
-                while (!cmp)
+                fEnd = false;
+                while (!fEnd)
                 {
                     //RSにクエリ送信
                     IEEE1888.transport transport = new IEEE1888.transport();
@@ -1014,9 +1007,8 @@ namespace SmartMultiTap
                         textBox_Message_Timer.Text = exx.Message;
                         return;
                     }
-                    catch (System.TimeoutException exx)
+                    catch (System.TimeoutException)
                     {
-                        string MyStr = exx.Message;
                         textBox_Message_Timer.Text = "タイムアウトエラー";
                         return;
                     }
@@ -1039,14 +1031,13 @@ namespace SmartMultiTap
                                 string q_cur = q.cursor;
                                 if (q_cur == null)
                                 {
-                                    cmp = true;
+                                    fEnd = true;
                                 }
                             }
 
                             // エラー
                             if (theader.error != null)
                             {
-                                TempStr = theader.error.type; //エラータイプ
                                 TempStr = theader.error.Value; //エラー内容
                                 textBox_Message_Timer.Text = TempStr;//エラー内容
                                 textBox_Message_Timer.Text = "データがありません";
@@ -1069,8 +1060,6 @@ namespace SmartMultiTap
                             for (k = 0; tpoints != null && k < tpoints.Length; k++)
                             {
                                 //** タイマー応答データの読込と設定 **
-                                string MyInfo;
-                                MyInfo = tpoints[k].id;
                                 IEEE1888.value[] MyValue;
                                 MyValue = tpoints[k].value;
                                 //
@@ -1233,15 +1222,15 @@ namespace SmartMultiTap
                                                     TimePicker.Value = MyTaximer1;
                                                     //
                                                     MyTax41 = MyTax3.Substring(12);
-                                                    MyTimerNo = int.Parse(MyTax41);
+                                                    MySelectDay = int.Parse(MyTax41);
                                                     MyTax41 = "";
-                                                    if ((MyTimerNo & 0x01) == 0x01) { checkBox_Sunday.Checked = true; } else { checkBox_Sunday.Checked = false; } //日曜日
-                                                    if ((MyTimerNo & 0x02) == 0x02) { checkBox_Monday.Checked = true; } else { checkBox_Monday.Checked = false; } //月曜日
-                                                    if ((MyTimerNo & 0x04) == 0x04) { checkBox_Tuesday.Checked = true; } else { checkBox_Tuesday.Checked = false; } //火曜日
-                                                    if ((MyTimerNo & 0x08) == 0x08) { checkBox_Wednesday.Checked = true; } else { checkBox_Wednesday.Checked = false; } //水曜日
-                                                    if ((MyTimerNo & 0x10) == 0x10) { checkBox_Thursday.Checked = true; } else { checkBox_Thursday.Checked = false; } //木曜日
-                                                    if ((MyTimerNo & 0x20) == 0x20) { checkBox_Friday.Checked = true; } else { checkBox_Friday.Checked = false; } //金曜日
-                                                    if ((MyTimerNo & 0x40) == 0x40) { checkBox_Saturday.Checked = true; } else { checkBox_Saturday.Checked = false; } //土曜日
+                                                    if ((MySelectDay & 0x01) == 0x01) { checkBox_Sunday.Checked = true; } else { checkBox_Sunday.Checked = false; } //日曜日
+                                                    if ((MySelectDay & 0x02) == 0x02) { checkBox_Monday.Checked = true; } else { checkBox_Monday.Checked = false; } //月曜日
+                                                    if ((MySelectDay & 0x04) == 0x04) { checkBox_Tuesday.Checked = true; } else { checkBox_Tuesday.Checked = false; } //火曜日
+                                                    if ((MySelectDay & 0x08) == 0x08) { checkBox_Wednesday.Checked = true; } else { checkBox_Wednesday.Checked = false; } //水曜日
+                                                    if ((MySelectDay & 0x10) == 0x10) { checkBox_Thursday.Checked = true; } else { checkBox_Thursday.Checked = false; } //木曜日
+                                                    if ((MySelectDay & 0x20) == 0x20) { checkBox_Friday.Checked = true; } else { checkBox_Friday.Checked = false; } //金曜日
+                                                    if ((MySelectDay & 0x40) == 0x40) { checkBox_Saturday.Checked = true; } else { checkBox_Saturday.Checked = false; } //土曜日
                                                 }
                                             }
                                         }
@@ -1340,15 +1329,15 @@ namespace SmartMultiTap
                                             }
                                             //
                                             MyTax41 = MyTax3.Substring(12);
-                                            MyTimerNo = int.Parse(MyTax41);
+                                            MySelectDay = int.Parse(MyTax41);
                                             MyTax41 = "";
-                                            if ((MyTimerNo & 0x01) == 0x01) { MyTax41 = MyTax41 + "日"; } //日曜日
-                                            if ((MyTimerNo & 0x02) == 0x02) { MyTax41 = MyTax41 + "月"; } //月曜日
-                                            if ((MyTimerNo & 0x04) == 0x04) { MyTax41 = MyTax41 + "火"; } //火曜日
-                                            if ((MyTimerNo & 0x08) == 0x08) { MyTax41 = MyTax41 + "水"; } //水曜日
-                                            if ((MyTimerNo & 0x10) == 0x10) { MyTax41 = MyTax41 + "木"; } //木曜日
-                                            if ((MyTimerNo & 0x20) == 0x20) { MyTax41 = MyTax41 + "金"; } //金曜日
-                                            if ((MyTimerNo & 0x40) == 0x40) { MyTax41 = MyTax41 + "土"; } //土曜日
+                                            if ((MySelectDay & 0x01) == 0x01) { MyTax41 = MyTax41 + "日"; } //日曜日
+                                            if ((MySelectDay & 0x02) == 0x02) { MyTax41 = MyTax41 + "月"; } //月曜日
+                                            if ((MySelectDay & 0x04) == 0x04) { MyTax41 = MyTax41 + "火"; } //火曜日
+                                            if ((MySelectDay & 0x08) == 0x08) { MyTax41 = MyTax41 + "水"; } //水曜日
+                                            if ((MySelectDay & 0x10) == 0x10) { MyTax41 = MyTax41 + "木"; } //木曜日
+                                            if ((MySelectDay & 0x20) == 0x20) { MyTax41 = MyTax41 + "金"; } //金曜日
+                                            if ((MySelectDay & 0x40) == 0x40) { MyTax41 = MyTax41 + "土"; } //土曜日
                                             //
                                             MyTax4 = MyTax3.Substring(6, 5);
                                             if (MyTax4.Length != 0)
@@ -1393,7 +1382,7 @@ namespace SmartMultiTap
             finally
             {
                 //Expect100を元に戻す
-                System.Net.ServicePointManager.Expect100Continue = ProxySave;
+                System.Net.ServicePointManager.Expect100Continue = Expect100Save;
                 Monitor.Exit(RsmainForm.syncObject);
                 //
                 RsTimer_EnableButton(true);
@@ -1418,7 +1407,7 @@ namespace SmartMultiTap
             // fields differ.
             DateTime Now = new DateTime(NowDateTime1.Year, NowDateTime1.Month, NowDateTime1.Day, NowDateTime1.Hour, NowDateTime1.Minute, 0, DateTimeKind.Local);
 
-            bool ProxySave = true;
+            bool Expect100Save = true;
             int MyConcentNo, MyTapID, MyTimerNo, MySelectDay;
             int MyPassCheckCount = 0;
             bool MyPassFlg = false;
@@ -1434,7 +1423,7 @@ namespace SmartMultiTap
                 //タイマー設定データ設定（スレッド非同期処理実施中はスキップ）
                 //※スレッドとの競合防止
                 Monitor.Enter(RsmainForm.syncObject);
-                ProxySave = System.Net.ServicePointManager.Expect100Continue;
+                Expect100Save = System.Net.ServicePointManager.Expect100Continue;
                 //Expect100を無効化
                 System.Net.ServicePointManager.Expect100Continue = false;
 
@@ -1556,9 +1545,8 @@ namespace SmartMultiTap
                         textBox_Message_Timer.Text = exx.Message;
                         return;
                     }
-                    catch (System.TimeoutException exx)
+                    catch (System.TimeoutException)
                     {
-                        string MyStr = exx.Message;
                         textBox_Message_Timer.Text = "タイムアウトエラー";
                         return;
                     }
@@ -1603,7 +1591,6 @@ namespace SmartMultiTap
                         // エラー
                         if (theader.error != null)
                         {
-                            TempStr = theader.error.type; //エラータイプ
                             TempStr = theader.error.Value; //エラー内容
                             textBox_Message_Timer.Text = TempStr;//エラー内容
                             textBox_Message_Timer.Text = "データがありません";
@@ -1629,7 +1616,7 @@ namespace SmartMultiTap
             finally
             {
                 //Expect100を元に戻す
-                System.Net.ServicePointManager.Expect100Continue = ProxySave;
+                System.Net.ServicePointManager.Expect100Continue = Expect100Save;
                 //スレッドとの競合防止の解除
                 Monitor.Exit(RsmainForm.syncObject);
                 //ボタンコントロールを全て使用可に戻す
@@ -1735,7 +1722,7 @@ namespace SmartMultiTap
             // Copies the eight outlet names of the chosen tap from RsmainForm, so the outlet list
             // rebuilt by RsTimer_GetData shows that tap's names. An index outside 0 to 3 leaves
             // MyName unchanged.
-            for (int MyCount = 0; MyCount < 8; MyCount++)
+            for (int MyCount = 0; MyCount < ConcentCountMax; MyCount++)
             {
                 if (RsSmaTapID.SelectedIndex == 0)
                 {
