@@ -177,9 +177,8 @@ namespace SmartMultiTap
 						this.textBox_Message_IEEE1888.Text = ex3.Message;
 						return;
 					}
-					catch (TimeoutException ex4)
+					catch (TimeoutException)
 					{
-						string message = ex4.Message;
 						this.textBox_Message_IEEE1888.Text = "タイムアウトエラー";
 						return;
 					}
@@ -341,9 +340,8 @@ namespace SmartMultiTap
 						this.textBox_Message_IEEE1888.Text = ex3.Message;
 						return;
 					}
-					catch (TimeoutException ex4)
+					catch (TimeoutException)
 					{
-						string message = ex4.Message;
 						this.textBox_Message_IEEE1888.Text = "タイムアウトエラー";
 						return;
 					}

@@ -620,9 +620,8 @@ namespace SmartMultiTap
 						this.textBox_Message_SMTP.Text = ex.Message;
 						return;
 					}
-					catch (System.TimeoutException ex)
+					catch (System.TimeoutException)
 					{
-						string sAux = ex.Message;
 						this.textBox_Message_SMTP.Text = "タイムアウトエラー";
 						return;
 					}
@@ -799,9 +798,8 @@ namespace SmartMultiTap
 						this.textBox_Message_SMTP.Text = ex.Message;
 						return;
 					}
-					catch (System.TimeoutException ex)
+					catch (System.TimeoutException)
 					{
-						string sAux = ex.Message;
 						this.textBox_Message_SMTP.Text = "タイムアウトエラー";
 						return;
 					}
@@ -1034,9 +1032,8 @@ namespace SmartMultiTap
 						this.textBox_Message_Mail.Text = ex.Message;
 						return;
 					}
-					catch (System.TimeoutException ex)
+					catch (System.TimeoutException)
 					{
-						string sAux = ex.Message;
 						this.textBox_Message_Mail.Text = "タイムアウトエラー";
 						return;
 					}
@@ -1195,9 +1192,8 @@ namespace SmartMultiTap
 						this.textBox_Message_Mail.Text = ex.Message;
 						return;
 					}
-					catch (System.TimeoutException ex)
+					catch (System.TimeoutException)
 					{
-						string sAux = ex.Message;
 						this.textBox_Message_Mail.Text = "タイムアウトエラー";
 						return;
 					}
@@ -1436,9 +1432,8 @@ namespace SmartMultiTap
 						this.textBox_Message_Mail.Text = ex.Message;
 						return;
 					}
-					catch (System.TimeoutException ex)
+					catch (System.TimeoutException)
 					{
-						string sAux = ex.Message;
 						this.textBox_Message_Mail.Text = "タイムアウトエラー";
 						return;
 					}

@@ -263,12 +263,11 @@ namespace SmartMultiTap
                         textBox_Message_Measure.Text = ex_pro.Message;
                         return;
                     }
-                    catch (TimeoutException ex_to)
+                    catch (TimeoutException)
                     {
                         //-------------------------------
                         //  タイムアウトエラー
                         //-------------------------------
-                        string Ex = ex_to.Message;
                         textBox_Message_Measure.Text = "タイムアウトエラー";
                         return;
                     }
@@ -494,12 +493,11 @@ namespace SmartMultiTap
                         textBox_Message_Measure.Text = ex_pro.Message;
                         return;
                     }
-                    catch (TimeoutException ex_to)
+                    catch (TimeoutException)
                     {
                         //-------------------------------
                         //  タイムアウトエラー
                         //-------------------------------
-                        string Ex = ex_to.Message;
                         textBox_Message_Measure.Text = "タイムアウトエラー";
                         return;
                     }

@@ -178,9 +178,8 @@ namespace SmartMultiTap
                         this.textBox_Message_NetWork.Text = RsPE.Message;
                         return;
                     }
-                    catch (System.TimeoutException RsTE)
+                    catch (System.TimeoutException)
                     {
-	                    string Message = RsTE.Message;
                         this.textBox_Message_NetWork.Text = "タイムアウトエラー";
                         return;
                     }
@@ -401,9 +400,8 @@ namespace SmartMultiTap
                         this.textBox_Message_NetWork.Text = RsPE.Message;
                         return;
                     }
-                    catch (System.TimeoutException RsTE)
+                    catch (System.TimeoutException)
                     {
-                        string Message = RsTE.Message;
                         this.textBox_Message_NetWork.Text = "タイムアウトエラー";
                         return;
                     }
@@ -703,9 +701,8 @@ namespace SmartMultiTap
                         this.textBox_Message_NetWork.Text = RsPE.Message;
                         return;
                     }
-                    catch (System.TimeoutException RsTE)
+                    catch (System.TimeoutException)
                     {
-	                    string Message = RsTE.Message;
                         this.textBox_Message_NetWork.Text = "タイムアウトエラー";
                         return;
                     }

@@ -216,9 +216,8 @@ namespace SmartMultiTap
                         this.textBox_Message_NTP.Text = ex.Message;
                         return;
                     }
-                    catch (TimeoutException jj)
+                    catch (TimeoutException)
                     {
-                        string ex = jj.Message;
                         this.textBox_Message_NTP.Text = "タイムアウトエラー";
                         return;
                     }
@@ -405,9 +404,8 @@ namespace SmartMultiTap
                         this.textBox_Message_NTP.Text = ex.Message;
                         return;
                     }
-                    catch (TimeoutException jj)
+                    catch (TimeoutException)
                     {
-                        string ex = jj.Message;
                         this.textBox_Message_NTP.Text = "タイムアウトエラー";
                         return;
                     }
@@ -626,9 +624,8 @@ namespace SmartMultiTap
                         this.textBox_Message_Time.Text = ex.Message;
                         return;
                     }
-                    catch (TimeoutException jj)
+                    catch (TimeoutException)
                     {
-                        string ex = jj.Message;
                         this.textBox_Message_Time.Text = "タイムアウトエラー";
                         return;
                     }
@@ -788,9 +785,8 @@ namespace SmartMultiTap
                         this.textBox_Message_Time.Text = ex.Message;
                         return;
                     }
-                    catch (TimeoutException jj)
+                    catch (TimeoutException)
                     {
-                        string ex = jj.Message;
                         this.textBox_Message_Time.Text = "タイムアウトエラー";
                         return;
                     }
