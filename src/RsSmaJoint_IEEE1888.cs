@@ -226,7 +226,6 @@ namespace SmartMultiTap
 					{
 						if (header.error != null)
 						{
-							string type = header.error.type;
 							string value = header.error.Value;
 							this.textBox_Message_IEEE1888.Text = value;
 							this.textBox_Message_IEEE1888.Text = "データがありません";
@@ -364,7 +363,6 @@ namespace SmartMultiTap
 							}
 							if (header.error != null)
 							{
-								string type = header.error.type;
 								string value = header.error.Value;
 								this.textBox_Message_IEEE1888.Text = value;
 								this.textBox_Message_IEEE1888.Text = "データがありません";
@@ -382,7 +380,6 @@ namespace SmartMultiTap
 							num = 0;
 							while (point != null && num < point.Length)
 							{
-								string id = point[num].id;
 								SmartMultiTap.IEEE1888.value[] value2 = point[num].value;
 								for (num2 = 0; value2 != null && num2 < value2.Length; num2++)
 								{

@@ -668,10 +668,8 @@ namespace SmartMultiTap
 					IEEE1888.header IEEE1888Header = IEEE1888Transport.header;
 					if (IEEE1888Header != null)
 					{
-						object fOK = IEEE1888Header.OK;
 						if (IEEE1888Header.error != null)
 						{
-							string eType = IEEE1888Header.error.type;
 							string sMessage = IEEE1888Header.error.Value;
 							// A header error ends the call before the completion message, so that
 							// text appears only when no error came back.
@@ -823,7 +821,6 @@ namespace SmartMultiTap
 							}
 							if (IEEE1888ResponseHeader.error != null)
 							{
-								string eType = IEEE1888ResponseHeader.error.type;
 								string sMessage = IEEE1888ResponseHeader.error.Value;
 								this.textBox_Message_SMTP.Text = sMessage;
 								this.textBox_Message_SMTP.Text = "データがありません";
@@ -841,7 +838,6 @@ namespace SmartMultiTap
 							}
 							for (iItem = 0; (IEEE1888ResponsePoint != null) && (iItem < IEEE1888ResponsePoint.Length); iItem++)
 							{
-								string sID = IEEE1888ResponsePoint[iItem].id;
 								IEEE1888.value[] IEEE1888ResponseValue = IEEE1888ResponsePoint[iItem].value;
 								for (iData = 0; (IEEE1888ResponseValue != null) && (iData < IEEE1888ResponseValue.Length); iData++)
 								{
@@ -1070,10 +1066,8 @@ namespace SmartMultiTap
 					IEEE1888.header IEEE1888Header = IEEE1888Transport.header;
 					if (IEEE1888Header != null)
 					{
-						object fOK = IEEE1888Header.OK;
 						if (IEEE1888Header.error != null)
 						{
-							string eType = IEEE1888Header.error.type;
 							string sMessage = IEEE1888Header.error.Value;
 							this.textBox_Message_Mail.Text = sMessage;
 							this.textBox_Message_Mail.Text = "データがありません";
@@ -1216,7 +1210,6 @@ namespace SmartMultiTap
 							}
 							if (IEEE1888ResponseHeader.error != null)
 							{
-								string eType = IEEE1888ResponseHeader.error.type;
 								string sMessage = IEEE1888ResponseHeader.error.Value;
 								this.textBox_Message_Mail.Text = sMessage;
 								this.textBox_Message_Mail.Text = "データがありません";
@@ -1232,7 +1225,6 @@ namespace SmartMultiTap
 							}
 							for (iItem = 0; (IEEE1888ResponsePoint != null) && (iItem < IEEE1888ResponsePoint.Length); iItem++)
 							{
-								string sID = IEEE1888ResponsePoint[iItem].id;
 								IEEE1888.value[] IEEE1888ResponseValue = IEEE1888ResponsePoint[iItem].value;
 								for (iData = 0; (IEEE1888ResponseValue != null) && (iData < IEEE1888ResponseValue.Length); iData++)
 								{
@@ -1470,10 +1462,8 @@ namespace SmartMultiTap
 					IEEE1888.header IEEE1888Header = IEEE1888Transport.header;
 					if (IEEE1888Header != null)
 					{
-						object fOK = IEEE1888Header.OK;
 						if (IEEE1888Header.error != null)
 						{
-							string eType = IEEE1888Header.error.type;
 							string sMessage = IEEE1888Header.error.Value;
 							this.textBox_Message_Mail.Text = sMessage;
 							this.textBox_Message_Mail.Text = "データがありません";

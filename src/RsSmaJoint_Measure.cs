@@ -322,10 +322,8 @@ namespace SmartMultiTap
                     IEEE1888.header header = envelope.header;
                     if (header != null)
                     {
-                        bool bSuccess = (header.OK != null);
                         if (header.error != null)
                         {
-                            string ErrType = header.error.type;
                             string ErrMessage = header.error.Value;
                             textBox_Message_Measure.Text = ErrMessage;
                             
@@ -526,7 +524,6 @@ namespace SmartMultiTap
                             // if some values were already applied to the controls.
                             if (header.error != null)
                             {
-                                string ErrType = header.error.type;
                                 string ErrMessage = header.error.Value;
                                 textBox_Message_Measure.Text = ErrMessage;
                                 
@@ -550,8 +547,6 @@ namespace SmartMultiTap
                             int iCount = 0;
                             for (; pointsets != null && iCount < pointsets.Length; iCount++)
                             {
-                                string id = pointsets[iCount].id;
-
                             }
 
                             //---------------------------
@@ -560,8 +555,6 @@ namespace SmartMultiTap
                             iCount = 0;
                             for (; points != null && iCount < points.Length; iCount++)
                             {
-                                string id = points[iCount].id;
-
                                 //---------------------------
                                 //  valueの取得
                                 //---------------------------
@@ -569,8 +562,6 @@ namespace SmartMultiTap
                                 for (int jCount = 0; values != null && jCount < values.Length; jCount++)
                                 {
                                     System.DateTime time = values[jCount].time;
-                                    bool bTime = values[jCount].timeSpecified;
-
                                     string[] Data = new string[2];
                                     Data[0] = time.ToString("HH:mm:ss");
                                     Data[1] = values[jCount].Value;

@@ -225,13 +225,9 @@ namespace SmartMultiTap
                     header stHeader = stMessage.header;
                     if (stHeader != null)
                     {
-                        //成功か
-                        string sOK = stHeader.OK;
-
                         error stError = stHeader.error;
                         if (stError != null)
                         {
-                            string type_Error = stError.type;
                             string Message = stError.Value;
 
                             this.textBox_Message_NetWork.Text = Message;
@@ -428,7 +424,6 @@ namespace SmartMultiTap
                             error stError = stHeader.error;
                             if (stError != null)
                             {
-                                string type_Error = stError.type;
                                 string Message = stError.Value;
 
                                 this.textBox_Message_NetWork.Text = Message;
@@ -448,8 +443,6 @@ namespace SmartMultiTap
 
                             for (i = 0; (stpoint != null && i < stpoint.Length); i++)
                             {
-                                string pointId = stpoint[i].id;
-
                                 value[] valueSet = stpoint[i].value;
                                 for (j = 0; (valueSet != null && j < valueSet.Length); j++)
                                 {
@@ -739,13 +732,9 @@ namespace SmartMultiTap
                     header stHeader = stMessage.header;
                     if (stHeader != null)
                     {
-                        //成功か
-                        string sOK = stHeader.OK;
-
                         error stError = stHeader.error;
                         if (stError != null)
                         {
-                            string type_Error = stError.type;
                             string Message = stError.Value;
 
                             this.textBox_Message_NetWork.Text = Message;

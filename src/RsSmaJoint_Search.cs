@@ -152,8 +152,6 @@ namespace SmartMultiTap
                 Marshal.ReadInt32(buffer);
             }
             {
-                byte[] destmsg = new byte[strsize];
-                System.Runtime.InteropServices.Marshal.Copy(buffer, destmsg, 0, strsize);
   				RsAdrTbl = (RsSmaJoint_Search.MIB_IPADDRTABLE)Marshal.PtrToStructure(buffer,RsAdrTbl.GetType());
 			    for(i = 0; i < RsAdrTbl.dwNumEntries && i < RsAdrTbl.table.Length ;i++)
 			    {

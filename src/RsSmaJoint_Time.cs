@@ -271,10 +271,8 @@ namespace SmartMultiTap
                     if (rcvhead != null)
                     {
                         string tmpstr1;
-                        tmpstr1 = rcvhead.OK;
                         if (rcvhead.error != null)
                         {
-                            tmpstr1 = rcvhead.error.type;
                             tmpstr1 = rcvhead.error.Value;
                             this.textBox_Message_NTP.Text = tmpstr1;
                             this.textBox_Message_NTP.Text = "データがありません";
@@ -431,7 +429,6 @@ namespace SmartMultiTap
                             }
                             if (rcvhead.error != null)
                             {
-                                tmpstr = rcvhead.error.type;
                                 tmpstr = rcvhead.error.Value;
                                 this.textBox_Message_NTP.Text = tmpstr;
                                 this.textBox_Message_NTP.Text = "データがありません";
@@ -447,7 +444,6 @@ namespace SmartMultiTap
                             }
                             for (i = 0; (Points != null) && (i < Points.Length); i++)
                             {
-                                string tmpid = Points[i].id;
                                 IEEE1888.value[] Values = Points[i].value;
                                 for (int k = 0; (Values != null) && (k < Values.Length); k++)
                                 {
@@ -666,10 +662,8 @@ namespace SmartMultiTap
                     if (rcvhead != null)
                     {
                         string tmpstr1;
-                        tmpstr1 = rcvhead.OK;
                         if (rcvhead.error != null)
                         {
-                            tmpstr1 = rcvhead.error.type;
                             tmpstr1 = rcvhead.error.Value;
                             textBox_Message_Time.Text = tmpstr1;
                             textBox_Message_Time.Text = "データがありません";
@@ -810,7 +804,6 @@ namespace SmartMultiTap
                             }
                             if (rcvhead.error != null)
                             {
-                                tmpstr = rcvhead.error.type;
                                 tmpstr = rcvhead.error.Value;
                                 textBox_Message_Time.Text = tmpstr;
                                 textBox_Message_Time.Text = "データがありません";
@@ -826,7 +819,6 @@ namespace SmartMultiTap
                             }
                             for (i = 0; (Points != null) && (i < Points.Length); i++)
                             {
-                                string tmpid = Points[i].id;
                                 IEEE1888.value[] Values = Points[i].value;
                                 for (int k = 0; (Values != null) && (k < Values.Length); k++)
                                 {

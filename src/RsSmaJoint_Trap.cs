@@ -388,7 +388,6 @@ namespace SmartMultiTap
                             //OKがない時は、エラーが返ってきたので内容を確認する
                             if (respHeader.error != null)
                             {
-                                string errorCode = respHeader.error.type;
                                 string errorString = respHeader.error.Value;
                                 // エラー内容を表示
                                 RsSmaJoint_Trap_ShowMessage(errorString);
@@ -462,8 +461,6 @@ namespace SmartMultiTap
 		            Response.OutputStream.Close();
 		            Response.Close();
 
-		            XmlNode bodyNode = xmldoc["soapenv:Envelope"]["soapenv:Body"]["ns2:dataRQ"]["transport"]["body"];
-
                     // The XmlNode indexer matches the qualified name, prefix included. A sender
                     // using prefixes other than soapenv and ns2 matches nothing, and the null
                     // result throws. The outer catch then closes the listener and shows the error.
@@ -483,14 +480,12 @@ namespace SmartMultiTap
                             {
                                 // One blocking MessageBox is shown for each point. The header
                                 // queries below are answered only after every box is closed.
-                                string childNodeValue = valueNode.InnerText;
                                 // 変更有の場合
                                 MessageBox.Show("設定変更を受信しました", "TRAPプロトコル", MessageBoxButtons.OK, MessageBoxIcon.None);
                             }
                         }
                     }
 
-		            XmlNode headerNode = xmldoc["soapenv:Envelope"]["soapenv:Body"]["ns2:dataRQ"]["transport"]["header"];
                     foreach (XmlNode countNode in xmldoc["soapenv:Envelope"]["soapenv:Body"]["ns2:dataRQ"]["transport"]["header"])
                     {
                         if (countNode.Name == "query")
@@ -602,7 +597,6 @@ namespace SmartMultiTap
                                         //OKがない時は、エラーが返ってきたので内容を確認する
                                         if (respHeader.error != null)
                                         {
-                                            string errorCode = respHeader.error.type;
                                             string errorString = respHeader.error.Value;
                                             // エラー内容を表示
                                             RsSmaJoint_Trap_ShowMessage(errorString);
@@ -957,7 +951,6 @@ namespace SmartMultiTap
                                 //OKがない時は、エラーが返ってきたので内容を確認する
                                 if (respHeader.error != null)
                                 {
-                                    string errorCode = respHeader.error.type;
                                     string errorString = respHeader.error.Value;
                                     // エラー内容を表示
                                     textBox_Message_TRAP.Text = errorString;
