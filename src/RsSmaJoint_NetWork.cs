@@ -23,13 +23,13 @@ namespace SmartMultiTap
         /// Holds "" until a file is chosen, and null after GetData when the registry holds no
         /// RsMusicFile.
         /// </summary>
-        String MusicFileNmae;
+        String MusicFileName;
 
         public RsSmaJoint_NetWork(RsMain Parent)
         {
             this.RsmainForm = Parent;
             this.fChanged_NetWork = false;
-            this.MusicFileNmae = "";
+            this.MusicFileName = "";
             InitializeComponent();
         }
 
@@ -74,16 +74,16 @@ namespace SmartMultiTap
 
             //レジストリ書き込み
             string sReg = "Software\\SYRATIX Systems\\SmartMultiTap\\" + SmaJointName;
-            RegistryKey RsReadKey = Registry.CurrentUser.CreateSubKey(sReg);
-            // RegistryKey.SetValue throws on a null value, and MusicFileNmae is null when the
+            RegistryKey RsWriteKey = Registry.CurrentUser.CreateSubKey(sReg);
+            // RegistryKey.SetValue throws on a null value, and MusicFileName is null when the
             // registry had no file name.
-            if (MusicFileNmae != null)
+            if (MusicFileName != null)
             {
-                RsReadKey.SetValue("RsMusicFile", MusicFileNmae);
+                RsWriteKey.SetValue("RsMusicFile", MusicFileName);
             }
             // Stored as "True" or "False"; GetData turns it back with Convert.ToBoolean.
-            RsReadKey.SetValue("RsMusic", this.checkBox_Music.Checked.ToString());
-            RsReadKey.Close();
+            RsWriteKey.SetValue("RsMusic", this.checkBox_Music.Checked.ToString());
+            RsWriteKey.Close();
 
 
             // This is the value the finally restores if the try exits before the current setting
@@ -129,12 +129,12 @@ namespace SmartMultiTap
                     // A new client is made every pass because WCF makes ClientCredentials
                     // read-only once a channel has opened. Credentials entered in the dialog must
                     // go onto an unopened client.
-                    FIAPServiceSoapClient socket = new FIAPServiceSoapClient();
+                    FIAPServiceSoapClient client = new FIAPServiceSoapClient();
                     try
                     {
                         // EndpointAddress throws UriFormatException when the string from
                         // RsEndPointAdrs is not a valid URI.
-                        socket.Endpoint.Address = new EndpointAddress(this.RsmainForm.RsEndPointAdrs(this.SmaJointName));
+                        client.Endpoint.Address = new EndpointAddress(this.RsmainForm.RsEndPointAdrs(this.SmaJointName));
 
                         // Credentials are attached while the cached period is still running, or
                         // right after the password dialog. Each use slides the expiry: with a
@@ -143,15 +143,15 @@ namespace SmartMultiTap
                         // the retry.
                         if (this.RsmainForm.DigestTime > DateTime.Now || fRsDigest)
                         {
-                            socket.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
-                            socket.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
-                            socket.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+                            client.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
+                            client.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
+                            client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
                             this.RsmainForm.DigestTime = DateTime.Now + this.RsmainForm.DigestSpan;
                             fRsDigest = false;
                         }
 
                         // The response comes back through the ref argument and replaces stMessage.
-                        socket.data(ref stMessage);
+                        client.data(ref stMessage);
                         break;
                     }
                     catch (UriFormatException RsUE)
@@ -216,7 +216,7 @@ namespace SmartMultiTap
                     }
                     finally
                     {
-                        socket.Abort();
+                        client.Abort();
                     }
                 }
                 // A header error means the device answered but refused the request.
@@ -264,9 +264,9 @@ namespace SmartMultiTap
         {
             int i, j, k;
             bool bExpect;
-            bool Cursor=false;
+            bool fFinish=false;
             int retry_count = 0;
-            FIAPServiceSoapClient socket = null;
+            FIAPServiceSoapClient client = null;
 
             RsSmaJoint_NetWork_EnableButton(false);
             RsmainForm.TimerLabelShow(true);
@@ -278,8 +278,8 @@ namespace SmartMultiTap
             RegistryKey RsReadKey = Registry.CurrentUser.CreateSubKey(sReg);
             // Null when no file was stored. Path.GetFileName passes null through and the box shows
             // empty. The box is filled before the tick below, whose handler warns when it is empty.
-            this.MusicFileNmae = (String)RsReadKey.GetValue("RsMusicFile");
-            this.textBox_Music.Text = Path.GetFileName(this.MusicFileNmae);
+            this.MusicFileName = (String)RsReadKey.GetValue("RsMusicFile");
+            this.textBox_Music.Text = Path.GetFileName(this.MusicFileName);
 
             // A missing value comes back null, and Convert.ToBoolean(null) is false, so a new
             // device starts unchecked.
@@ -338,12 +338,12 @@ namespace SmartMultiTap
                 query.key[7].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/NET/MAC";
  
                 // One client serves all pages; finally releases it.
-                socket = new FIAPServiceSoapClient();
+                client = new FIAPServiceSoapClient();
                 while (true)
                 {
                     try
                     {
-                        socket.Endpoint.Address = new EndpointAddress(this.RsmainForm.RsEndPointAdrs(this.SmaJointName));
+                        client.Endpoint.Address = new EndpointAddress(this.RsmainForm.RsEndPointAdrs(this.SmaJointName));
                         break;
                     }
                     catch (UriFormatException RsUE)
@@ -362,9 +362,9 @@ namespace SmartMultiTap
                 // is still running.
                 if (this.RsmainForm.DigestTime > DateTime.Now)
                 {
-                    socket.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
-                    socket.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
-                    socket.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+                    client.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
+                    client.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
+                    client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
                     this.RsmainForm.DigestTime = DateTime.Now + this.RsmainForm.DigestSpan;
                 }
 
@@ -373,17 +373,17 @@ namespace SmartMultiTap
                 // assumes one value per point, in key order. An extra or missing value moves each
                 // later field by one, and values past the eighth are dropped.
                 k = 0;
-                Cursor = false;
+                fFinish = false;
                 // Each request sends back the query the device returned, so its cursor asks for
                 // the next page. The loop ends when an OK response carries no cursor.
-                while (Cursor == false)
+                while (fFinish == false)
                 {
                     transport stmessage = new transport();
                     stmessage.header = new header();
                     stmessage.header.query = query;
                     try
                     {
-                        socket.query(ref stmessage);
+                        client.query(ref stmessage);
                     }
                     catch (EndpointNotFoundException RsEN)
                     {
@@ -414,10 +414,10 @@ namespace SmartMultiTap
                                 // Replacing the local query is what carries the cursor into the
                                 // next request.
                                 query = stHeader.query;
-                                string Cursol = query.cursor;
-                                if (Cursol == null)
+                                string cursor = query.cursor;
+                                if (cursor == null)
                                 {
-                                    Cursor=true;
+                                    fFinish=true;
                                 }
                             }
                             //成功か
@@ -500,9 +500,9 @@ namespace SmartMultiTap
                 this.fChanged_NetWork = false;
 
                 RsmainForm.TimerLabelShow(false);
-                if (socket != null)
+                if (client != null)
                 {
-                    socket.Abort();
+                    client.Abort();
                 }
 
             }
@@ -573,18 +573,18 @@ namespace SmartMultiTap
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 this.textBox_Music.Text = Path.GetFileName(openFileDialog1.FileName);
-                this.MusicFileNmae=openFileDialog1.FileName;
+                this.MusicFileName=openFileDialog1.FileName;
             }
             else
             {
                 this.textBox_Music.Text = "";
-                this.MusicFileNmae = "";
+                this.MusicFileName = "";
             }
         }
 
         /// <summary>
         /// Refuses to save when sound is enabled but no file name is shown. The check reads the
-        /// text box, not MusicFileNmae.
+        /// text box, not MusicFileName.
         /// </summary>
         private void button_Set_NetWork_Click(object sender, EventArgs e)
         {
@@ -655,21 +655,21 @@ namespace SmartMultiTap
                     stMessage.body.pointSet[0].id = "http://telterix.com/SmartMultiTap/SmaJoint";
                     stMessage.body.pointSet[0].point = points;
 
-                    FIAPServiceSoapClient socket = new FIAPServiceSoapClient();
+                    FIAPServiceSoapClient client = new FIAPServiceSoapClient();
                     try
                     {
-                        socket.Endpoint.Address = new EndpointAddress(this.RsmainForm.RsEndPointAdrs(this.SmaJointName));
+                        client.Endpoint.Address = new EndpointAddress(this.RsmainForm.RsEndPointAdrs(this.SmaJointName));
 
                         if (this.RsmainForm.DigestTime > DateTime.Now || fRsDigest)
                         {
-                            socket.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
-                            socket.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
-                            socket.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
+                            client.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
+                            client.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
+                            client.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
                             this.RsmainForm.DigestTime = DateTime.Now + this.RsmainForm.DigestSpan;
                             fRsDigest = false;
                         }
 
-                        socket.data(ref stMessage);
+                        client.data(ref stMessage);
                         break;
                     }
                     catch (UriFormatException RsUE)
@@ -724,7 +724,7 @@ namespace SmartMultiTap
                     }
                     finally
                     {
-                        socket.Abort();
+                        client.Abort();
                     }
                 }
                 if (stMessage != null)
