@@ -307,7 +307,7 @@ namespace SmartMultiTap
             bool   oldval;
             bool   fCompleted = false;
             int    Err_Counter = 0;
-            IEEE1888.FIAPServiceSoapClient Login = null;
+            IEEE1888.FIAPServiceSoapClient Proxy = null;
 
             string[] PointAttr;
 
@@ -345,14 +345,14 @@ namespace SmartMultiTap
                 }
 
                 //network通信
-                Login = new IEEE1888.FIAPServiceSoapClient();
+                Proxy = new IEEE1888.FIAPServiceSoapClient();
                 // Only building the address is retried, up to three attempts. The query itself is
                 // not repeated after a failure.
                 while (true)
                 {
                     try
                     {
-                        Login.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+                        Proxy.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
                         break;
                     }
                     catch (UriFormatException ex)
@@ -371,9 +371,9 @@ namespace SmartMultiTap
                 // RsmainForm.DigestTime lies ahead.
                 if (RsmainForm.DigestTime > DateTime.Now)
                 {
-                    Login.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-                    Login.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-                    Login.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                    Proxy.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                    Proxy.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                    Proxy.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
                     RsmainForm.DigestTime = DateTime.Now + RsmainForm.DigestSpan;
                 }
                 j = 0;
@@ -389,7 +389,7 @@ namespace SmartMultiTap
                     }
                     try
                     {
-                        Login.query(ref transport);
+                        Proxy.query(ref transport);
                     }
                     catch (EndpointNotFoundException ex)
                     {
@@ -508,9 +508,9 @@ namespace SmartMultiTap
                 RsSmaJoint_Time_EnableButton(true);
                 this.fChanged_NTP = false;
                 RsmainForm.TimerLabelShow(false);
-                if (Login != null)
+                if (Proxy != null)
                 {
-                    Login.Abort();
+                    Proxy.Abort();
                 }
             }
         }
@@ -698,7 +698,7 @@ namespace SmartMultiTap
             bool oldval;
             bool fCompleted = false;
             int Err_Counter = 0;
-            IEEE1888.FIAPServiceSoapClient Login = null;
+            IEEE1888.FIAPServiceSoapClient Proxy = null;
 
             string[] PointAttr;
 
@@ -726,12 +726,12 @@ namespace SmartMultiTap
                 }
 
                 //network通信
-                Login = new IEEE1888.FIAPServiceSoapClient();
+                Proxy = new IEEE1888.FIAPServiceSoapClient();
                 while (true)
                 {
                     try
                     {
-                        Login.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+                        Proxy.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
                         break;
                     }
                     catch (UriFormatException ex)
@@ -750,9 +750,9 @@ namespace SmartMultiTap
                 // RsmainForm.DigestTime lies ahead.
                 if (RsmainForm.DigestTime > DateTime.Now)
                 {
-                    Login.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-                    Login.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-                    Login.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                    Proxy.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                    Proxy.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                    Proxy.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
                     RsmainForm.DigestTime = DateTime.Now + RsmainForm.DigestSpan;
                 }
                 j = 0;
@@ -766,7 +766,7 @@ namespace SmartMultiTap
                     }
                     try
                     {
-                        Login.query(ref transport);
+                        Proxy.query(ref transport);
                     }
                     catch (EndpointNotFoundException ex)
                     {
@@ -864,9 +864,9 @@ namespace SmartMultiTap
                 System.Threading.Monitor.Exit(RsmainForm.syncObject);
                 RsSmaJoint_Time_EnableButton(true);
                 fChanged_Time = false;
-                if (Login != null)
+                if (Proxy != null)
                 {
-                    Login.Abort();
+                    Proxy.Abort();
                 }
             }
         }
