@@ -363,13 +363,13 @@ namespace SmartMultiTap
         }
         //======================================================================
         //
-        //  RsSmaJoint_Mesaure_GetData
+        //  RsSmaJoint_Measure_GetData
         //
         //======================================================================
         public void RsSmaJoint_Measure_GetData()
         {
             bool fBack;
-            bool fRetry = false;
+            bool fFinish = false;
             int RetryLoop = 0;
             IEEE1888.FIAPServiceSoapClient proxy = null;
 
@@ -459,10 +459,10 @@ namespace SmartMultiTap
                 }
                                
                 int iPos = 0;
-                fRetry = false;
-                // fRetry works as a "done" flag here. A reply with OK replaces query with the
+                fFinish = false;
+                // fFinish is the "done" flag. A reply with OK replaces query with the
                 // returned header.query, and the loop ends only when that query carries no cursor.
-                while (!fRetry)
+                while (!fFinish)
                 {
                     //-------------------------------
                     //  SmaJointにクエリ送信
@@ -517,7 +517,7 @@ namespace SmartMultiTap
                                 query = header.query;
                                 if (query.cursor == null)
                                 {
-                                    fRetry = true;
+                                    fFinish = true;
                                 }
                             }
                             // An error header ends the read and skips the completion message, even
