@@ -70,10 +70,10 @@ namespace SmartMultiTap
 			DateTime now = DateTime.Now;
 			DateTime dateTime = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, 0, DateTimeKind.Local);
 			bool expect100Continue;
-			int num = 0;
-			bool flag;
+			int retryCount = 0;
+			bool fDigest;
 			this.RsSmaJoint_IEEE1888_EnableButton(false);
-			flag = false;
+			fDigest = false;
 			expect100Continue = true;
 			this.textBox_Message_IEEE1888.Text = "設定";
 			try
@@ -142,23 +142,23 @@ namespace SmartMultiTap
 						// Credentials are attached only while the cached digest period has not
 						// ended, or on the pass right after a prompt. Each attached send pushes
 						// DigestTime forward by DigestSpan.
-						if (this.RsmainForm.DigestTime > DateTime.Now || flag)
+						if (this.RsmainForm.DigestTime > DateTime.Now || fDigest)
 						{
 							fiapserviceSoapClient.ClientCredentials.HttpDigest.ClientCredential.UserName = this.RsmainForm.DigestUser;
 							fiapserviceSoapClient.ClientCredentials.HttpDigest.ClientCredential.Password = this.RsmainForm.DigestPass;
 							fiapserviceSoapClient.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
 							this.RsmainForm.DigestTime = DateTime.Now + this.RsmainForm.DigestSpan;
-							flag = false;
+							fDigest = false;
 						}
 						fiapserviceSoapClient.data(ref transport);
 						break;
 					}
 					catch (UriFormatException ex)
 					{
-						// num is shared with the password branch below. Address failures end after
-						// the third attempt counted by num.
-						num++;
-						if (num < 3)
+						// retryCount is shared with the password branch below. Address failures end
+						// after the third attempt it counts.
+						retryCount++;
+						if (retryCount < 3)
 						{
 							continue;
 						}
@@ -184,9 +184,9 @@ namespace SmartMultiTap
 					}
 					catch (System.ServiceModel.Security.MessageSecurityException ex5)
 					{
-						// At most three prompts, fewer if address retries already raised num.
-						num++;
-						if (num < 4)
+						// At most three prompts, fewer if address retries already raised retryCount.
+						retryCount++;
+						if (retryCount < 4)
 						{
 							RsPasswordCheck rsPasswordCheck = new RsPasswordCheck(this.RsmainForm);
 							// The dialog opens with 0 minutes. Whatever is entered must parse as
@@ -204,7 +204,7 @@ namespace SmartMultiTap
 								// With a span of 0, DigestTime equals the current time and the
 								// time test on the next pass is false. This flag still forces the
 								// credentials onto that request.
-								flag = true;
+								fDigest = true;
 								continue;
 							}
 						}
@@ -256,10 +256,10 @@ namespace SmartMultiTap
 		{
 			int num;
 			int num2;
-			int num3;
+			int valueCount;
 			bool expect100Continue;
-			bool flag = false;
-			int num4 = 0;
+			bool fFinish = false;
+			int retryCount = 0;
 			SmartMultiTap.IEEE1888.FIAPServiceSoapClient fiapserviceSoapClient = null;
 			this.RsSmaJoint_IEEE1888_EnableButton(false);
 			this.RsmainForm.TimerLabelShow(true);
@@ -298,8 +298,8 @@ namespace SmartMultiTap
 					}
 					catch (UriFormatException ex)
 					{
-						num4++;
-						if (num4 < 3)
+						retryCount++;
+						if (retryCount < 3)
 						{
 							continue;
 						}
@@ -317,9 +317,9 @@ namespace SmartMultiTap
 					fiapserviceSoapClient.ClientCredentials.HttpDigest.AllowedImpersonationLevel = System.Security.Principal.TokenImpersonationLevel.Impersonation;
 					this.RsmainForm.DigestTime = DateTime.Now + this.RsmainForm.DigestSpan;
 				}
-				num3 = 0;
-				flag = false;
-				while (!flag)
+				valueCount = 0;
+				fFinish = false;
+				while (!fFinish)
 				{
 					SmartMultiTap.IEEE1888.transport transport = new SmartMultiTap.IEEE1888.transport();
 					transport.header = new SmartMultiTap.IEEE1888.header();
@@ -358,7 +358,7 @@ namespace SmartMultiTap
 								string cursor = query.cursor;
 								if (cursor == null)
 								{
-									flag = true;
+									fFinish = true;
 								}
 							}
 							if (header.error != null)
@@ -372,8 +372,8 @@ namespace SmartMultiTap
 						if (body != null)
 						{
 							SmartMultiTap.IEEE1888.point[] point = body.point;
-							// Values are placed by arrival order, not by point id. num3 counts
-							// values across all points and pages: the 1st value goes to CONFIG,
+							// Values are placed by arrival order, not by point id. valueCount
+							// counts values across all points and pages: the 1st value goes to CONFIG,
 							// the 2nd to HOST, the 3rd to PATH, the 4th to PREFIX, and later ones
 							// are dropped. This holds only if the reply gives one value per point
 							// in key order.
@@ -387,7 +387,7 @@ namespace SmartMultiTap
 									string[] array = new string[2];
 									array[0] = time.ToString("HH:mm:ss");
 									array[1] = value2[num2].Value;
-									switch (num3)
+									switch (valueCount)
 									{
 									case 0:
 										// Text other than ON or OFF leaves the current selection
@@ -414,7 +414,7 @@ namespace SmartMultiTap
 										this.textBox_IEEE1888_Prefix.Text = array[1];
 										break;
 									}
-									num3++;
+									valueCount++;
 								}
 								num++;
 							}
