@@ -489,7 +489,7 @@ namespace SmartMultiTap
 			DateTime dtTime = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day,
 				dtNow.Hour, dtNow.Minute, 0, DateTimeKind.Local);
 			bool fExpect100Continue;
-			int iAux;
+			int iRetry;
 			bool fDigest = false;
 			// Disabling every button stops a second request from starting on the same form while
 			// this one runs. The buttons are re-enabled in finally.
@@ -509,7 +509,7 @@ namespace SmartMultiTap
 				//***データの作成
 				IEEE1888.point[] IEEE1888Point;
 				IEEE1888.transport IEEE1888Transport;
-				iAux = 0;
+				iRetry = 0;
 				while (true)
 				{
 					// The request is rebuilt on every pass because data() takes the transport by
@@ -597,11 +597,11 @@ namespace SmartMultiTap
 					}
 					catch (System.UriFormatException ex)
 					{
-						iAux++;
+						iRetry++;
 						// A malformed endpoint address is tried three times in total before giving
 						// up. Endpoint, protocol and timeout failures end the call without a
 						// retry.
-						if (iAux < 3)
+						if (iRetry < 3)
 						{
 							continue;
 						}
@@ -627,10 +627,10 @@ namespace SmartMultiTap
 					}
 					catch (System.ServiceModel.Security.MessageSecurityException ex)
 					{
-						iAux++;
-						// iAux is shared with the URI retries above, so the password dialog is
+						iRetry++;
+						// iRetry is shared with the URI retries above, so the password dialog is
 						// offered at most three times per call, fewer if URI retries already ran.
-						if (iAux < 4)
+						if (iRetry < 4)
 						{
 							RsPasswordCheck fPasswordCheck = new RsPasswordCheck(this.RsmainForm);
 							fPasswordCheck.textBox_Time.Text = "0";
@@ -703,7 +703,7 @@ namespace SmartMultiTap
 		public void RsSmaJoint_SMTP_GetData()
 		{
 			int iItem, iData;
-			int iAux;
+			int iRetry;
 			bool fFinish;
 			bool fExpect100Continue;
 			int iPassCnt;
@@ -743,7 +743,7 @@ namespace SmartMultiTap
 				IEEE1888Query.key[4].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/SMTP/PASS";
 				//***データの取得
 				IEEE1888Client = new IEEE1888.FIAPServiceSoapClient();
-				iAux = 0;
+				iRetry = 0;
 				while (true)
 				{
 					try
@@ -755,8 +755,8 @@ namespace SmartMultiTap
 					}
 					catch (System.UriFormatException ex)
 					{
-						iAux++;
-						if (iAux < 3)
+						iRetry++;
+						if (iRetry < 3)
 						{
 							continue;
 						}
@@ -813,8 +813,8 @@ namespace SmartMultiTap
 								// marks further pages, and the loop keeps requesting until the
 								// device returns a query with no cursor.
 								IEEE1888Query = IEEE1888ResponseHeader.query;
-								string sAux = IEEE1888Query.cursor;
-								if (sAux == null)
+								string sCursor = IEEE1888Query.cursor;
+								if (sCursor == null)
 								{
 									fFinish = true;
 								}
@@ -923,7 +923,7 @@ namespace SmartMultiTap
 			DateTime dtTime = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day,
 				dtNow.Hour, dtNow.Minute, 0, DateTimeKind.Local);
 			bool fExpect100Continue;
-			int iAux;
+			int iRetry;
 			bool fDigest = false;
 			this.RsSmaJoint_Mail_EnableButton(false);
 			fExpect100Continue = true;
@@ -936,7 +936,7 @@ namespace SmartMultiTap
 				//***データの作成
 				IEEE1888.point[] IEEE1888Point;
 				IEEE1888.transport IEEE1888Transport;
-				iAux = 0;
+				iRetry = 0;
 				while (true)
 				{
 					// Recipients go in points 0 to 4 and the sender in point 5, each under its own
@@ -1008,8 +1008,8 @@ namespace SmartMultiTap
 					}
 					catch (System.UriFormatException ex)
 					{
-						iAux++;
-						if (iAux < 3)
+						iRetry++;
+						if (iRetry < 3)
 						{
 							continue;
 						}
@@ -1035,8 +1035,8 @@ namespace SmartMultiTap
 					}
 					catch (System.ServiceModel.Security.MessageSecurityException ex)
 					{
-						iAux++;
-						if (iAux < 4)
+						iRetry++;
+						if (iRetry < 4)
 						{
 							RsPasswordCheck fPasswordCheck = new RsPasswordCheck(this.RsmainForm);
 							fPasswordCheck.textBox_Time.Text = "0";
@@ -1097,7 +1097,7 @@ namespace SmartMultiTap
 		public void RsSmaJoint_Mail_GetData()
 		{
 			int iItem, iData;
-			int iAux;
+			int iRetry;
 			bool fFinish;
 			bool fExpect100Continue;
 			int iPassCnt;
@@ -1135,7 +1135,7 @@ namespace SmartMultiTap
 				IEEE1888Query.key[5].id = "http://telterix.com/SmartMultiTap/SmaJoint/system/SMTP/SENDER";
 				//***データの取得
 				IEEE1888Client = new IEEE1888.FIAPServiceSoapClient();
-				iAux = 0;
+				iRetry = 0;
 				while (true)
 				{
 					try
@@ -1145,8 +1145,8 @@ namespace SmartMultiTap
 					}
 					catch (System.UriFormatException ex)
 					{
-						iAux++;
-						if (iAux < 3)
+						iRetry++;
+						if (iRetry < 3)
 						{
 							continue;
 						}
@@ -1202,8 +1202,8 @@ namespace SmartMultiTap
 								// Paging as in the SMTP read: the returned query replaces the
 								// request, and a null cursor ends the loop.
 								IEEE1888Query = IEEE1888ResponseHeader.query;
-								string sAux = IEEE1888Query.cursor;
-								if (sAux == null)
+								string sCursor = IEEE1888Query.cursor;
+								if (sCursor == null)
 								{
 									fFinish = true;
 								}
@@ -1354,7 +1354,7 @@ namespace SmartMultiTap
 			DateTime dtTime = new DateTime(dtNow.Year, dtNow.Month, dtNow.Day,
 				dtNow.Hour, dtNow.Minute, 0, DateTimeKind.Local);
 			bool fExpect100Continue;
-			int iAux;
+			int iRetry;
 			bool fDigest = false;
 			this.RsSmaJoint_Mail_EnableButton(false);
 			fExpect100Continue = true;
@@ -1367,7 +1367,7 @@ namespace SmartMultiTap
 				//***Testデータの作成
 				IEEE1888.point[] IEEE1888Point;
 				IEEE1888.transport IEEE1888Transport;
-				iAux = 0;
+				iRetry = 0;
 				while (true)
 				{
 					IEEE1888Point = new IEEE1888.point[2];
@@ -1404,8 +1404,8 @@ namespace SmartMultiTap
 					}
 					catch (System.UriFormatException ex)
 					{
-						iAux++;
-						if (iAux < 3)
+						iRetry++;
+						if (iRetry < 3)
 						{
 							continue;
 						}
@@ -1431,8 +1431,8 @@ namespace SmartMultiTap
 					}
 					catch (System.ServiceModel.Security.MessageSecurityException ex)
 					{
-						iAux++;
-						if (iAux < 4)
+						iRetry++;
+						if (iRetry < 4)
 						{
 							RsPasswordCheck fPasswordCheck = new RsPasswordCheck(this.RsmainForm);
 							fPasswordCheck.textBox_Time.Text = "0";
