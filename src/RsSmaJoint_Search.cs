@@ -81,7 +81,7 @@ namespace SmartMultiTap
 	        RsSmaJoint_Search.MIB_IPADDRTABLE RsAdrTbl = new RsSmaJoint_Search.MIB_IPADDRTABLE();
 	        
             int strsize;
-            byte pp;
+            byte octet;
 
             AddrStr = "";
 			string strHostName  = Dns.GetHostName();
@@ -101,7 +101,7 @@ namespace SmartMultiTap
 			byte[] data = new byte[JointCountMax];
 			byte[] data2 = new byte[JointCountMax];
 			IPEndPoint ep2 = new IPEndPoint(IPAddress.Any,0);
-			EndPoint length = (EndPoint)ep2;
+			EndPoint remote = ep2;
 			// The same 32-byte request is built in button_Add_Click, and both copies must stay
 			// identical.
 			data[0] = 0x05;
@@ -155,12 +155,12 @@ namespace SmartMultiTap
   				RsAdrTbl = (RsSmaJoint_Search.MIB_IPADDRTABLE)Marshal.PtrToStructure(buffer,RsAdrTbl.GetType());
 			    for(i = 0; i < RsAdrTbl.dwNumEntries && i < RsAdrTbl.table.Length ;i++)
 			    {
-			        pp = (byte)( RsAdrTbl.table[i].dwAddr & 0xff);
-                    AddrStr = pp.ToString()+ ".";
-                    pp = (byte)((RsAdrTbl.table[i].dwAddr & 0xff00) >> 8);
-			        AddrStr = AddrStr + pp.ToString()+ ".";
-                    pp = (byte)((RsAdrTbl.table[i].dwAddr & 0xff0000) >> 16);
-			        AddrStr = AddrStr + pp.ToString()+ ".255";
+			        octet = (byte)( RsAdrTbl.table[i].dwAddr & 0xff);
+                    AddrStr = octet.ToString()+ ".";
+                    octet = (byte)((RsAdrTbl.table[i].dwAddr & 0xff00) >> 8);
+			        AddrStr = AddrStr + octet.ToString()+ ".";
+                    octet = (byte)((RsAdrTbl.table[i].dwAddr & 0xff0000) >> 16);
+			        AddrStr = AddrStr + octet.ToString()+ ".255";
 
 				    ep = new IPEndPoint(IPAddress.Parse(AddrStr),55778);
 				    try
@@ -168,7 +168,7 @@ namespace SmartMultiTap
 			            recvsend.SendTo(data,ep);
 				        while(true)
 				        {
-					        recvsend.ReceiveFrom(data2,ref length);
+					        recvsend.ReceiveFrom(data2,ref remote);
 					        // Only replies whose bytes 22–25 are 00 C0 D0 A0 are listed; any other
 					        // datagram is read and dropped. Bytes 22–27 fill the MAC column.
 					        if((data2[22] == 0x00 ) && (data2[23] == 0xc0) && (data2[24] == 0xd0) && (data2[25] == 0xa0))
@@ -183,9 +183,9 @@ namespace SmartMultiTap
 									         string.Format("{0:X2}", data2[27]);
 						        AddrStr = pStr;
 						        RsListItemJoint[ItemUse].SubItems.Add(AddrStr);
-						        // After ReceiveFrom, length holds the sender, whose address fills
+						        // After ReceiveFrom, remote holds the sender, whose address fills
 						        // the IP column.
-						        ep2 = (IPEndPoint)length;
+						        ep2 = (IPEndPoint)remote;
 						        RsListItemJoint[ItemUse].SubItems.Add(ep2.Address.ToString());
 				                // The registry key for a device is "SmaJoint-" plus reply bytes
 				                // 25–27 in lower case. For example, A0 12 34 gives
@@ -240,7 +240,7 @@ namespace SmartMultiTap
 				            recvsend.SendTo(data,ep);
 					        while(true)
 					        {
-						        recvsend.ReceiveFrom(data2,ref length);
+						        recvsend.ReceiveFrom(data2,ref remote);
 						        if((data2[22] == 0x00 ) && (data2[23] == 0xc0) && (data2[24] == 0xd0) && (data2[25] == 0xa0)) 
 						        {
 							        RsListItemJoint[ItemUse] = new ListViewItem();
@@ -253,7 +253,7 @@ namespace SmartMultiTap
 									         string.Format("{0:X2}", data2[27]);
 							        WKStr = pStr;
 							        RsListItemJoint[ItemUse].SubItems.Add(WKStr);
-							        ep2 = (IPEndPoint)length;
+							        ep2 = (IPEndPoint)remote;
 							        RsListItemJoint[ItemUse].SubItems.Add(ep2.Address.ToString());
 				                    pStr = "SmaJoint-" + string.Format("{0:x2}-", data2[25]) +
 										     string.Format("{0:x2}-", data2[26]) +
@@ -377,7 +377,7 @@ namespace SmartMultiTap
 			byte[] data = new byte[JointCountMax];
 			byte[] data2 = new byte[JointCountMax];
 			IPEndPoint ep2 = new IPEndPoint(IPAddress.Any,0);
-			EndPoint length = (EndPoint)ep2;
+			EndPoint remote = ep2;
 
 			data[0] = 0x05;
 			data[1] = 0x84;
@@ -421,7 +421,7 @@ namespace SmartMultiTap
 				recvsend.SendTo(data,ep);
                 while(true)
                 {
-	                recvsend.ReceiveFrom(data2,ref length);
+	                recvsend.ReceiveFrom(data2,ref remote);
                     if((data2[22] == 0x00 ) && (data2[23] == 0xc0) && (data2[24] == 0xd0) && (data2[25] == 0xa0))
                     {
                         break;
@@ -433,7 +433,7 @@ namespace SmartMultiTap
                     // exception stays inside the inner catch.
                     while(true)//バッファに残っている全てのデータを捨てる。
                     {
-                        recvsend.ReceiveFrom(data2,ref length);
+                        recvsend.ReceiveFrom(data2,ref remote);
                     }
                 }
                 catch
