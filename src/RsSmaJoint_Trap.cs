@@ -50,12 +50,12 @@ namespace SmartMultiTap
         private string[] strTrapID = new string[4];
 
         // INIファイルの設定値
-        public string[] MyName = new string[8];
+        public string[] MyName = new string[ConcentCountMax];
         /// <summary>
         /// GetData reads MyTapName[0..3] and MyName[0..7], so the lengths must cover TapCountMax
         /// and ConcentCountMax.
         /// </summary>
-        public string[] MyTapName = new string[4];
+        public string[] MyTapName = new string[TapCountMax];
 
 
         // TAPの接続状態取得
@@ -377,8 +377,8 @@ namespace SmartMultiTap
                                 Query = respHeader.query;
                                 // A returned cursor means the exchange continues. The next round
                                 // sends the returned query, which carries the cursor.
-                                string resetQueryId = Query.cursor;    //cursorが返ってくると、取得を継続するため、
-                                if (resetQueryId == null)
+                                string cursor = Query.cursor;    //cursorが返ってくると、取得を継続するため、
+                                if (cursor == null)
                                 {
                                     //cursorがない、もしくはnullがかえってきたときは、すべてのデータを獲得したため、終了
                                     finish = true;
@@ -586,8 +586,8 @@ namespace SmartMultiTap
                                         {
                                             //responseで返ってきたqueryの内容を確認
                                             newQuery = respHeader.query;
-                                            string resetQueryId = newQuery.cursor;    //cursorが返ってくると、取得を継続するため、
-                                            if (resetQueryId == null)
+                                            string cursor = newQuery.cursor;    //cursorが返ってくると、取得を継続するため、
+                                            if (cursor == null)
                                             {
                                                 //cursorがない、もしくはnullがかえってきたときは、すべてのデータを獲得したため、終了
                                                 finish = true;
@@ -940,8 +940,8 @@ namespace SmartMultiTap
                                 {
                                     //responseで返ってきたqueryの内容を確認
                                     Query = respHeader.query;
-                                    string resetQueryId = Query.cursor;    //cursorが返ってくると、取得を継続するため、
-                                    if (resetQueryId == null)
+                                    string cursor = Query.cursor;    //cursorが返ってくると、取得を継続するため、
+                                    if (cursor == null)
                                     {
                                         //cursorがない、もしくはnullがかえってきたときは、すべてのデータを獲得したため、終了
                                         finish = true;
