@@ -263,12 +263,11 @@ namespace SmartMultiTap
                         textBox_Message_Measure.Text = ex_pro.Message;
                         return;
                     }
-                    catch (TimeoutException ex_to)
+                    catch (TimeoutException)
                     {
                         //-------------------------------
                         //  タイムアウトエラー
                         //-------------------------------
-                        string Ex = ex_to.Message;
                         textBox_Message_Measure.Text = "タイムアウトエラー";
                         return;
                     }
@@ -323,10 +322,8 @@ namespace SmartMultiTap
                     IEEE1888.header header = envelope.header;
                     if (header != null)
                     {
-                        bool bSuccess = (header.OK != null);
                         if (header.error != null)
                         {
-                            string ErrType = header.error.type;
                             string ErrMessage = header.error.Value;
                             textBox_Message_Measure.Text = ErrMessage;
                             
@@ -366,13 +363,13 @@ namespace SmartMultiTap
         }
         //======================================================================
         //
-        //  RsSmaJoint_Mesaure_GetData
+        //  RsSmaJoint_Measure_GetData
         //
         //======================================================================
         public void RsSmaJoint_Measure_GetData()
         {
             bool fBack;
-            bool fRetry = false;
+            bool fFinish = false;
             int RetryLoop = 0;
             IEEE1888.FIAPServiceSoapClient proxy = null;
 
@@ -462,10 +459,10 @@ namespace SmartMultiTap
                 }
                                
                 int iPos = 0;
-                fRetry = false;
-                // fRetry works as a "done" flag here. A reply with OK replaces query with the
+                fFinish = false;
+                // fFinish is the "done" flag. A reply with OK replaces query with the
                 // returned header.query, and the loop ends only when that query carries no cursor.
-                while (!fRetry)
+                while (!fFinish)
                 {
                     //-------------------------------
                     //  SmaJointにクエリ送信
@@ -494,12 +491,11 @@ namespace SmartMultiTap
                         textBox_Message_Measure.Text = ex_pro.Message;
                         return;
                     }
-                    catch (TimeoutException ex_to)
+                    catch (TimeoutException)
                     {
                         //-------------------------------
                         //  タイムアウトエラー
                         //-------------------------------
-                        string Ex = ex_to.Message;
                         textBox_Message_Measure.Text = "タイムアウトエラー";
                         return;
                     }
@@ -521,14 +517,13 @@ namespace SmartMultiTap
                                 query = header.query;
                                 if (query.cursor == null)
                                 {
-                                    fRetry = true;
+                                    fFinish = true;
                                 }
                             }
                             // An error header ends the read and skips the completion message, even
                             // if some values were already applied to the controls.
                             if (header.error != null)
                             {
-                                string ErrType = header.error.type;
                                 string ErrMessage = header.error.Value;
                                 textBox_Message_Measure.Text = ErrMessage;
                                 
@@ -552,8 +547,6 @@ namespace SmartMultiTap
                             int iCount = 0;
                             for (; pointsets != null && iCount < pointsets.Length; iCount++)
                             {
-                                string id = pointsets[iCount].id;
-
                             }
 
                             //---------------------------
@@ -562,8 +555,6 @@ namespace SmartMultiTap
                             iCount = 0;
                             for (; points != null && iCount < points.Length; iCount++)
                             {
-                                string id = points[iCount].id;
-
                                 //---------------------------
                                 //  valueの取得
                                 //---------------------------
@@ -571,8 +562,6 @@ namespace SmartMultiTap
                                 for (int jCount = 0; values != null && jCount < values.Length; jCount++)
                                 {
                                     System.DateTime time = values[jCount].time;
-                                    bool bTime = values[jCount].timeSpecified;
-
                                     string[] Data = new string[2];
                                     Data[0] = time.ToString("HH:mm:ss");
                                     Data[1] = values[jCount].Value;

@@ -216,9 +216,8 @@ namespace SmartMultiTap
                         this.textBox_Message_NTP.Text = ex.Message;
                         return;
                     }
-                    catch (TimeoutException jj)
+                    catch (TimeoutException)
                     {
-                        string ex = jj.Message;
                         this.textBox_Message_NTP.Text = "タイムアウトエラー";
                         return;
                     }
@@ -272,10 +271,8 @@ namespace SmartMultiTap
                     if (rcvhead != null)
                     {
                         string tmpstr1;
-                        tmpstr1 = rcvhead.OK;
                         if (rcvhead.error != null)
                         {
-                            tmpstr1 = rcvhead.error.type;
                             tmpstr1 = rcvhead.error.Value;
                             this.textBox_Message_NTP.Text = tmpstr1;
                             this.textBox_Message_NTP.Text = "データがありません";
@@ -310,7 +307,7 @@ namespace SmartMultiTap
             bool   oldval;
             bool   fCompleted = false;
             int    Err_Counter = 0;
-            IEEE1888.FIAPServiceSoapClient Login = null;
+            IEEE1888.FIAPServiceSoapClient Proxy = null;
 
             string[] PointAttr;
 
@@ -348,14 +345,14 @@ namespace SmartMultiTap
                 }
 
                 //network通信
-                Login = new IEEE1888.FIAPServiceSoapClient();
+                Proxy = new IEEE1888.FIAPServiceSoapClient();
                 // Only building the address is retried, up to three attempts. The query itself is
                 // not repeated after a failure.
                 while (true)
                 {
                     try
                     {
-                        Login.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+                        Proxy.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
                         break;
                     }
                     catch (UriFormatException ex)
@@ -374,9 +371,9 @@ namespace SmartMultiTap
                 // RsmainForm.DigestTime lies ahead.
                 if (RsmainForm.DigestTime > DateTime.Now)
                 {
-                    Login.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-                    Login.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-                    Login.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                    Proxy.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                    Proxy.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                    Proxy.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
                     RsmainForm.DigestTime = DateTime.Now + RsmainForm.DigestSpan;
                 }
                 j = 0;
@@ -392,7 +389,7 @@ namespace SmartMultiTap
                     }
                     try
                     {
-                        Login.query(ref transport);
+                        Proxy.query(ref transport);
                     }
                     catch (EndpointNotFoundException ex)
                     {
@@ -405,9 +402,8 @@ namespace SmartMultiTap
                         this.textBox_Message_NTP.Text = ex.Message;
                         return;
                     }
-                    catch (TimeoutException jj)
+                    catch (TimeoutException)
                     {
-                        string ex = jj.Message;
                         this.textBox_Message_NTP.Text = "タイムアウトエラー";
                         return;
                     }
@@ -433,7 +429,6 @@ namespace SmartMultiTap
                             }
                             if (rcvhead.error != null)
                             {
-                                tmpstr = rcvhead.error.type;
                                 tmpstr = rcvhead.error.Value;
                                 this.textBox_Message_NTP.Text = tmpstr;
                                 this.textBox_Message_NTP.Text = "データがありません";
@@ -449,7 +444,6 @@ namespace SmartMultiTap
                             }
                             for (i = 0; (Points != null) && (i < Points.Length); i++)
                             {
-                                string tmpid = Points[i].id;
                                 IEEE1888.value[] Values = Points[i].value;
                                 for (int k = 0; (Values != null) && (k < Values.Length); k++)
                                 {
@@ -514,9 +508,9 @@ namespace SmartMultiTap
                 RsSmaJoint_Time_EnableButton(true);
                 this.fChanged_NTP = false;
                 RsmainForm.TimerLabelShow(false);
-                if (Login != null)
+                if (Proxy != null)
                 {
-                    Login.Abort();
+                    Proxy.Abort();
                 }
             }
         }
@@ -626,9 +620,8 @@ namespace SmartMultiTap
                         this.textBox_Message_Time.Text = ex.Message;
                         return;
                     }
-                    catch (TimeoutException jj)
+                    catch (TimeoutException)
                     {
-                        string ex = jj.Message;
                         this.textBox_Message_Time.Text = "タイムアウトエラー";
                         return;
                     }
@@ -669,10 +662,8 @@ namespace SmartMultiTap
                     if (rcvhead != null)
                     {
                         string tmpstr1;
-                        tmpstr1 = rcvhead.OK;
                         if (rcvhead.error != null)
                         {
-                            tmpstr1 = rcvhead.error.type;
                             tmpstr1 = rcvhead.error.Value;
                             textBox_Message_Time.Text = tmpstr1;
                             textBox_Message_Time.Text = "データがありません";
@@ -707,7 +698,7 @@ namespace SmartMultiTap
             bool oldval;
             bool fCompleted = false;
             int Err_Counter = 0;
-            IEEE1888.FIAPServiceSoapClient Login = null;
+            IEEE1888.FIAPServiceSoapClient Proxy = null;
 
             string[] PointAttr;
 
@@ -735,12 +726,12 @@ namespace SmartMultiTap
                 }
 
                 //network通信
-                Login = new IEEE1888.FIAPServiceSoapClient();
+                Proxy = new IEEE1888.FIAPServiceSoapClient();
                 while (true)
                 {
                     try
                     {
-                        Login.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
+                        Proxy.Endpoint.Address = new System.ServiceModel.EndpointAddress(RsmainForm.RsEndPointAdrs(SmaJointName));
                         break;
                     }
                     catch (UriFormatException ex)
@@ -759,9 +750,9 @@ namespace SmartMultiTap
                 // RsmainForm.DigestTime lies ahead.
                 if (RsmainForm.DigestTime > DateTime.Now)
                 {
-                    Login.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
-                    Login.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
-                    Login.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
+                    Proxy.ClientCredentials.HttpDigest.ClientCredential.UserName = RsmainForm.DigestUser;
+                    Proxy.ClientCredentials.HttpDigest.ClientCredential.Password = RsmainForm.DigestPass;
+                    Proxy.ClientCredentials.HttpDigest.AllowedImpersonationLevel = TokenImpersonationLevel.Impersonation;
                     RsmainForm.DigestTime = DateTime.Now + RsmainForm.DigestSpan;
                 }
                 j = 0;
@@ -775,7 +766,7 @@ namespace SmartMultiTap
                     }
                     try
                     {
-                        Login.query(ref transport);
+                        Proxy.query(ref transport);
                     }
                     catch (EndpointNotFoundException ex)
                     {
@@ -788,9 +779,8 @@ namespace SmartMultiTap
                         this.textBox_Message_Time.Text = ex.Message;
                         return;
                     }
-                    catch (TimeoutException jj)
+                    catch (TimeoutException)
                     {
-                        string ex = jj.Message;
                         this.textBox_Message_Time.Text = "タイムアウトエラー";
                         return;
                     }
@@ -814,7 +804,6 @@ namespace SmartMultiTap
                             }
                             if (rcvhead.error != null)
                             {
-                                tmpstr = rcvhead.error.type;
                                 tmpstr = rcvhead.error.Value;
                                 textBox_Message_Time.Text = tmpstr;
                                 textBox_Message_Time.Text = "データがありません";
@@ -830,7 +819,6 @@ namespace SmartMultiTap
                             }
                             for (i = 0; (Points != null) && (i < Points.Length); i++)
                             {
-                                string tmpid = Points[i].id;
                                 IEEE1888.value[] Values = Points[i].value;
                                 for (int k = 0; (Values != null) && (k < Values.Length); k++)
                                 {
@@ -876,9 +864,9 @@ namespace SmartMultiTap
                 System.Threading.Monitor.Exit(RsmainForm.syncObject);
                 RsSmaJoint_Time_EnableButton(true);
                 fChanged_Time = false;
-                if (Login != null)
+                if (Proxy != null)
                 {
-                    Login.Abort();
+                    Proxy.Abort();
                 }
             }
         }

@@ -50,12 +50,12 @@ namespace SmartMultiTap
         private string[] strTrapID = new string[4];
 
         // INIファイルの設定値
-        public string[] MyName = new string[8];
+        public string[] MyName = new string[ConcentCountMax];
         /// <summary>
         /// GetData reads MyTapName[0..3] and MyName[0..7], so the lengths must cover TapCountMax
         /// and ConcentCountMax.
         /// </summary>
-        public string[] MyTapName = new string[4];
+        public string[] MyTapName = new string[TapCountMax];
 
 
         // TAPの接続状態取得
@@ -377,8 +377,8 @@ namespace SmartMultiTap
                                 Query = respHeader.query;
                                 // A returned cursor means the exchange continues. The next round
                                 // sends the returned query, which carries the cursor.
-                                string resetQueryId = Query.cursor;    //cursorが返ってくると、取得を継続するため、
-                                if (resetQueryId == null)
+                                string cursor = Query.cursor;    //cursorが返ってくると、取得を継続するため、
+                                if (cursor == null)
                                 {
                                     //cursorがない、もしくはnullがかえってきたときは、すべてのデータを獲得したため、終了
                                     finish = true;
@@ -388,7 +388,6 @@ namespace SmartMultiTap
                             //OKがない時は、エラーが返ってきたので内容を確認する
                             if (respHeader.error != null)
                             {
-                                string errorCode = respHeader.error.type;
                                 string errorString = respHeader.error.Value;
                                 // エラー内容を表示
                                 RsSmaJoint_Trap_ShowMessage(errorString);
@@ -462,8 +461,6 @@ namespace SmartMultiTap
 		            Response.OutputStream.Close();
 		            Response.Close();
 
-		            XmlNode bodyNode = xmldoc["soapenv:Envelope"]["soapenv:Body"]["ns2:dataRQ"]["transport"]["body"];
-
                     // The XmlNode indexer matches the qualified name, prefix included. A sender
                     // using prefixes other than soapenv and ns2 matches nothing, and the null
                     // result throws. The outer catch then closes the listener and shows the error.
@@ -483,14 +480,12 @@ namespace SmartMultiTap
                             {
                                 // One blocking MessageBox is shown for each point. The header
                                 // queries below are answered only after every box is closed.
-                                string childNodeValue = valueNode.InnerText;
                                 // 変更有の場合
                                 MessageBox.Show("設定変更を受信しました", "TRAPプロトコル", MessageBoxButtons.OK, MessageBoxIcon.None);
                             }
                         }
                     }
 
-		            XmlNode headerNode = xmldoc["soapenv:Envelope"]["soapenv:Body"]["ns2:dataRQ"]["transport"]["header"];
                     foreach (XmlNode countNode in xmldoc["soapenv:Envelope"]["soapenv:Body"]["ns2:dataRQ"]["transport"]["header"])
                     {
                         if (countNode.Name == "query")
@@ -591,8 +586,8 @@ namespace SmartMultiTap
                                         {
                                             //responseで返ってきたqueryの内容を確認
                                             newQuery = respHeader.query;
-                                            string resetQueryId = newQuery.cursor;    //cursorが返ってくると、取得を継続するため、
-                                            if (resetQueryId == null)
+                                            string cursor = newQuery.cursor;    //cursorが返ってくると、取得を継続するため、
+                                            if (cursor == null)
                                             {
                                                 //cursorがない、もしくはnullがかえってきたときは、すべてのデータを獲得したため、終了
                                                 finish = true;
@@ -602,7 +597,6 @@ namespace SmartMultiTap
                                         //OKがない時は、エラーが返ってきたので内容を確認する
                                         if (respHeader.error != null)
                                         {
-                                            string errorCode = respHeader.error.type;
                                             string errorString = respHeader.error.Value;
                                             // エラー内容を表示
                                             RsSmaJoint_Trap_ShowMessage(errorString);
@@ -946,8 +940,8 @@ namespace SmartMultiTap
                                 {
                                     //responseで返ってきたqueryの内容を確認
                                     Query = respHeader.query;
-                                    string resetQueryId = Query.cursor;    //cursorが返ってくると、取得を継続するため、
-                                    if (resetQueryId == null)
+                                    string cursor = Query.cursor;    //cursorが返ってくると、取得を継続するため、
+                                    if (cursor == null)
                                     {
                                         //cursorがない、もしくはnullがかえってきたときは、すべてのデータを獲得したため、終了
                                         finish = true;
@@ -957,7 +951,6 @@ namespace SmartMultiTap
                                 //OKがない時は、エラーが返ってきたので内容を確認する
                                 if (respHeader.error != null)
                                 {
-                                    string errorCode = respHeader.error.type;
                                     string errorString = respHeader.error.Value;
                                     // エラー内容を表示
                                     textBox_Message_TRAP.Text = errorString;
