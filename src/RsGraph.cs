@@ -198,34 +198,34 @@ namespace SmartMultiTap
             // each pass, so only one key is filled in per request.
             for (t = 0; t < TapCountMax; t++)
             {
-                int kkk = 0;
-                qry.key[kkk] = new key();
-                qry.key[kkk].attrName = attrNameType.time;              // 時刻で取得
+                int keyNo = 0;
+                qry.key[keyNo] = new key();
+                qry.key[keyNo].attrName = attrNameType.time;              // 時刻で取得
                 // Asking for the minimum time returns the oldest stored sample in the range, which
                 // bounds how far back the display can scroll.
-                qry.key[kkk].select = selectType.minimum;               // 最古データで取得
-                qry.key[kkk].selectSpecified = true;
-                qry.key[kkk].gteq = PastTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                qry.key[kkk].lt = NowTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+                qry.key[keyNo].select = selectType.minimum;               // 最古データで取得
+                qry.key[keyNo].selectSpecified = true;
+                qry.key[keyNo].gteq = PastTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+                qry.key[keyNo].lt = NowTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
                 string str = NowTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
                 // Replacing the space with 'T' gives the date-T-time form for the timestamp. The
                 // +09:00 offset is literal text, not derived from the local time zone.
                 string strCnv = str.Replace(' ', 'T');
-                qry.key[kkk].lt = strCnv;
+                qry.key[keyNo].lt = strCnv;
 
                 str = PastTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
                 strCnv = str.Replace(' ', 'T');
-                qry.key[kkk].gteq = strCnv;
+                qry.key[keyNo].gteq = strCnv;
 
                 // The device is queried with a fixed point id; a storage server uses MyPrefixAdrs
                 // as the id prefix. Only outlet 1 of each tap is looked up.
                 if (!fStorage)
                 {
-                    qry.key[kkk].id = @"http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + t.ToString() + @"/Outlet/1/CURRENT";
+                    qry.key[keyNo].id = @"http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + t.ToString() + @"/Outlet/1/CURRENT";
                 }
                 else
                 {
-                    qry.key[kkk].id = MyPrefixAdrs + @"Tap/" + t.ToString() + @"/Outlet/1/CURRENT";
+                    qry.key[keyNo].id = MyPrefixAdrs + @"Tap/" + t.ToString() + @"/Outlet/1/CURRENT";
                 }
 
                 FIAPServiceSoapClient Client = new FIAPServiceSoapClient();
@@ -274,8 +274,8 @@ namespace SmartMultiTap
                             int vcnt = 0;
                             while ((val != null) && (vcnt < val.Length))
                             {
-                                DateTime CashTime = val[vcnt].time;
-                                diffTime = NowTime - CashTime;
+                                DateTime valueTime = val[vcnt].time;
+                                diffTime = NowTime - valueTime;
                                 // Scroll range in intervals: oldest sample age minus the visible
                                 // window, divided by the interval. For example, oldest sample 120
                                 // min ago, wGraphCount 30, MyInterval 1 gives (120 - 30) / 1 = 90.
