@@ -16,7 +16,7 @@ namespace SmartMultiTap
 		public void RsGraph_GetData()
 		{
 			// グラフの取得
-			bool x_saved = true;
+			bool savedExpect100Continue = true;
 			bool fLocked = false;
 			RsmainForm.TimerLabelShow(true);
 
@@ -60,7 +60,7 @@ namespace SmartMultiTap
 						// The global Expect100Continue setting is saved here and restored in the
 						// finally. This means the change only lasts while the graph data is
 						// fetched.
-						x_saved = System.Net.ServicePointManager.Expect100Continue;
+						savedExpect100Continue = System.Net.ServicePointManager.Expect100Continue;
 						System.Net.ServicePointManager.Expect100Continue = false;
 
 						ToolStripMenuItem_Concent1.Text = MyName[0];
@@ -127,7 +127,7 @@ namespace SmartMultiTap
 			} finally {
 						// This restores the state in reverse order of setup: first the HTTP
 						// setting, then the lock, then the busy label.
-						System.Net.ServicePointManager.Expect100Continue = x_saved;
+						System.Net.ServicePointManager.Expect100Continue = savedExpect100Continue;
 						if ( fLocked ) {
 							System.Threading.Monitor.Exit(RsmainForm.syncObject);
 						}
@@ -755,12 +755,12 @@ namespace SmartMultiTap
 		{
 			RsmainForm.TimerLabelShow(true);
 			ushort profile_num;
-			DialogResult hresult;
+			DialogResult dialogResult;
 			RsSelect SelectForm = new RsSelect(RsmainForm);
 			SelectForm.SmaJointName = SmaJointName;
-			hresult = SelectForm.ShowDialog();
+			dialogResult = SelectForm.ShowDialog();
 			SelectForm.Dispose();
-			if ( hresult == DialogResult.OK ) {
+			if ( dialogResult == DialogResult.OK ) {
 				if ( MyRsChartArea != null ) {
 					AxisScaleView ViewX = MyRsChartArea.AxisX.ScaleView;
 					ViewX.Size = (double )(wGraphCount * (long )MyInterval);
