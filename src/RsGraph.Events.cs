@@ -38,7 +38,7 @@ namespace SmartMultiTap
 							// which of the four name tables to use (0 to 3), and the low byte is a
 							// 1-based index into it. For example, 0x0203 selects
 							// MainConcentName2[2]. A low byte of 0 leaves MyName[i] unchanged.
-							j = (int )(((uint )readReg >> 8) & 0xFF);
+							j = (int )((readReg >> 8) & 0xFF);
 							k = (int )(readReg & 0xff);
 							if ( k > 0 ) {
 								if ( j == 0 ) {
