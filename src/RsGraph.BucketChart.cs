@@ -914,7 +914,7 @@ namespace SmartMultiTap
 														// outlets). Entry i uses block i-1, then tap*8 +
 														// outlet-1. For example, i=2, tap 1, outlet 3 gives
 														// 32+8+2 = 42.
-														string StopData = (string)RsmainForm.StopData[((i-1)*4*8)+(SmaTapID*8)+w-1];
+														string StopData = (string)RsmainForm.StopData[((i-1)*TapCountMax*ConcentCountMax)+(SmaTapID*ConcentCountMax)+w-1];
 														UInt32 DataB = UInt32.Parse(StopData);
 														DataA+=DataB;
 													}
@@ -922,13 +922,13 @@ namespace SmartMultiTap
 												// OverTime and OverData hold one list per outlet,
 												// indexed by tap*8 + outlet-1, the same as within a
 												// StopData block.
-												for(int p2=0; p2<RsmainForm.OverTime[(SmaTapID*8)+w-1].Count; p2++)
+												for(int p2=0; p2<RsmainForm.OverTime[(SmaTapID*ConcentCountMax)+w-1].Count; p2++)
 												{
-													string OverTime = (string)RsmainForm.OverTime[(SmaTapID*8)+w-1][p2];
+													string OverTime = (string)RsmainForm.OverTime[(SmaTapID*ConcentCountMax)+w-1][p2];
 													DateTime time3 = DateTime.Parse(OverTime);
 													if(time3 <= time)
 													{
-														string OverData = (string)RsmainForm.OverData[(SmaTapID*8)+w-1][p2];
+														string OverData = (string)RsmainForm.OverData[(SmaTapID*ConcentCountMax)+w-1][p2];
 														UInt32 DataB = UInt32.Parse(OverData);
 														DataA+=DataB;
 													}

@@ -83,7 +83,7 @@ namespace SmartMultiTap
 						if ( wGraphCount < 3 ) {
 							wGraphCount = 30;
 						}
-						for ( l = 0; l < 2; l++ ) {
+						for ( l = 0; l < CompCountMax; l++ ) {
 							// グラフ種類
 							wGraphType[l] = Convert.ToUInt16(regkey2.GetValue("RsGraphType" + string.Format("{0:d2}",l)));
 						}
@@ -208,7 +208,7 @@ namespace SmartMultiTap
 
 			string subKey2 = @"Software\SYRATIX Systems\SmartMultiTap" + @"\" + SmaJointName;
 			RegistryKey regkey2 = Registry.CurrentUser.CreateSubKey(subKey2);
-			for ( i = 0; i < 2; i++ ) {
+			for ( i = 0; i < CompCountMax; i++ ) {
 				// グラフ種類
 				wGraphType[i] = Convert.ToUInt16(regkey2.GetValue("RsGraphType" + string.Format("{0:d2}",i)));
 			}

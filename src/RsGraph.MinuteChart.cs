@@ -317,7 +317,7 @@ namespace SmartMultiTap
 
                     // Clearing and then setting Checked makes sure the menu item's check-change
                     // handling runs even when the item is already checked.
-                    if (outlet >= 1 && outlet <= 8)
+                    if (outlet >= 1 && outlet <= ConcentCountMax)
                     {
                         concentItems[outlet - 1].Checked = false;
                         concentItems[outlet - 1].Checked = true;
@@ -681,15 +681,15 @@ namespace SmartMultiTap
                                             DateTime stopTime = DateTime.Parse((string)RsmainForm.StopTime[stopNo]);
                                             if (stopTime < time)
                                             {
-                                                value += uint.Parse((string)RsmainForm.StopData[(stopNo - 1) * 4 * 8 + tapNo * 8 + outlet - 1]);
+                                                value += uint.Parse((string)RsmainForm.StopData[(stopNo - 1) * TapCountMax * ConcentCountMax + tapNo * ConcentCountMax + outlet - 1]);
                                             }
                                         }
-                                        for (int overNo = 0; overNo < RsmainForm.OverTime[tapNo * 8 + outlet - 1].Count; overNo++)
+                                        for (int overNo = 0; overNo < RsmainForm.OverTime[tapNo * ConcentCountMax + outlet - 1].Count; overNo++)
                                         {
-                                            DateTime overTime = DateTime.Parse((string)RsmainForm.OverTime[tapNo * 8 + outlet - 1][overNo]);
+                                            DateTime overTime = DateTime.Parse((string)RsmainForm.OverTime[tapNo * ConcentCountMax + outlet - 1][overNo]);
                                             if (overTime <= time)
                                             {
-                                                value += uint.Parse((string)RsmainForm.OverData[tapNo * 8 + outlet - 1][overNo]);
+                                                value += uint.Parse((string)RsmainForm.OverData[tapNo * ConcentCountMax + outlet - 1][overNo]);
                                             }
                                         }
                                         valueStr = value.ToString();
