@@ -17,7 +17,7 @@ namespace SmartMultiTap
 		public void RsGraph_Get_1_4()
 		{
 			
-			int o,p,q,r,s,t=0;
+			int o,p,q,r,s,retry=0;
 			UInt16 u=0;
 			UInt32[] Data;
 			DateTime Title1;
@@ -347,12 +347,12 @@ namespace SmartMultiTap
 			{
 				subKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(MyKeyName);
 				string st = String.Format("{0}",x);
-				UInt32 uTap = Convert.ToUInt32(subKey.GetValue(st));
+				UInt32 concentData = Convert.ToUInt32(subKey.GetValue(st));
 				subKey.Close();
-				if(uTap != 0)
+				if(concentData != 0)
 				{
-					w = (int)uTap & 0x00ff;
-					SmaTapID = (int)(uTap>>8) & 0x00ff;
+					w = (int)concentData & 0x00ff;
+					SmaTapID = (int)(concentData>>8) & 0x00ff;
 					
 					// Clearing and then setting the same item leaves only outlet w's menu entry
 					// checked by this pass.
@@ -574,7 +574,7 @@ namespace SmartMultiTap
 								u++;
 							}
 							FIAPServiceSoapClient OneClient = new FIAPServiceSoapClient();
-							// Building the endpoint address is tried up to three times. t is never
+							// Building the endpoint address is tried up to three times. retry is never
 							// reset during the call, so failures add up across all outlets and
 							// buckets.
 							while(true)
@@ -587,8 +587,8 @@ namespace SmartMultiTap
 								}
 								catch(UriFormatException error)
 								{
-									t++;
-									if(t < 3) continue;
+									retry++;
+									if(retry < 3) continue;
 									else
 									{
 										// Any failure disables timer_60 on the open graph form,
