@@ -305,11 +305,11 @@ namespace SmartMultiTap
 			UInt32 uCount = 0;
 
 #region '31日x12月分モノ'
-			DateTime[] Year_s;
-			// Year_s maps a bucket index to its x value. The first series (r == 0) fills it from
+			DateTime[] bucketTimes;
+			// bucketTimes maps a bucket index to its x value. The first series (r == 0) fills it from
 			// its own readings, and later series replace their times with these entries. This puts
 			// every series on the same x positions.
-			Year_s = new DateTime[60];
+			bucketTimes = new DateTime[60];
 			if(r == 0)
 			{
 				DateTime Title_this = System.DateTime.Now;
@@ -319,7 +319,7 @@ namespace SmartMultiTap
 					Int32 wHourNow = Title_this.Hour;
 					for(Int32 w1 = 0; w1 < wGraphCount; w1++)
 					{
-						Year_s[w1] = Title_this.AddHours(w1-wHourNow);
+						bucketTimes[w1] = Title_this.AddHours(w1-wHourNow);
 					}
 				}
 				else if(wGraphKind == 3)
@@ -327,7 +327,7 @@ namespace SmartMultiTap
 					Int32 wDayNow = (Title_this.Day-1);
 					for(Int32 w1 = 0; w1 < 31; w1++)
 					{
-						Year_s[w1] = Title_this.AddDays(w1-wDayNow);
+						bucketTimes[w1] = Title_this.AddDays(w1-wDayNow);
 					}
 				}
 				else if(wGraphKind == 4)
@@ -335,7 +335,7 @@ namespace SmartMultiTap
 					Int32 wMonthNow = (Title_this.Month-1);
 					for(Int32 w1 = 0; w1 < 12; w1++)
 					{
-						Year_s[w1] = Title_this.AddMonths(w1-wMonthNow);
+						bucketTimes[w1] = Title_this.AddMonths(w1-wMonthNow);
 					}
 				}
 			}
@@ -896,8 +896,8 @@ namespace SmartMultiTap
 										for(q=0; (one_values != null)&&(q < one_values.Length); q++)
 										{
 											DateTime time = one_values[q].time;
-											string WatEng = one_values[q].Value;
-											UInt32 DataA = UInt32.Parse(WatEng);
+											string valueStr = one_values[q].Value;
+											UInt32 DataA = UInt32.Parse(valueStr);
 											// Energy and power readings are shifted by stored
 											// offsets. Each StopTime before the reading adds its
 											// StopData value, and each OverTime at or before it
@@ -933,7 +933,7 @@ namespace SmartMultiTap
 														DataA+=DataB;
 													}
 												}
-												WatEng = DataA.ToString();
+												valueStr = DataA.ToString();
 											}
 											// For power, the second point (o == 1, the maximum) is
 											// moved back one second before bucketing, unless it
@@ -965,13 +965,13 @@ namespace SmartMultiTap
 													{
 														for(int q2 = 0; q2 < wGraphCount; q2++)
 														{
-															Year_s[q2] = time.AddHours(q2-ii1);
+															bucketTimes[q2] = time.AddHours(q2-ii1);
 														}
 													}
 												}
 												else
 												{
-													if(Year_s[ii1].Year != 1) time = Year_s[ii1];
+													if(bucketTimes[ii1].Year != 1) time = bucketTimes[ii1];
 												}
 												// The first reading in a bucket is stored. For power
 												// it is stored plus one, so a reading of zero still
@@ -979,7 +979,7 @@ namespace SmartMultiTap
 												// removes that before taking the difference.
 												if(Data[ii1] == 0)
 												{
-													Data[ii1] = UInt32.Parse(WatEng);
+													Data[ii1] = UInt32.Parse(valueStr);
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[ii1]++;
@@ -1019,18 +1019,18 @@ namespace SmartMultiTap
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[ii1]--;
-														if(UInt32.Parse(WatEng) >= Data[ii1])
+														if(UInt32.Parse(valueStr) >= Data[ii1])
 														{
-															Data[ii1] = UInt32.Parse(WatEng)-Data[ii1];
+															Data[ii1] = UInt32.Parse(valueStr)-Data[ii1];
 														}
 														else
 														{
-															Data[ii1] = UInt32.Parse(WatEng);
+															Data[ii1] = UInt32.Parse(valueStr);
 														}
 													}
 													else
 													{
-														Data[ii1] = UInt32.Parse(WatEng);
+														Data[ii1] = UInt32.Parse(valueStr);
 													}
 													try
 													{
@@ -1051,7 +1051,7 @@ namespace SmartMultiTap
 													// After plotting, Data holds the raw reading again,
 													// so any later reading in the same bucket is taken
 													// against it.
-													Data[ii1] = UInt32.Parse(WatEng);
+													Data[ii1] = UInt32.Parse(valueStr);
 													if(Title1 < time)
 													{
 														Title1 = time.AddSeconds(-time.Second);
@@ -1114,7 +1114,7 @@ namespace SmartMultiTap
 										     		}
 												if(Data[tt2] == 0)
 												{
-													Data[tt2] = UInt32.Parse(WatEng);
+													Data[tt2] = UInt32.Parse(valueStr);
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[tt2]++;
@@ -1180,13 +1180,13 @@ namespace SmartMultiTap
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[tt2]--;
-														if(UInt32.Parse(WatEng) >= Data[tt2])
+														if(UInt32.Parse(valueStr) >= Data[tt2])
 														{
-															Data[tt2] = UInt32.Parse(WatEng)-Data[tt2];
+															Data[tt2] = UInt32.Parse(valueStr)-Data[tt2];
 														}
 														else
 														{
-															Data[tt2] = UInt32.Parse(WatEng);
+															Data[tt2] = UInt32.Parse(valueStr);
 														}
 														// Weekly power is the day's difference divided by
 														// 24, giving an hourly average. For example, 4800
@@ -1195,7 +1195,7 @@ namespace SmartMultiTap
 													}
 													else
 													{
-														Data[tt2] = UInt32.Parse(WatEng);
+														Data[tt2] = UInt32.Parse(valueStr);
 													}
 													Title1 = time.AddSeconds(-time.Second);
 													try
@@ -1249,7 +1249,7 @@ namespace SmartMultiTap
 														double dt = (double)Data[tt2]/(double)(1000);
 														updatedSeries.Points.InsertXY(tt2, strWeek, dt.ToString());
 													}
-													Data[tt2] = UInt32.Parse(WatEng);
+													Data[tt2] = UInt32.Parse(valueStr);
 													if(Title1 < time)
 													{
 														Title1 = time.AddSeconds(-time.Second);
@@ -1278,7 +1278,7 @@ namespace SmartMultiTap
 										{
 											for(int q2 = 0; q2 < 31; q2++)
 											{
-												Year_s[q2] = time.AddDays(q2-t3);
+												bucketTimes[q2] = time.AddDays(q2-t3);
 											}
 										}
 									}
@@ -1286,11 +1286,11 @@ namespace SmartMultiTap
 									{
 										// A later series takes the x value of the first series for
 										// the same day, so both periods line up on the axis.
-										if(Year_s[t3].Year != 1) time = Year_s[t3];
+										if(bucketTimes[t3].Year != 1) time = bucketTimes[t3];
 									}
 												if(Data[t3] == 0)
 												{
-													Data[t3] = UInt32.Parse(WatEng);
+													Data[t3] = UInt32.Parse(valueStr);
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[t3]++;
@@ -1320,13 +1320,13 @@ namespace SmartMultiTap
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[t3]--;
-														if(UInt32.Parse(WatEng) >= Data[t3])
+														if(UInt32.Parse(valueStr) >= Data[t3])
 														{
-															Data[t3] = UInt32.Parse(WatEng)-Data[t3];
+															Data[t3] = UInt32.Parse(valueStr)-Data[t3];
 														}
 														else
 														{
-															Data[t3] = UInt32.Parse(WatEng);
+															Data[t3] = UInt32.Parse(valueStr);
 														}
 														// Daily power is also divided by 24, giving an
 														// average per hour of that day.
@@ -1334,7 +1334,7 @@ namespace SmartMultiTap
 													}
 													else
 													{
-														Data[t3] = UInt32.Parse(WatEng);
+														Data[t3] = UInt32.Parse(valueStr);
 													}
 													Title1 = time.AddHours(-time.Hour);
 													Title1 = time.AddMinutes(-time.Minute);
@@ -1355,7 +1355,7 @@ namespace SmartMultiTap
 														double dt = (double)Data[t3]/(double)(1000);
 														updatedSeries.Points.InsertXY(t3, Title1, dt.ToString());
 													}
-													Data[t3] = UInt32.Parse(WatEng);
+													Data[t3] = UInt32.Parse(valueStr);
 													if(Title1 < time)
 													{
 														Title1 = time.AddHours(-time.Hour);
@@ -1387,7 +1387,7 @@ namespace SmartMultiTap
 										{
 											for(int q2 = 0; q2 < 12; q2++)
 											{
-												Year_s[q2] = time.AddMonths(q2-t4);
+												bucketTimes[q2] = time.AddMonths(q2-t4);
 											}
 										}
 									}
@@ -1395,11 +1395,11 @@ namespace SmartMultiTap
 									{
 										// Month buckets reuse the first series' x values in the
 										// same way, so a past year plots over the current one.
-										if(Year_s[t4].Year != 1) time = Year_s[t4];
+										if(bucketTimes[t4].Year != 1) time = bucketTimes[t4];
 									}
 												if(Data[t4] == 0)
 												{
-													Data[t4] = UInt32.Parse(WatEng);
+													Data[t4] = UInt32.Parse(valueStr);
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[t4]++;
@@ -1430,13 +1430,13 @@ namespace SmartMultiTap
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[t4]--;
-														if(UInt32.Parse(WatEng) >= Data[t4])
+														if(UInt32.Parse(valueStr) >= Data[t4])
 														{
-															Data[t4] = UInt32.Parse(WatEng)-Data[t4];
+															Data[t4] = UInt32.Parse(valueStr)-Data[t4];
 														}
 														else
 														{
-															Data[t4] = UInt32.Parse(WatEng);
+															Data[t4] = UInt32.Parse(valueStr);
 														}
 														// The loop counts the days in the reading's month:
 														// it steps forward until the 1st and keeps the last
@@ -1457,7 +1457,7 @@ namespace SmartMultiTap
 													}
 													else
 													{
-														Data[t4] = UInt32.Parse(WatEng);
+														Data[t4] = UInt32.Parse(valueStr);
 													}
 													Title1 = time.AddDays(1-time.Day);
 													Title1 = time.AddHours(-time.Hour);
@@ -1479,7 +1479,7 @@ namespace SmartMultiTap
 														double dt = (double)Data[t4]/(double)(1000);
 														updatedSeries.Points.InsertXY(t4, Title1, dt.ToString());
 													}
-													Data[t4] = UInt32.Parse(WatEng);
+													Data[t4] = UInt32.Parse(valueStr);
 													if(Title1 < time)
 													{
 														Title1 = time.AddDays(1-time.Day);
