@@ -285,7 +285,6 @@ namespace SmartMultiTap
 				}
 			}
 			
-			Int16[] LengthStr = new Int16[16];
 			System.Drawing.FontStyle NewStyle = (chartArea1.AxisX.TitleFont.Style | System.Drawing.FontStyle.Bold);
 			Font NewFont = new Font(chartArea1.AxisX.TitleFont.Name, 12, NewStyle);
 			chartArea1.AxisX.TitleFont = NewFont;
@@ -294,8 +293,6 @@ namespace SmartMultiTap
 			chartArea1.AxisY.TextOrientation = System.Windows.Forms.DataVisualization.Charting.TextOrientation.Horizontal;
 			chartArea1.AxisX.Title = "現在時間";
 			chartArea1.AxisX2.Title = "過去時間";
-			
-			TimeSpan Offset2 = Title2[0] - Title[0];
 			
 			DateTime Title_1 = new DateTime(Title2[0].Year, Title2[0].Month,Title2[0].Day,0,0,0);
 			DateTime Title_2 = new DateTime(Title2[0].Year, Title2[0].Month,Title2[0].Day,23,59,59);
@@ -415,7 +412,6 @@ namespace SmartMultiTap
 								// month's days would fall on its first day indexes.
 								if(Title_2.Month != Title2[s].Month) break;
 								Title_1 = Title_2.AddDays(1);
-								LengthStr[(r)] = (Int16)(p+1);
 							}
 							else if(wGraphKind == 4)
 							{
@@ -633,10 +629,9 @@ namespace SmartMultiTap
 								wGraphCount = wTemp;
 								return;
 							}
-							catch(System.ServiceModel.CommunicationException error)
+							catch(System.ServiceModel.CommunicationException)
 							{
 								if(RsmainForm.fRsGraph != null) RsmainForm.fRsGraph.timer_60.Enabled = false;
-								string str3 = error.Message;
 								label.Text = "一度に取得するデータが多すぎます。時間軸を減らしてください。";
 								wGraphCount = wTemp;
 								return;
@@ -652,15 +647,12 @@ namespace SmartMultiTap
 								
 								if(OneHeader != null)
 								{
-									        string OK = OneHeader.OK;
 									        // A server-side error stops querying this outlet.
 									        // fNextTap ends both the bucket loop and the period
 									        // loop. On the last slot (x == 8), x is pushed past 8
 									        // instead, so the outer loop ends after this pass.
 									        if(OneHeader.error != null)
 									        {
-									        	string errorType = OneHeader.error.type;
-									        	string errorValue = OneHeader.error.Value;
 									        	if(x < 8)
 									        	{
 									        		fNextTap = true;
@@ -681,7 +673,6 @@ namespace SmartMultiTap
 									
 									for(o = 0; (onePoint != null)&&(o < onePoint.Length); o++)
 									{
-										string id = onePoint[o].id;
 										value[] one_values = onePoint[o].value;
 										if(s==0)
 										{
