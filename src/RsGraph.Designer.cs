@@ -31,16 +31,16 @@ namespace SmartMultiTap
 					RsGraph_GetData();
 					return;
 				}
-				AxisScaleView AxisScrollBar = MyRsChartArea.AxisX.ScaleView;
+				AxisScaleView scaleView = MyRsChartArea.AxisX.ScaleView;
 				// Visible width is the trackbar count times MyInterval. For example, 6 × 10 gives
 				// 60 axis units.
-				AxisScrollBar.Size = (double)wGraphCount * (long)MyInterval * 1;
-				AxisPos = AxisScrollBar.Position;
+				scaleView.Size = (double)wGraphCount * (long)MyInterval * 1;
+				AxisPos = scaleView.Position;
 				OldAxisPos = AxisPos;
 
-				AxisScrollBar = MyRsChartArea.AxisX2.ScaleView;
-				AxisScrollBar.Size = (double)wGraphCount * (long)MyInterval * 1;
-				AxisPos2 = AxisScrollBar.Position;
+				scaleView = MyRsChartArea.AxisX2.ScaleView;
+				scaleView.Size = (double)wGraphCount * (long)MyInterval * 1;
+				AxisPos2 = scaleView.Position;
 				OldAxisPos2 = AxisPos2;
 			}
 		}
@@ -59,7 +59,7 @@ namespace SmartMultiTap
 			// グラフ組み合わせのレジストリ保存領域のキー
 			String pszKeyName = "Software\\SYRATIX Systems\\SmartMultiTap\\" + SmaJointName;
 			RegistryKey ppRegkey = Registry.CurrentUser.CreateSubKey(pszKeyName);
-			ushort wRsGraphRay = (ushort)comboBox_Profile.SelectedIndex;
+			ushort wRsGraphProfile = (ushort)comboBox_Profile.SelectedIndex;
 			
 			// 選択した組み合わせ取得
 			String pszKey = "Software\\SYRATIX Systems\\SmartMultiTap\\" + SmaJointName + String.Format("\\{0}", comboBox_Profile.SelectedIndex + 1);
@@ -67,7 +67,7 @@ namespace SmartMultiTap
 			RegistryKey ppKey = Registry.CurrentUser.CreateSubKey(pszKey);
 
 			// 選択した組み合わせをメインのグラフ組み合わせ取得に移す
-			ppRegkey.SetValue("RsGraphProfile", wRsGraphRay.ToString());
+			ppRegkey.SetValue("RsGraphProfile", wRsGraphProfile.ToString());
 			for (i = 1; i <= 8; i++) {
 				wStr = String.Format("{0}", i);
 				// A missing value converts from null to 0, so it is copied as 0.
@@ -78,14 +78,14 @@ namespace SmartMultiTap
 			ppRegkey.Close();
 			ppKey.Close();
 			if (MyRsChartArea != null) {
-				AxisScaleView AxisScrollBar = MyRsChartArea.AxisX.ScaleView;
-				AxisScrollBar.Size = (double)wGraphCount * (long)MyInterval * 1;
-				AxisPos = AxisScrollBar.Position;
+				AxisScaleView scaleView = MyRsChartArea.AxisX.ScaleView;
+				scaleView.Size = (double)wGraphCount * (long)MyInterval * 1;
+				AxisPos = scaleView.Position;
 				OldAxisPos = AxisPos;
 
-				AxisScrollBar = MyRsChartArea.AxisX2.ScaleView;
-				AxisScrollBar.Size = (double)wGraphCount * (long)MyInterval * 1;
-				AxisPos2 = AxisScrollBar.Position;
+				scaleView = MyRsChartArea.AxisX2.ScaleView;
+				scaleView.Size = (double)wGraphCount * (long)MyInterval * 1;
+				AxisPos2 = scaleView.Position;
 				OldAxisPos2 = AxisPos2;
 			}
 			RsGraph_GetData();
@@ -108,18 +108,18 @@ namespace SmartMultiTap
 		private void checkBox_Sync_CheckedChanged(object sender, EventArgs e)
 		{
 			if (checkBox_Sync.Checked) {
-				AxisScaleView AxisScrollBar = MyRsChartArea.AxisX.ScaleView;
-				AxisScrollBar.Size = (double)wGraphCount * (long)MyInterval * 1;
-				AxisPos = AxisScrollBar.Position;
+				AxisScaleView scaleView = MyRsChartArea.AxisX.ScaleView;
+				scaleView.Size = (double)wGraphCount * (long)MyInterval * 1;
+				AxisPos = scaleView.Position;
 				// X2 is moved only when X has scrolled since the last sync.
 				if (OldAxisPos != AxisPos) {
-					AxisScrollBar = MyRsChartArea.AxisX2.ScaleView;
-					AxisScrollBar.Size = (double)wGraphCount * (long)MyInterval * 1;
+					scaleView = MyRsChartArea.AxisX2.ScaleView;
+					scaleView.Size = (double)wGraphCount * (long)MyInterval * 1;
 					// Keeps X2's whole-number position and takes X's fractional part, so both axes
 					// show the same offset within a unit. For example, X2 at 41.7 and X at 12.25
 					// gives 41.25.
-					AxisPos2 = (int)Math.Truncate(AxisScrollBar.Position) + (AxisPos % 1);
-					AxisScrollBar.Position = AxisPos2;
+					AxisPos2 = (int)Math.Truncate(scaleView.Position) + (AxisPos % 1);
+					scaleView.Position = AxisPos2;
 
 					OldAxisPos = AxisPos;
 					OldAxisPos2 = AxisPos2;
