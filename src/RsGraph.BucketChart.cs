@@ -188,21 +188,21 @@ namespace SmartMultiTap
 			     	chartArea1.AxisX2.LabelStyle.Format = "MM";
 			}
 			
-			DateTime[] Title, Title2;
-			Title = new DateTime[2];
-			Title2 = new DateTime[2];
-			// Title and Title2 hold two entries, so wGraphComp must be 1 or 2. Index 0 is the
+			DateTime[] periodEnd, periodStart;
+			periodEnd = new DateTime[2];
+			periodStart = new DateTime[2];
+			// periodEnd and periodStart hold two entries, so wGraphComp must be 1 or 2. Index 0 is the
 			// current period and index 1 is the earlier comparison period.
 			for(s=0; s<wGraphComp; s++)
 			{
-			     	Title[s] = DateTime.Now;
+			     	periodEnd[s] = DateTime.Now;
 				if(wYear == 0)
 				{
-			     		wYear = (Int16)Title[s].Year;
-			     		wMonth = (Int16)Title[s].Month;
-			     		wDay = (Int16)Title[s].Day;
-			     		wHour = (Int16)Title[s].Hour;
-			     		wMinute = (Int16)Title[s].Minute;
+			     		wYear = (Int16)periodEnd[s].Year;
+			     		wMonth = (Int16)periodEnd[s].Month;
+			     		wDay = (Int16)periodEnd[s].Day;
+			     		wHour = (Int16)periodEnd[s].Hour;
+			     		wMinute = (Int16)periodEnd[s].Minute;
 				}
 				else
 				{
@@ -210,13 +210,13 @@ namespace SmartMultiTap
 					{
 						// For the comparison period, the start comes from the date saved in the
 						// registry. The saved fields are then normalised from the parsed value.
-						Title[s] = DateTime.Parse(wYear.ToString() + "-" + wMonth.ToString() + "-" + wDay.ToString() + " " + wHour.ToString() + ":" + wMinute.ToString() + ":00");
-			     			wYear = (Int16)Title[s].Year;
-			     			wMonth = (Int16)Title[s].Month;
-			     			wDay = (Int16)Title[s].Day;
-			     			wHour = (Int16)Title[s].Hour;
-			     			wMinute = (Int16)Title[s].Minute;
-			     			Title[s] = Title[s].AddMinutes(wGraphCount-1);
+						periodEnd[s] = DateTime.Parse(wYear.ToString() + "-" + wMonth.ToString() + "-" + wDay.ToString() + " " + wHour.ToString() + ":" + wMinute.ToString() + ":00");
+			     			wYear = (Int16)periodEnd[s].Year;
+			     			wMonth = (Int16)periodEnd[s].Month;
+			     			wDay = (Int16)periodEnd[s].Day;
+			     			wHour = (Int16)periodEnd[s].Hour;
+			     			wMinute = (Int16)periodEnd[s].Minute;
+			     			periodEnd[s] = periodEnd[s].AddMinutes(wGraphCount-1);
 					}
 				}
 				fChangeDateTime = true;
@@ -225,34 +225,34 @@ namespace SmartMultiTap
 				// Set by value: Mono's DateTimePicker parses Text only in its display format.
 				RsDatePicker.Value = new DateTime(wYear, wMonth, wDay, wHour, wMinute, 0);
 				fChangeDateTime = false;
-			     	Title2[s] = Title[s];
+			     	periodStart[s] = periodEnd[s];
 				if(wGraphKind == 1)
 				{
-			     		// Hourly view: Title becomes the end of that day and Title2 its start. For
+			     		// Hourly view: periodEnd becomes the end of that day and periodStart its start. For
 			     		// example, 14:25:10 gives 23:59:59 and 00:00:00 of the same date.
-			     		Title[s] = Title[s].AddHours(23-Title[s].Hour);
-			     		Title[s] = Title[s].AddMinutes(59-Title[s].Minute);
-			     		Title[s] = Title[s].AddSeconds(59-Title[s].Second);
-			     		var Offset = new TimeSpan(0,Title[s].Hour,Title[s].Minute,Title[s].Second);
-					Title2[s] = Title[s] - Offset;
+			     		periodEnd[s] = periodEnd[s].AddHours(23-periodEnd[s].Hour);
+			     		periodEnd[s] = periodEnd[s].AddMinutes(59-periodEnd[s].Minute);
+			     		periodEnd[s] = periodEnd[s].AddSeconds(59-periodEnd[s].Second);
+			     		var Offset = new TimeSpan(0,periodEnd[s].Hour,periodEnd[s].Minute,periodEnd[s].Second);
+					periodStart[s] = periodEnd[s] - Offset;
 				}
 				else if(wGraphKind == 2)
 				{
-					// Weekly view: Title moves forward to Saturday 23:59:59, and Title2 goes back
+					// Weekly view: periodEnd moves forward to Saturday 23:59:59, and periodStart goes back
 					// 6 days 23:59:59 to Sunday 00:00:00. A Wednesday the 10th gives Saturday the
 					// 13th and Sunday the 7th.
-					if(Title[s].DayOfWeek == DayOfWeek.Sunday)	Title[s] = Title[s].AddDays(6);
-			     		else if(Title[s].DayOfWeek == DayOfWeek.Monday) Title[s] = Title[s].AddDays(5);
-			     		else if(Title[s].DayOfWeek == DayOfWeek.Tuesday) Title[s] = Title[s].AddDays(4);
-			     		else if(Title[s].DayOfWeek == DayOfWeek.Wednesday) Title[s] = Title[s].AddDays(3);
-			     		else if(Title[s].DayOfWeek == DayOfWeek.Thursday) Title[s] = Title[s].AddDays(2);
-			     		else if(Title[s].DayOfWeek == DayOfWeek.Friday) Title[s] = Title[s].AddDays(1);
+					if(periodEnd[s].DayOfWeek == DayOfWeek.Sunday)	periodEnd[s] = periodEnd[s].AddDays(6);
+			     		else if(periodEnd[s].DayOfWeek == DayOfWeek.Monday) periodEnd[s] = periodEnd[s].AddDays(5);
+			     		else if(periodEnd[s].DayOfWeek == DayOfWeek.Tuesday) periodEnd[s] = periodEnd[s].AddDays(4);
+			     		else if(periodEnd[s].DayOfWeek == DayOfWeek.Wednesday) periodEnd[s] = periodEnd[s].AddDays(3);
+			     		else if(periodEnd[s].DayOfWeek == DayOfWeek.Thursday) periodEnd[s] = periodEnd[s].AddDays(2);
+			     		else if(periodEnd[s].DayOfWeek == DayOfWeek.Friday) periodEnd[s] = periodEnd[s].AddDays(1);
 
-			     		Title[s] = Title[s].AddHours(23-Title[s].Hour);
-			     		Title[s] = Title[s].AddMinutes(59-Title[s].Minute);
-			     		Title[s] = Title[s].AddSeconds(59-Title[s].Second);
-			     		var Offset = new TimeSpan(6,Title[s].Hour,Title[s].Minute,Title[s].Second);
-					Title2[s] = Title[s] - Offset;
+			     		periodEnd[s] = periodEnd[s].AddHours(23-periodEnd[s].Hour);
+			     		periodEnd[s] = periodEnd[s].AddMinutes(59-periodEnd[s].Minute);
+			     		periodEnd[s] = periodEnd[s].AddSeconds(59-periodEnd[s].Second);
+			     		var Offset = new TimeSpan(6,periodEnd[s].Hour,periodEnd[s].Minute,periodEnd[s].Second);
+					periodStart[s] = periodEnd[s] - Offset;
 				}
 				else if(wGraphKind == 3)
 				{
@@ -260,28 +260,28 @@ namespace SmartMultiTap
 			     		// one day to reach the last day. Subtracting Day-1 days gives the 1st at
 			     		// 00:00:00. For example, Feb 2 of a non-leap year gives Feb 28 23:59:59
 			     		// and Feb 1 00:00:00.
-			     		Title[s] = Title[s].AddDays(1);
-					while(Title[s].Day != 1) Title[s] = Title[s].AddDays(1);
-					Title[s] = Title[s].AddDays(-1);
-			     		Title[s] = Title[s].AddHours(23-Title[s].Hour);
-			     		Title[s] = Title[s].AddMinutes(59-Title[s].Minute);
-			     		Title[s] = Title[s].AddSeconds(59-Title[s].Second);
-			     		var Offset = new TimeSpan(Title[s].Day-1,Title[s].Hour,Title[s].Minute,Title[s].Second);
-					Title2[s] = Title[s] - Offset;
+			     		periodEnd[s] = periodEnd[s].AddDays(1);
+					while(periodEnd[s].Day != 1) periodEnd[s] = periodEnd[s].AddDays(1);
+					periodEnd[s] = periodEnd[s].AddDays(-1);
+			     		periodEnd[s] = periodEnd[s].AddHours(23-periodEnd[s].Hour);
+			     		periodEnd[s] = periodEnd[s].AddMinutes(59-periodEnd[s].Minute);
+			     		periodEnd[s] = periodEnd[s].AddSeconds(59-periodEnd[s].Second);
+			     		var Offset = new TimeSpan(periodEnd[s].Day-1,periodEnd[s].Hour,periodEnd[s].Minute,periodEnd[s].Second);
+					periodStart[s] = periodEnd[s] - Offset;
 				}
 				else if(wGraphKind == 4)
 				{
-			     		// Yearly view: Title is walked forward to Dec 31 23:59:59, and Title2 is
+			     		// Yearly view: periodEnd is walked forward to Dec 31 23:59:59, and periodStart is
 			     		// walked back to Jan 1 00:00:00 of the same year.
-			     		Title[s] = Title[s].AddDays(1);
-					while((Title[s].Month != 1)||(Title[s].Day != 1)) Title[s] = Title[s].AddDays(1);
-					Title[s] = Title[s].AddDays(-1);
-			     		Title[s] = Title[s].AddHours(23-Title[s].Hour);
-			     		Title[s] = Title[s].AddMinutes(59-Title[s].Minute);
-			     		Title[s] = Title[s].AddSeconds(59-Title[s].Second);
-			     		var Offset = new TimeSpan(0,Title[s].Hour,Title[s].Minute,Title[s].Second);
-					Title2[s] = Title[s] - Offset;
-					while((Title2[s].Month != 1)||(Title2[s].Day != 1)) Title2[s] = Title2[s].AddDays(-1);
+			     		periodEnd[s] = periodEnd[s].AddDays(1);
+					while((periodEnd[s].Month != 1)||(periodEnd[s].Day != 1)) periodEnd[s] = periodEnd[s].AddDays(1);
+					periodEnd[s] = periodEnd[s].AddDays(-1);
+			     		periodEnd[s] = periodEnd[s].AddHours(23-periodEnd[s].Hour);
+			     		periodEnd[s] = periodEnd[s].AddMinutes(59-periodEnd[s].Minute);
+			     		periodEnd[s] = periodEnd[s].AddSeconds(59-periodEnd[s].Second);
+			     		var Offset = new TimeSpan(0,periodEnd[s].Hour,periodEnd[s].Minute,periodEnd[s].Second);
+					periodStart[s] = periodEnd[s] - Offset;
+					while((periodStart[s].Month != 1)||(periodStart[s].Day != 1)) periodStart[s] = periodStart[s].AddDays(-1);
 				}
 			}
 			
@@ -294,8 +294,8 @@ namespace SmartMultiTap
 			chartArea1.AxisX.Title = "現在時間";
 			chartArea1.AxisX2.Title = "過去時間";
 			
-			DateTime Title_1 = new DateTime(Title2[0].Year, Title2[0].Month,Title2[0].Day,0,0,0);
-			DateTime Title_2 = new DateTime(Title2[0].Year, Title2[0].Month,Title2[0].Day,23,59,59);
+			DateTime bucketEnd = new DateTime(periodStart[0].Year, periodStart[0].Month,periodStart[0].Day,0,0,0);
+			DateTime bucketStart = new DateTime(periodStart[0].Year, periodStart[0].Month,periodStart[0].Day,23,59,59);
 			Int32 RsGraphCount;
 			r=0;
 			s=0;
@@ -397,26 +397,26 @@ namespace SmartMultiTap
 						{
 							if(wGraphKind == 1)
 							{
-								Title_2 = Title2[s].AddHours(1*p);
-								Title_1 = Title_2.AddHours(1);
+								bucketStart = periodStart[s].AddHours(1*p);
+								bucketEnd = bucketStart.AddHours(1);
 							}
 							else if(wGraphKind == 2)
 							{
-								Title_2 = Title2[s].AddDays(1*p);
-								Title_1 = Title_2.AddDays(1);
+								bucketStart = periodStart[s].AddDays(1*p);
+								bucketEnd = bucketStart.AddDays(1);
 							}
 							else if(wGraphKind == 3)
 							{
-								Title_2 = Title2[s].AddDays(1*p);
+								bucketStart = periodStart[s].AddDays(1*p);
 								// A month shorter than 31 days ends at its last day: the next
 								// month's days would fall on its first day indexes.
-								if(Title_2.Month != Title2[s].Month) break;
-								Title_1 = Title_2.AddDays(1);
+								if(bucketStart.Month != periodStart[s].Month) break;
+								bucketEnd = bucketStart.AddDays(1);
 							}
 							else if(wGraphKind == 4)
 							{
-								Title_2 = Title2[s].AddMonths(1*p);
-								Title_1 = Title_2.AddMonths(1);
+								bucketStart = periodStart[s].AddMonths(1*p);
+								bucketEnd = bucketStart.AddMonths(1);
 							}
 
 							u=0;
@@ -435,12 +435,12 @@ namespace SmartMultiTap
 								// 'T' in place of the space. The final form is like
 								// 2024-01-05T13:00:00+09:00, with the offset fixed to +09:00
 								// whatever the local zone is.
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id   = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/CURRENT";
@@ -450,12 +450,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.maximum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id   = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/CURRENT";
@@ -470,12 +470,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.minimum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/VOLTE";
@@ -485,12 +485,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.maximum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/VOLTE";
@@ -505,12 +505,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.minimum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/POWER";
@@ -520,12 +520,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.maximum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/POWER";
@@ -540,12 +540,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.minimum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/POWER";
@@ -555,14 +555,14 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.maximum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								// The maximum key for power uses lteq, so a reading exactly at the
 								// bucket end is included. The other keys stop before it.
-								OneQuery.key[u].lteq   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lteq   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lteq = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/POWER";
@@ -938,11 +938,11 @@ namespace SmartMultiTap
 												Int32 ii1 = 0;
 												if(s==0)
 												{
-													chartArea1.AxisX.Title = "現在時間( " + Title2[s].Year + "/" + Title2[s].Month + "/" + Title2[s].Day + " )";
+													chartArea1.AxisX.Title = "現在時間( " + periodStart[s].Year + "/" + periodStart[s].Month + "/" + periodStart[s].Day + " )";
 												}
 												else if(s==1)
 												{
-													chartArea1.AxisX2.Title = "過去時間( " + Title2[s].Year + "/" + Title2[s].Month + "/" + Title2[s].Day + " )";
+													chartArea1.AxisX2.Title = "過去時間( " + periodStart[s].Year + "/" + periodStart[s].Month + "/" + periodStart[s].Day + " )";
 												}
 												time = time.AddMinutes(-time.Minute);
 												time = time.AddSeconds(-time.Second);
@@ -1058,11 +1058,11 @@ namespace SmartMultiTap
 												Int32 tt1 = 0;
 												if(s==0)
 												{
-													chartArea1.AxisX.Title = "現在週( " + Title2[s].Year + "/" + Title2[s].Month + "/" + Title2[s].Day + " - )";
+													chartArea1.AxisX.Title = "現在週( " + periodStart[s].Year + "/" + periodStart[s].Month + "/" + periodStart[s].Day + " - )";
 												}
 												else if(s==1)
 												{
-													chartArea1.AxisX2.Title = "過去週( " + Title2[s].Year + "/" + Title2[s].Month + "/" + Title2[s].Day + " - )";
+													chartArea1.AxisX2.Title = "過去週( " + periodStart[s].Year + "/" + periodStart[s].Month + "/" + periodStart[s].Day + " - )";
 												}
 												time = time.AddHours(-time.Hour);
 												time = time.AddMinutes(-time.Minute);
@@ -1253,11 +1253,11 @@ namespace SmartMultiTap
 							     		Int32 t3 = 0;
 							     		if(s==0)
 							     		{
-							     			chartArea1.AxisX.Title = "現在月日( " + Title2[s].Year + "/" + Title2[s].Month + " )";
+							     			chartArea1.AxisX.Title = "現在月日( " + periodStart[s].Year + "/" + periodStart[s].Month + " )";
 							     		}
 							     		else if(s==1)
 							     		{
-							     			chartArea1.AxisX2.Title = "過去月日( " + Title2[s].Year + "/" + Title2[s].Month + " )";
+							     			chartArea1.AxisX2.Title = "過去月日( " + periodStart[s].Year + "/" + periodStart[s].Month + " )";
 							     		}
 							     		time = time.AddHours(-time.Hour);
 							     		time = time.AddMinutes(-time.Minute);
@@ -1361,11 +1361,11 @@ namespace SmartMultiTap
 											Int32 t4 = 0;
 							     		if(s==0)
 							     		{
-							     			chartArea1.AxisX.Title = "現在月( " + Title2[s].Year + " )";
+							     			chartArea1.AxisX.Title = "現在月( " + periodStart[s].Year + " )";
 							     		}
 							     		else if(s==1)
 							     		{
-							     			chartArea1.AxisX2.Title = "過去月( " + Title2[s].Year + " )";
+							     			chartArea1.AxisX2.Title = "過去月( " + periodStart[s].Year + " )";
 							     		}
 							     		time = time.AddDays(1-time.Day);
 							     		time = time.AddHours(-time.Hour);
