@@ -17,7 +17,7 @@ namespace SmartMultiTap
 		public void RsGraph_Get_1_4()
 		{
 			
-			int o,p,q,r,s,t=0;
+			int o,p,q,r,s,retry=0;
 			UInt16 u=0;
 			UInt32[] Data;
 			DateTime Title1;
@@ -188,21 +188,21 @@ namespace SmartMultiTap
 			     	chartArea1.AxisX2.LabelStyle.Format = "MM";
 			}
 			
-			DateTime[] Title, Title2;
-			Title = new DateTime[2];
-			Title2 = new DateTime[2];
-			// Title and Title2 hold two entries, so wGraphComp must be 1 or 2. Index 0 is the
+			DateTime[] periodEnd, periodStart;
+			periodEnd = new DateTime[2];
+			periodStart = new DateTime[2];
+			// periodEnd and periodStart hold two entries, so wGraphComp must be 1 or 2. Index 0 is the
 			// current period and index 1 is the earlier comparison period.
 			for(s=0; s<wGraphComp; s++)
 			{
-			     	Title[s] = DateTime.Now;
+			     	periodEnd[s] = DateTime.Now;
 				if(wYear == 0)
 				{
-			     		wYear = (Int16)Title[s].Year;
-			     		wMonth = (Int16)Title[s].Month;
-			     		wDay = (Int16)Title[s].Day;
-			     		wHour = (Int16)Title[s].Hour;
-			     		wMinute = (Int16)Title[s].Minute;
+			     		wYear = (Int16)periodEnd[s].Year;
+			     		wMonth = (Int16)periodEnd[s].Month;
+			     		wDay = (Int16)periodEnd[s].Day;
+			     		wHour = (Int16)periodEnd[s].Hour;
+			     		wMinute = (Int16)periodEnd[s].Minute;
 				}
 				else
 				{
@@ -210,13 +210,13 @@ namespace SmartMultiTap
 					{
 						// For the comparison period, the start comes from the date saved in the
 						// registry. The saved fields are then normalised from the parsed value.
-						Title[s] = DateTime.Parse(wYear.ToString() + "-" + wMonth.ToString() + "-" + wDay.ToString() + " " + wHour.ToString() + ":" + wMinute.ToString() + ":00");
-			     			wYear = (Int16)Title[s].Year;
-			     			wMonth = (Int16)Title[s].Month;
-			     			wDay = (Int16)Title[s].Day;
-			     			wHour = (Int16)Title[s].Hour;
-			     			wMinute = (Int16)Title[s].Minute;
-			     			Title[s] = Title[s].AddMinutes(wGraphCount-1);
+						periodEnd[s] = DateTime.Parse(wYear.ToString() + "-" + wMonth.ToString() + "-" + wDay.ToString() + " " + wHour.ToString() + ":" + wMinute.ToString() + ":00");
+			     			wYear = (Int16)periodEnd[s].Year;
+			     			wMonth = (Int16)periodEnd[s].Month;
+			     			wDay = (Int16)periodEnd[s].Day;
+			     			wHour = (Int16)periodEnd[s].Hour;
+			     			wMinute = (Int16)periodEnd[s].Minute;
+			     			periodEnd[s] = periodEnd[s].AddMinutes(wGraphCount-1);
 					}
 				}
 				fChangeDateTime = true;
@@ -225,34 +225,34 @@ namespace SmartMultiTap
 				// Set by value: Mono's DateTimePicker parses Text only in its display format.
 				RsDatePicker.Value = new DateTime(wYear, wMonth, wDay, wHour, wMinute, 0);
 				fChangeDateTime = false;
-			     	Title2[s] = Title[s];
+			     	periodStart[s] = periodEnd[s];
 				if(wGraphKind == 1)
 				{
-			     		// Hourly view: Title becomes the end of that day and Title2 its start. For
+			     		// Hourly view: periodEnd becomes the end of that day and periodStart its start. For
 			     		// example, 14:25:10 gives 23:59:59 and 00:00:00 of the same date.
-			     		Title[s] = Title[s].AddHours(23-Title[s].Hour);
-			     		Title[s] = Title[s].AddMinutes(59-Title[s].Minute);
-			     		Title[s] = Title[s].AddSeconds(59-Title[s].Second);
-			     		var Offset = new TimeSpan(0,Title[s].Hour,Title[s].Minute,Title[s].Second);
-					Title2[s] = Title[s] - Offset;
+			     		periodEnd[s] = periodEnd[s].AddHours(23-periodEnd[s].Hour);
+			     		periodEnd[s] = periodEnd[s].AddMinutes(59-periodEnd[s].Minute);
+			     		periodEnd[s] = periodEnd[s].AddSeconds(59-periodEnd[s].Second);
+			     		var Offset = new TimeSpan(0,periodEnd[s].Hour,periodEnd[s].Minute,periodEnd[s].Second);
+					periodStart[s] = periodEnd[s] - Offset;
 				}
 				else if(wGraphKind == 2)
 				{
-					// Weekly view: Title moves forward to Saturday 23:59:59, and Title2 goes back
+					// Weekly view: periodEnd moves forward to Saturday 23:59:59, and periodStart goes back
 					// 6 days 23:59:59 to Sunday 00:00:00. A Wednesday the 10th gives Saturday the
 					// 13th and Sunday the 7th.
-					if(Title[s].DayOfWeek == DayOfWeek.Sunday)	Title[s] = Title[s].AddDays(6);
-			     		else if(Title[s].DayOfWeek == DayOfWeek.Monday) Title[s] = Title[s].AddDays(5);
-			     		else if(Title[s].DayOfWeek == DayOfWeek.Tuesday) Title[s] = Title[s].AddDays(4);
-			     		else if(Title[s].DayOfWeek == DayOfWeek.Wednesday) Title[s] = Title[s].AddDays(3);
-			     		else if(Title[s].DayOfWeek == DayOfWeek.Thursday) Title[s] = Title[s].AddDays(2);
-			     		else if(Title[s].DayOfWeek == DayOfWeek.Friday) Title[s] = Title[s].AddDays(1);
+					if(periodEnd[s].DayOfWeek == DayOfWeek.Sunday)	periodEnd[s] = periodEnd[s].AddDays(6);
+			     		else if(periodEnd[s].DayOfWeek == DayOfWeek.Monday) periodEnd[s] = periodEnd[s].AddDays(5);
+			     		else if(periodEnd[s].DayOfWeek == DayOfWeek.Tuesday) periodEnd[s] = periodEnd[s].AddDays(4);
+			     		else if(periodEnd[s].DayOfWeek == DayOfWeek.Wednesday) periodEnd[s] = periodEnd[s].AddDays(3);
+			     		else if(periodEnd[s].DayOfWeek == DayOfWeek.Thursday) periodEnd[s] = periodEnd[s].AddDays(2);
+			     		else if(periodEnd[s].DayOfWeek == DayOfWeek.Friday) periodEnd[s] = periodEnd[s].AddDays(1);
 
-			     		Title[s] = Title[s].AddHours(23-Title[s].Hour);
-			     		Title[s] = Title[s].AddMinutes(59-Title[s].Minute);
-			     		Title[s] = Title[s].AddSeconds(59-Title[s].Second);
-			     		var Offset = new TimeSpan(6,Title[s].Hour,Title[s].Minute,Title[s].Second);
-					Title2[s] = Title[s] - Offset;
+			     		periodEnd[s] = periodEnd[s].AddHours(23-periodEnd[s].Hour);
+			     		periodEnd[s] = periodEnd[s].AddMinutes(59-periodEnd[s].Minute);
+			     		periodEnd[s] = periodEnd[s].AddSeconds(59-periodEnd[s].Second);
+			     		var Offset = new TimeSpan(6,periodEnd[s].Hour,periodEnd[s].Minute,periodEnd[s].Second);
+					periodStart[s] = periodEnd[s] - Offset;
 				}
 				else if(wGraphKind == 3)
 				{
@@ -260,32 +260,31 @@ namespace SmartMultiTap
 			     		// one day to reach the last day. Subtracting Day-1 days gives the 1st at
 			     		// 00:00:00. For example, Feb 2 of a non-leap year gives Feb 28 23:59:59
 			     		// and Feb 1 00:00:00.
-			     		Title[s] = Title[s].AddDays(1);
-					while(Title[s].Day != 1) Title[s] = Title[s].AddDays(1);
-					Title[s] = Title[s].AddDays(-1);
-			     		Title[s] = Title[s].AddHours(23-Title[s].Hour);
-			     		Title[s] = Title[s].AddMinutes(59-Title[s].Minute);
-			     		Title[s] = Title[s].AddSeconds(59-Title[s].Second);
-			     		var Offset = new TimeSpan(Title[s].Day-1,Title[s].Hour,Title[s].Minute,Title[s].Second);
-					Title2[s] = Title[s] - Offset;
+			     		periodEnd[s] = periodEnd[s].AddDays(1);
+					while(periodEnd[s].Day != 1) periodEnd[s] = periodEnd[s].AddDays(1);
+					periodEnd[s] = periodEnd[s].AddDays(-1);
+			     		periodEnd[s] = periodEnd[s].AddHours(23-periodEnd[s].Hour);
+			     		periodEnd[s] = periodEnd[s].AddMinutes(59-periodEnd[s].Minute);
+			     		periodEnd[s] = periodEnd[s].AddSeconds(59-periodEnd[s].Second);
+			     		var Offset = new TimeSpan(periodEnd[s].Day-1,periodEnd[s].Hour,periodEnd[s].Minute,periodEnd[s].Second);
+					periodStart[s] = periodEnd[s] - Offset;
 				}
 				else if(wGraphKind == 4)
 				{
-			     		// Yearly view: Title is walked forward to Dec 31 23:59:59, and Title2 is
+			     		// Yearly view: periodEnd is walked forward to Dec 31 23:59:59, and periodStart is
 			     		// walked back to Jan 1 00:00:00 of the same year.
-			     		Title[s] = Title[s].AddDays(1);
-					while((Title[s].Month != 1)||(Title[s].Day != 1)) Title[s] = Title[s].AddDays(1);
-					Title[s] = Title[s].AddDays(-1);
-			     		Title[s] = Title[s].AddHours(23-Title[s].Hour);
-			     		Title[s] = Title[s].AddMinutes(59-Title[s].Minute);
-			     		Title[s] = Title[s].AddSeconds(59-Title[s].Second);
-			     		var Offset = new TimeSpan(0,Title[s].Hour,Title[s].Minute,Title[s].Second);
-					Title2[s] = Title[s] - Offset;
-					while((Title2[s].Month != 1)||(Title2[s].Day != 1)) Title2[s] = Title2[s].AddDays(-1);
+			     		periodEnd[s] = periodEnd[s].AddDays(1);
+					while((periodEnd[s].Month != 1)||(periodEnd[s].Day != 1)) periodEnd[s] = periodEnd[s].AddDays(1);
+					periodEnd[s] = periodEnd[s].AddDays(-1);
+			     		periodEnd[s] = periodEnd[s].AddHours(23-periodEnd[s].Hour);
+			     		periodEnd[s] = periodEnd[s].AddMinutes(59-periodEnd[s].Minute);
+			     		periodEnd[s] = periodEnd[s].AddSeconds(59-periodEnd[s].Second);
+			     		var Offset = new TimeSpan(0,periodEnd[s].Hour,periodEnd[s].Minute,periodEnd[s].Second);
+					periodStart[s] = periodEnd[s] - Offset;
+					while((periodStart[s].Month != 1)||(periodStart[s].Day != 1)) periodStart[s] = periodStart[s].AddDays(-1);
 				}
 			}
 			
-			Int16[] LengthStr = new Int16[16];
 			System.Drawing.FontStyle NewStyle = (chartArea1.AxisX.TitleFont.Style | System.Drawing.FontStyle.Bold);
 			Font NewFont = new Font(chartArea1.AxisX.TitleFont.Name, 12, NewStyle);
 			chartArea1.AxisX.TitleFont = NewFont;
@@ -295,21 +294,19 @@ namespace SmartMultiTap
 			chartArea1.AxisX.Title = "現在時間";
 			chartArea1.AxisX2.Title = "過去時間";
 			
-			TimeSpan Offset2 = Title2[0] - Title[0];
-			
-			DateTime Title_1 = new DateTime(Title2[0].Year, Title2[0].Month,Title2[0].Day,0,0,0);
-			DateTime Title_2 = new DateTime(Title2[0].Year, Title2[0].Month,Title2[0].Day,23,59,59);
+			DateTime bucketEnd = new DateTime(periodStart[0].Year, periodStart[0].Month,periodStart[0].Day,0,0,0);
+			DateTime bucketStart = new DateTime(periodStart[0].Year, periodStart[0].Month,periodStart[0].Day,23,59,59);
 			Int32 RsGraphCount;
 			r=0;
 			s=0;
 			UInt32 uCount = 0;
 
 #region '31日x12月分モノ'
-			DateTime[] Year_s;
-			// Year_s maps a bucket index to its x value. The first series (r == 0) fills it from
+			DateTime[] bucketTimes;
+			// bucketTimes maps a bucket index to its x value. The first series (r == 0) fills it from
 			// its own readings, and later series replace their times with these entries. This puts
 			// every series on the same x positions.
-			Year_s = new DateTime[60];
+			bucketTimes = new DateTime[60];
 			if(r == 0)
 			{
 				DateTime Title_this = System.DateTime.Now;
@@ -319,7 +316,7 @@ namespace SmartMultiTap
 					Int32 wHourNow = Title_this.Hour;
 					for(Int32 w1 = 0; w1 < wGraphCount; w1++)
 					{
-						Year_s[w1] = Title_this.AddHours(w1-wHourNow);
+						bucketTimes[w1] = Title_this.AddHours(w1-wHourNow);
 					}
 				}
 				else if(wGraphKind == 3)
@@ -327,7 +324,7 @@ namespace SmartMultiTap
 					Int32 wDayNow = (Title_this.Day-1);
 					for(Int32 w1 = 0; w1 < 31; w1++)
 					{
-						Year_s[w1] = Title_this.AddDays(w1-wDayNow);
+						bucketTimes[w1] = Title_this.AddDays(w1-wDayNow);
 					}
 				}
 				else if(wGraphKind == 4)
@@ -335,7 +332,7 @@ namespace SmartMultiTap
 					Int32 wMonthNow = (Title_this.Month-1);
 					for(Int32 w1 = 0; w1 < 12; w1++)
 					{
-						Year_s[w1] = Title_this.AddMonths(w1-wMonthNow);
+						bucketTimes[w1] = Title_this.AddMonths(w1-wMonthNow);
 					}
 				}
 			}
@@ -347,12 +344,12 @@ namespace SmartMultiTap
 			{
 				subKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(MyKeyName);
 				string st = String.Format("{0}",x);
-				UInt32 uTap = Convert.ToUInt32(subKey.GetValue(st));
+				UInt32 concentData = Convert.ToUInt32(subKey.GetValue(st));
 				subKey.Close();
-				if(uTap != 0)
+				if(concentData != 0)
 				{
-					w = (int)uTap & 0x00ff;
-					SmaTapID = (int)(uTap>>8) & 0x00ff;
+					w = (int)concentData & 0x00ff;
+					SmaTapID = (int)(concentData>>8) & 0x00ff;
 					
 					// Clearing and then setting the same item leaves only outlet w's menu entry
 					// checked by this pass.
@@ -400,27 +397,26 @@ namespace SmartMultiTap
 						{
 							if(wGraphKind == 1)
 							{
-								Title_2 = Title2[s].AddHours(1*p);
-								Title_1 = Title_2.AddHours(1);
+								bucketStart = periodStart[s].AddHours(1*p);
+								bucketEnd = bucketStart.AddHours(1);
 							}
 							else if(wGraphKind == 2)
 							{
-								Title_2 = Title2[s].AddDays(1*p);
-								Title_1 = Title_2.AddDays(1);
+								bucketStart = periodStart[s].AddDays(1*p);
+								bucketEnd = bucketStart.AddDays(1);
 							}
 							else if(wGraphKind == 3)
 							{
-								Title_2 = Title2[s].AddDays(1*p);
+								bucketStart = periodStart[s].AddDays(1*p);
 								// A month shorter than 31 days ends at its last day: the next
 								// month's days would fall on its first day indexes.
-								if(Title_2.Month != Title2[s].Month) break;
-								Title_1 = Title_2.AddDays(1);
-								LengthStr[(r)] = (Int16)(p+1);
+								if(bucketStart.Month != periodStart[s].Month) break;
+								bucketEnd = bucketStart.AddDays(1);
 							}
 							else if(wGraphKind == 4)
 							{
-								Title_2 = Title2[s].AddMonths(1*p);
-								Title_1 = Title_2.AddMonths(1);
+								bucketStart = periodStart[s].AddMonths(1*p);
+								bucketEnd = bucketStart.AddMonths(1);
 							}
 
 							u=0;
@@ -439,12 +435,12 @@ namespace SmartMultiTap
 								// 'T' in place of the space. The final form is like
 								// 2024-01-05T13:00:00+09:00, with the offset fixed to +09:00
 								// whatever the local zone is.
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id   = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/CURRENT";
@@ -454,12 +450,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.maximum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id   = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/CURRENT";
@@ -474,12 +470,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.minimum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/VOLTE";
@@ -489,12 +485,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.maximum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/VOLTE";
@@ -509,12 +505,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.minimum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/POWER";
@@ -524,12 +520,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.maximum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/POWER";
@@ -544,12 +540,12 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.minimum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								OneQuery.key[u].lt   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lt   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lt = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/POWER";
@@ -559,14 +555,14 @@ namespace SmartMultiTap
 								OneQuery.key[u].attrName = attrNameType.time;
 								OneQuery.key[u].select = selectType.maximum;
 								OneQuery.key[u].selectSpecified = true;
-								OneQuery.key[u].gteq = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].gteq = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								// The maximum key for power uses lteq, so a reading exactly at the
 								// bucket end is included. The other keys stop before it.
-								OneQuery.key[u].lteq   = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-								str = Title_1.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								OneQuery.key[u].lteq   = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketEnd.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].lteq = str2;
-								str = Title_2.ToString("yyyy-MM-dd HH:mm:ss+09:00");
+								str = bucketStart.ToString("yyyy-MM-dd HH:mm:ss+09:00");
 								str2 = str.Replace(' ', 'T');
 								OneQuery.key[u].gteq = str2;
 								if(fStorage == false) OneQuery.key[u].id  = "http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (SmaTapID).ToString() + "/Outlet/" + (w).ToString()+ "/POWER";
@@ -574,7 +570,7 @@ namespace SmartMultiTap
 								u++;
 							}
 							FIAPServiceSoapClient OneClient = new FIAPServiceSoapClient();
-							// Building the endpoint address is tried up to three times. t is never
+							// Building the endpoint address is tried up to three times. retry is never
 							// reset during the call, so failures add up across all outlets and
 							// buckets.
 							while(true)
@@ -587,8 +583,8 @@ namespace SmartMultiTap
 								}
 								catch(UriFormatException error)
 								{
-									t++;
-									if(t < 3) continue;
+									retry++;
+									if(retry < 3) continue;
 									else
 									{
 										// Any failure disables timer_60 on the open graph form,
@@ -633,10 +629,9 @@ namespace SmartMultiTap
 								wGraphCount = wTemp;
 								return;
 							}
-							catch(System.ServiceModel.CommunicationException error)
+							catch(System.ServiceModel.CommunicationException)
 							{
 								if(RsmainForm.fRsGraph != null) RsmainForm.fRsGraph.timer_60.Enabled = false;
-								string str3 = error.Message;
 								label.Text = "一度に取得するデータが多すぎます。時間軸を減らしてください。";
 								wGraphCount = wTemp;
 								return;
@@ -652,15 +647,12 @@ namespace SmartMultiTap
 								
 								if(OneHeader != null)
 								{
-									        string OK = OneHeader.OK;
 									        // A server-side error stops querying this outlet.
 									        // fNextTap ends both the bucket loop and the period
 									        // loop. On the last slot (x == 8), x is pushed past 8
 									        // instead, so the outer loop ends after this pass.
 									        if(OneHeader.error != null)
 									        {
-									        	string errorType = OneHeader.error.type;
-									        	string errorValue = OneHeader.error.Value;
 									        	if(x < 8)
 									        	{
 									        		fNextTap = true;
@@ -681,7 +673,6 @@ namespace SmartMultiTap
 									
 									for(o = 0; (onePoint != null)&&(o < onePoint.Length); o++)
 									{
-										string id = onePoint[o].id;
 										value[] one_values = onePoint[o].value;
 										if(s==0)
 										{
@@ -896,8 +887,8 @@ namespace SmartMultiTap
 										for(q=0; (one_values != null)&&(q < one_values.Length); q++)
 										{
 											DateTime time = one_values[q].time;
-											string WatEng = one_values[q].Value;
-											UInt32 DataA = UInt32.Parse(WatEng);
+											string valueStr = one_values[q].Value;
+											UInt32 DataA = UInt32.Parse(valueStr);
 											// Energy and power readings are shifted by stored
 											// offsets. Each StopTime before the reading adds its
 											// StopData value, and each OverTime at or before it
@@ -914,7 +905,7 @@ namespace SmartMultiTap
 														// outlets). Entry i uses block i-1, then tap*8 +
 														// outlet-1. For example, i=2, tap 1, outlet 3 gives
 														// 32+8+2 = 42.
-														string StopData = (string)RsmainForm.StopData[((i-1)*4*8)+(SmaTapID*8)+w-1];
+														string StopData = (string)RsmainForm.StopData[((i-1)*TapCountMax*ConcentCountMax)+(SmaTapID*ConcentCountMax)+w-1];
 														UInt32 DataB = UInt32.Parse(StopData);
 														DataA+=DataB;
 													}
@@ -922,18 +913,18 @@ namespace SmartMultiTap
 												// OverTime and OverData hold one list per outlet,
 												// indexed by tap*8 + outlet-1, the same as within a
 												// StopData block.
-												for(int p2=0; p2<RsmainForm.OverTime[(SmaTapID*8)+w-1].Count; p2++)
+												for(int p2=0; p2<RsmainForm.OverTime[(SmaTapID*ConcentCountMax)+w-1].Count; p2++)
 												{
-													string OverTime = (string)RsmainForm.OverTime[(SmaTapID*8)+w-1][p2];
+													string OverTime = (string)RsmainForm.OverTime[(SmaTapID*ConcentCountMax)+w-1][p2];
 													DateTime time3 = DateTime.Parse(OverTime);
 													if(time3 <= time)
 													{
-														string OverData = (string)RsmainForm.OverData[(SmaTapID*8)+w-1][p2];
+														string OverData = (string)RsmainForm.OverData[(SmaTapID*ConcentCountMax)+w-1][p2];
 														UInt32 DataB = UInt32.Parse(OverData);
 														DataA+=DataB;
 													}
 												}
-												WatEng = DataA.ToString();
+												valueStr = DataA.ToString();
 											}
 											// For power, the second point (o == 1, the maximum) is
 											// moved back one second before bucketing, unless it
@@ -947,11 +938,11 @@ namespace SmartMultiTap
 												Int32 ii1 = 0;
 												if(s==0)
 												{
-													chartArea1.AxisX.Title = "現在時間( " + Title2[s].Year + "/" + Title2[s].Month + "/" + Title2[s].Day + " )";
+													chartArea1.AxisX.Title = "現在時間( " + periodStart[s].Year + "/" + periodStart[s].Month + "/" + periodStart[s].Day + " )";
 												}
 												else if(s==1)
 												{
-													chartArea1.AxisX2.Title = "過去時間( " + Title2[s].Year + "/" + Title2[s].Month + "/" + Title2[s].Day + " )";
+													chartArea1.AxisX2.Title = "過去時間( " + periodStart[s].Year + "/" + periodStart[s].Month + "/" + periodStart[s].Day + " )";
 												}
 												time = time.AddMinutes(-time.Minute);
 												time = time.AddSeconds(-time.Second);
@@ -965,13 +956,13 @@ namespace SmartMultiTap
 													{
 														for(int q2 = 0; q2 < wGraphCount; q2++)
 														{
-															Year_s[q2] = time.AddHours(q2-ii1);
+															bucketTimes[q2] = time.AddHours(q2-ii1);
 														}
 													}
 												}
 												else
 												{
-													if(Year_s[ii1].Year != 1) time = Year_s[ii1];
+													if(bucketTimes[ii1].Year != 1) time = bucketTimes[ii1];
 												}
 												// The first reading in a bucket is stored. For power
 												// it is stored plus one, so a reading of zero still
@@ -979,7 +970,7 @@ namespace SmartMultiTap
 												// removes that before taking the difference.
 												if(Data[ii1] == 0)
 												{
-													Data[ii1] = UInt32.Parse(WatEng);
+													Data[ii1] = UInt32.Parse(valueStr);
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[ii1]++;
@@ -1019,18 +1010,18 @@ namespace SmartMultiTap
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[ii1]--;
-														if(UInt32.Parse(WatEng) >= Data[ii1])
+														if(UInt32.Parse(valueStr) >= Data[ii1])
 														{
-															Data[ii1] = UInt32.Parse(WatEng)-Data[ii1];
+															Data[ii1] = UInt32.Parse(valueStr)-Data[ii1];
 														}
 														else
 														{
-															Data[ii1] = UInt32.Parse(WatEng);
+															Data[ii1] = UInt32.Parse(valueStr);
 														}
 													}
 													else
 													{
-														Data[ii1] = UInt32.Parse(WatEng);
+														Data[ii1] = UInt32.Parse(valueStr);
 													}
 													try
 													{
@@ -1051,7 +1042,7 @@ namespace SmartMultiTap
 													// After plotting, Data holds the raw reading again,
 													// so any later reading in the same bucket is taken
 													// against it.
-													Data[ii1] = UInt32.Parse(WatEng);
+													Data[ii1] = UInt32.Parse(valueStr);
 													if(Title1 < time)
 													{
 														Title1 = time.AddSeconds(-time.Second);
@@ -1067,11 +1058,11 @@ namespace SmartMultiTap
 												Int32 tt1 = 0;
 												if(s==0)
 												{
-													chartArea1.AxisX.Title = "現在週( " + Title2[s].Year + "/" + Title2[s].Month + "/" + Title2[s].Day + " - )";
+													chartArea1.AxisX.Title = "現在週( " + periodStart[s].Year + "/" + periodStart[s].Month + "/" + periodStart[s].Day + " - )";
 												}
 												else if(s==1)
 												{
-													chartArea1.AxisX2.Title = "過去週( " + Title2[s].Year + "/" + Title2[s].Month + "/" + Title2[s].Day + " - )";
+													chartArea1.AxisX2.Title = "過去週( " + periodStart[s].Year + "/" + periodStart[s].Month + "/" + periodStart[s].Day + " - )";
 												}
 												time = time.AddHours(-time.Hour);
 												time = time.AddMinutes(-time.Minute);
@@ -1114,7 +1105,7 @@ namespace SmartMultiTap
 										     		}
 												if(Data[tt2] == 0)
 												{
-													Data[tt2] = UInt32.Parse(WatEng);
+													Data[tt2] = UInt32.Parse(valueStr);
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[tt2]++;
@@ -1180,13 +1171,13 @@ namespace SmartMultiTap
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[tt2]--;
-														if(UInt32.Parse(WatEng) >= Data[tt2])
+														if(UInt32.Parse(valueStr) >= Data[tt2])
 														{
-															Data[tt2] = UInt32.Parse(WatEng)-Data[tt2];
+															Data[tt2] = UInt32.Parse(valueStr)-Data[tt2];
 														}
 														else
 														{
-															Data[tt2] = UInt32.Parse(WatEng);
+															Data[tt2] = UInt32.Parse(valueStr);
 														}
 														// Weekly power is the day's difference divided by
 														// 24, giving an hourly average. For example, 4800
@@ -1195,7 +1186,7 @@ namespace SmartMultiTap
 													}
 													else
 													{
-														Data[tt2] = UInt32.Parse(WatEng);
+														Data[tt2] = UInt32.Parse(valueStr);
 													}
 													Title1 = time.AddSeconds(-time.Second);
 													try
@@ -1249,7 +1240,7 @@ namespace SmartMultiTap
 														double dt = (double)Data[tt2]/(double)(1000);
 														updatedSeries.Points.InsertXY(tt2, strWeek, dt.ToString());
 													}
-													Data[tt2] = UInt32.Parse(WatEng);
+													Data[tt2] = UInt32.Parse(valueStr);
 													if(Title1 < time)
 													{
 														Title1 = time.AddSeconds(-time.Second);
@@ -1262,11 +1253,11 @@ namespace SmartMultiTap
 							     		Int32 t3 = 0;
 							     		if(s==0)
 							     		{
-							     			chartArea1.AxisX.Title = "現在月日( " + Title2[s].Year + "/" + Title2[s].Month + " )";
+							     			chartArea1.AxisX.Title = "現在月日( " + periodStart[s].Year + "/" + periodStart[s].Month + " )";
 							     		}
 							     		else if(s==1)
 							     		{
-							     			chartArea1.AxisX2.Title = "過去月日( " + Title2[s].Year + "/" + Title2[s].Month + " )";
+							     			chartArea1.AxisX2.Title = "過去月日( " + periodStart[s].Year + "/" + periodStart[s].Month + " )";
 							     		}
 							     		time = time.AddHours(-time.Hour);
 							     		time = time.AddMinutes(-time.Minute);
@@ -1278,7 +1269,7 @@ namespace SmartMultiTap
 										{
 											for(int q2 = 0; q2 < 31; q2++)
 											{
-												Year_s[q2] = time.AddDays(q2-t3);
+												bucketTimes[q2] = time.AddDays(q2-t3);
 											}
 										}
 									}
@@ -1286,11 +1277,11 @@ namespace SmartMultiTap
 									{
 										// A later series takes the x value of the first series for
 										// the same day, so both periods line up on the axis.
-										if(Year_s[t3].Year != 1) time = Year_s[t3];
+										if(bucketTimes[t3].Year != 1) time = bucketTimes[t3];
 									}
 												if(Data[t3] == 0)
 												{
-													Data[t3] = UInt32.Parse(WatEng);
+													Data[t3] = UInt32.Parse(valueStr);
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[t3]++;
@@ -1320,13 +1311,13 @@ namespace SmartMultiTap
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[t3]--;
-														if(UInt32.Parse(WatEng) >= Data[t3])
+														if(UInt32.Parse(valueStr) >= Data[t3])
 														{
-															Data[t3] = UInt32.Parse(WatEng)-Data[t3];
+															Data[t3] = UInt32.Parse(valueStr)-Data[t3];
 														}
 														else
 														{
-															Data[t3] = UInt32.Parse(WatEng);
+															Data[t3] = UInt32.Parse(valueStr);
 														}
 														// Daily power is also divided by 24, giving an
 														// average per hour of that day.
@@ -1334,7 +1325,7 @@ namespace SmartMultiTap
 													}
 													else
 													{
-														Data[t3] = UInt32.Parse(WatEng);
+														Data[t3] = UInt32.Parse(valueStr);
 													}
 													Title1 = time.AddHours(-time.Hour);
 													Title1 = time.AddMinutes(-time.Minute);
@@ -1355,7 +1346,7 @@ namespace SmartMultiTap
 														double dt = (double)Data[t3]/(double)(1000);
 														updatedSeries.Points.InsertXY(t3, Title1, dt.ToString());
 													}
-													Data[t3] = UInt32.Parse(WatEng);
+													Data[t3] = UInt32.Parse(valueStr);
 													if(Title1 < time)
 													{
 														Title1 = time.AddHours(-time.Hour);
@@ -1370,11 +1361,11 @@ namespace SmartMultiTap
 											Int32 t4 = 0;
 							     		if(s==0)
 							     		{
-							     			chartArea1.AxisX.Title = "現在月( " + Title2[s].Year + " )";
+							     			chartArea1.AxisX.Title = "現在月( " + periodStart[s].Year + " )";
 							     		}
 							     		else if(s==1)
 							     		{
-							     			chartArea1.AxisX2.Title = "過去月( " + Title2[s].Year + " )";
+							     			chartArea1.AxisX2.Title = "過去月( " + periodStart[s].Year + " )";
 							     		}
 							     		time = time.AddDays(1-time.Day);
 							     		time = time.AddHours(-time.Hour);
@@ -1387,7 +1378,7 @@ namespace SmartMultiTap
 										{
 											for(int q2 = 0; q2 < 12; q2++)
 											{
-												Year_s[q2] = time.AddMonths(q2-t4);
+												bucketTimes[q2] = time.AddMonths(q2-t4);
 											}
 										}
 									}
@@ -1395,11 +1386,11 @@ namespace SmartMultiTap
 									{
 										// Month buckets reuse the first series' x values in the
 										// same way, so a past year plots over the current one.
-										if(Year_s[t4].Year != 1) time = Year_s[t4];
+										if(bucketTimes[t4].Year != 1) time = bucketTimes[t4];
 									}
 												if(Data[t4] == 0)
 												{
-													Data[t4] = UInt32.Parse(WatEng);
+													Data[t4] = UInt32.Parse(valueStr);
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[t4]++;
@@ -1430,13 +1421,13 @@ namespace SmartMultiTap
 													if((wGraphItem & 0x08)==0x08)
 													{
 														Data[t4]--;
-														if(UInt32.Parse(WatEng) >= Data[t4])
+														if(UInt32.Parse(valueStr) >= Data[t4])
 														{
-															Data[t4] = UInt32.Parse(WatEng)-Data[t4];
+															Data[t4] = UInt32.Parse(valueStr)-Data[t4];
 														}
 														else
 														{
-															Data[t4] = UInt32.Parse(WatEng);
+															Data[t4] = UInt32.Parse(valueStr);
 														}
 														// The loop counts the days in the reading's month:
 														// it steps forward until the 1st and keeps the last
@@ -1457,7 +1448,7 @@ namespace SmartMultiTap
 													}
 													else
 													{
-														Data[t4] = UInt32.Parse(WatEng);
+														Data[t4] = UInt32.Parse(valueStr);
 													}
 													Title1 = time.AddDays(1-time.Day);
 													Title1 = time.AddHours(-time.Hour);
@@ -1479,7 +1470,7 @@ namespace SmartMultiTap
 														double dt = (double)Data[t4]/(double)(1000);
 														updatedSeries.Points.InsertXY(t4, Title1, dt.ToString());
 													}
-													Data[t4] = UInt32.Parse(WatEng);
+													Data[t4] = UInt32.Parse(valueStr);
 													if(Title1 < time)
 													{
 														Title1 = time.AddDays(1-time.Day);

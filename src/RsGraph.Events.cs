@@ -16,7 +16,7 @@ namespace SmartMultiTap
 		public void RsGraph_GetData()
 		{
 			// グラフの取得
-			bool x_saved = true;
+			bool savedExpect100Continue = true;
 			bool fLocked = false;
 			RsmainForm.TimerLabelShow(true);
 
@@ -38,7 +38,7 @@ namespace SmartMultiTap
 							// which of the four name tables to use (0 to 3), and the low byte is a
 							// 1-based index into it. For example, 0x0203 selects
 							// MainConcentName2[2]. A low byte of 0 leaves MyName[i] unchanged.
-							j = (int )(((uint )readReg >> 8) & 0xFF);
+							j = (int )((readReg >> 8) & 0xFF);
 							k = (int )(readReg & 0xff);
 							if ( k > 0 ) {
 								if ( j == 0 ) {
@@ -60,7 +60,7 @@ namespace SmartMultiTap
 						// The global Expect100Continue setting is saved here and restored in the
 						// finally. This means the change only lasts while the graph data is
 						// fetched.
-						x_saved = System.Net.ServicePointManager.Expect100Continue;
+						savedExpect100Continue = System.Net.ServicePointManager.Expect100Continue;
 						System.Net.ServicePointManager.Expect100Continue = false;
 
 						ToolStripMenuItem_Concent1.Text = MyName[0];
@@ -83,7 +83,7 @@ namespace SmartMultiTap
 						if ( wGraphCount < 3 ) {
 							wGraphCount = 30;
 						}
-						for ( l = 0; l < 2; l++ ) {
+						for ( l = 0; l < CompCountMax; l++ ) {
 							// グラフ種類
 							wGraphType[l] = Convert.ToUInt16(regkey2.GetValue("RsGraphType" + string.Format("{0:d2}",l)));
 						}
@@ -127,7 +127,7 @@ namespace SmartMultiTap
 			} finally {
 						// This restores the state in reverse order of setup: first the HTTP
 						// setting, then the lock, then the busy label.
-						System.Net.ServicePointManager.Expect100Continue = x_saved;
+						System.Net.ServicePointManager.Expect100Continue = savedExpect100Continue;
 						if ( fLocked ) {
 							System.Threading.Monitor.Exit(RsmainForm.syncObject);
 						}
@@ -208,7 +208,7 @@ namespace SmartMultiTap
 
 			string subKey2 = @"Software\SYRATIX Systems\SmartMultiTap" + @"\" + SmaJointName;
 			RegistryKey regkey2 = Registry.CurrentUser.CreateSubKey(subKey2);
-			for ( i = 0; i < 2; i++ ) {
+			for ( i = 0; i < CompCountMax; i++ ) {
 				// グラフ種類
 				wGraphType[i] = Convert.ToUInt16(regkey2.GetValue("RsGraphType" + string.Format("{0:d2}",i)));
 			}
@@ -755,12 +755,12 @@ namespace SmartMultiTap
 		{
 			RsmainForm.TimerLabelShow(true);
 			ushort profile_num;
-			DialogResult hresult;
+			DialogResult dialogResult;
 			RsSelect SelectForm = new RsSelect(RsmainForm);
 			SelectForm.SmaJointName = SmaJointName;
-			hresult = SelectForm.ShowDialog();
+			dialogResult = SelectForm.ShowDialog();
 			SelectForm.Dispose();
-			if ( hresult == DialogResult.OK ) {
+			if ( dialogResult == DialogResult.OK ) {
 				if ( MyRsChartArea != null ) {
 					AxisScaleView ViewX = MyRsChartArea.AxisX.ScaleView;
 					ViewX.Size = (double )(wGraphCount * (long )MyInterval);
