@@ -580,7 +580,7 @@ namespace SmartMultiTap
                                 }
 
                                 // SOAPクライアント作成
-                                FIAPServiceSoapClient Smart = new FIAPServiceSoapClient();
+                                FIAPServiceSoapClient client = new FIAPServiceSoapClient();
 
                                 transport transport = new transport();
                                 transport.header = new header();
@@ -598,18 +598,18 @@ namespace SmartMultiTap
                                         // ID form above.
                                         if (fStorage == false)
                                         {
-                                            Smart.Endpoint.Address = new System.ServiceModel.EndpointAddress(MySmaJointAdrs);
+                                            client.Endpoint.Address = new System.ServiceModel.EndpointAddress(MySmaJointAdrs);
                                         }
                                         else
                                         {
-                                            Smart.Endpoint.Address = new System.ServiceModel.EndpointAddress(MyStorageAdrs);
+                                            client.Endpoint.Address = new System.ServiceModel.EndpointAddress(MyStorageAdrs);
                                         }
 
                                         // transport is passed by ref, and the reply's header and
                                         // body are read from it below.
-                                        Smart.query(ref transport);
+                                        client.query(ref transport);
                                     }
-                                    catch (UriFormatException eIdentityName)
+                                    catch (UriFormatException ex)
                                     {
                                         // Retry is not reset per outlet. It counts across the
                                         // whole refresh, so the third URI format failure ends the
@@ -628,19 +628,19 @@ namespace SmartMultiTap
                                             {
                                                 RsmainForm.fRsNewData.timer_60.Enabled = false;
                                             }
-                                            textBox_NewData.Text = eIdentityName.Message;
+                                            textBox_NewData.Text = ex.Message;
                                             textBox_NewData.Text = "SmaJointにアクセスできません";
 
                                             return;
                                         }
                                     }
-                                    catch (EndpointNotFoundException eIdentityName)
+                                    catch (EndpointNotFoundException ex)
                                     {
                                         if ( RsmainForm.fRsNewData != null)
                                         {
                                             RsmainForm.fRsNewData.timer_60.Enabled = false;
                                         }
-                                        textBox_NewData.Text = eIdentityName.Message;
+                                        textBox_NewData.Text = ex.Message;
                                         if (fStorage == false)
                                         {
                                             textBox_NewData.Text = "IPアドレスが異なります";
@@ -652,30 +652,30 @@ namespace SmartMultiTap
 
                                         return;
                                     }
-                                    catch (ProtocolException eIdentityName)
+                                    catch (ProtocolException ex)
                                     {
                                         if ( RsmainForm.fRsNewData != null)
                                         {
                                             RsmainForm.fRsNewData.timer_60.Enabled = false;
                                         }
 
-                                        textBox_NewData.Text = eIdentityName.Message;
+                                        textBox_NewData.Text = ex.Message;
 
                                         return;
                                     }
-                                    catch (TimeoutException eIdentityName)
+                                    catch (TimeoutException ex)
                                     {
                                         if ( RsmainForm.fRsNewData != null)
                                         {
                                             RsmainForm.fRsNewData.timer_60.Enabled = false;
                                         }
-                                        textBox_NewData.Text = eIdentityName.Message;
+                                        textBox_NewData.Text = ex.Message;
                                         textBox_NewData.Text = "タイムアウトエラー";
 
                                         return;
                                     }
                                 } while (fRetry);
-                                Smart.Abort();      // 接続の解放
+                                client.Abort();     // 接続の解放
 
 
                                 if (transport != null)
@@ -892,9 +892,9 @@ namespace SmartMultiTap
                         }
                     }
                 }
-                catch (Exception eIdentityName)
+                catch (Exception ex)
                 {
-                    textBox_NewData.Text = eIdentityName.Message;
+                    textBox_NewData.Text = ex.Message;
                 }
             }
             finally
