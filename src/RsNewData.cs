@@ -697,19 +697,19 @@ namespace SmartMultiTap
                                     if (body != null)
                                     {
                                         point[] points = body.point;
-                                        int point_length;
-                                        int value_length;
+                                        int point_index;
+                                        int value_index;
 
                                         string[] val            = new string[6];
 
-                                        for (point_length = 0; points != null && point_length < points.Length; ++ point_length)
+                                        for (point_index = 0; points != null && point_index < points.Length; ++ point_index)
                                         {
-                                            value[] values = points[point_length].value;
+                                            value[] values = points[point_index].value;
 
-                                            for (value_length = 0; values != null && value_length < values.Length; ++ value_length)
+                                            for (value_index = 0; values != null && value_index < values.Length; ++ value_index)
                                             {
-                                                DateTime time = values[value_length].time;
-                                                UInt32 Data = UInt32.Parse(values[value_length].Value);
+                                                DateTime time = values[value_index].time;
+                                                UInt32 Data = UInt32.Parse(values[value_index].Value);
 
                                                 if (
                                                 ( (wGraphItem & 8) == 8 ) ||        // 消費電力
@@ -756,7 +756,7 @@ namespace SmartMultiTap
                                                     // The adjusted total is written back so the display
                                                     // branches below, and the watt calculation, read the
                                                     // corrected value.
-                                                    values[value_length].Value = Data.ToString();
+                                                    values[value_index].Value = Data.ToString();
                                                 }
 
                                                 if ((wGraphItem & 1) == 1)
@@ -768,7 +768,7 @@ namespace SmartMultiTap
                                                     val[4]  = time.ToString("g");
                                                     // Raw integers are divided by 1000 for display, so
                                                     // 1234 shows as 1.234.
-                                                    Wh      = double.Parse(values[value_length].Value) / 1000;
+                                                    Wh      = double.Parse(values[value_index].Value) / 1000;
                                                     val[5]  = Wh.ToString();
 
                                                     RsList.Items.Add(new ListViewItem(val));
@@ -781,7 +781,7 @@ namespace SmartMultiTap
                                                     val[2]  = Port.ToString();
                                                     val[3]  = MyName[j - 1];
                                                     val[4]  = time.ToString("g");
-                                                    Wh      = double.Parse(values[value_length].Value) / 1000;
+                                                    Wh      = double.Parse(values[value_index].Value) / 1000;
                                                     val[5]  = Wh.ToString();
 
                                                     RsList.Items.Add(new ListViewItem(val));
@@ -794,7 +794,7 @@ namespace SmartMultiTap
                                                     val[2]  = Port.ToString();
                                                     val[3]  = MyName[j - 1];
                                                     val[4]  = time.ToString("g");
-                                                    Wh      = double.Parse(values[value_length].Value) / 1000;
+                                                    Wh      = double.Parse(values[value_index].Value) / 1000;
                                                     val[5]  = Wh.ToString();
 
                                                     RsList.Items.Add(new ListViewItem(val));
@@ -811,7 +811,7 @@ namespace SmartMultiTap
                                                     // of the same outlet.
                                                     if (Wx == 0)
                                                     {
-                                                        Wx  = UInt32.Parse(values[value_length].Value);
+                                                        Wx  = UInt32.Parse(values[value_index].Value);
                                                         Wx  += 1;
 
                                                         PrevTime  = time;
@@ -829,7 +829,7 @@ namespace SmartMultiTap
                                                         // earlier one.
                                                         Wx  -= 1;
 
-                                                        Wh1 = UInt32.Parse(values[value_length].Value);
+                                                        Wh1 = UInt32.Parse(values[value_index].Value);
                                                         // If the earlier reading is not above the newest
                                                         // one, Wx becomes the increase. Otherwise Wx becomes
                                                         // the earlier reading itself.
@@ -865,8 +865,8 @@ namespace SmartMultiTap
                                                         // select-maximum query normally returns one value
                                                         // per point.
                                                         if (
-                                                        (points.Length - 1 == point_length) &&
-                                                        (values.Length - 1 == value_length)
+                                                        (points.Length - 1 == point_index) &&
+                                                        (values.Length - 1 == value_index)
                                                         )
                                                         {
                                                             val[3]  = MyName[j - 1];
@@ -875,7 +875,7 @@ namespace SmartMultiTap
 
                                                         // The current value and time become the base for the
                                                         // next value, if more than one comes back.
-                                                        Wx          = UInt32.Parse(values[value_length].Value);
+                                                        Wx          = UInt32.Parse(values[value_index].Value);
                                                         PrevTime    = time;
                                                     }
                                                 }
