@@ -150,9 +150,6 @@ namespace SmartMultiTap
             DateTime   PrevTime;
             DateTime   BaseTime;
 
-            String Look;
-            String Refer;
-
             uint Wx;
             uint Wh1;
             double Wh;
@@ -410,9 +407,8 @@ namespace SmartMultiTap
                                 // リクエストメッセージ作成
                                 query query         = new query();
 
-                                Guid n = System.Guid.NewGuid();
                                 // Each request carries a new unique ID.
-                                query.id            = n.ToString();
+                                query.id            = System.Guid.NewGuid().ToString();
                                 query.type          = queryType.storage;
 
                                 // Room for only two keys. One key is added per set bit of
@@ -547,14 +543,10 @@ namespace SmartMultiTap
                                         // The +09:00 offset is fixed text and is not taken from
                                         // the machine clock. Replacing the space with 'T' gives
                                         // the date-T-time form the query expects.
-                                        Refer   = BaseTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                        Look    = Refer.Replace(' ', 'T');
-                                        query.key[Indx].lteq        = Look;
+                                        query.key[Indx].lteq        = BaseTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
 
                                         BaseTime    = BaseTime.AddMinutes(-60);
-                                        Refer   = BaseTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                        Look    = Refer.Replace(' ', 'T');
-                                        query.key[Indx].gteq        = Look;
+                                        query.key[Indx].gteq        = BaseTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
                                     }
 
                                     if (fStorage == false)
@@ -731,9 +723,8 @@ namespace SmartMultiTap
                                                             // example, i = 2, Tap 1, Port 3 gives index 32 + 8 +
                                                             // 2 = 42.
                                                             String Str2 = (string)RsmainForm.StopData[((i - 1) * TapCountMax * ConcentCountMax) + (Tap * ConcentCountMax) + Port - 1];
-                                                            UInt32 Ui = UInt32.Parse(Str2);
 
-                                                            Data += Ui;
+                                                            Data += UInt32.Parse(Str2);
                                                         }
                                                     }
 
