@@ -84,15 +84,12 @@ namespace SmartMultiTap
          */
         public void RsSave_SaveData()
         {
-            bool     fU;                // WEBサービスの規定値バックアップ
+            bool     BkExpect100Continue;   // WEBサービスの規定値バックアップ
             bool     fReadDataAvailable;
             //
             int   i;
             int   k, j;                     // カウンタ
             int   w;    // 書き込み行数（コンセント数*4+タイムスタンプ）
-            ushort jid;                     // 取得したデータのtapid
-            uint   ja;                      // 取得したデータのアウトレット番号
-            bool   fNonRsdata = false;
             String   s;
 
             uint   data1;                   // データを一時格納用
@@ -110,7 +107,7 @@ namespace SmartMultiTap
 
             // Starts as true so the finally has a value to restore even if an exception occurs
             // before the current setting is read.
-            fU = true;
+            BkExpect100Continue = true;
 
             RsmainForm.TimerLabelShow(true);      // タイマーのラベルを表示する
 
@@ -178,7 +175,7 @@ namespace SmartMultiTap
 
 
                 //FIAPのクエリの作成を行います
-                fU = ServicePointManager.Expect100Continue;
+                BkExpect100Continue = ServicePointManager.Expect100Continue;
                 // Turned off only for this export. The previous value is restored in the finally.
                 ServicePointManager.Expect100Continue = false;
 
@@ -408,8 +405,6 @@ namespace SmartMultiTap
                                     }
                                     if (theader.error != null)
                                     {   //// 異常応答
-                                        string typ = theader.error.type;
-                                        string val = theader.error.Value;
                                         // An error header ends paging for this outlet. If it
                                         // arrives before the first page, sr stays null and no
                                         // column is appended.
@@ -457,8 +452,6 @@ namespace SmartMultiTap
                                     //解説:pointはtapidとアウトレットの名称の組み合わせ。idはURIで指定した情報一つづつのまとまり
                                     for (j = 0; (point != null) && (j < point.Length); j++)
                                     {
-                                        string uri = point[j].id;
-
                                         value[] values;
                                         values = point[j].value;
                                         for (int g = 0; (values != null) && (g < values.Length); g++)
@@ -480,16 +473,16 @@ namespace SmartMultiTap
                                                 // for stops earlier than the reading's time.
                                                 for (stopcount = 1; stopcount <= RsmainForm.StopData.Count / 32; stopcount++)
                                                 {
-                                                    string SttopTimeStr = (string)RsmainForm.StopTime[stopcount];   // オブジェクト
-                                                    DateTime StopTime = DateTime.Parse(SttopTimeStr);               // 変換
+                                                    string StopTimeStr = (string)RsmainForm.StopTime[stopcount];    // オブジェクト
+                                                    DateTime StopTime = DateTime.Parse(StopTimeStr);                // 変換
                                                     if (StopTime < val_time)
                                                     {      // 見る必要がなくなるまで
                                                         // StopData holds one block of 32 entries per stop, 4
                                                         // taps × 8 outlets. StopTime[stopcount] pairs with
                                                         // block stopcount − 1. For example, stop 2, tap 1,
                                                         // outlet 3 gives index 32 + 8 + 2 = 42.
-                                                        string SttopDataStr = (string)RsmainForm.StopData[((stopcount - 1) * 4 * 8) + (k * 8) + i - 1]; // オブジェクト
-                                                        uint Stopdec = uint.Parse(SttopDataStr);
+                                                        string StopDataStr = (string)RsmainForm.StopData[((stopcount - 1) * 4 * 8) + (k * 8) + i - 1]; // オブジェクト
+                                                        uint Stopdec = uint.Parse(StopDataStr);
                                                         data3 += Stopdec;
                                                     }
                                                 }
@@ -688,7 +681,7 @@ namespace SmartMultiTap
                     File.Copy(newFileName, fileName, true);
                     File.Delete(newFileName);
                 }
-                ServicePointManager.Expect100Continue = fU; // restore
+                ServicePointManager.Expect100Continue = BkExpect100Continue; // restore
                 Monitor.Exit(RsmainForm.syncObject);        //Exclusive で排他している関係。 Tick関係が止まっている
                 RsSave_EnableButton(true);
                 RsmainForm.TimerLabelShow(false);           // タイマーのラベルを隠蔽する
