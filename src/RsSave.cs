@@ -30,7 +30,7 @@ namespace SmartMultiTap
         private string MyPrefixAdrs;            // Adrs間でコピーしそこねている
         public uint MyInterval;
         public bool fStorage;    // 選択されたのがStorageかどうか
-        string[] MyName = new string[32];    // 配列
+        string[] MyName = new string[TapCountMax * ConcentCountMax];    // 配列
 
 
         public RsSave(RsMain Parent)
@@ -205,13 +205,13 @@ namespace SmartMultiTap
 
                         // MyName holds 4 taps × 8 outlets. For example, tap 2, outlet 3 gives
                         // index 8 × 2 + 3 − 1 = 18.
-                        if (0 == k) MyName[8 * k + i - 1] = RsmainForm.MainConcentName0[i - 1];
-                        else if (1 == k) MyName[8 * k + i - 1] = RsmainForm.MainConcentName1[i - 1];
-                        else if (2 == k) MyName[8 * k + i - 1] = RsmainForm.MainConcentName2[i - 1];
-                        else if (3 == k) MyName[8 * k + i - 1] = RsmainForm.MainConcentName3[i - 1];
+                        if (0 == k) MyName[ConcentCountMax * k + i - 1] = RsmainForm.MainConcentName0[i - 1];
+                        else if (1 == k) MyName[ConcentCountMax * k + i - 1] = RsmainForm.MainConcentName1[i - 1];
+                        else if (2 == k) MyName[ConcentCountMax * k + i - 1] = RsmainForm.MainConcentName2[i - 1];
+                        else if (3 == k) MyName[ConcentCountMax * k + i - 1] = RsmainForm.MainConcentName3[i - 1];
 
                         ////ノード表示
-                        textBox_Save.Text = MyName[8 * k + i - 1] + "保存中";
+                        textBox_Save.Text = MyName[ConcentCountMax * k + i - 1] + "保存中";
                         textBox_Save.Refresh();
 
                         //// queryにkeyを指定し取得する条件を設定する
@@ -432,11 +432,11 @@ namespace SmartMultiTap
                                     {
                                         // Each tap's first outlet header also carries the tap
                                         // number, 0 to 3. The outlet number runs from 1 to 8.
-                                        s = sr.ReadLine() + string.Format("MultiTapID:{0:D},", k) + string.Format("コンセント:{0:D}:", i) + MyName[8 * k + i - 1] + ",";
+                                        s = sr.ReadLine() + string.Format("MultiTapID:{0:D},", k) + string.Format("コンセント:{0:D}:", i) + MyName[ConcentCountMax * k + i - 1] + ",";
                                     }
                                     else
                                     {
-                                        s = sr.ReadLine() + string.Format("コンセント:{0:D}:", i) + MyName[8 * k + i - 1] + ",";
+                                        s = sr.ReadLine() + string.Format("コンセント:{0:D}:", i) + MyName[ConcentCountMax * k + i - 1] + ",";
                                     }
                                     sw.WriteLine(s);
                                 }
@@ -471,7 +471,7 @@ namespace SmartMultiTap
                                                 // With 96 entries there are 3 blocks, and this loop
                                                 // visits stopcount 1 to 3. The offset is added only
                                                 // for stops earlier than the reading's time.
-                                                for (stopcount = 1; stopcount <= RsmainForm.StopData.Count / 32; stopcount++)
+                                                for (stopcount = 1; stopcount <= RsmainForm.StopData.Count / (TapCountMax * ConcentCountMax); stopcount++)
                                                 {
                                                     string StopTimeStr = (string)RsmainForm.StopTime[stopcount];    // オブジェクト
                                                     DateTime StopTime = DateTime.Parse(StopTimeStr);                // 変換
@@ -481,7 +481,7 @@ namespace SmartMultiTap
                                                         // taps × 8 outlets. StopTime[stopcount] pairs with
                                                         // block stopcount − 1. For example, stop 2, tap 1,
                                                         // outlet 3 gives index 32 + 8 + 2 = 42.
-                                                        string StopDataStr = (string)RsmainForm.StopData[((stopcount - 1) * 4 * 8) + (k * 8) + i - 1]; // オブジェクト
+                                                        string StopDataStr = (string)RsmainForm.StopData[((stopcount - 1) * TapCountMax * ConcentCountMax) + (k * ConcentCountMax) + i - 1]; // オブジェクト
                                                         uint Stopdec = uint.Parse(StopDataStr);
                                                         data3 += Stopdec;
                                                     }
@@ -491,13 +491,13 @@ namespace SmartMultiTap
                                                 // OverTime and OverData are per outlet and indexed
                                                 // like MyName. Each entry whose time is at or before
                                                 // the reading adds its value.
-                                                for (LostCount = 0; LostCount < RsmainForm.OverTime[k * 8 + i - 1].Count; LostCount++)
+                                                for (LostCount = 0; LostCount < RsmainForm.OverTime[k * ConcentCountMax + i - 1].Count; LostCount++)
                                                 {
-                                                    string SetTimeStr = (string)RsmainForm.OverTime[k * 8 + i - 1][LostCount];   // オブジェクト
+                                                    string SetTimeStr = (string)RsmainForm.OverTime[k * ConcentCountMax + i - 1][LostCount];   // オブジェクト
                                                     DateTime SetTime = DateTime.Parse(SetTimeStr);               // 変換
                                                     if (SetTime <= val_time)
                                                     {      // 見る必要がなくなるまで
-                                                        string SetDataStr = (string)RsmainForm.OverData[k * 8 + i - 1][LostCount]; // オブジェクト
+                                                        string SetDataStr = (string)RsmainForm.OverData[k * ConcentCountMax + i - 1][LostCount]; // オブジェクト
                                                         uint SetDec = uint.Parse(SetDataStr);
                                                         data3 += SetDec;
                                                     }
