@@ -322,30 +322,30 @@ namespace SmartMultiTap
                 ServicePointManager.Expect100Continue = false;
                 textBox.Text = "";
                     //--------------------<検索期間設定>--------------------
-                    DateTime DifferenceTime = DateTime.Now;
-                    DateTime DifferenceTimeAgo = DateTime.Now;
+                    DateTime EndTime = DateTime.Now;
+                    DateTime StartTime = DateTime.Now;
 
                     //---表示期間<---
-                    string aa = (string)(DatePicker.Value.Year.ToString() + "-");//年
-                    aa += DatePicker.Value.Month.ToString() + "-";//月
-                    aa += DatePicker.Value.Day.ToString() + " ";//日
+                    string DateTimeStr = DatePicker.Value.Year.ToString() + "-";//年
+                    DateTimeStr += DatePicker.Value.Month.ToString() + "-";//月
+                    DateTimeStr += DatePicker.Value.Day.ToString() + " ";//日
 
-                    string Time = (string)(TimePicker.Value.Hour.ToString() + ":");//時
+                    string Time = TimePicker.Value.Hour.ToString() + ":";//時
                     Time += TimePicker.Value.Minute.ToString() + ":";//分
                     Time += "00";
-                    aa += Time;
+                    DateTimeStr += Time;
                     // Seconds are fixed at 00 and the text is parsed with the current culture.
                     // 9:05 becomes "9:5:00", which still parses.
-                    DifferenceTime = DateTime.Parse(aa);    //検索日時
-                    aa = (string)(DatePickerAgo.Value.Year.ToString() + "-");//年
-                    aa += DatePickerAgo.Value.Month.ToString() + "-";//月
-                    aa += DatePickerAgo.Value.Day.ToString() + " ";//日
+                    EndTime = DateTime.Parse(DateTimeStr);    //検索日時
+                    DateTimeStr = DatePickerAgo.Value.Year.ToString() + "-";//年
+                    DateTimeStr += DatePickerAgo.Value.Month.ToString() + "-";//月
+                    DateTimeStr += DatePickerAgo.Value.Day.ToString() + " ";//日
 
-                    Time = (string)(TimePickerAgo.Value.Hour.ToString() + ":");//時
+                    Time = TimePickerAgo.Value.Hour.ToString() + ":";//時
                     Time += TimePickerAgo.Value.Minute.ToString() + ":";//分
                     Time += "00";
-                    aa += Time;
-                    DifferenceTimeAgo = DateTime.Parse(aa);    //検索日時
+                    DateTimeStr += Time;
+                    StartTime = DateTime.Parse(DateTimeStr);    //検索日時
 
                     //--------------------<始まり>--------------------
                     //トランザクション生成
@@ -383,14 +383,10 @@ namespace SmartMultiTap
                                 // Both bounds are first written with a space and then overwritten
                                 // with the 'T' form, for example "...T09:05:00+09:00". The +09:00
                                 // offset is a literal, whatever the local time zone is.
-                                myquery.key[i].gteq = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
-                                myquery.key[i].lteq = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
-                                string json = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                string str2 = json.Replace(' ', 'T');
-                                myquery.key[i].lteq = str2;
-                                json = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                str2 = json.Replace(' ', 'T');
-                                myquery.key[i].gteq = str2;
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
                                 // t is 0-based and s is 1-based in the point ID. For t = 2 and s =
                                 // 5 the ID ends in "Tap/2/Outlet/5/CURRENT".
                                 myquery.key[i].id = MyPrefixAdrs + "Tap/" + t.ToString() + "/Outlet/" + s.ToString() + "/CURRENT";   //Point ID // Prefix(@SmaTapID)/Tap/(Num)/Outlet/(Num)/CURRENT
@@ -400,14 +396,10 @@ namespace SmartMultiTap
                             {
                                 myquery.key[i] = new key();                     //初期化
                                 myquery.key[i].attrName = attrNameType.time;    //検索属性
-                                myquery.key[i].gteq = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
-                                myquery.key[i].lteq = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
-                                string json = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                string str2 = json.Replace(' ', 'T');
-                                myquery.key[i].lteq = str2;
-                                json = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                str2 = json.Replace(' ', 'T');
-                                myquery.key[i].gteq = str2;
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
                                 myquery.key[i].id = MyPrefixAdrs + "Tap/" + t.ToString() + "/Outlet/" + s.ToString() + "/VOLTE";   //Point ID // Prefix(@SmaTapID)/Tap/(Num)/Outlet/(Num)/VOLTE
                                 i++; //インクリメント
                             }
@@ -415,14 +407,10 @@ namespace SmartMultiTap
                             {
                                 myquery.key[i] = new key();                     //初期化
                                 myquery.key[i].attrName = attrNameType.time;    //検索属性
-                                myquery.key[i].gteq = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
-                                myquery.key[i].lteq = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
-                                string json = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                string str2 = json.Replace(' ', 'T');
-                                myquery.key[i].lteq = str2;
-                                json = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                str2 = json.Replace(' ', 'T');
-                                myquery.key[i].gteq = str2;
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
                                 myquery.key[i].id = MyPrefixAdrs + "Tap/" + t.ToString() + "/Outlet/" + s.ToString() + "/POWER";   //Point ID // Prefix(@SmaTapID)/Tap/(Num)/Outlet/(Num)/POWER
                                 i++; //インクリメント
                             }
@@ -430,14 +418,10 @@ namespace SmartMultiTap
                             {
                                 myquery.key[i] = new key();                     //初期化
                                 myquery.key[i].attrName = attrNameType.time;    //検索属性
-                                myquery.key[i].gteq = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
-                                myquery.key[i].lteq = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
-                                string json = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                string str2 = json.Replace(' ', 'T');
-                                myquery.key[i].lteq = str2;
-                                json = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                str2 = json.Replace(' ', 'T');
-                                myquery.key[i].gteq = str2;
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
                                 // Power draw queries the POWER point as well; it is derived from
                                 // differences between successive POWER readings.
                                 myquery.key[i].id = MyPrefixAdrs + "Tap/" + t.ToString() + "/Outlet/" + s.ToString() + "/POWER";   //Point ID // Prefix(@SmaTapID)/Tap/(Num)/Outlet/(Num)/POWER
