@@ -273,7 +273,6 @@ namespace SmartMultiTap
 	    }
 	    public void RsSearch_SearchData()     //検索
 	    {
-            int tempyear, tempmonth, tempday;
             UInt16 i;
             int s, t;
             UInt32 tempint, tempmax;		//数値格納用
@@ -283,13 +282,13 @@ namespace SmartMultiTap
             UInt32 difint;
             double difdouble;
             DateTime difTime;
-            bool tempBool = true;
+            bool BkExpect100Continue = true;
             int cnt = 0;
 
             //各SmaTap
             string[] result = new string[5];    //検索結果格納用
 
-            tempBool = true;
+            BkExpect100Continue = true;
 
             // 19DEC2019 Inheritance
             RsmainForm.TimerLabelShow(true);
@@ -318,7 +317,7 @@ namespace SmartMultiTap
 
                 // Expect100Continue is process-wide. It is turned off for these posts and put back
                 // in the finally block.
-                tempBool = ServicePointManager.Expect100Continue;
+                BkExpect100Continue = ServicePointManager.Expect100Continue;
                 ServicePointManager.Expect100Continue = false;
                 textBox.Text = "";
                     //--------------------<検索期間設定>--------------------
@@ -507,7 +506,6 @@ namespace SmartMultiTap
                                         }
                                         if (c_header.error != null)
                                         {
-                                            var eType = c_header.error.type;
                                             var eMessage = c_header.error.Value;
 
                                             if (allresult.Length == 0)
@@ -542,13 +540,11 @@ namespace SmartMultiTap
                                         int valueIndex;
                                         for (pointIndex = 0; point != null && pointIndex < point.Length; pointIndex++)
                                         {
-                                            var p_id = point[pointIndex].id;
                                             var value = point[pointIndex].value;
                                             for (valueIndex = 0; value != null && valueIndex < value.Length; valueIndex++)
                                             {
                                                 var v_time = value[valueIndex].time;
-                                                var tempas = value[valueIndex].Value;
-                                                string difference = (string)tempas;
+                                                string difference = value[valueIndex].Value;
                                                 // UInt32.Parse throws on empty, negative or decimal
                                                 // text, or text past UInt32.MaxValue. The outer
                                                 // catch then ends the whole search and shows its
@@ -569,8 +565,7 @@ namespace SmartMultiTap
                                                         if (Tstoptime < v_time)
                                                         {
                                                             string stopdata = (string)RsmainForm.StopData[(p - 1) * 4 * 8 + t * 8 + s - 1];
-                                                            UInt32 she = UInt32.Parse(stopdata);
-                                                            tempint += she;
+                                                            tempint += UInt32.Parse(stopdata);
                                                         }
                                                     }
                                                     // OverTime and OverData are parallel lists per
@@ -707,7 +702,7 @@ namespace SmartMultiTap
             finally
             {
                 //--------------------<終わり>--------------------
-                ServicePointManager.Expect100Continue = tempBool;
+                ServicePointManager.Expect100Continue = BkExpect100Continue;
 
                 Monitor.Exit(RsmainForm.syncObject);
                 RsSearch_EnableButton(true);
