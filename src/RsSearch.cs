@@ -544,12 +544,12 @@ namespace SmartMultiTap
                                             for (valueIndex = 0; value != null && valueIndex < value.Length; valueIndex++)
                                             {
                                                 var v_time = value[valueIndex].time;
-                                                string difference = value[valueIndex].Value;
+                                                string v_data = value[valueIndex].Value;
                                                 // UInt32.Parse throws on empty, negative or decimal
                                                 // text, or text past UInt32.MaxValue. The outer
                                                 // catch then ends the whole search and shows its
                                                 // message.
-                                                tempint = UInt32.Parse(difference);
+                                                tempint = UInt32.Parse(v_data);
                                                 if (radioButton_WATT.Checked || radioButton_POWER.Checked) //消費電力
                                                 {
                                                     // Adds the stored offsets recorded before this
@@ -582,12 +582,12 @@ namespace SmartMultiTap
                                                             tempint += OverDataINT;
                                                         }
                                                     }
-                                                    difference = tempint.ToString();
+                                                    v_data = tempint.ToString();
                                                 }
                                                 if (!radioButton_WATT.Checked && !radioButton_POWER.Checked) //消費電力、総電力量でない場合
                                                 {
-                                                    tempint = (UInt32)UInt32.Parse(difference);
-                                                    tempwatt = (Double)Double.Parse(difference);
+                                                    tempint = UInt32.Parse(v_data);
+                                                    tempwatt = Double.Parse(v_data);
                                                     // Ties replace the kept value, so the latest of
                                                     // equal peaks is reported. Stored values are in
                                                     // thousandths, so 12345 shows as 12.345.
@@ -595,32 +595,32 @@ namespace SmartMultiTap
                                                     {
                                                         tempmax = tempint;
                                                         maxwatt = tempwatt;
-                                                        tempwatt = (Double)Double.Parse(difference) / 1000;  //AMP or V
-                                                        difference = tempwatt.ToString();       //消費電力
-                                                        textBox.Text = v_time.ToString("g") + " : " + difference + "\r\n"; //現状表示  
+                                                        tempwatt = Double.Parse(v_data) / 1000;  //AMP or V
+                                                        v_data = tempwatt.ToString();       //消費電力
+                                                        textBox.Text = v_time.ToString("g") + " : " + v_data + "\r\n"; //現状表示  
                                                         result[0] = t.ToString();
                                                         result[1] = s.ToString();
                                                         result[2] = MyName[ConcentCountMax * t + s - 1];
                                                         result[3] = v_time.ToString("g");
-                                                        result[4] = difference;
+                                                        result[4] = v_data;
                                                     }
                                                 }
                                                 else if (radioButton_POWER.Checked) //総電力量
                                                 {
-                                                    tempint = (UInt32)UInt32.Parse(difference);
-                                                    tempwatt = (Double)Double.Parse(difference);
+                                                    tempint = UInt32.Parse(v_data);
+                                                    tempwatt = Double.Parse(v_data);
                                                     if (tempmax <= tempint || maxwatt <= tempwatt) //比較して一番大きいものをmax,maxwattに格納する
                                                     {
                                                         tempmax = tempint;
                                                         maxwatt = tempwatt;
-                                                        tempwatt = (Double)Double.Parse(difference) / 1000;  //AMP or V
-                                                        difference = tempwatt.ToString();       //消費電力
-                                                        textBox.Text = v_time.ToString("g") + " : " + difference + "\r\n"; //現状表示  
+                                                        tempwatt = Double.Parse(v_data) / 1000;  //AMP or V
+                                                        v_data = tempwatt.ToString();       //消費電力
+                                                        textBox.Text = v_time.ToString("g") + " : " + v_data + "\r\n"; //現状表示  
                                                         result[0] = t.ToString();
                                                         result[1] = s.ToString();
                                                         result[2] = MyName[ConcentCountMax * t + s - 1];
                                                         result[3] = v_time.ToString("g");
-                                                        result[4] = difference;
+                                                        result[4] = v_data;
                                                     }
                                                 }
                                                 else if (radioButton_WATT.Checked) //消費電力
@@ -631,8 +631,8 @@ namespace SmartMultiTap
                                                     // nonzero even when that first reading is 0.
                                                     if (difint == 0)
                                                     {
-                                                        difint = (UInt32)UInt32.Parse(difference); //先頭用
-                                                        difdouble = (Double)Double.Parse(difference);
+                                                        difint = UInt32.Parse(v_data); //先頭用
+                                                        difdouble = Double.Parse(v_data);
                                                         difint++; difdouble++;      //差分、２進で切り捨て補正
                                                         difTime = v_time;
                                                     }
@@ -641,13 +641,13 @@ namespace SmartMultiTap
                                                         // Undoes the increment so the subtraction below uses
                                                         // the real previous reading.
                                                         difint--; difdouble--;      //差分、２進補正
-                                                        tempwatt = (Double)Double.Parse(difference);   //現状の値
+                                                        tempwatt = Double.Parse(v_data);   //現状の値
                                                         tempwatt -= difdouble;      //差分
                                                         // A drop in the counter would give a negative rate,
                                                         // so it is counted as 0.
                                                         if (tempwatt < 0) tempwatt = 0;  //差分０超(0未満０に補正)
-                                                        difint = (UInt32)UInt32.Parse(difference);
-                                                        difdouble = (Double)Double.Parse(difference);
+                                                        difint = UInt32.Parse(v_data);
+                                                        difdouble = Double.Parse(v_data);
                                                         difint++; difdouble++;      //次の差分でも補正を戻すため
                                                         // Scales the counter difference to an hourly rate:
                                                         // 60 divided by the minutes between the two readings,
@@ -660,16 +660,16 @@ namespace SmartMultiTap
                                                         if (maxwatt <= tempwatt) //比較して一番大きいものをmax,maxwattに格納する
                                                         {
                                                             maxwatt = tempwatt;
-                                                            tempwatt = (Double)tempwatt / 1000;   //AMP or V
-                                                            difference = tempwatt.ToString();      //消費電力
-                                                            textBox.Text = v_time.ToString("g") + " : " + difference + "\r\n"; //現状表示
+                                                            tempwatt = tempwatt / 1000;   //AMP or V
+                                                            v_data = tempwatt.ToString();      //消費電力
+                                                            textBox.Text = v_time.ToString("g") + " : " + v_data + "\r\n"; //現状表示
                                                             result[0] = t.ToString();
                                                             result[1] = s.ToString();
                                                             result[2] = MyName[ConcentCountMax * t + s - 1];
                                                             // For power draw the time column shows the interval
                                                             // between the two readings used.
                                                             result[3] = difTime.ToString("g") + "-" + v_time.ToString("g");
-                                                            result[4] = difference;
+                                                            result[4] = v_data;
                                                         }
                                                         difTime = v_time;
                                                     }//else
