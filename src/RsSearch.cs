@@ -44,10 +44,7 @@ namespace SmartMultiTap
         private string MySmaJointAdrs;    //IPアドレス
         private string MyStorageAdrs;    //Storageアドレス
         private string MyPrefixAdrs;      //Prefix
-        /// <summary>
-        /// The literal 4 matches TapCountMax.
-        /// </summary>
-        private string[] MyName = new string[4 * ConcentCountMax];    //コンセント名称
+        private string[] MyName = new string[TapCountMax * ConcentCountMax];    //コンセント名称
         /// <summary>
         /// Only the designer container is disposed here.
         /// </summary>
@@ -353,7 +350,7 @@ namespace SmartMultiTap
                     myquery.id = System.Guid.NewGuid().ToString();  //ID
                     myquery.type = queryType.storage;               //Storageにて実行
                     //key生成
-                    myquery.key = new key[TapCountMax * 8];     //最大台数分
+                    myquery.key = new key[TapCountMax * ConcentCountMax];     //最大台数分
                     textBox.Text = "";
                     for (t = 0; t < TapCountMax; t++)
                     {
@@ -518,7 +515,7 @@ namespace SmartMultiTap
                                             // pass, so a header error skips the remaining outlets
                                             // of this tap, and the search goes on with the next
                                             // tap.
-                                            s = 8;
+                                            s = ConcentCountMax;
                                             break;
                                         }
                                     }//c_header != null
@@ -556,28 +553,26 @@ namespace SmartMultiTap
                                                     // reading's time. StopData holds 32 values per
                                                     // record, indexed by (p - 1) * 32 + t * 8 + (s - 1);
                                                     // for p = 2, t = 1, s = 3 that is 32 + 8 + 2 = 42.
-                                                    // The literals 4 and 8 only match TapCountMax and
-                                                    // ConcentCountMax while those stay 4 and 8.
-                                                    for (int p = 1; p <= RsmainForm.StopData.Count / (TapCountMax * 8); p++)
+                                                    for (int p = 1; p <= RsmainForm.StopData.Count / (TapCountMax * ConcentCountMax); p++)
                                                     {
                                                         string stoptime = (string)RsmainForm.StopTime[p];
                                                         DateTime Tstoptime = DateTime.Parse(stoptime);
                                                         if (Tstoptime < v_time)
                                                         {
-                                                            string stopdata = (string)RsmainForm.StopData[(p - 1) * 4 * 8 + t * 8 + s - 1];
+                                                            string stopdata = (string)RsmainForm.StopData[(p - 1) * TapCountMax * ConcentCountMax + t * ConcentCountMax + s - 1];
                                                             tempint += UInt32.Parse(stopdata);
                                                         }
                                                     }
                                                     // OverTime and OverData are parallel lists per
                                                     // outlet at index t * 8 + s - 1. Their entries are
                                                     // added when the time is at or before the reading.
-                                                    for (int u = 0; u < RsmainForm.OverTime[t * 8 + s - 1].Count; u++)
+                                                    for (int u = 0; u < RsmainForm.OverTime[t * ConcentCountMax + s - 1].Count; u++)
                                                     {
-                                                        string OverTimeStr = (string)RsmainForm.OverTime[t * 8 + s - 1][u];
+                                                        string OverTimeStr = (string)RsmainForm.OverTime[t * ConcentCountMax + s - 1][u];
                                                         DateTime OverTimeOBJ = DateTime.Parse(OverTimeStr);
                                                         if (OverTimeOBJ <= v_time)
                                                         {
-                                                            string OverDataOBJ = (string)RsmainForm.OverData[t * 8 + s - 1][u];
+                                                            string OverDataOBJ = (string)RsmainForm.OverData[t * ConcentCountMax + s - 1][u];
                                                             UInt32 OverDataINT = UInt32.Parse(OverDataOBJ);
                                                             tempint += OverDataINT;
                                                         }
