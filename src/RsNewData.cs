@@ -150,9 +150,6 @@ namespace SmartMultiTap
             DateTime   PrevTime;
             DateTime   BaseTime;
 
-            String Look;
-            String Refer;
-
             uint Wx;
             uint Wh1;
             double Wh;
@@ -410,9 +407,8 @@ namespace SmartMultiTap
                                 // リクエストメッセージ作成
                                 query query         = new query();
 
-                                Guid n = System.Guid.NewGuid();
                                 // Each request carries a new unique ID.
-                                query.id            = n.ToString();
+                                query.id            = System.Guid.NewGuid().ToString();
                                 query.type          = queryType.storage;
 
                                 // Room for only two keys. One key is added per set bit of
@@ -547,14 +543,10 @@ namespace SmartMultiTap
                                         // The +09:00 offset is fixed text and is not taken from
                                         // the machine clock. Replacing the space with 'T' gives
                                         // the date-T-time form the query expects.
-                                        Refer   = BaseTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                        Look    = Refer.Replace(' ', 'T');
-                                        query.key[Indx].lteq        = Look;
+                                        query.key[Indx].lteq        = BaseTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
 
                                         BaseTime    = BaseTime.AddMinutes(-60);
-                                        Refer   = BaseTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                        Look    = Refer.Replace(' ', 'T');
-                                        query.key[Indx].gteq        = Look;
+                                        query.key[Indx].gteq        = BaseTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
                                     }
 
                                     if (fStorage == false)
@@ -580,7 +572,7 @@ namespace SmartMultiTap
                                 }
 
                                 // SOAPクライアント作成
-                                FIAPServiceSoapClient Smart = new FIAPServiceSoapClient();
+                                FIAPServiceSoapClient client = new FIAPServiceSoapClient();
 
                                 transport transport = new transport();
                                 transport.header = new header();
@@ -598,18 +590,18 @@ namespace SmartMultiTap
                                         // ID form above.
                                         if (fStorage == false)
                                         {
-                                            Smart.Endpoint.Address = new System.ServiceModel.EndpointAddress(MySmaJointAdrs);
+                                            client.Endpoint.Address = new System.ServiceModel.EndpointAddress(MySmaJointAdrs);
                                         }
                                         else
                                         {
-                                            Smart.Endpoint.Address = new System.ServiceModel.EndpointAddress(MyStorageAdrs);
+                                            client.Endpoint.Address = new System.ServiceModel.EndpointAddress(MyStorageAdrs);
                                         }
 
                                         // transport is passed by ref, and the reply's header and
                                         // body are read from it below.
-                                        Smart.query(ref transport);
+                                        client.query(ref transport);
                                     }
-                                    catch (UriFormatException eIdentityName)
+                                    catch (UriFormatException ex)
                                     {
                                         // Retry is not reset per outlet. It counts across the
                                         // whole refresh, so the third URI format failure ends the
@@ -628,19 +620,19 @@ namespace SmartMultiTap
                                             {
                                                 RsmainForm.fRsNewData.timer_60.Enabled = false;
                                             }
-                                            textBox_NewData.Text = eIdentityName.Message;
+                                            textBox_NewData.Text = ex.Message;
                                             textBox_NewData.Text = "SmaJointにアクセスできません";
 
                                             return;
                                         }
                                     }
-                                    catch (EndpointNotFoundException eIdentityName)
+                                    catch (EndpointNotFoundException ex)
                                     {
                                         if ( RsmainForm.fRsNewData != null)
                                         {
                                             RsmainForm.fRsNewData.timer_60.Enabled = false;
                                         }
-                                        textBox_NewData.Text = eIdentityName.Message;
+                                        textBox_NewData.Text = ex.Message;
                                         if (fStorage == false)
                                         {
                                             textBox_NewData.Text = "IPアドレスが異なります";
@@ -652,30 +644,30 @@ namespace SmartMultiTap
 
                                         return;
                                     }
-                                    catch (ProtocolException eIdentityName)
+                                    catch (ProtocolException ex)
                                     {
                                         if ( RsmainForm.fRsNewData != null)
                                         {
                                             RsmainForm.fRsNewData.timer_60.Enabled = false;
                                         }
 
-                                        textBox_NewData.Text = eIdentityName.Message;
+                                        textBox_NewData.Text = ex.Message;
 
                                         return;
                                     }
-                                    catch (TimeoutException eIdentityName)
+                                    catch (TimeoutException ex)
                                     {
                                         if ( RsmainForm.fRsNewData != null)
                                         {
                                             RsmainForm.fRsNewData.timer_60.Enabled = false;
                                         }
-                                        textBox_NewData.Text = eIdentityName.Message;
+                                        textBox_NewData.Text = ex.Message;
                                         textBox_NewData.Text = "タイムアウトエラー";
 
                                         return;
                                     }
                                 } while (fRetry);
-                                Smart.Abort();      // 接続の解放
+                                client.Abort();     // 接続の解放
 
 
                                 if (transport != null)
@@ -697,19 +689,19 @@ namespace SmartMultiTap
                                     if (body != null)
                                     {
                                         point[] points = body.point;
-                                        int point_length;
-                                        int value_length;
+                                        int point_index;
+                                        int value_index;
 
                                         string[] val            = new string[6];
 
-                                        for (point_length = 0; points != null && point_length < points.Length; ++ point_length)
+                                        for (point_index = 0; points != null && point_index < points.Length; ++ point_index)
                                         {
-                                            value[] values = points[point_length].value;
+                                            value[] values = points[point_index].value;
 
-                                            for (value_length = 0; values != null && value_length < values.Length; ++ value_length)
+                                            for (value_index = 0; values != null && value_index < values.Length; ++ value_index)
                                             {
-                                                DateTime time = values[value_length].time;
-                                                UInt32 Data = UInt32.Parse(values[value_length].Value);
+                                                DateTime time = values[value_index].time;
+                                                UInt32 Data = UInt32.Parse(values[value_index].Value);
 
                                                 if (
                                                 ( (wGraphItem & 8) == 8 ) ||        // 消費電力
@@ -731,9 +723,8 @@ namespace SmartMultiTap
                                                             // example, i = 2, Tap 1, Port 3 gives index 32 + 8 +
                                                             // 2 = 42.
                                                             String Str2 = (string)RsmainForm.StopData[((i - 1) * TapCountMax * ConcentCountMax) + (Tap * ConcentCountMax) + Port - 1];
-                                                            UInt32 Ui = UInt32.Parse(Str2);
 
-                                                            Data += Ui;
+                                                            Data += UInt32.Parse(Str2);
                                                         }
                                                     }
 
@@ -756,7 +747,7 @@ namespace SmartMultiTap
                                                     // The adjusted total is written back so the display
                                                     // branches below, and the watt calculation, read the
                                                     // corrected value.
-                                                    values[value_length].Value = Data.ToString();
+                                                    values[value_index].Value = Data.ToString();
                                                 }
 
                                                 if ((wGraphItem & 1) == 1)
@@ -768,7 +759,7 @@ namespace SmartMultiTap
                                                     val[4]  = time.ToString("g");
                                                     // Raw integers are divided by 1000 for display, so
                                                     // 1234 shows as 1.234.
-                                                    Wh      = double.Parse(values[value_length].Value) / 1000;
+                                                    Wh      = double.Parse(values[value_index].Value) / 1000;
                                                     val[5]  = Wh.ToString();
 
                                                     RsList.Items.Add(new ListViewItem(val));
@@ -781,7 +772,7 @@ namespace SmartMultiTap
                                                     val[2]  = Port.ToString();
                                                     val[3]  = MyName[j - 1];
                                                     val[4]  = time.ToString("g");
-                                                    Wh      = double.Parse(values[value_length].Value) / 1000;
+                                                    Wh      = double.Parse(values[value_index].Value) / 1000;
                                                     val[5]  = Wh.ToString();
 
                                                     RsList.Items.Add(new ListViewItem(val));
@@ -794,7 +785,7 @@ namespace SmartMultiTap
                                                     val[2]  = Port.ToString();
                                                     val[3]  = MyName[j - 1];
                                                     val[4]  = time.ToString("g");
-                                                    Wh      = double.Parse(values[value_length].Value) / 1000;
+                                                    Wh      = double.Parse(values[value_index].Value) / 1000;
                                                     val[5]  = Wh.ToString();
 
                                                     RsList.Items.Add(new ListViewItem(val));
@@ -811,7 +802,7 @@ namespace SmartMultiTap
                                                     // of the same outlet.
                                                     if (Wx == 0)
                                                     {
-                                                        Wx  = UInt32.Parse(values[value_length].Value);
+                                                        Wx  = UInt32.Parse(values[value_index].Value);
                                                         Wx  += 1;
 
                                                         PrevTime  = time;
@@ -829,7 +820,7 @@ namespace SmartMultiTap
                                                         // earlier one.
                                                         Wx  -= 1;
 
-                                                        Wh1 = UInt32.Parse(values[value_length].Value);
+                                                        Wh1 = UInt32.Parse(values[value_index].Value);
                                                         // If the earlier reading is not above the newest
                                                         // one, Wx becomes the increase. Otherwise Wx becomes
                                                         // the earlier reading itself.
@@ -865,8 +856,8 @@ namespace SmartMultiTap
                                                         // select-maximum query normally returns one value
                                                         // per point.
                                                         if (
-                                                        (points.Length - 1 == point_length) &&
-                                                        (values.Length - 1 == value_length)
+                                                        (points.Length - 1 == point_index) &&
+                                                        (values.Length - 1 == value_index)
                                                         )
                                                         {
                                                             val[3]  = MyName[j - 1];
@@ -875,7 +866,7 @@ namespace SmartMultiTap
 
                                                         // The current value and time become the base for the
                                                         // next value, if more than one comes back.
-                                                        Wx          = UInt32.Parse(values[value_length].Value);
+                                                        Wx          = UInt32.Parse(values[value_index].Value);
                                                         PrevTime    = time;
                                                     }
                                                 }
@@ -892,9 +883,9 @@ namespace SmartMultiTap
                         }
                     }
                 }
-                catch (Exception eIdentityName)
+                catch (Exception ex)
                 {
-                    textBox_NewData.Text = eIdentityName.Message;
+                    textBox_NewData.Text = ex.Message;
                 }
             }
             finally

@@ -30,7 +30,7 @@ namespace SmartMultiTap
         private string MyPrefixAdrs;            // Adrs間でコピーしそこねている
         public uint MyInterval;
         public bool fStorage;    // 選択されたのがStorageかどうか
-        string[] MyName = new string[32];    // 配列
+        string[] MyName = new string[TapCountMax * ConcentCountMax];    // 配列
 
 
         public RsSave(RsMain Parent)
@@ -84,15 +84,12 @@ namespace SmartMultiTap
          */
         public void RsSave_SaveData()
         {
-            bool     fU;                // WEBサービスの規定値バックアップ
+            bool     BkExpect100Continue;   // WEBサービスの規定値バックアップ
             bool     fReadDataAvailable;
             //
             int   i;
             int   k, j;                     // カウンタ
             int   w;    // 書き込み行数（コンセント数*4+タイムスタンプ）
-            ushort jid;                     // 取得したデータのtapid
-            uint   ja;                      // 取得したデータのアウトレット番号
-            bool   fNonRsdata = false;
             String   s;
 
             uint   data1;                   // データを一時格納用
@@ -110,7 +107,7 @@ namespace SmartMultiTap
 
             // Starts as true so the finally has a value to restore even if an exception occurs
             // before the current setting is read.
-            fU = true;
+            BkExpect100Continue = true;
 
             RsmainForm.TimerLabelShow(true);      // タイマーのラベルを表示する
 
@@ -178,7 +175,7 @@ namespace SmartMultiTap
 
 
                 //FIAPのクエリの作成を行います
-                fU = ServicePointManager.Expect100Continue;
+                BkExpect100Continue = ServicePointManager.Expect100Continue;
                 // Turned off only for this export. The previous value is restored in the finally.
                 ServicePointManager.Expect100Continue = false;
 
@@ -208,13 +205,13 @@ namespace SmartMultiTap
 
                         // MyName holds 4 taps × 8 outlets. For example, tap 2, outlet 3 gives
                         // index 8 × 2 + 3 − 1 = 18.
-                        if (0 == k) MyName[8 * k + i - 1] = RsmainForm.MainConcentName0[i - 1];
-                        else if (1 == k) MyName[8 * k + i - 1] = RsmainForm.MainConcentName1[i - 1];
-                        else if (2 == k) MyName[8 * k + i - 1] = RsmainForm.MainConcentName2[i - 1];
-                        else if (3 == k) MyName[8 * k + i - 1] = RsmainForm.MainConcentName3[i - 1];
+                        if (0 == k) MyName[ConcentCountMax * k + i - 1] = RsmainForm.MainConcentName0[i - 1];
+                        else if (1 == k) MyName[ConcentCountMax * k + i - 1] = RsmainForm.MainConcentName1[i - 1];
+                        else if (2 == k) MyName[ConcentCountMax * k + i - 1] = RsmainForm.MainConcentName2[i - 1];
+                        else if (3 == k) MyName[ConcentCountMax * k + i - 1] = RsmainForm.MainConcentName3[i - 1];
 
                         ////ノード表示
-                        textBox_Save.Text = MyName[8 * k + i - 1] + "保存中";
+                        textBox_Save.Text = MyName[ConcentCountMax * k + i - 1] + "保存中";
                         textBox_Save.Refresh();
 
                         //// queryにkeyを指定し取得する条件を設定する
@@ -408,8 +405,6 @@ namespace SmartMultiTap
                                     }
                                     if (theader.error != null)
                                     {   //// 異常応答
-                                        string typ = theader.error.type;
-                                        string val = theader.error.Value;
                                         // An error header ends paging for this outlet. If it
                                         // arrives before the first page, sr stays null and no
                                         // column is appended.
@@ -437,11 +432,11 @@ namespace SmartMultiTap
                                     {
                                         // Each tap's first outlet header also carries the tap
                                         // number, 0 to 3. The outlet number runs from 1 to 8.
-                                        s = sr.ReadLine() + string.Format("MultiTapID:{0:D},", k) + string.Format("コンセント:{0:D}:", i) + MyName[8 * k + i - 1] + ",";
+                                        s = sr.ReadLine() + string.Format("MultiTapID:{0:D},", k) + string.Format("コンセント:{0:D}:", i) + MyName[ConcentCountMax * k + i - 1] + ",";
                                     }
                                     else
                                     {
-                                        s = sr.ReadLine() + string.Format("コンセント:{0:D}:", i) + MyName[8 * k + i - 1] + ",";
+                                        s = sr.ReadLine() + string.Format("コンセント:{0:D}:", i) + MyName[ConcentCountMax * k + i - 1] + ",";
                                     }
                                     sw.WriteLine(s);
                                 }
@@ -457,8 +452,6 @@ namespace SmartMultiTap
                                     //解説:pointはtapidとアウトレットの名称の組み合わせ。idはURIで指定した情報一つづつのまとまり
                                     for (j = 0; (point != null) && (j < point.Length); j++)
                                     {
-                                        string uri = point[j].id;
-
                                         value[] values;
                                         values = point[j].value;
                                         for (int g = 0; (values != null) && (g < values.Length); g++)
@@ -478,18 +471,18 @@ namespace SmartMultiTap
                                                 // With 96 entries there are 3 blocks, and this loop
                                                 // visits stopcount 1 to 3. The offset is added only
                                                 // for stops earlier than the reading's time.
-                                                for (stopcount = 1; stopcount <= RsmainForm.StopData.Count / 32; stopcount++)
+                                                for (stopcount = 1; stopcount <= RsmainForm.StopData.Count / (TapCountMax * ConcentCountMax); stopcount++)
                                                 {
-                                                    string SttopTimeStr = (string)RsmainForm.StopTime[stopcount];   // オブジェクト
-                                                    DateTime StopTime = DateTime.Parse(SttopTimeStr);               // 変換
+                                                    string StopTimeStr = (string)RsmainForm.StopTime[stopcount];    // オブジェクト
+                                                    DateTime StopTime = DateTime.Parse(StopTimeStr);                // 変換
                                                     if (StopTime < val_time)
                                                     {      // 見る必要がなくなるまで
                                                         // StopData holds one block of 32 entries per stop, 4
                                                         // taps × 8 outlets. StopTime[stopcount] pairs with
                                                         // block stopcount − 1. For example, stop 2, tap 1,
                                                         // outlet 3 gives index 32 + 8 + 2 = 42.
-                                                        string SttopDataStr = (string)RsmainForm.StopData[((stopcount - 1) * 4 * 8) + (k * 8) + i - 1]; // オブジェクト
-                                                        uint Stopdec = uint.Parse(SttopDataStr);
+                                                        string StopDataStr = (string)RsmainForm.StopData[((stopcount - 1) * TapCountMax * ConcentCountMax) + (k * ConcentCountMax) + i - 1]; // オブジェクト
+                                                        uint Stopdec = uint.Parse(StopDataStr);
                                                         data3 += Stopdec;
                                                     }
                                                 }
@@ -498,13 +491,13 @@ namespace SmartMultiTap
                                                 // OverTime and OverData are per outlet and indexed
                                                 // like MyName. Each entry whose time is at or before
                                                 // the reading adds its value.
-                                                for (LostCount = 0; LostCount < RsmainForm.OverTime[k * 8 + i - 1].Count; LostCount++)
+                                                for (LostCount = 0; LostCount < RsmainForm.OverTime[k * ConcentCountMax + i - 1].Count; LostCount++)
                                                 {
-                                                    string SetTimeStr = (string)RsmainForm.OverTime[k * 8 + i - 1][LostCount];   // オブジェクト
+                                                    string SetTimeStr = (string)RsmainForm.OverTime[k * ConcentCountMax + i - 1][LostCount];   // オブジェクト
                                                     DateTime SetTime = DateTime.Parse(SetTimeStr);               // 変換
                                                     if (SetTime <= val_time)
                                                     {      // 見る必要がなくなるまで
-                                                        string SetDataStr = (string)RsmainForm.OverData[k * 8 + i - 1][LostCount]; // オブジェクト
+                                                        string SetDataStr = (string)RsmainForm.OverData[k * ConcentCountMax + i - 1][LostCount]; // オブジェクト
                                                         uint SetDec = uint.Parse(SetDataStr);
                                                         data3 += SetDec;
                                                     }
@@ -688,7 +681,7 @@ namespace SmartMultiTap
                     File.Copy(newFileName, fileName, true);
                     File.Delete(newFileName);
                 }
-                ServicePointManager.Expect100Continue = fU; // restore
+                ServicePointManager.Expect100Continue = BkExpect100Continue; // restore
                 Monitor.Exit(RsmainForm.syncObject);        //Exclusive で排他している関係。 Tick関係が止まっている
                 RsSave_EnableButton(true);
                 RsmainForm.TimerLabelShow(false);           // タイマーのラベルを隠蔽する

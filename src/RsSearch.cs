@@ -44,10 +44,7 @@ namespace SmartMultiTap
         private string MySmaJointAdrs;    //IPアドレス
         private string MyStorageAdrs;    //Storageアドレス
         private string MyPrefixAdrs;      //Prefix
-        /// <summary>
-        /// The literal 4 matches TapCountMax.
-        /// </summary>
-        private string[] MyName = new string[4 * ConcentCountMax];    //コンセント名称
+        private string[] MyName = new string[TapCountMax * ConcentCountMax];    //コンセント名称
         /// <summary>
         /// Only the designer container is disposed here.
         /// </summary>
@@ -273,7 +270,6 @@ namespace SmartMultiTap
 	    }
 	    public void RsSearch_SearchData()     //検索
 	    {
-            int tempyear, tempmonth, tempday;
             UInt16 i;
             int s, t;
             UInt32 tempint, tempmax;		//数値格納用
@@ -283,13 +279,13 @@ namespace SmartMultiTap
             UInt32 difint;
             double difdouble;
             DateTime difTime;
-            bool tempBool = true;
+            bool BkExpect100Continue = true;
             int cnt = 0;
 
             //各SmaTap
             string[] result = new string[5];    //検索結果格納用
 
-            tempBool = true;
+            BkExpect100Continue = true;
 
             // 19DEC2019 Inheritance
             RsmainForm.TimerLabelShow(true);
@@ -318,34 +314,34 @@ namespace SmartMultiTap
 
                 // Expect100Continue is process-wide. It is turned off for these posts and put back
                 // in the finally block.
-                tempBool = ServicePointManager.Expect100Continue;
+                BkExpect100Continue = ServicePointManager.Expect100Continue;
                 ServicePointManager.Expect100Continue = false;
                 textBox.Text = "";
                     //--------------------<検索期間設定>--------------------
-                    DateTime DifferenceTime = DateTime.Now;
-                    DateTime DifferenceTimeAgo = DateTime.Now;
+                    DateTime EndTime = DateTime.Now;
+                    DateTime StartTime = DateTime.Now;
 
                     //---表示期間<---
-                    string aa = (string)(DatePicker.Value.Year.ToString() + "-");//年
-                    aa += DatePicker.Value.Month.ToString() + "-";//月
-                    aa += DatePicker.Value.Day.ToString() + " ";//日
+                    string DateTimeStr = DatePicker.Value.Year.ToString() + "-";//年
+                    DateTimeStr += DatePicker.Value.Month.ToString() + "-";//月
+                    DateTimeStr += DatePicker.Value.Day.ToString() + " ";//日
 
-                    string Time = (string)(TimePicker.Value.Hour.ToString() + ":");//時
+                    string Time = TimePicker.Value.Hour.ToString() + ":";//時
                     Time += TimePicker.Value.Minute.ToString() + ":";//分
                     Time += "00";
-                    aa += Time;
+                    DateTimeStr += Time;
                     // Seconds are fixed at 00 and the text is parsed with the current culture.
                     // 9:05 becomes "9:5:00", which still parses.
-                    DifferenceTime = DateTime.Parse(aa);    //検索日時
-                    aa = (string)(DatePickerAgo.Value.Year.ToString() + "-");//年
-                    aa += DatePickerAgo.Value.Month.ToString() + "-";//月
-                    aa += DatePickerAgo.Value.Day.ToString() + " ";//日
+                    EndTime = DateTime.Parse(DateTimeStr);    //検索日時
+                    DateTimeStr = DatePickerAgo.Value.Year.ToString() + "-";//年
+                    DateTimeStr += DatePickerAgo.Value.Month.ToString() + "-";//月
+                    DateTimeStr += DatePickerAgo.Value.Day.ToString() + " ";//日
 
-                    Time = (string)(TimePickerAgo.Value.Hour.ToString() + ":");//時
+                    Time = TimePickerAgo.Value.Hour.ToString() + ":";//時
                     Time += TimePickerAgo.Value.Minute.ToString() + ":";//分
                     Time += "00";
-                    aa += Time;
-                    DifferenceTimeAgo = DateTime.Parse(aa);    //検索日時
+                    DateTimeStr += Time;
+                    StartTime = DateTime.Parse(DateTimeStr);    //検索日時
 
                     //--------------------<始まり>--------------------
                     //トランザクション生成
@@ -354,7 +350,7 @@ namespace SmartMultiTap
                     myquery.id = System.Guid.NewGuid().ToString();  //ID
                     myquery.type = queryType.storage;               //Storageにて実行
                     //key生成
-                    myquery.key = new key[TapCountMax * 8];     //最大台数分
+                    myquery.key = new key[TapCountMax * ConcentCountMax];     //最大台数分
                     textBox.Text = "";
                     for (t = 0; t < TapCountMax; t++)
                     {
@@ -383,14 +379,10 @@ namespace SmartMultiTap
                                 // Both bounds are first written with a space and then overwritten
                                 // with the 'T' form, for example "...T09:05:00+09:00". The +09:00
                                 // offset is a literal, whatever the local time zone is.
-                                myquery.key[i].gteq = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
-                                myquery.key[i].lteq = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
-                                string json = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                string str2 = json.Replace(' ', 'T');
-                                myquery.key[i].lteq = str2;
-                                json = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                str2 = json.Replace(' ', 'T');
-                                myquery.key[i].gteq = str2;
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
                                 // t is 0-based and s is 1-based in the point ID. For t = 2 and s =
                                 // 5 the ID ends in "Tap/2/Outlet/5/CURRENT".
                                 myquery.key[i].id = MyPrefixAdrs + "Tap/" + t.ToString() + "/Outlet/" + s.ToString() + "/CURRENT";   //Point ID // Prefix(@SmaTapID)/Tap/(Num)/Outlet/(Num)/CURRENT
@@ -400,14 +392,10 @@ namespace SmartMultiTap
                             {
                                 myquery.key[i] = new key();                     //初期化
                                 myquery.key[i].attrName = attrNameType.time;    //検索属性
-                                myquery.key[i].gteq = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
-                                myquery.key[i].lteq = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
-                                string json = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                string str2 = json.Replace(' ', 'T');
-                                myquery.key[i].lteq = str2;
-                                json = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                str2 = json.Replace(' ', 'T');
-                                myquery.key[i].gteq = str2;
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
                                 myquery.key[i].id = MyPrefixAdrs + "Tap/" + t.ToString() + "/Outlet/" + s.ToString() + "/VOLTE";   //Point ID // Prefix(@SmaTapID)/Tap/(Num)/Outlet/(Num)/VOLTE
                                 i++; //インクリメント
                             }
@@ -415,14 +403,10 @@ namespace SmartMultiTap
                             {
                                 myquery.key[i] = new key();                     //初期化
                                 myquery.key[i].attrName = attrNameType.time;    //検索属性
-                                myquery.key[i].gteq = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
-                                myquery.key[i].lteq = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
-                                string json = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                string str2 = json.Replace(' ', 'T');
-                                myquery.key[i].lteq = str2;
-                                json = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                str2 = json.Replace(' ', 'T');
-                                myquery.key[i].gteq = str2;
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
                                 myquery.key[i].id = MyPrefixAdrs + "Tap/" + t.ToString() + "/Outlet/" + s.ToString() + "/POWER";   //Point ID // Prefix(@SmaTapID)/Tap/(Num)/Outlet/(Num)/POWER
                                 i++; //インクリメント
                             }
@@ -430,14 +414,10 @@ namespace SmartMultiTap
                             {
                                 myquery.key[i] = new key();                     //初期化
                                 myquery.key[i].attrName = attrNameType.time;    //検索属性
-                                myquery.key[i].gteq = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
-                                myquery.key[i].lteq = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
-                                string json = DifferenceTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                string str2 = json.Replace(' ', 'T');
-                                myquery.key[i].lteq = str2;
-                                json = DifferenceTimeAgo.ToString("yyyy-MM-dd HH:mm:ss+09:00");
-                                str2 = json.Replace(' ', 'T');
-                                myquery.key[i].gteq = str2;
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00");   //検索開始
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00"); //検索終了
+                                myquery.key[i].lteq = EndTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
+                                myquery.key[i].gteq = StartTime.ToString("yyyy-MM-dd HH:mm:ss+09:00").Replace(' ', 'T');
                                 // Power draw queries the POWER point as well; it is derived from
                                 // differences between successive POWER readings.
                                 myquery.key[i].id = MyPrefixAdrs + "Tap/" + t.ToString() + "/Outlet/" + s.ToString() + "/POWER";   //Point ID // Prefix(@SmaTapID)/Tap/(Num)/Outlet/(Num)/POWER
@@ -523,7 +503,6 @@ namespace SmartMultiTap
                                         }
                                         if (c_header.error != null)
                                         {
-                                            var eType = c_header.error.type;
                                             var eMessage = c_header.error.Value;
 
                                             if (allresult.Length == 0)
@@ -536,7 +515,7 @@ namespace SmartMultiTap
                                             // pass, so a header error skips the remaining outlets
                                             // of this tap, and the search goes on with the next
                                             // tap.
-                                            s = 8;
+                                            s = ConcentCountMax;
                                             break;
                                         }
                                     }//c_header != null
@@ -558,57 +537,52 @@ namespace SmartMultiTap
                                         int valueIndex;
                                         for (pointIndex = 0; point != null && pointIndex < point.Length; pointIndex++)
                                         {
-                                            var p_id = point[pointIndex].id;
                                             var value = point[pointIndex].value;
                                             for (valueIndex = 0; value != null && valueIndex < value.Length; valueIndex++)
                                             {
                                                 var v_time = value[valueIndex].time;
-                                                var tempas = value[valueIndex].Value;
-                                                string difference = (string)tempas;
+                                                string v_data = value[valueIndex].Value;
                                                 // UInt32.Parse throws on empty, negative or decimal
                                                 // text, or text past UInt32.MaxValue. The outer
                                                 // catch then ends the whole search and shows its
                                                 // message.
-                                                tempint = UInt32.Parse(difference);
+                                                tempint = UInt32.Parse(v_data);
                                                 if (radioButton_WATT.Checked || radioButton_POWER.Checked) //消費電力
                                                 {
                                                     // Adds the stored offsets recorded before this
                                                     // reading's time. StopData holds 32 values per
                                                     // record, indexed by (p - 1) * 32 + t * 8 + (s - 1);
                                                     // for p = 2, t = 1, s = 3 that is 32 + 8 + 2 = 42.
-                                                    // The literals 4 and 8 only match TapCountMax and
-                                                    // ConcentCountMax while those stay 4 and 8.
-                                                    for (int p = 1; p <= RsmainForm.StopData.Count / (TapCountMax * 8); p++)
+                                                    for (int p = 1; p <= RsmainForm.StopData.Count / (TapCountMax * ConcentCountMax); p++)
                                                     {
                                                         string stoptime = (string)RsmainForm.StopTime[p];
                                                         DateTime Tstoptime = DateTime.Parse(stoptime);
                                                         if (Tstoptime < v_time)
                                                         {
-                                                            string stopdata = (string)RsmainForm.StopData[(p - 1) * 4 * 8 + t * 8 + s - 1];
-                                                            UInt32 she = UInt32.Parse(stopdata);
-                                                            tempint += she;
+                                                            string stopdata = (string)RsmainForm.StopData[(p - 1) * TapCountMax * ConcentCountMax + t * ConcentCountMax + s - 1];
+                                                            tempint += UInt32.Parse(stopdata);
                                                         }
                                                     }
                                                     // OverTime and OverData are parallel lists per
                                                     // outlet at index t * 8 + s - 1. Their entries are
                                                     // added when the time is at or before the reading.
-                                                    for (int u = 0; u < RsmainForm.OverTime[t * 8 + s - 1].Count; u++)
+                                                    for (int u = 0; u < RsmainForm.OverTime[t * ConcentCountMax + s - 1].Count; u++)
                                                     {
-                                                        string OverTimeStr = (string)RsmainForm.OverTime[t * 8 + s - 1][u];
+                                                        string OverTimeStr = (string)RsmainForm.OverTime[t * ConcentCountMax + s - 1][u];
                                                         DateTime OverTimeOBJ = DateTime.Parse(OverTimeStr);
                                                         if (OverTimeOBJ <= v_time)
                                                         {
-                                                            string OverDataOBJ = (string)RsmainForm.OverData[t * 8 + s - 1][u];
+                                                            string OverDataOBJ = (string)RsmainForm.OverData[t * ConcentCountMax + s - 1][u];
                                                             UInt32 OverDataINT = UInt32.Parse(OverDataOBJ);
                                                             tempint += OverDataINT;
                                                         }
                                                     }
-                                                    difference = tempint.ToString();
+                                                    v_data = tempint.ToString();
                                                 }
                                                 if (!radioButton_WATT.Checked && !radioButton_POWER.Checked) //消費電力、総電力量でない場合
                                                 {
-                                                    tempint = (UInt32)UInt32.Parse(difference);
-                                                    tempwatt = (Double)Double.Parse(difference);
+                                                    tempint = UInt32.Parse(v_data);
+                                                    tempwatt = Double.Parse(v_data);
                                                     // Ties replace the kept value, so the latest of
                                                     // equal peaks is reported. Stored values are in
                                                     // thousandths, so 12345 shows as 12.345.
@@ -616,32 +590,32 @@ namespace SmartMultiTap
                                                     {
                                                         tempmax = tempint;
                                                         maxwatt = tempwatt;
-                                                        tempwatt = (Double)Double.Parse(difference) / 1000;  //AMP or V
-                                                        difference = tempwatt.ToString();       //消費電力
-                                                        textBox.Text = v_time.ToString("g") + " : " + difference + "\r\n"; //現状表示  
+                                                        tempwatt = Double.Parse(v_data) / 1000;  //AMP or V
+                                                        v_data = tempwatt.ToString();       //消費電力
+                                                        textBox.Text = v_time.ToString("g") + " : " + v_data + "\r\n"; //現状表示  
                                                         result[0] = t.ToString();
                                                         result[1] = s.ToString();
                                                         result[2] = MyName[ConcentCountMax * t + s - 1];
                                                         result[3] = v_time.ToString("g");
-                                                        result[4] = difference;
+                                                        result[4] = v_data;
                                                     }
                                                 }
                                                 else if (radioButton_POWER.Checked) //総電力量
                                                 {
-                                                    tempint = (UInt32)UInt32.Parse(difference);
-                                                    tempwatt = (Double)Double.Parse(difference);
+                                                    tempint = UInt32.Parse(v_data);
+                                                    tempwatt = Double.Parse(v_data);
                                                     if (tempmax <= tempint || maxwatt <= tempwatt) //比較して一番大きいものをmax,maxwattに格納する
                                                     {
                                                         tempmax = tempint;
                                                         maxwatt = tempwatt;
-                                                        tempwatt = (Double)Double.Parse(difference) / 1000;  //AMP or V
-                                                        difference = tempwatt.ToString();       //消費電力
-                                                        textBox.Text = v_time.ToString("g") + " : " + difference + "\r\n"; //現状表示  
+                                                        tempwatt = Double.Parse(v_data) / 1000;  //AMP or V
+                                                        v_data = tempwatt.ToString();       //消費電力
+                                                        textBox.Text = v_time.ToString("g") + " : " + v_data + "\r\n"; //現状表示  
                                                         result[0] = t.ToString();
                                                         result[1] = s.ToString();
                                                         result[2] = MyName[ConcentCountMax * t + s - 1];
                                                         result[3] = v_time.ToString("g");
-                                                        result[4] = difference;
+                                                        result[4] = v_data;
                                                     }
                                                 }
                                                 else if (radioButton_WATT.Checked) //消費電力
@@ -652,8 +626,8 @@ namespace SmartMultiTap
                                                     // nonzero even when that first reading is 0.
                                                     if (difint == 0)
                                                     {
-                                                        difint = (UInt32)UInt32.Parse(difference); //先頭用
-                                                        difdouble = (Double)Double.Parse(difference);
+                                                        difint = UInt32.Parse(v_data); //先頭用
+                                                        difdouble = Double.Parse(v_data);
                                                         difint++; difdouble++;      //差分、２進で切り捨て補正
                                                         difTime = v_time;
                                                     }
@@ -662,13 +636,13 @@ namespace SmartMultiTap
                                                         // Undoes the increment so the subtraction below uses
                                                         // the real previous reading.
                                                         difint--; difdouble--;      //差分、２進補正
-                                                        tempwatt = (Double)Double.Parse(difference);   //現状の値
+                                                        tempwatt = Double.Parse(v_data);   //現状の値
                                                         tempwatt -= difdouble;      //差分
                                                         // A drop in the counter would give a negative rate,
                                                         // so it is counted as 0.
                                                         if (tempwatt < 0) tempwatt = 0;  //差分０超(0未満０に補正)
-                                                        difint = (UInt32)UInt32.Parse(difference);
-                                                        difdouble = (Double)Double.Parse(difference);
+                                                        difint = UInt32.Parse(v_data);
+                                                        difdouble = Double.Parse(v_data);
                                                         difint++; difdouble++;      //次の差分でも補正を戻すため
                                                         // Scales the counter difference to an hourly rate:
                                                         // 60 divided by the minutes between the two readings,
@@ -681,16 +655,16 @@ namespace SmartMultiTap
                                                         if (maxwatt <= tempwatt) //比較して一番大きいものをmax,maxwattに格納する
                                                         {
                                                             maxwatt = tempwatt;
-                                                            tempwatt = (Double)tempwatt / 1000;   //AMP or V
-                                                            difference = tempwatt.ToString();      //消費電力
-                                                            textBox.Text = v_time.ToString("g") + " : " + difference + "\r\n"; //現状表示
+                                                            tempwatt = tempwatt / 1000;   //AMP or V
+                                                            v_data = tempwatt.ToString();      //消費電力
+                                                            textBox.Text = v_time.ToString("g") + " : " + v_data + "\r\n"; //現状表示
                                                             result[0] = t.ToString();
                                                             result[1] = s.ToString();
                                                             result[2] = MyName[ConcentCountMax * t + s - 1];
                                                             // For power draw the time column shows the interval
                                                             // between the two readings used.
                                                             result[3] = difTime.ToString("g") + "-" + v_time.ToString("g");
-                                                            result[4] = difference;
+                                                            result[4] = v_data;
                                                         }
                                                         difTime = v_time;
                                                     }//else
@@ -723,7 +697,7 @@ namespace SmartMultiTap
             finally
             {
                 //--------------------<終わり>--------------------
-                ServicePointManager.Expect100Continue = tempBool;
+                ServicePointManager.Expect100Continue = BkExpect100Continue;
 
                 Monitor.Exit(RsmainForm.syncObject);
                 RsSearch_EnableButton(true);
