@@ -20,7 +20,7 @@ namespace SmartMultiTap
 {
 	public partial class RsMain : System.Windows.Forms.Form
     {
-        public const string RathPath = "Software\\SYRATIX Systems\\SmartMultiTap";
+        public const string RegPath = "Software\\SYRATIX Systems\\SmartMultiTap";
         private const int JointCountMax = 32;
         private const int TapCountMax = 4;
         private const int ConcentCountMax = 8;

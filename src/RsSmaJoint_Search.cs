@@ -76,7 +76,7 @@ namespace SmartMultiTap
 
             listView.Items.Clear();
             
-	        RegistryKey MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RathPath);
+	        RegistryKey MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RegPath);
 
 	        RsSmaJoint_Search.MIB_IPADDRTABLE RsAdrTbl = new RsSmaJoint_Search.MIB_IPADDRTABLE();
 	        
@@ -198,7 +198,7 @@ namespace SmartMultiTap
 									         string.Format("{0:x2}", data2[27]);
 						        RsListItemJoint[ItemUse].Text = RsmainForm.RsGetName(pStr,0xff,0);
 						        // Under Mono, closing another key of the same path (RsGetName does) drops this one's values.
-						        MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RathPath);
+						        MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RegPath);
 						        RsListItemJoint[ItemUse].Tag = pStr;
 						        RsListItemJoint[ItemUse].Name = pStr;
     					        // The counts are stored as strings and parsed on each read.
@@ -267,7 +267,7 @@ namespace SmartMultiTap
 							            continue;
 							        }
 							        RsListItemJoint[ItemUse].Text = RsmainForm.RsGetName(pStr,0xff,0);
-							        MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RathPath);
+							        MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RegPath);
 							        RsListItemJoint[ItemUse].Tag = pStr;
 							        RsListItemJoint[ItemUse].Name = pStr;
 							        SmaJointCount = System.Convert.ToUInt16(MainRegKey.GetValue("RsSmaJointCount"));
@@ -332,7 +332,7 @@ namespace SmartMultiTap
             ushort zz;
             string WKStr;
             
-	        RegistryKey MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RathPath);
+	        RegistryKey MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RegPath);
 
         	//保存済みのSmaJointのリセット
 			RsCount = System.Convert.ToUInt16(MainRegKey.GetValue("RsSmaJointCount"));
@@ -448,7 +448,7 @@ namespace SmartMultiTap
             }
 			recvsend.Close();
 
-	        RegistryKey MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RathPath);
+	        RegistryKey MainRegKey = Registry.CurrentUser.CreateSubKey(RsMain.RegPath);
 
 			RsCount = System.Convert.ToUInt16(MainRegKey.GetValue("RsSmaJointSearchCount"));
 			for(zz = 0;zz < RsCount;zz++)

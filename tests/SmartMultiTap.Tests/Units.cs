@@ -41,7 +41,7 @@ namespace SmartMultiTap.Tests
         /// <summary>Registers the units as 操作 → SmaJointの追加/削除 leaves them.</summary>
         public static void Register(params string[] names)
         {
-            RegistryKey key = Registry.CurrentUser.CreateSubKey(RsMain.RathPath);
+            RegistryKey key = Registry.CurrentUser.CreateSubKey(RsMain.RegPath);
             for (int i = 0; i < names.Length; i++)
             {
                 key.SetValue("SmartJoint" + (i + 1), names[i]);
