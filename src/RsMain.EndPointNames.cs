@@ -22,13 +22,12 @@ namespace SmartMultiTap
     {
       IPEndPoint ipend;
       IPEndPoint SavedEnd = null;
-      int iStretTableSize = 0;
+      int iTableSize = 0;
       string IpAdrs, IpSearch;
 
       string JointName;
       int j, x;
       string EndPointAdrs;
-      int IpNum;
       byte am;
 
       MIB_IPADDRTABLE Table = new MIB_IPADDRTABLE();
@@ -64,7 +63,7 @@ namespace SmartMultiTap
       byte[] SendBytes = new byte[JointCountMax];
       byte[] RecvBytes = new byte[JointCountMax];
       IPEndPoint remoteEP = new IPEndPoint(IPAddress.Any, 0);
-      EndPoint ep = (EndPoint)remoteEP;
+      EndPoint ep = remoteEP;
 
       SendBytes[0] = 5;
       SendBytes[1] = 132;
@@ -109,18 +108,12 @@ namespace SmartMultiTap
                            SocketOptionName.ReceiveTimeout,
                            100);
 
-      // The first call with a null buffer only reports the needed size in iStretTableSize; the
+      // The first call with a null buffer only reports the needed size in iTableSize; the
       // second call fills the buffer, which is freed on every return path.
-      iStretTableSize = 0;
-      IpNum = GetIpAddrTable(IntPtr.Zero, ref iStretTableSize, false);
-      IntPtr buffer = Marshal.AllocHGlobal(iStretTableSize);
-      IpNum = GetIpAddrTable(buffer, ref iStretTableSize, false);
-      if (IpNum == 0)
-      {
-        int iNumEntries = Marshal.ReadInt32(buffer);
-      }
-      byte[] TestByte = new byte[iStretTableSize];
-      Marshal.Copy(buffer, TestByte, 0, iStretTableSize);
+      iTableSize = 0;
+      GetIpAddrTable(IntPtr.Zero, ref iTableSize, false);
+      IntPtr buffer = Marshal.AllocHGlobal(iTableSize);
+      GetIpAddrTable(buffer, ref iTableSize, false);
       Table = (MIB_IPADDRTABLE)Marshal.PtrToStructure(buffer, Table.GetType());
 
       //SendTo saved address
@@ -270,7 +263,7 @@ namespace SmartMultiTap
           j = RsHostAdd;
           if (j < RsSearchCount)
           {
-            IpSearch = (string)Convert.ToString(RegKey.GetValue("SmartJointSearch"+(j+1)));
+            IpSearch = Convert.ToString(RegKey.GetValue("SmartJointSearch"+(j+1)));
 
             ipend = new IPEndPoint(System.Net.IPAddress.Parse(IpSearch), 55778);
 

@@ -225,15 +225,13 @@ namespace SmartMultiTap
                         MessageBox.Show(mde.Message);
                         break;
                     }
-                    catch (InvalidOperationException ioe)
+                    catch (InvalidOperationException)
                     {
-                        string aaa = ioe.Message;
                         MessageBox.Show("wavファイル形式が異なり、再生できません");
                         break;
                     }
-                    catch (TimeoutException te)
+                    catch (TimeoutException)
                     {
-                        string aaa = te.Message;
                         MessageBox.Show("タイムアウトエラー");
                         break;
                     }
