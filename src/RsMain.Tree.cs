@@ -35,7 +35,7 @@ namespace SmartMultiTap
 			int ccnt, RegCount, AccessCnt;
 			string RegTemp;
 			int r, t, k;
-			int taps;
+			int jointCount;
 
 			MIB_IPADDRTABLE IPTable =  new MIB_IPADDRTABLE();
 			int j;
@@ -70,8 +70,8 @@ namespace SmartMultiTap
 			System.Net.IPEndPoint localEP = new System.Net.IPEndPoint(IPAddress.Parse(SendIp), 55778);
 			byte[] SendBuf = new byte[JointCountMax];
 			byte[] ReceiveBuf = new byte[JointCountMax];
-			System.Net.IPEndPoint ipEepoint = new System.Net.IPEndPoint(IPAddress.Any, 0);
-			EndPoint ep = ipEepoint;
+			System.Net.IPEndPoint ipEndPoint = new System.Net.IPEndPoint(IPAddress.Any, 0);
+			EndPoint ep = ipEndPoint;
 
 
 			int errorno;
@@ -128,9 +128,6 @@ namespace SmartMultiTap
 			{
 				r =Marshal.ReadInt32(buffer);
 			}
-			byte[] bytes2 = new byte[structSize];
-
-			Marshal.Copy(buffer,bytes2,0,structSize);
 
 			// The table is copied out of unmanaged memory here, so the buffer is released only at
 			// the end of the method, after both discovery passes.
@@ -162,7 +159,7 @@ namespace SmartMultiTap
 								if(ReceiveBuf[24] == 0xd0){
 									if(ReceiveBuf[25] == 0xa0){
 										FromIp = (string.Format("{0:X2}",ReceiveBuf[22]) + "-" + string.Format("{0:X2}",ReceiveBuf[23]) + "-" + string.Format("{0:X2}",ReceiveBuf[24]) + "-" + string.Format("{0:X2}",ReceiveBuf[25]) + "-" + string.Format("{0:X2}",ReceiveBuf[26]) + "-" + string.Format("{0:X2}",ReceiveBuf[27]));
-										ipEepoint = (System.Net.IPEndPoint)ep;
+										ipEndPoint = (System.Net.IPEndPoint)ep;
 										// The registry name comes from reply bytes 25 to 27 in
 										// lowercase hex. Bytes a0 12 3f give "SmaJoint-a0-12-3f".
 										// The comparison below is case-sensitive, so stored names
@@ -171,8 +168,8 @@ namespace SmartMultiTap
 										// If the count value is missing, Convert.ToUInt16 of null
 										// gives 0. No entry then matches, and a responding device
 										// that is not registered never appears in the tree.
-										taps = System.Convert.ToUInt16(regkey.GetValue("RsSmaJointCount"));
-										for(t=0; t<taps; t++){
+										jointCount = System.Convert.ToUInt16(regkey.GetValue("RsSmaJointCount"));
+										for(t=0; t<jointCount; t++){
 											RegTemp = System.Convert.ToString(regkey.GetValue(string.Format("SmartJoint{0}", t+1)));
 											if(string.Compare(RegTemp,FromIp) == 0){
 
@@ -364,7 +361,7 @@ namespace SmartMultiTap
 												snode[RegCount].Nodes.Add(snode[i+4]);
 
 												// Each tap gets the same three children from its own
-												// block of slots: 26, 29, JointCountMax and 35. The
+												// block of slots: 26, 29, 32 and 35. The
 												// blocks must not overlap each other or slots 0 to
 												// 25, and must stay below 80.
 												i = 26;
@@ -395,7 +392,7 @@ namespace SmartMultiTap
 												snode[RegCount+2].Nodes.Add(snode[i+1]);
 												snode[RegCount+2].Nodes.Add(snode[i+2]);
 
-												i = JointCountMax;
+												i = 32;
 												snode[i] = new TreeNode("電源ON/OFF");
 												snode[i].SelectedImageIndex = i+1;
 												snode[i].ToolTipText = "コンセントをON/OFF切り替えします";
@@ -465,10 +462,10 @@ namespace SmartMultiTap
 									if(ReceiveBuf[24] == 0xd0){
 										if(ReceiveBuf[25] == 0xa0){
 											FromIp = (string.Format("{0:X2}",ReceiveBuf[22]) + "-" + string.Format("{0:X2}",ReceiveBuf[23]) + "-" + string.Format("{0:X2}",ReceiveBuf[24]) + "-" + string.Format("{0:X2}",ReceiveBuf[25]) + "-" + string.Format("{0:X2}",ReceiveBuf[26]) + "-" + string.Format("{0:X2}",ReceiveBuf[27]));
-											ipEepoint = (System.Net.IPEndPoint)ep;
+											ipEndPoint = (System.Net.IPEndPoint)ep;
 											FromIp = "SmaJoint-" + string.Format("{0:x2}",ReceiveBuf[25]) + "-" + string.Format("{0:x2}",ReceiveBuf[26]) + "-" + string.Format("{0:x2}",ReceiveBuf[27]);
-											taps = System.Convert.ToUInt16(regkey.GetValue("RsSmaJointCount"));
-											for(k=0; k<taps; k++){
+											jointCount = System.Convert.ToUInt16(regkey.GetValue("RsSmaJointCount"));
+											for(k=0; k<jointCount; k++){
 												RegTemp = System.Convert.ToString(regkey.GetValue(string.Format("SmartJoint{0}", k+1)));
 												// A device that the broadcast pass already added
 												// is not added twice.
@@ -674,7 +671,7 @@ namespace SmartMultiTap
 													snode[RegCount+2].Nodes.Add(snode[i+1]);
 													snode[RegCount+2].Nodes.Add(snode[i+2]);
 
-													i = JointCountMax;
+													i = 32;
 													snode[i] = new TreeNode("電源ON/OFF");
 													snode[i].SelectedImageIndex = i+1;
 													snode[i].ToolTipText = "コンセントをON/OFF切り替えします";
@@ -732,8 +729,7 @@ namespace SmartMultiTap
 			}
 			// The socket and buffer are released only after both passes, since both passes share
 			// them.
-			System.Net.Sockets.Socket closesocket = socket;
-			closesocket.Close();
+			socket.Close();
 
 			Marshal.FreeHGlobal(buffer);
 
