@@ -526,8 +526,8 @@ namespace SmartMultiTap
         Query.id      =                       Guid.NewGuid().ToString();	// 問い合わせ毎にランダム．
         Query.type    =                       SmartMultiTap.IEEE1888.queryType.storage;
 		    NameCount =  0;
-        Query.key     = new SmartMultiTap.IEEE1888.key[4];
-        for (i=0; i<4; i++){
+        Query.key     = new SmartMultiTap.IEEE1888.key[TapCountMax];
+        for (i=0; i<TapCountMax; i++){
 	        Query.key[NameCount] = new SmartMultiTap.IEEE1888.key();
 		      Query.key[NameCount].attrName = SmartMultiTap.IEEE1888.attrNameType.time;
 		      Query.key[NameCount].id = @"http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (i).ToString() + @"/NAME";
@@ -663,8 +663,8 @@ namespace SmartMultiTap
         Query.id      =                       Guid.NewGuid().ToString();	// 問い合わせ毎にランダム．
         Query.type    =                       SmartMultiTap.IEEE1888.queryType.storage;
 		    NameCount =  0;
-        Query.key     = new SmartMultiTap.IEEE1888.key[8];
-        for (i=1; i<=8; i++){
+        Query.key     = new SmartMultiTap.IEEE1888.key[ConcentCountMax];
+        for (i=1; i<=ConcentCountMax; i++){
 	        Query.key[NameCount] = new SmartMultiTap.IEEE1888.key();
 		      Query.key[NameCount].attrName = SmartMultiTap.IEEE1888.attrNameType.time;
 				  Query.key[NameCount].id = @"http://telterix.com/SmartMultiTap/SmaJoint/Tap/" + (TapCount).ToString() + @"/Outlet/" + (i).ToString() + @"/NAME";

@@ -32,12 +32,12 @@ namespace SmartMultiTap
             // Every outlet's results are emptied before any period is checked, so only the stop
             // times now in StopTime contribute. Taps 0 to 3 and outlets 1 to 8 map to slots 0 to
             // 31; for example, tap 2 outlet 3 is slot 2*8+3-1 = 18.
-            for (iSmartTapID = 0; iSmartTapID < 4; iSmartTapID++)
+            for (iSmartTapID = 0; iSmartTapID < TapCountMax; iSmartTapID++)
             {
-                for (iConcent = 1; iConcent <= 8; iConcent++)
+                for (iConcent = 1; iConcent <= ConcentCountMax; iConcent++)
                 {
-                    OverTime[iSmartTapID * 8 + iConcent - 1].Clear();
-                    OverData[iSmartTapID * 8 + iConcent - 1].Clear();
+                    OverTime[iSmartTapID * ConcentCountMax + iConcent - 1].Clear();
+                    OverData[iSmartTapID * ConcentCountMax + iConcent - 1].Clear();
                 }
             }
 
@@ -105,9 +105,9 @@ namespace SmartMultiTap
                         // select maximum, which asks for the latest.
                         q.type = queryType.storage;
                         q.key = new IEEE1888.key[2];                    // 取得条件
-                        for (iSmaTap = 0; iSmaTap < 4; iSmaTap++)
+                        for (iSmaTap = 0; iSmaTap < TapCountMax; iSmaTap++)
                         {
-                            for (iConcentCount = 1; iConcentCount <= 8; iConcentCount++)
+                            for (iConcentCount = 1; iConcentCount <= ConcentCountMax; iConcentCount++)
                             {
                                 i = 0;
                                 dt1 = dtime.AddYears(1);

@@ -634,11 +634,11 @@ namespace SmartMultiTap
 
                     // Copies exactly 4 strip names and 8 outlet names. MainTapName must therefore
                     // hold at least 4 entries, and each MainConcentName* array at least 8.
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < TapCountMax; i++)
                     {
                         fSmaJointTrap.MyTapName[i] = MainTapName[i];
                     }
-                    for (int i = 0; i < 8; i++)
+                    for (int i = 0; i < ConcentCountMax; i++)
                     {
                         // The outlet names follow the strip currently selected in the trap pane's
                         // combo box. If no index from 0 to 3 is selected, MyName is left
@@ -683,11 +683,11 @@ namespace SmartMultiTap
 
                     fThreshold.Activate();
 
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < TapCountMax; i++)
                     {
                         fThreshold.MyTapName[i] = MainTapName[i];
                     }
-                    for (int i = 0; i < 8; i++)
+                    for (int i = 0; i < ConcentCountMax; i++)
                     {
                         // The threshold and timer panes always start with the outlet names of
                         // strip 0, whichever strip is involved.
@@ -720,11 +720,11 @@ namespace SmartMultiTap
                     RsGetNameAll(true, true, true, true, true, true);
 
                     fTimer.Activate();
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < TapCountMax; i++)
                     {
                         fTimer.MyTapName[i] = MainTapName[i];
                     }
-                    for (int i = 0; i < 8; i++)
+                    for (int i = 0; i < ConcentCountMax; i++)
                     {
                         fTimer.MyName[i] = MainConcentName0[i];
                     }

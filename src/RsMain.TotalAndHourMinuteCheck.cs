@@ -63,7 +63,7 @@ namespace SmartMultiTap
                 // ii, outlet 1.
                 pp = 0;
                 ii = 0;
-                for (ii = 0; ii < 4; ii++)//架数
+                for (ii = 0; ii < TapCountMax; ii++)//架数
                 {
                     q1.key[pp] = new key();//初期化？
                     q1.key[pp].attrName = attrNameType.time;//検索対象のデータ　本例の場合、計測時刻
@@ -403,9 +403,8 @@ namespace SmartMultiTap
                 query q4 = new query();
                 q4.id = Guid.NewGuid().ToString();
                 q4.type = queryType.storage;
-                // One key per outlet: 4 taps × 8 outlets = 32 keys are filled below, so
-                // JointCountMax must be at least 32.
-                q4.key = new key[JointCountMax];
+                // One key per outlet: 4 taps × 8 outlets = 32 keys are filled below.
+                q4.key = new key[TapCountMax * ConcentCountMax];
                 // Starts at 1 because entry 0 is the start time. With a start and two stops (Count
                 // 3), two POWER queries are sent.
                 for (stopcntz = 1; stopcntz < StopTime.Count; stopcntz++)
@@ -415,9 +414,9 @@ namespace SmartMultiTap
                     //tap3
                     //tap4
                     pp = 0;
-                    for (ii = 0; ii < 4; ii++)
+                    for (ii = 0; ii < TapCountMax; ii++)
                     {
-                        for (uu = 1; uu <= 8; uu++)
+                        for (uu = 1; uu <= ConcentCountMax; uu++)
                         {
                             q4.key[pp] = new key();
                             q4.key[pp].attrName = attrNameType.time;
@@ -777,13 +776,13 @@ namespace SmartMultiTap
                                         // The list index is tap*8 + (outlet-1). Tap 2, outlet 3
                                         // gives 19. ConcentCount must be 1 to 8 and OverTime must
                                         // have a list at that index.
-                                        OverTime[(SmaTapID) * 8 + (ConcentCount - 1)].Add(RetTime.ToString());
+                                        OverTime[(SmaTapID) * ConcentCountMax + (ConcentCount - 1)].Add(RetTime.ToString());
                                         UInt32 ValWork1;
                                         ValWork1 = 2000000000;
                                         // A fixed marker value is recorded with each drop, not the
                                         // reading itself. OverTime and OverData therefore grow in
                                         // step.
-                                        OverData[(SmaTapID) * 8 + (ConcentCount - 1)].Add(ValWork1.ToString());
+                                        OverData[(SmaTapID) * ConcentCountMax + (ConcentCount - 1)].Add(ValWork1.ToString());
                                     }
                                     Cur = Cur2;
                                 }

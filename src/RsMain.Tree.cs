@@ -41,8 +41,8 @@ namespace SmartMultiTap
 			int j;
 			byte temp;
 
-			string[] TapName = new string[4];
-			string[] status = new string[4];
+			string[] TapName = new string[TapCountMax];
+			string[] status = new string[TapCountMax];
 
 
 

@@ -179,11 +179,11 @@ namespace SmartMultiTap
 					getQuery = new query();
 					getQuery.id = Guid.NewGuid().ToString();
 					getQuery.type = queryType.storage;
-					getQuery.key = new key[4];
+					getQuery.key = new key[TapCountMax];
 					int iTapCount;
 
 					iTapCount = 0;
-					for(int iTAPNo=0;iTAPNo<4;iTAPNo++){	// TAP番号
+					for(int iTAPNo=0;iTAPNo<TapCountMax;iTAPNo++){	// TAP番号
 						getQuery.key[iTapCount]=new key();
 						getQuery.key[iTapCount].attrName = attrNameType.time;
 						getQuery.key[iTapCount].id="http://telterix.com/SmartMultiTap/SmaJoint/Tap/"+iTAPNo+"/STATUS";
