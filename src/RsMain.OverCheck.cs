@@ -27,7 +27,7 @@ namespace SmartMultiTap
         {
             int iSmartTapID, iConcent;
             DateTime dtime1, dtime2;
-            string StopData;
+            string StopTimeText;
 
             // Every outlet's results are emptied before any period is checked, so only the stop
             // times now in StopTime contribute. Taps 0 to 3 and outlets 1 to 8 map to slots 0 to
@@ -44,12 +44,12 @@ namespace SmartMultiTap
             int i;
             for (i = 0; i < StopTime.Count; i++)
             {
-                StopData = (string)StopTime[i];
+                StopTimeText = (string)StopTime[i];
                 // Each stop time is parsed with the current culture's rules, and a string that
                 // doesn't parse throws FormatException out of the whole check. Adding one second
                 // starts the period just after the recorded stop, so a reading stamped at the stop
                 // itself is not counted again.
-                dtime1 = DateTime.Parse(StopData);
+                dtime1 = DateTime.Parse(StopTimeText);
                 dtime1 = dtime1.AddSeconds(1);
                 // The last stop time has no following entry, so its period runs up to the present
                 // moment. Every earlier period ends at the next stop time, and the "lt" bound used
@@ -60,8 +60,8 @@ namespace SmartMultiTap
                 }
                 else
                 {
-                    StopData = (string)StopTime[i + 1];
-                    dtime2 = DateTime.Parse(StopData);
+                    StopTimeText = (string)StopTime[i + 1];
+                    dtime2 = DateTime.Parse(StopTimeText);
                 }
                 // The return value of the year check is ignored, so a period that fails to connect
                 // is skipped silently and the next period is still tried.
@@ -79,7 +79,7 @@ namespace SmartMultiTap
             DateTime dtime,dt1;
             dt1 = StartTime;
             int i, iSmaTap, iConcentCount;
-            bool fCert;
+            bool oldValue;
 
             // Expect100Continue is a process-wide setting on ServicePointManager. It is switched
             // off only while this lock is held, and the finally block restores the saved value
@@ -87,7 +87,7 @@ namespace SmartMultiTap
             // block, so they run with the same setting.
             lock (syncObject)
             {
-                fCert = System.Net.ServicePointManager.Expect100Continue;
+                oldValue = System.Net.ServicePointManager.Expect100Continue;
                 System.Net.ServicePointManager.Expect100Continue = false;
 
                 try
@@ -171,7 +171,7 @@ namespace SmartMultiTap
 
                                 // サービスと接続する
                                 var client = new IEEE1888.FIAPServiceSoapClient();
-                                int iRetyCount = 0;
+                                int iRetryCount = 0;
 
                                 // URLをセット
                                 while (true)
@@ -190,8 +190,8 @@ namespace SmartMultiTap
                                     }
                                     catch (UriFormatException ex)
                                     {
-                                        iRetyCount++;
-                                        if (iRetyCount >= 3)
+                                        iRetryCount++;
+                                        if (iRetryCount >= 3)
                                         {
                                             string strsssss = ex.Message;
                                             return 0;
@@ -332,7 +332,7 @@ namespace SmartMultiTap
                 }
                 finally
                 {
-                    System.Net.ServicePointManager.Expect100Continue = fCert;
+                    System.Net.ServicePointManager.Expect100Continue = oldValue;
                 }
             }
             return 0;
@@ -408,7 +408,7 @@ namespace SmartMultiTap
                 i++;
 
                 // サービスと接続する
-                int iRetyCount=0;
+                int iRetryCount=0;
 
                 var client = new IEEE1888.FIAPServiceSoapClient();
 
@@ -429,8 +429,8 @@ namespace SmartMultiTap
                     }
                     catch (UriFormatException ex)
                     {
-                        iRetyCount++;
-                        if (iRetyCount >= 3)
+                        iRetryCount++;
+                        if (iRetryCount >= 3)
                         {
                             string strsssss = ex.Message;
                             return 0;
@@ -616,7 +616,7 @@ namespace SmartMultiTap
                 i++;
 
                 // サービスと接続する
-                int iRetyCount = 0;
+                int iRetryCount = 0;
 
                 var client = new IEEE1888.FIAPServiceSoapClient();
 
@@ -637,8 +637,8 @@ namespace SmartMultiTap
                     }
                     catch (UriFormatException ex)
                     {
-                        iRetyCount++;
-                        if (iRetyCount >= 3)
+                        iRetryCount++;
+                        if (iRetryCount >= 3)
                         {
                             string strsssss = ex.Message;
                             return 0;

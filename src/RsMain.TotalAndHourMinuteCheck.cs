@@ -19,14 +19,14 @@ namespace SmartMultiTap
         {
             int ii = 0, uu, pp, err_count = 0;
             uint err_stat = 0;
-            bool err_flag;
+            bool end_flag;
             int stopcnt, stopcnt2, stopcntz;
             DateTime StopTime1, RetTime;
             System.String TimeStop;
             String id;
             int i;
 
-            bool tmp_Other_Sandbox = true;
+            bool oldValue = true;
             FIAPServiceSoapClient proxy1 = null, proxy3 = null, proxy4 = null;
 
             ii = 0;
@@ -48,7 +48,7 @@ namespace SmartMultiTap
                 // finally block. Turning it off makes each SOAP request go out without waiting for
                 // a 100-Continue reply. Other code that shares ServicePointManager gets its own
                 // setting back afterwards.
-                tmp_Other_Sandbox = ServicePointManager.Expect100Continue;
+                oldValue = ServicePointManager.Expect100Continue;
                 System.Net.ServicePointManager.Expect100Continue = false;
 
                 //webサービス部に渡すためのqueryタイプを作成
@@ -120,11 +120,11 @@ namespace SmartMultiTap
                     }
                     /*------------------------------------------------------------------------*/
                     //送信　呪文
-                    err_flag = false;
+                    end_flag = false;
                     // The loop repeats while the server hands back a cursor. The returned query,
                     // which carries that cursor, replaces q1 so the next request fetches the next
                     // page.
-                    while (err_flag == false)
+                    while (end_flag == false)
                     {
                         transport retval1 = new transport();//通信種類：IEEE1888 ヘッダとボディのやつ
                         retval1.header = new header();
@@ -171,7 +171,7 @@ namespace SmartMultiTap
                                     String cur1 = q1.cursor;
                                     if (cur1 == null)
                                     {
-                                        err_flag = true;//End of while loop and check next concentnator outlet.
+                                        end_flag = true;//End of while loop and check next concentnator outlet.
                                     }
                                 }
                                 // A server error ends paging for this tap without failing the
@@ -182,7 +182,7 @@ namespace SmartMultiTap
                                     System.String errstr;
                                     err = h1.error.type;
                                     errstr = h1.error.Value;
-                                    err_flag = true;
+                                    end_flag = true;
                                 }
                             }
                             if (b1 != null)
@@ -294,8 +294,8 @@ namespace SmartMultiTap
                 }
                 /*--------------------------------------------------------------------------*/
                 //送信　呪文
-                err_flag = false;
-                while (err_flag == false)
+                end_flag = false;
+                while (end_flag == false)
                 {
                     transport retval3 = new transport();
                     retval3.header = new header();
@@ -343,7 +343,7 @@ namespace SmartMultiTap
                                 String cur3 = q3.cursor;
                                 if (cur3 == null)
                                 {
-                                    err_flag = true;
+                                    end_flag = true;
                                 }
                             }
                             if (h3.error != null)
@@ -592,7 +592,7 @@ namespace SmartMultiTap
                 if (proxy1 != null) proxy1.Abort();
                 if (proxy3 != null) proxy3.Abort();
                 if (proxy4 != null) proxy4.Abort();
-                System.Net.ServicePointManager.Expect100Continue = tmp_Other_Sandbox;
+                System.Net.ServicePointManager.Expect100Continue = oldValue;
                 System.Threading.Monitor.Exit(this.syncObject);
             }
 

@@ -39,21 +39,21 @@ namespace SmartMultiTap
 					int iTapCount;
 
 					iTapCount = 0;
-					for(int iTAPNo=1;iTAPNo<=8;iTAPNo++){
-						string FuriDir;
-						string FuriCilis;
+					for(int iSlot=1;iSlot<=8;iSlot++){
+						string sRegSubKey;
+						string sValueName;
 						RegistryKey regKey;
-						Int64 Nref;
+						Int64 ConcentData;
 						int iTapNo;
 						int iOutNo;
-						FuriDir = @"Software\SYRATIX Systems\SmartMultiTap\" + JointName;
-						regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey( FuriDir );
-						FuriCilis = string.Format("{0}", iTAPNo);
-						Nref = Convert.ToUInt32( regKey.GetValue(FuriCilis));
+						sRegSubKey = @"Software\SYRATIX Systems\SmartMultiTap\" + JointName;
+						regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey( sRegSubKey );
+						sValueName = string.Format("{0}", iSlot);
+						ConcentData = Convert.ToUInt32( regKey.GetValue(sValueName));
 						regKey.Close();
-						iTapNo=(int)(Nref>>8);
+						iTapNo=(int)(ConcentData>>8);
 						iTapNo=iTapNo&0x00ff;
-						iOutNo=(int)Nref;
+						iOutNo=(int)ConcentData;
 						iOutNo=iOutNo&0x00ff;
 						if(iOutNo>0){
 							getQuery.key[iTapCount]=new key();
