@@ -68,13 +68,11 @@ namespace SmartMultiTap
 							client.Endpoint.Address = new System.ServiceModel.EndpointAddress(
 								RsEndPointAdrs( JointName ));
 							break;
-						}catch(UriFormatException FEx){
+						}catch(UriFormatException){
 							rtComFlag++;
 							if(rtComFlag<3){
 								continue;
 							}
-							string strMsg;
-							strMsg=FEx.Message;
 							return(null);
 						}
 					}
@@ -87,17 +85,11 @@ namespace SmartMultiTap
 
 						try{
 							client.query(ref sendTransport);
-						}catch(System.ServiceModel.EndpointNotFoundException exceptionEndpointNotFoundException){
-							string strMsg;
-							strMsg=exceptionEndpointNotFoundException.Message;
+						}catch(System.ServiceModel.EndpointNotFoundException){
 							return(null);
-						}catch(System.ServiceModel.ProtocolException exceptionProtocolException){
-							string strMsg;
-							strMsg=exceptionProtocolException.Message;
+						}catch(System.ServiceModel.ProtocolException){
 							return(null);
-						}catch(System.TimeoutException exceptionTimeoutException){
-							string strMsg;
-							strMsg=exceptionTimeoutException.Message;
+						}catch(System.TimeoutException){
 							return(null);
 						}
 						if(sendTransport!=null){
@@ -195,13 +187,11 @@ namespace SmartMultiTap
 							client.Endpoint.Address = new System.ServiceModel.EndpointAddress(
 								RsEndPointAdrs( JointName ));
 							break;
-						}catch(UriFormatException FEx){
+						}catch(UriFormatException){
 							rtComFlag++;
 							if(rtComFlag<3){
 								continue;
 							}
-							string strMsg;
-							strMsg=FEx.Message;
 							return(null);
 						}
 					}
@@ -214,17 +204,11 @@ namespace SmartMultiTap
 
 						try{
 							client.query(ref sendTransport);
-						}catch(System.ServiceModel.EndpointNotFoundException exceptionEndpointNotFoundException){
-							string strMsg;
-							strMsg=exceptionEndpointNotFoundException.Message;
+						}catch(System.ServiceModel.EndpointNotFoundException){
 							return(null);
-						}catch(System.ServiceModel.ProtocolException exceptionProtocolException){
-							string strMsg;
-							strMsg=exceptionProtocolException.Message;
+						}catch(System.ServiceModel.ProtocolException){
 							return(null);
-						}catch(System.TimeoutException exceptionTimeoutException){
-							string strMsg;
-							strMsg=exceptionTimeoutException.Message;
+						}catch(System.TimeoutException){
 							return(null);
 						}
 						if(sendTransport!=null){
@@ -314,13 +298,11 @@ namespace SmartMultiTap
 							client.Endpoint.Address = new System.ServiceModel.EndpointAddress(
 								RsEndPointAdrs( JointName ));
 							break;
-						}catch(UriFormatException FEx){
+						}catch(UriFormatException){
 							rtComFlag++;
 							if(rtComFlag<3){
 								continue;
 							}
-							string strMsg;
-							strMsg=FEx.Message;
 							return(null);
 						}
 					}
@@ -332,17 +314,11 @@ namespace SmartMultiTap
 
 						try{
 							client.query(ref sendTransport);
-						}catch(System.ServiceModel.EndpointNotFoundException exceptionEndpointNotFoundException){
-							string strMsg;
-							strMsg=exceptionEndpointNotFoundException.Message;
+						}catch(System.ServiceModel.EndpointNotFoundException){
 							return(null);
-						}catch(System.ServiceModel.ProtocolException exceptionProtocolException){
-							string strMsg;
-							strMsg=exceptionProtocolException.Message;
+						}catch(System.ServiceModel.ProtocolException){
 							return(null);
-						}catch(System.TimeoutException exceptionTimeoutException){
-							string strMsg;
-							strMsg=exceptionTimeoutException.Message;
+						}catch(System.TimeoutException){
 							return(null);
 						}
 
@@ -429,13 +405,11 @@ namespace SmartMultiTap
 							client.Endpoint.Address = new System.ServiceModel.EndpointAddress(
 								RsEndPointAdrs( JointName ));
 							break;
-						}catch(UriFormatException FEx){
+						}catch(UriFormatException){
 							rtComFlag++;
 							if(rtComFlag<3){
 								continue;
 							}
-							string strMsg;
-							strMsg=FEx.Message;
 							return(null);
 						}
 					}
@@ -447,17 +421,11 @@ namespace SmartMultiTap
 
 						try{
 							client.query(ref sendTransport);
-						}catch(System.ServiceModel.EndpointNotFoundException exceptionEndpointNotFoundException){
-							string strMsg;
-							strMsg=exceptionEndpointNotFoundException.Message;
+						}catch(System.ServiceModel.EndpointNotFoundException){
 							return(null);
-						}catch(System.ServiceModel.ProtocolException exceptionProtocolException){
-							string strMsg;
-							strMsg=exceptionProtocolException.Message;
+						}catch(System.ServiceModel.ProtocolException){
 							return(null);
-						}catch(System.TimeoutException exceptionTimeoutException){
-							string strMsg;
-							strMsg=exceptionTimeoutException.Message;
+						}catch(System.TimeoutException){
 							return(null);
 						}
 
@@ -541,13 +509,11 @@ namespace SmartMultiTap
 							client.Endpoint.Address = new System.ServiceModel.EndpointAddress(
 								RsEndPointAdrs( JointName ));
 							break;
-						}catch(UriFormatException FEx){
+						}catch(UriFormatException){
 							rtComFlag++;
 							if(rtComFlag<3){
 								continue;
 							}
-							string strMsg;
-							strMsg=FEx.Message;
 							return(1);
 						}
 					}
@@ -559,17 +525,11 @@ namespace SmartMultiTap
 
 						try{
 							client.query(ref sendTransport);
-						}catch(System.ServiceModel.EndpointNotFoundException exceptionEndpointNotFoundException){
-							string strMsg;
-							strMsg=exceptionEndpointNotFoundException.Message;
+						}catch(System.ServiceModel.EndpointNotFoundException){
 							return( 1 );
-						}catch(System.ServiceModel.ProtocolException exceptionProtocolException){
-							string strMsg;
-							strMsg=exceptionProtocolException.Message;
+						}catch(System.ServiceModel.ProtocolException){
 							return( 1 );
-						}catch(System.TimeoutException exceptionTimeoutException){
-							string strMsg;
-							strMsg=exceptionTimeoutException.Message;
+						}catch(System.TimeoutException){
 							return( 1 );
 						}
 
