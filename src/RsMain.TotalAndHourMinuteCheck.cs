@@ -99,10 +99,8 @@ namespace SmartMultiTap
                             }
                             break;
                         }
-                        catch (UriFormatException ex)
+                        catch (UriFormatException)
                         {
-                            String ShowStr;
-
                             // err_count is shared by every address-setting retry in this method
                             // until it is reset. After three UriFormatExceptions in total, the
                             // method gives up.
@@ -113,7 +111,6 @@ namespace SmartMultiTap
                             }
                             else
                             {
-                                ShowStr = ex.Message;
                                 return err_stat;
                             }
                         }
@@ -133,28 +130,20 @@ namespace SmartMultiTap
                         {
                             proxy1.query(ref retval1);
                         }
-                        catch (EndpointNotFoundException ex)
+                        catch (EndpointNotFoundException)
                         {
-                            String ShowStr;
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
-                        catch (ProtocolException ex)
+                        catch (ProtocolException)
                         {
-                            String ShowStr;
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
-                        catch (TimeoutException ex)
+                        catch (TimeoutException)
                         {
-                            String ShowStr;
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
-                        catch (CommunicationException ex)
+                        catch (CommunicationException)
                         {
-                            String ShowStr;
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
 
@@ -276,10 +265,8 @@ namespace SmartMultiTap
                         }
                         break;
                     }
-                    catch (UriFormatException ex)
+                    catch (UriFormatException)
                     {
-                        String ShowStr;
-
                         err_count++;//アドレスエラーが頻発するようなので、再度取得を試みる?
                         if (err_count < 3)
                         {
@@ -287,7 +274,6 @@ namespace SmartMultiTap
                         }
                         else
                         {
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
                     }
@@ -304,28 +290,20 @@ namespace SmartMultiTap
                     {
                         proxy3.query(ref retval3);
                     }
-                    catch (EndpointNotFoundException ex)
+                    catch (EndpointNotFoundException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (ProtocolException ex)
+                    catch (ProtocolException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (TimeoutException ex)
+                    catch (TimeoutException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (CommunicationException ex)
+                    catch (CommunicationException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
                     /*--------------------------------------------------------------------------*/
@@ -479,9 +457,8 @@ namespace SmartMultiTap
                             }
                             break;
                         }
-                        catch (UriFormatException ex)
+                        catch (UriFormatException)
                         {
-                            String ShowStr;
                             err_count++;
                             if (err_count < 3)
                             {
@@ -489,7 +466,6 @@ namespace SmartMultiTap
                             }
                             else
                             {
-                                ShowStr = ex.Message;
                                 return err_stat;
                             }
                         }
@@ -503,28 +479,20 @@ namespace SmartMultiTap
                     {
                         proxy4.query(ref retval4);
                     }
-                    catch (EndpointNotFoundException ex)
+                    catch (EndpointNotFoundException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (ProtocolException ex)
+                    catch (ProtocolException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (TimeoutException ex)
+                    catch (TimeoutException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (CommunicationException ex)
+                    catch (CommunicationException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
                     finally
@@ -674,9 +642,8 @@ namespace SmartMultiTap
                         }
                         break;
                     }
-                    catch (UriFormatException ex)
+                    catch (UriFormatException)
                     {
-                        String ShowStr;
                         // err_count is not reset between windows, so three bad addresses across
                         // the whole scan end it.
                         err_count++;
@@ -686,7 +653,6 @@ namespace SmartMultiTap
                         }
                         else
                         {
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
                     }
@@ -698,28 +664,20 @@ namespace SmartMultiTap
                 {
                     proxy1.query(ref retval1);
                 }
-                catch (EndpointNotFoundException ex)
+                catch (EndpointNotFoundException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (ProtocolException ex)
+                catch (ProtocolException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (TimeoutException ex)
+                catch (TimeoutException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (CommunicationException ex)
+                catch (CommunicationException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
                 finally
@@ -894,9 +852,8 @@ namespace SmartMultiTap
                         }
                         break;
                     }
-                    catch (UriFormatException ex)
+                    catch (UriFormatException)
                     {
-                        String ShowStr;
                         err_count++;
                         if (err_count < 3)
                         {
@@ -904,7 +861,6 @@ namespace SmartMultiTap
                         }
                         else
                         {
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
                     }
@@ -918,28 +874,20 @@ namespace SmartMultiTap
                 {
                     proxy1.query(ref retval1);
                 }
-                catch (EndpointNotFoundException ex)
+                catch (EndpointNotFoundException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (ProtocolException ex)
+                catch (ProtocolException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (TimeoutException ex)
+                catch (TimeoutException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (CommunicationException ex)
+                catch (CommunicationException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
                 finally
