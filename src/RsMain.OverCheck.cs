@@ -188,12 +188,11 @@ namespace SmartMultiTap
                                         }
                                         break;
                                     }
-                                    catch (UriFormatException ex)
+                                    catch (UriFormatException)
                                     {
                                         iRetryCount++;
                                         if (iRetryCount >= 3)
                                         {
-                                            string strsssss = ex.Message;
                                             return 0;
                                         }
                                     }
@@ -209,24 +208,20 @@ namespace SmartMultiTap
                                 {
                                     client.query(ref transport);            // データ取得
                                 }
-                                catch (System.ServiceModel.EndpointNotFoundException ex)
+                                catch (System.ServiceModel.EndpointNotFoundException)
                                 {
-                                    string strMsg = ex.Message;
                                     return 0;     // 接続せず
                                 }
-                                catch (System.ServiceModel.ProtocolException ex)
+                                catch (System.ServiceModel.ProtocolException)
                                 {
-                                    string strMsg = ex.Message;
                                     return 0;     // 接続せず
                                 }
-                                catch (System.TimeoutException ex)
+                                catch (System.TimeoutException)
                                 {
-                                    string strMsg = ex.Message;
                                     return 0;     // 接続せず
                                 }
-                                catch (System.ServiceModel.CommunicationException ex)
+                                catch (System.ServiceModel.CommunicationException)
                                 {
-                                    string strMsg = ex.Message;
                                     return 0;     // 接続せず
                                 }
                                 finally
@@ -427,12 +422,11 @@ namespace SmartMultiTap
                         }
                         break;
                     }
-                    catch (UriFormatException ex)
+                    catch (UriFormatException)
                     {
                         iRetryCount++;
                         if (iRetryCount >= 3)
                         {
-                            string strsssss = ex.Message;
                             return 0;
                         }
                     }
@@ -446,24 +440,20 @@ namespace SmartMultiTap
                 {
                     client.query(ref transport);            // データ取得
                 }
-                catch (System.ServiceModel.EndpointNotFoundException ex)
+                catch (System.ServiceModel.EndpointNotFoundException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.ServiceModel.ProtocolException ex)
+                catch (System.ServiceModel.ProtocolException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.TimeoutException ex)
+                catch (System.TimeoutException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.ServiceModel.CommunicationException ex)
+                catch (System.ServiceModel.CommunicationException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
                 finally
@@ -635,12 +625,11 @@ namespace SmartMultiTap
                         }
                         break;
                     }
-                    catch (UriFormatException ex)
+                    catch (UriFormatException)
                     {
                         iRetryCount++;
                         if (iRetryCount >= 3)
                         {
-                            string strsssss = ex.Message;
                             return 0;
                         }
                     }
@@ -656,24 +645,20 @@ namespace SmartMultiTap
                     // that called it then go on with their next windows.
                     client.query(ref transport);            // データ取得
                 }
-                catch (System.ServiceModel.EndpointNotFoundException ex)
+                catch (System.ServiceModel.EndpointNotFoundException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.ServiceModel.ProtocolException ex)
+                catch (System.ServiceModel.ProtocolException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.TimeoutException ex)
+                catch (System.TimeoutException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.ServiceModel.CommunicationException ex)
+                catch (System.ServiceModel.CommunicationException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
                 finally
