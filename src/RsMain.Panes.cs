@@ -22,12 +22,11 @@ namespace SmartMultiTap
         /// </summary>
         private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            // The node allocated here is discarded straight away. cNode ends up as the parent of
+            // cNode is the parent of
             // the selection and is null for a root node. Every case that reads cNode.Parent
             // therefore needs the selection to sit at least two levels deep, and the Parent.Parent
             // cases need it three levels deep.
-            TreeNode cNode = new TreeNode();
-            cNode = treeView.SelectedNode.Parent;
+            TreeNode cNode = treeView.SelectedNode.Parent;
 
             if (fRsSmaJoint != null)
             {

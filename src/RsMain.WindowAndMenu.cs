@@ -75,7 +75,7 @@ namespace SmartMultiTap
             // MakeTransparent with no argument treats the bitmap's lower-left pixel colour as the
             // transparent colour.
             image1.MakeTransparent();
-            pictureBox.Image = (Image)image1;
+            pictureBox.Image = image1;
 
             // しきい値-データ保存を確認
             ThreadPool.QueueUserWorkItem(thresholdchecked);
