@@ -106,10 +106,6 @@ namespace SmartMultiTap
 									}
 								}
 								if(recvHeader.error!=null){
-									string strStatus;
-									string errType;
-									errType=recvHeader.error.type;
-									strStatus=recvHeader.error.Value;
 									return(null);
 								}
 							}
@@ -225,10 +221,6 @@ namespace SmartMultiTap
 									}
 								}
 								if(recvHeader.error!=null){
-									string strStatus;
-									string errType;
-									errType=recvHeader.error.type;
-									strStatus=recvHeader.error.Value;
 									return(null);
 								}
 							}
@@ -336,10 +328,6 @@ namespace SmartMultiTap
 									}
 								}
 								if(recvHeader.error!=null){
-									string strStatus;
-									string errType;
-									errType=recvHeader.error.type;
-									strStatus=recvHeader.error.Value;
 									return(null);
 								}
 							}
@@ -443,10 +431,6 @@ namespace SmartMultiTap
 									}
 								}
 								if(recvHeader.error!=null){
-									string strStatus;
-									string errType;
-									errType=recvHeader.error.type;
-									strStatus=recvHeader.error.Value;
 									return(null);
 								}
 							}
@@ -547,10 +531,6 @@ namespace SmartMultiTap
 									}
 								}
 								if(recvHeader.error!=null){
-									string strStatus;
-									string errType;
-									errType=recvHeader.error.type;
-									strStatus=recvHeader.error.Value;
 									return( 1 );
 								}
 							}
