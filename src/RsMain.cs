@@ -20,7 +20,7 @@ namespace SmartMultiTap
 {
 	public partial class RsMain : System.Windows.Forms.Form
     {
-        public const string RathPath = "Software\\SYRATIX Systems\\SmartMultiTap";
+        public const string RegPath = "Software\\SYRATIX Systems\\SmartMultiTap";
         private const int JointCountMax = 32;
         private const int TapCountMax = 4;
         private const int ConcentCountMax = 8;
@@ -225,15 +225,13 @@ namespace SmartMultiTap
                         MessageBox.Show(mde.Message);
                         break;
                     }
-                    catch (InvalidOperationException ioe)
+                    catch (InvalidOperationException)
                     {
-                        string aaa = ioe.Message;
                         MessageBox.Show("wavファイル形式が異なり、再生できません");
                         break;
                     }
-                    catch (TimeoutException te)
+                    catch (TimeoutException)
                     {
-                        string aaa = te.Message;
                         MessageBox.Show("タイムアウトエラー");
                         break;
                     }

@@ -27,29 +27,29 @@ namespace SmartMultiTap
         {
             int iSmartTapID, iConcent;
             DateTime dtime1, dtime2;
-            string StopData;
+            string StopTimeText;
 
             // Every outlet's results are emptied before any period is checked, so only the stop
             // times now in StopTime contribute. Taps 0 to 3 and outlets 1 to 8 map to slots 0 to
             // 31; for example, tap 2 outlet 3 is slot 2*8+3-1 = 18.
-            for (iSmartTapID = 0; iSmartTapID < 4; iSmartTapID++)
+            for (iSmartTapID = 0; iSmartTapID < TapCountMax; iSmartTapID++)
             {
-                for (iConcent = 1; iConcent <= 8; iConcent++)
+                for (iConcent = 1; iConcent <= ConcentCountMax; iConcent++)
                 {
-                    OverTime[iSmartTapID * 8 + iConcent - 1].Clear();
-                    OverData[iSmartTapID * 8 + iConcent - 1].Clear();
+                    OverTime[iSmartTapID * ConcentCountMax + iConcent - 1].Clear();
+                    OverData[iSmartTapID * ConcentCountMax + iConcent - 1].Clear();
                 }
             }
 
             int i;
             for (i = 0; i < StopTime.Count; i++)
             {
-                StopData = (string)StopTime[i];
+                StopTimeText = (string)StopTime[i];
                 // Each stop time is parsed with the current culture's rules, and a string that
                 // doesn't parse throws FormatException out of the whole check. Adding one second
                 // starts the period just after the recorded stop, so a reading stamped at the stop
                 // itself is not counted again.
-                dtime1 = DateTime.Parse(StopData);
+                dtime1 = DateTime.Parse(StopTimeText);
                 dtime1 = dtime1.AddSeconds(1);
                 // The last stop time has no following entry, so its period runs up to the present
                 // moment. Every earlier period ends at the next stop time, and the "lt" bound used
@@ -60,8 +60,8 @@ namespace SmartMultiTap
                 }
                 else
                 {
-                    StopData = (string)StopTime[i + 1];
-                    dtime2 = DateTime.Parse(StopData);
+                    StopTimeText = (string)StopTime[i + 1];
+                    dtime2 = DateTime.Parse(StopTimeText);
                 }
                 // The return value of the year check is ignored, so a period that fails to connect
                 // is skipped silently and the next period is still tried.
@@ -79,7 +79,7 @@ namespace SmartMultiTap
             DateTime dtime,dt1;
             dt1 = StartTime;
             int i, iSmaTap, iConcentCount;
-            bool fCert;
+            bool oldValue;
 
             // Expect100Continue is a process-wide setting on ServicePointManager. It is switched
             // off only while this lock is held, and the finally block restores the saved value
@@ -87,7 +87,7 @@ namespace SmartMultiTap
             // block, so they run with the same setting.
             lock (syncObject)
             {
-                fCert = System.Net.ServicePointManager.Expect100Continue;
+                oldValue = System.Net.ServicePointManager.Expect100Continue;
                 System.Net.ServicePointManager.Expect100Continue = false;
 
                 try
@@ -105,9 +105,9 @@ namespace SmartMultiTap
                         // select maximum, which asks for the latest.
                         q.type = queryType.storage;
                         q.key = new IEEE1888.key[2];                    // 取得条件
-                        for (iSmaTap = 0; iSmaTap < 4; iSmaTap++)
+                        for (iSmaTap = 0; iSmaTap < TapCountMax; iSmaTap++)
                         {
-                            for (iConcentCount = 1; iConcentCount <= 8; iConcentCount++)
+                            for (iConcentCount = 1; iConcentCount <= ConcentCountMax; iConcentCount++)
                             {
                                 i = 0;
                                 dt1 = dtime.AddYears(1);
@@ -171,7 +171,7 @@ namespace SmartMultiTap
 
                                 // サービスと接続する
                                 var client = new IEEE1888.FIAPServiceSoapClient();
-                                int iRetyCount = 0;
+                                int iRetryCount = 0;
 
                                 // URLをセット
                                 while (true)
@@ -188,12 +188,11 @@ namespace SmartMultiTap
                                         }
                                         break;
                                     }
-                                    catch (UriFormatException ex)
+                                    catch (UriFormatException)
                                     {
-                                        iRetyCount++;
-                                        if (iRetyCount >= 3)
+                                        iRetryCount++;
+                                        if (iRetryCount >= 3)
                                         {
-                                            string strsssss = ex.Message;
                                             return 0;
                                         }
                                     }
@@ -209,24 +208,20 @@ namespace SmartMultiTap
                                 {
                                     client.query(ref transport);            // データ取得
                                 }
-                                catch (System.ServiceModel.EndpointNotFoundException ex)
+                                catch (System.ServiceModel.EndpointNotFoundException)
                                 {
-                                    string strMsg = ex.Message;
                                     return 0;     // 接続せず
                                 }
-                                catch (System.ServiceModel.ProtocolException ex)
+                                catch (System.ServiceModel.ProtocolException)
                                 {
-                                    string strMsg = ex.Message;
                                     return 0;     // 接続せず
                                 }
-                                catch (System.TimeoutException ex)
+                                catch (System.TimeoutException)
                                 {
-                                    string strMsg = ex.Message;
                                     return 0;     // 接続せず
                                 }
-                                catch (System.ServiceModel.CommunicationException ex)
+                                catch (System.ServiceModel.CommunicationException)
                                 {
-                                    string strMsg = ex.Message;
                                     return 0;     // 接続せず
                                 }
                                 finally
@@ -332,7 +327,7 @@ namespace SmartMultiTap
                 }
                 finally
                 {
-                    System.Net.ServicePointManager.Expect100Continue = fCert;
+                    System.Net.ServicePointManager.Expect100Continue = oldValue;
                 }
             }
             return 0;
@@ -408,7 +403,7 @@ namespace SmartMultiTap
                 i++;
 
                 // サービスと接続する
-                int iRetyCount=0;
+                int iRetryCount=0;
 
                 var client = new IEEE1888.FIAPServiceSoapClient();
 
@@ -427,12 +422,11 @@ namespace SmartMultiTap
                         }
                         break;
                     }
-                    catch (UriFormatException ex)
+                    catch (UriFormatException)
                     {
-                        iRetyCount++;
-                        if (iRetyCount >= 3)
+                        iRetryCount++;
+                        if (iRetryCount >= 3)
                         {
-                            string strsssss = ex.Message;
                             return 0;
                         }
                     }
@@ -446,24 +440,20 @@ namespace SmartMultiTap
                 {
                     client.query(ref transport);            // データ取得
                 }
-                catch (System.ServiceModel.EndpointNotFoundException ex)
+                catch (System.ServiceModel.EndpointNotFoundException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.ServiceModel.ProtocolException ex)
+                catch (System.ServiceModel.ProtocolException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.TimeoutException ex)
+                catch (System.TimeoutException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.ServiceModel.CommunicationException ex)
+                catch (System.ServiceModel.CommunicationException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
                 finally
@@ -616,7 +606,7 @@ namespace SmartMultiTap
                 i++;
 
                 // サービスと接続する
-                int iRetyCount = 0;
+                int iRetryCount = 0;
 
                 var client = new IEEE1888.FIAPServiceSoapClient();
 
@@ -635,12 +625,11 @@ namespace SmartMultiTap
                         }
                         break;
                     }
-                    catch (UriFormatException ex)
+                    catch (UriFormatException)
                     {
-                        iRetyCount++;
-                        if (iRetyCount >= 3)
+                        iRetryCount++;
+                        if (iRetryCount >= 3)
                         {
-                            string strsssss = ex.Message;
                             return 0;
                         }
                     }
@@ -656,24 +645,20 @@ namespace SmartMultiTap
                     // that called it then go on with their next windows.
                     client.query(ref transport);            // データ取得
                 }
-                catch (System.ServiceModel.EndpointNotFoundException ex)
+                catch (System.ServiceModel.EndpointNotFoundException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.ServiceModel.ProtocolException ex)
+                catch (System.ServiceModel.ProtocolException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.TimeoutException ex)
+                catch (System.TimeoutException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
-                catch (System.ServiceModel.CommunicationException ex)
+                catch (System.ServiceModel.CommunicationException)
                 {
-                    string strMsg = ex.Message;
                     return 0;     // 接続せず
                 }
                 finally

@@ -39,21 +39,21 @@ namespace SmartMultiTap
 					int iTapCount;
 
 					iTapCount = 0;
-					for(int iTAPNo=1;iTAPNo<=8;iTAPNo++){
-						string FuriDir;
-						string FuriCilis;
+					for(int iSlot=1;iSlot<=8;iSlot++){
+						string sRegSubKey;
+						string sValueName;
 						RegistryKey regKey;
-						Int64 Nref;
+						Int64 ConcentData;
 						int iTapNo;
 						int iOutNo;
-						FuriDir = @"Software\SYRATIX Systems\SmartMultiTap\" + JointName;
-						regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey( FuriDir );
-						FuriCilis = string.Format("{0}", iTAPNo);
-						Nref = Convert.ToUInt32( regKey.GetValue(FuriCilis));
+						sRegSubKey = @"Software\SYRATIX Systems\SmartMultiTap\" + JointName;
+						regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey( sRegSubKey );
+						sValueName = string.Format("{0}", iSlot);
+						ConcentData = Convert.ToUInt32( regKey.GetValue(sValueName));
 						regKey.Close();
-						iTapNo=(int)(Nref>>8);
+						iTapNo=(int)(ConcentData>>8);
 						iTapNo=iTapNo&0x00ff;
-						iOutNo=(int)Nref;
+						iOutNo=(int)ConcentData;
 						iOutNo=iOutNo&0x00ff;
 						if(iOutNo>0){
 							getQuery.key[iTapCount]=new key();
@@ -68,13 +68,11 @@ namespace SmartMultiTap
 							client.Endpoint.Address = new System.ServiceModel.EndpointAddress(
 								RsEndPointAdrs( JointName ));
 							break;
-						}catch(UriFormatException FEx){
+						}catch(UriFormatException){
 							rtComFlag++;
 							if(rtComFlag<3){
 								continue;
 							}
-							string strMsg;
-							strMsg=FEx.Message;
 							return(null);
 						}
 					}
@@ -87,17 +85,11 @@ namespace SmartMultiTap
 
 						try{
 							client.query(ref sendTransport);
-						}catch(System.ServiceModel.EndpointNotFoundException exceptionEndpointNotFoundException){
-							string strMsg;
-							strMsg=exceptionEndpointNotFoundException.Message;
+						}catch(System.ServiceModel.EndpointNotFoundException){
 							return(null);
-						}catch(System.ServiceModel.ProtocolException exceptionProtocolException){
-							string strMsg;
-							strMsg=exceptionProtocolException.Message;
+						}catch(System.ServiceModel.ProtocolException){
 							return(null);
-						}catch(System.TimeoutException exceptionTimeoutException){
-							string strMsg;
-							strMsg=exceptionTimeoutException.Message;
+						}catch(System.TimeoutException){
 							return(null);
 						}
 						if(sendTransport!=null){
@@ -114,10 +106,6 @@ namespace SmartMultiTap
 									}
 								}
 								if(recvHeader.error!=null){
-									string strStatus;
-									string errType;
-									errType=recvHeader.error.type;
-									strStatus=recvHeader.error.Value;
 									return(null);
 								}
 							}
@@ -179,11 +167,11 @@ namespace SmartMultiTap
 					getQuery = new query();
 					getQuery.id = Guid.NewGuid().ToString();
 					getQuery.type = queryType.storage;
-					getQuery.key = new key[4];
+					getQuery.key = new key[TapCountMax];
 					int iTapCount;
 
 					iTapCount = 0;
-					for(int iTAPNo=0;iTAPNo<4;iTAPNo++){	// TAP番号
+					for(int iTAPNo=0;iTAPNo<TapCountMax;iTAPNo++){	// TAP番号
 						getQuery.key[iTapCount]=new key();
 						getQuery.key[iTapCount].attrName = attrNameType.time;
 						getQuery.key[iTapCount].id="http://telterix.com/SmartMultiTap/SmaJoint/Tap/"+iTAPNo+"/STATUS";
@@ -195,13 +183,11 @@ namespace SmartMultiTap
 							client.Endpoint.Address = new System.ServiceModel.EndpointAddress(
 								RsEndPointAdrs( JointName ));
 							break;
-						}catch(UriFormatException FEx){
+						}catch(UriFormatException){
 							rtComFlag++;
 							if(rtComFlag<3){
 								continue;
 							}
-							string strMsg;
-							strMsg=FEx.Message;
 							return(null);
 						}
 					}
@@ -214,17 +200,11 @@ namespace SmartMultiTap
 
 						try{
 							client.query(ref sendTransport);
-						}catch(System.ServiceModel.EndpointNotFoundException exceptionEndpointNotFoundException){
-							string strMsg;
-							strMsg=exceptionEndpointNotFoundException.Message;
+						}catch(System.ServiceModel.EndpointNotFoundException){
 							return(null);
-						}catch(System.ServiceModel.ProtocolException exceptionProtocolException){
-							string strMsg;
-							strMsg=exceptionProtocolException.Message;
+						}catch(System.ServiceModel.ProtocolException){
 							return(null);
-						}catch(System.TimeoutException exceptionTimeoutException){
-							string strMsg;
-							strMsg=exceptionTimeoutException.Message;
+						}catch(System.TimeoutException){
 							return(null);
 						}
 						if(sendTransport!=null){
@@ -241,10 +221,6 @@ namespace SmartMultiTap
 									}
 								}
 								if(recvHeader.error!=null){
-									string strStatus;
-									string errType;
-									errType=recvHeader.error.type;
-									strStatus=recvHeader.error.Value;
 									return(null);
 								}
 							}
@@ -314,13 +290,11 @@ namespace SmartMultiTap
 							client.Endpoint.Address = new System.ServiceModel.EndpointAddress(
 								RsEndPointAdrs( JointName ));
 							break;
-						}catch(UriFormatException FEx){
+						}catch(UriFormatException){
 							rtComFlag++;
 							if(rtComFlag<3){
 								continue;
 							}
-							string strMsg;
-							strMsg=FEx.Message;
 							return(null);
 						}
 					}
@@ -332,17 +306,11 @@ namespace SmartMultiTap
 
 						try{
 							client.query(ref sendTransport);
-						}catch(System.ServiceModel.EndpointNotFoundException exceptionEndpointNotFoundException){
-							string strMsg;
-							strMsg=exceptionEndpointNotFoundException.Message;
+						}catch(System.ServiceModel.EndpointNotFoundException){
 							return(null);
-						}catch(System.ServiceModel.ProtocolException exceptionProtocolException){
-							string strMsg;
-							strMsg=exceptionProtocolException.Message;
+						}catch(System.ServiceModel.ProtocolException){
 							return(null);
-						}catch(System.TimeoutException exceptionTimeoutException){
-							string strMsg;
-							strMsg=exceptionTimeoutException.Message;
+						}catch(System.TimeoutException){
 							return(null);
 						}
 
@@ -360,10 +328,6 @@ namespace SmartMultiTap
 									}
 								}
 								if(recvHeader.error!=null){
-									string strStatus;
-									string errType;
-									errType=recvHeader.error.type;
-									strStatus=recvHeader.error.Value;
 									return(null);
 								}
 							}
@@ -429,13 +393,11 @@ namespace SmartMultiTap
 							client.Endpoint.Address = new System.ServiceModel.EndpointAddress(
 								RsEndPointAdrs( JointName ));
 							break;
-						}catch(UriFormatException FEx){
+						}catch(UriFormatException){
 							rtComFlag++;
 							if(rtComFlag<3){
 								continue;
 							}
-							string strMsg;
-							strMsg=FEx.Message;
 							return(null);
 						}
 					}
@@ -447,17 +409,11 @@ namespace SmartMultiTap
 
 						try{
 							client.query(ref sendTransport);
-						}catch(System.ServiceModel.EndpointNotFoundException exceptionEndpointNotFoundException){
-							string strMsg;
-							strMsg=exceptionEndpointNotFoundException.Message;
+						}catch(System.ServiceModel.EndpointNotFoundException){
 							return(null);
-						}catch(System.ServiceModel.ProtocolException exceptionProtocolException){
-							string strMsg;
-							strMsg=exceptionProtocolException.Message;
+						}catch(System.ServiceModel.ProtocolException){
 							return(null);
-						}catch(System.TimeoutException exceptionTimeoutException){
-							string strMsg;
-							strMsg=exceptionTimeoutException.Message;
+						}catch(System.TimeoutException){
 							return(null);
 						}
 
@@ -475,10 +431,6 @@ namespace SmartMultiTap
 									}
 								}
 								if(recvHeader.error!=null){
-									string strStatus;
-									string errType;
-									errType=recvHeader.error.type;
-									strStatus=recvHeader.error.Value;
 									return(null);
 								}
 							}
@@ -541,13 +493,11 @@ namespace SmartMultiTap
 							client.Endpoint.Address = new System.ServiceModel.EndpointAddress(
 								RsEndPointAdrs( JointName ));
 							break;
-						}catch(UriFormatException FEx){
+						}catch(UriFormatException){
 							rtComFlag++;
 							if(rtComFlag<3){
 								continue;
 							}
-							string strMsg;
-							strMsg=FEx.Message;
 							return(1);
 						}
 					}
@@ -559,17 +509,11 @@ namespace SmartMultiTap
 
 						try{
 							client.query(ref sendTransport);
-						}catch(System.ServiceModel.EndpointNotFoundException exceptionEndpointNotFoundException){
-							string strMsg;
-							strMsg=exceptionEndpointNotFoundException.Message;
+						}catch(System.ServiceModel.EndpointNotFoundException){
 							return( 1 );
-						}catch(System.ServiceModel.ProtocolException exceptionProtocolException){
-							string strMsg;
-							strMsg=exceptionProtocolException.Message;
+						}catch(System.ServiceModel.ProtocolException){
 							return( 1 );
-						}catch(System.TimeoutException exceptionTimeoutException){
-							string strMsg;
-							strMsg=exceptionTimeoutException.Message;
+						}catch(System.TimeoutException){
 							return( 1 );
 						}
 
@@ -587,10 +531,6 @@ namespace SmartMultiTap
 									}
 								}
 								if(recvHeader.error!=null){
-									string strStatus;
-									string errType;
-									errType=recvHeader.error.type;
-									strStatus=recvHeader.error.Value;
 									return( 1 );
 								}
 							}

@@ -19,14 +19,14 @@ namespace SmartMultiTap
         {
             int ii = 0, uu, pp, err_count = 0;
             uint err_stat = 0;
-            bool err_flag;
+            bool end_flag;
             int stopcnt, stopcnt2, stopcntz;
             DateTime StopTime1, RetTime;
             System.String TimeStop;
             String id;
             int i;
 
-            bool tmp_Other_Sandbox = true;
+            bool oldValue = true;
             FIAPServiceSoapClient proxy1 = null, proxy3 = null, proxy4 = null;
 
             ii = 0;
@@ -48,7 +48,7 @@ namespace SmartMultiTap
                 // finally block. Turning it off makes each SOAP request go out without waiting for
                 // a 100-Continue reply. Other code that shares ServicePointManager gets its own
                 // setting back afterwards.
-                tmp_Other_Sandbox = ServicePointManager.Expect100Continue;
+                oldValue = ServicePointManager.Expect100Continue;
                 System.Net.ServicePointManager.Expect100Continue = false;
 
                 //webサービス部に渡すためのqueryタイプを作成
@@ -63,7 +63,7 @@ namespace SmartMultiTap
                 // ii, outlet 1.
                 pp = 0;
                 ii = 0;
-                for (ii = 0; ii < 4; ii++)//架数
+                for (ii = 0; ii < TapCountMax; ii++)//架数
                 {
                     q1.key[pp] = new key();//初期化？
                     q1.key[pp].attrName = attrNameType.time;//検索対象のデータ　本例の場合、計測時刻
@@ -99,10 +99,8 @@ namespace SmartMultiTap
                             }
                             break;
                         }
-                        catch (UriFormatException ex)
+                        catch (UriFormatException)
                         {
-                            String ShowStr;
-
                             // err_count is shared by every address-setting retry in this method
                             // until it is reset. After three UriFormatExceptions in total, the
                             // method gives up.
@@ -113,18 +111,17 @@ namespace SmartMultiTap
                             }
                             else
                             {
-                                ShowStr = ex.Message;
                                 return err_stat;
                             }
                         }
                     }
                     /*------------------------------------------------------------------------*/
                     //送信　呪文
-                    err_flag = false;
+                    end_flag = false;
                     // The loop repeats while the server hands back a cursor. The returned query,
                     // which carries that cursor, replaces q1 so the next request fetches the next
                     // page.
-                    while (err_flag == false)
+                    while (end_flag == false)
                     {
                         transport retval1 = new transport();//通信種類：IEEE1888 ヘッダとボディのやつ
                         retval1.header = new header();
@@ -133,28 +130,20 @@ namespace SmartMultiTap
                         {
                             proxy1.query(ref retval1);
                         }
-                        catch (EndpointNotFoundException ex)
+                        catch (EndpointNotFoundException)
                         {
-                            String ShowStr;
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
-                        catch (ProtocolException ex)
+                        catch (ProtocolException)
                         {
-                            String ShowStr;
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
-                        catch (TimeoutException ex)
+                        catch (TimeoutException)
                         {
-                            String ShowStr;
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
-                        catch (CommunicationException ex)
+                        catch (CommunicationException)
                         {
-                            String ShowStr;
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
 
@@ -171,7 +160,7 @@ namespace SmartMultiTap
                                     String cur1 = q1.cursor;
                                     if (cur1 == null)
                                     {
-                                        err_flag = true;//End of while loop and check next concentnator outlet.
+                                        end_flag = true;//End of while loop and check next concentnator outlet.
                                     }
                                 }
                                 // A server error ends paging for this tap without failing the
@@ -182,7 +171,7 @@ namespace SmartMultiTap
                                     System.String errstr;
                                     err = h1.error.type;
                                     errstr = h1.error.Value;
-                                    err_flag = true;
+                                    end_flag = true;
                                 }
                             }
                             if (b1 != null)
@@ -276,10 +265,8 @@ namespace SmartMultiTap
                         }
                         break;
                     }
-                    catch (UriFormatException ex)
+                    catch (UriFormatException)
                     {
-                        String ShowStr;
-
                         err_count++;//アドレスエラーが頻発するようなので、再度取得を試みる?
                         if (err_count < 3)
                         {
@@ -287,15 +274,14 @@ namespace SmartMultiTap
                         }
                         else
                         {
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
                     }
                 }
                 /*--------------------------------------------------------------------------*/
                 //送信　呪文
-                err_flag = false;
-                while (err_flag == false)
+                end_flag = false;
+                while (end_flag == false)
                 {
                     transport retval3 = new transport();
                     retval3.header = new header();
@@ -304,28 +290,20 @@ namespace SmartMultiTap
                     {
                         proxy3.query(ref retval3);
                     }
-                    catch (EndpointNotFoundException ex)
+                    catch (EndpointNotFoundException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (ProtocolException ex)
+                    catch (ProtocolException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (TimeoutException ex)
+                    catch (TimeoutException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (CommunicationException ex)
+                    catch (CommunicationException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
                     /*--------------------------------------------------------------------------*/
@@ -343,7 +321,7 @@ namespace SmartMultiTap
                                 String cur3 = q3.cursor;
                                 if (cur3 == null)
                                 {
-                                    err_flag = true;
+                                    end_flag = true;
                                 }
                             }
                             if (h3.error != null)
@@ -403,9 +381,8 @@ namespace SmartMultiTap
                 query q4 = new query();
                 q4.id = Guid.NewGuid().ToString();
                 q4.type = queryType.storage;
-                // One key per outlet: 4 taps × 8 outlets = 32 keys are filled below, so
-                // JointCountMax must be at least 32.
-                q4.key = new key[JointCountMax];
+                // One key per outlet: 4 taps × 8 outlets = 32 keys are filled below.
+                q4.key = new key[TapCountMax * ConcentCountMax];
                 // Starts at 1 because entry 0 is the start time. With a start and two stops (Count
                 // 3), two POWER queries are sent.
                 for (stopcntz = 1; stopcntz < StopTime.Count; stopcntz++)
@@ -415,9 +392,9 @@ namespace SmartMultiTap
                     //tap3
                     //tap4
                     pp = 0;
-                    for (ii = 0; ii < 4; ii++)
+                    for (ii = 0; ii < TapCountMax; ii++)
                     {
-                        for (uu = 1; uu <= 8; uu++)
+                        for (uu = 1; uu <= ConcentCountMax; uu++)
                         {
                             q4.key[pp] = new key();
                             q4.key[pp].attrName = attrNameType.time;
@@ -480,9 +457,8 @@ namespace SmartMultiTap
                             }
                             break;
                         }
-                        catch (UriFormatException ex)
+                        catch (UriFormatException)
                         {
-                            String ShowStr;
                             err_count++;
                             if (err_count < 3)
                             {
@@ -490,7 +466,6 @@ namespace SmartMultiTap
                             }
                             else
                             {
-                                ShowStr = ex.Message;
                                 return err_stat;
                             }
                         }
@@ -504,28 +479,20 @@ namespace SmartMultiTap
                     {
                         proxy4.query(ref retval4);
                     }
-                    catch (EndpointNotFoundException ex)
+                    catch (EndpointNotFoundException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (ProtocolException ex)
+                    catch (ProtocolException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (TimeoutException ex)
+                    catch (TimeoutException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
-                    catch (CommunicationException ex)
+                    catch (CommunicationException)
                     {
-                        String ShowStr;
-                        ShowStr = ex.Message;
                         return err_stat;
                     }
                     finally
@@ -593,7 +560,7 @@ namespace SmartMultiTap
                 if (proxy1 != null) proxy1.Abort();
                 if (proxy3 != null) proxy3.Abort();
                 if (proxy4 != null) proxy4.Abort();
-                System.Net.ServicePointManager.Expect100Continue = tmp_Other_Sandbox;
+                System.Net.ServicePointManager.Expect100Continue = oldValue;
                 System.Threading.Monitor.Exit(this.syncObject);
             }
 
@@ -675,9 +642,8 @@ namespace SmartMultiTap
                         }
                         break;
                     }
-                    catch (UriFormatException ex)
+                    catch (UriFormatException)
                     {
-                        String ShowStr;
                         // err_count is not reset between windows, so three bad addresses across
                         // the whole scan end it.
                         err_count++;
@@ -687,7 +653,6 @@ namespace SmartMultiTap
                         }
                         else
                         {
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
                     }
@@ -699,28 +664,20 @@ namespace SmartMultiTap
                 {
                     proxy1.query(ref retval1);
                 }
-                catch (EndpointNotFoundException ex)
+                catch (EndpointNotFoundException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (ProtocolException ex)
+                catch (ProtocolException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (TimeoutException ex)
+                catch (TimeoutException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (CommunicationException ex)
+                catch (CommunicationException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
                 finally
@@ -777,13 +734,13 @@ namespace SmartMultiTap
                                         // The list index is tap*8 + (outlet-1). Tap 2, outlet 3
                                         // gives 19. ConcentCount must be 1 to 8 and OverTime must
                                         // have a list at that index.
-                                        OverTime[(SmaTapID) * 8 + (ConcentCount - 1)].Add(RetTime.ToString());
+                                        OverTime[(SmaTapID) * ConcentCountMax + (ConcentCount - 1)].Add(RetTime.ToString());
                                         UInt32 ValWork1;
                                         ValWork1 = 2000000000;
                                         // A fixed marker value is recorded with each drop, not the
                                         // reading itself. OverTime and OverData therefore grow in
                                         // step.
-                                        OverData[(SmaTapID) * 8 + (ConcentCount - 1)].Add(ValWork1.ToString());
+                                        OverData[(SmaTapID) * ConcentCountMax + (ConcentCount - 1)].Add(ValWork1.ToString());
                                     }
                                     Cur = Cur2;
                                 }
@@ -895,9 +852,8 @@ namespace SmartMultiTap
                         }
                         break;
                     }
-                    catch (UriFormatException ex)
+                    catch (UriFormatException)
                     {
-                        String ShowStr;
                         err_count++;
                         if (err_count < 3)
                         {
@@ -905,7 +861,6 @@ namespace SmartMultiTap
                         }
                         else
                         {
-                            ShowStr = ex.Message;
                             return err_stat;
                         }
                     }
@@ -919,28 +874,20 @@ namespace SmartMultiTap
                 {
                     proxy1.query(ref retval1);
                 }
-                catch (EndpointNotFoundException ex)
+                catch (EndpointNotFoundException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (ProtocolException ex)
+                catch (ProtocolException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (TimeoutException ex)
+                catch (TimeoutException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
-                catch (CommunicationException ex)
+                catch (CommunicationException)
                 {
-                    String ShowStr;
-                    ShowStr = ex.Message;
                     return err_stat;
                 }
                 finally
