@@ -599,65 +599,65 @@ namespace SmartMultiTap
                                      //[time]、[ON/OFF]、[モード]、[日時]、[曜日][有効/無効]を切り出して代入
                                     DateTime MyTime;
                                     MyTime = MyValue[j].time;
-                                    string[] MyString51 = { MyTime.ToString("HH:mm:ss"), MyValue[j].Value };
-                                    string MyinfoTax;
-                                    string MyTax3 = "", MyTax4 = "", MyTax41 = "";
+                                    string[] MyTimerData = { MyTime.ToString("HH:mm:ss"), MyValue[j].Value };
+                                    string MyInfoText;
+                                    string MyScheduleText = "", MyTimeText = "", MyDayText = "";
                                     // Value layout: ENABLE or DISABLE, then ON or OFF, then the
                                     // schedule; or DELETE,ON or DELETE,OFF. A null value, or one
                                     // shorter than six characters, throws here and ends the read
                                     // in the outer catch.
-                                    MyinfoTax = MyString51[1].Substring(0,6);
-                                    if (MyinfoTax.CompareTo("DELETE") == 0)
+                                    MyInfoText = MyTimerData[1].Substring(0,6);
+                                    if (MyInfoText.CompareTo("DELETE") == 0)
                                     {
-                                        MyinfoTax = MyString51[1].Substring(7, 2);
-                                        if (MyinfoTax.CompareTo("ON") == 0)
+                                        MyInfoText = MyTimerData[1].Substring(7, 2);
+                                        if (MyInfoText.CompareTo("ON") == 0)
                                         {
                                         }
-                                        MyinfoTax = MyString51[1].Substring(7, 3);
-                                        if (MyinfoTax.CompareTo("OFF") == 0)
+                                        MyInfoText = MyTimerData[1].Substring(7, 3);
+                                        if (MyInfoText.CompareTo("OFF") == 0)
                                         {
                                         }
                                     }
                                     else
                                     {
-                                        MyinfoTax = MyString51[1].Substring(0, 6);
-                                        if (MyinfoTax.CompareTo("ENABLE") == 0)
+                                        MyInfoText = MyTimerData[1].Substring(0, 6);
+                                        if (MyInfoText.CompareTo("ENABLE") == 0)
                                         {
                                             // Both the ON and OFF tests always run. For ENABLE,OFF
                                             // the two-character test reads OF, and for ENABLE,ON
                                             // the three-character test reads ON plus the comma, so
                                             // only one of them can match.
-                                            MyinfoTax = MyString51[1].Substring(7, 2);
-                                            if (MyinfoTax.CompareTo("ON") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 2);
+                                            if (MyInfoText.CompareTo("ON") == 0)
                                             {
-                                                // MyTax3 gets the schedule after the prefix:
+                                                // MyScheduleText gets the schedule after the prefix:
                                                 // ENABLE,ON, is 10 characters, ENABLE,OFF, is 11,
                                                 // DISABLE,ON, is 11 and DISABLE,OFF, is 12. From
                                                 // DISABLE,OFF,EVERY,07:05,42 this leaves
-                                                // EVERY,07:05,42. For DELETE values MyTax3 stays
+                                                // EVERY,07:05,42. For DELETE values MyScheduleText stays
                                                 // empty.
-                                                MyTax3 = MyString51[1].Substring(10);
+                                                MyScheduleText = MyTimerData[1].Substring(10);
                                             }
-                                            MyinfoTax = MyString51[1].Substring(7, 3);
-                                            if (MyinfoTax.CompareTo("OFF") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 3);
+                                            if (MyInfoText.CompareTo("OFF") == 0)
                                             {
-                                                MyTax3 = MyString51[1].Substring(11);
+                                                MyScheduleText = MyTimerData[1].Substring(11);
                                             }
                                         }
                                         else
                                         {
-                                            MyinfoTax = MyString51[1].Substring(0, 7);
-                                            if (MyinfoTax.CompareTo("DISABLE") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 7);
+                                            if (MyInfoText.CompareTo("DISABLE") == 0)
                                             {
-                                                MyinfoTax = MyString51[1].Substring(8, 2);
-                                                if (MyinfoTax.CompareTo("ON") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(8, 2);
+                                                if (MyInfoText.CompareTo("ON") == 0)
                                                 {
-                                                    MyTax3 = MyString51[1].Substring(11);
+                                                    MyScheduleText = MyTimerData[1].Substring(11);
                                                 }
-                                                MyinfoTax = MyString51[1].Substring(8, 3);
-                                                if (MyinfoTax.CompareTo("OFF") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(8, 3);
+                                                if (MyInfoText.CompareTo("OFF") == 0)
                                                 {
-                                                    MyTax3 = MyString51[1].Substring(12);
+                                                    MyScheduleText = MyTimerData[1].Substring(12);
                                                 }
                                             }
                                         }
@@ -693,77 +693,77 @@ namespace SmartMultiTap
                                         checkBox_Friday.Enabled = false;
                                         checkBox_Saturday.Enabled = false;
                                         //
-                                        MyinfoTax = MyString51[1].Substring(0, 6);
-                                        if(MyinfoTax.CompareTo("DELETE") == 0)
+                                        MyInfoText = MyTimerData[1].Substring(0, 6);
+                                        if(MyInfoText.CompareTo("DELETE") == 0)
                                         {
-                                            MyinfoTax = MyString51[1].Substring(7, 2);
-                                            if (MyinfoTax.CompareTo("ON") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 2);
+                                            if (MyInfoText.CompareTo("ON") == 0)
                                             {
                                             }
-                                            MyinfoTax = MyString51[1].Substring(7, 3);
-                                            if (MyinfoTax.CompareTo("OFF") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 3);
+                                            if (MyInfoText.CompareTo("OFF") == 0)
                                             {
                                             }
                                         }
                                         else
                                         {
-                                            MyinfoTax = MyString51[1].Substring(0, 6);
-                                            if (MyinfoTax.CompareTo("ENABLE") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 6);
+                                            if (MyInfoText.CompareTo("ENABLE") == 0)
                                             {
                                                 radioButton_Enable.Checked = true;
-                                                MyinfoTax = MyString51[1].Substring(7, 2);
-                                                if (MyinfoTax.CompareTo("ON") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(7, 2);
+                                                if (MyInfoText.CompareTo("ON") == 0)
                                                 {
                                                     radioButton_On.Checked = true;
                                                 }
-                                                MyinfoTax = MyString51[1].Substring(7, 3);
-                                                if (MyinfoTax.CompareTo("OFF") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(7, 3);
+                                                if (MyInfoText.CompareTo("OFF") == 0)
                                                 {
                                                     radioButton_Off.Checked = true;
                                                 }
                                             }
                                             else
                                             {
-                                                MyinfoTax = MyString51[1].Substring(0, 7);
-                                                if (MyinfoTax.CompareTo("DISABLE") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(0, 7);
+                                                if (MyInfoText.CompareTo("DISABLE") == 0)
                                                 {
                                                     radioButton_Disable.Checked = true;
-                                                    MyinfoTax = MyString51[1].Substring(8, 2);
-                                                    if (MyinfoTax.CompareTo("ON") == 0)
+                                                    MyInfoText = MyTimerData[1].Substring(8, 2);
+                                                    if (MyInfoText.CompareTo("ON") == 0)
                                                     {
                                                         radioButton_On.Checked = true;
                                                     }
-                                                    MyinfoTax = MyString51[1].Substring(8, 3);
-                                                    if (MyinfoTax.CompareTo("OFF") == 0)
+                                                    MyInfoText = MyTimerData[1].Substring(8, 3);
+                                                    if (MyInfoText.CompareTo("OFF") == 0)
                                                     {
                                                         radioButton_Off.Checked = true;
                                                     }
                                                 }
                                             }
-                                            MyinfoTax = MyString51[1].Substring(0, 6);
-                                            // MyTax3 is empty for DELETE values, so this check
+                                            MyInfoText = MyTimerData[1].Substring(0, 6);
+                                            // MyScheduleText is empty for DELETE values, so this check
                                             // must stay before the Substring calls on it, which
                                             // would throw on an empty string.
-                                            if(MyinfoTax.CompareTo("DELETE") != 0)
+                                            if(MyInfoText.CompareTo("DELETE") != 0)
                                             {
-                                                if (MyTax3.Substring(0, 4).CompareTo("ONCE") == 0)
+                                                if (MyScheduleText.Substring(0, 4).CompareTo("ONCE") == 0)
                                                 {
                                                     radioButton_Day.Checked = true;
                                                     DatePicker.Enabled = true;
                                                     // Substring(5) skips ONCE, and the T is turned back
                                                     // into a space so DateTime.Parse reads yyyy-MM-dd
                                                     // HH:mm.
-                                                    MyTax4 = MyTax3.Substring(5);
-                                                    MyTax41 = MyTax4.Replace('T', ' ');
-                                                    DateTime MyTaximr = DateTime.Parse(MyTax41);
+                                                    MyTimeText = MyScheduleText.Substring(5);
+                                                    MyDayText = MyTimeText.Replace('T', ' ');
+                                                    DateTime MyOnceTime = DateTime.Parse(MyDayText);
                                                     // Set by value: Mono's DateTimePicker parses Text only in its display format.
-                                                    DatePicker.Value = MyTaximr;
+                                                    DatePicker.Value = MyOnceTime;
                                                     // TimePicker gets the full date and time too; only
                                                     // its hour and minute are shown and used when
                                                     // saving.
-                                                    TimePicker.Value = MyTaximr;
+                                                    TimePicker.Value = MyOnceTime;
                                                 }
-                                                else if (MyTax3.Substring(0, 5).CompareTo("EVERY") == 0)
+                                                else if (MyScheduleText.Substring(0, 5).CompareTo("EVERY") == 0)
                                                 {
                                                     radioButton_Every.Checked = true;
                                                     checkBox_Sunday.Enabled = true;
@@ -776,15 +776,15 @@ namespace SmartMultiTap
                                                     // Layout EVERY,HH:mm,mask: offset 6 holds the
                                                     // five-character time and offset 12 the decimal day
                                                     // mask. EVERY,07:05,42 gives 07:05 and 42.
-                                                    MyTax4 = MyTax3.Substring(6, 5);
-                                                    DateTime MyTaximer1 = DateTime.Parse(MyTax4);
-                                                    TimePicker.Value = MyTaximer1;
+                                                    MyTimeText = MyScheduleText.Substring(6, 5);
+                                                    DateTime MyEveryTime = DateTime.Parse(MyTimeText);
+                                                    TimePicker.Value = MyEveryTime;
                                                     //
-                                                    MyTax41 = MyTax3.Substring(12);
+                                                    MyDayText = MyScheduleText.Substring(12);
                                                     // A non-numeric mask throws and ends the read in
                                                     // the outer catch.
-                                                    MySelectDay = int.Parse(MyTax41);
-                                                    MyTax41 = "";
+                                                    MySelectDay = int.Parse(MyDayText);
+                                                    MyDayText = "";
                                                     if ((MySelectDay & 0x01) == 0x01) { checkBox_Sunday.Checked = true; } else { checkBox_Sunday.Checked = false; } //日曜日
                                                     if ((MySelectDay & 0x02) == 0x02) { checkBox_Monday.Checked = true; } else { checkBox_Monday.Checked = false; } //月曜日
                                                     if ((MySelectDay & 0x04) == 0x04) { checkBox_Tuesday.Checked = true; } else { checkBox_Tuesday.Checked = false; } //火曜日
@@ -800,41 +800,41 @@ namespace SmartMultiTap
                                     MyTimerItems[(t - 1)] = new ListViewItem();
                                     MyTimerItems[(t - 1)].Text = t.ToString();//No
                                     //
-                                    if(MyString51[1] != null)
+                                    if(MyTimerData[1] != null)
                                     {
-                                        MyinfoTax = MyString51[1].Substring(0,6);
-                                        if(MyinfoTax.CompareTo("DELETE") == 0)
+                                        MyInfoText = MyTimerData[1].Substring(0,6);
+                                        if(MyInfoText.CompareTo("DELETE") == 0)
                                         {
                                             // After No each row gets the state text, then the
                                             // mode, 固定日 or 毎週, then the date and time or the day
                                             // list with the time.
                                             MyTimerItems[(t - 1)].SubItems.Add("---");
                                         }
-                                        else if(MyinfoTax.CompareTo("ENABLE") == 0)
+                                        else if(MyInfoText.CompareTo("ENABLE") == 0)
                                         {
-                                            MyinfoTax = MyString51[1].Substring(7, 2);
-                                            if (MyinfoTax.CompareTo("ON") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 2);
+                                            if (MyInfoText.CompareTo("ON") == 0)
                                             {
                                                 MyTimerItems[(t - 1)].SubItems.Add("有効 : ON");
                                             }
-                                            MyinfoTax = MyString51[1].Substring(7, 3);
-                                            if (MyinfoTax.CompareTo("OFF") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 3);
+                                            if (MyInfoText.CompareTo("OFF") == 0)
                                             {
                                                 MyTimerItems[(t - 1)].SubItems.Add("有効 : OFF");
                                             }
                                         }
                                         else
                                         {
-                                            MyinfoTax = MyString51[1].Substring(0, 7);
-                                            if(MyinfoTax.CompareTo("DISABLE") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 7);
+                                            if(MyInfoText.CompareTo("DISABLE") == 0)
                                             {
-                                                MyinfoTax = MyString51[1].Substring(8, 2);
-                                                if (MyinfoTax.CompareTo("ON") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(8, 2);
+                                                if (MyInfoText.CompareTo("ON") == 0)
                                                 {
                                                     MyTimerItems[(t - 1)].SubItems.Add("無効 : ON");
                                                 }
-                                                MyinfoTax = MyString51[1].Substring(8, 3);
-                                                if (MyinfoTax.CompareTo("OFF") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(8, 3);
+                                                if (MyInfoText.CompareTo("OFF") == 0)
                                                 {
                                                     MyTimerItems[(t - 1)].SubItems.Add("無効 : OFF");
                                                 }
@@ -846,13 +846,13 @@ namespace SmartMultiTap
                                         MyTimerItems[(t - 1)].SubItems.Add("---");
                                     }
                                     //
-                                    MyinfoTax = MyString51[1].Substring(0, 6);
-                                    if(MyinfoTax.CompareTo("DELETE") != 0)
+                                    MyInfoText = MyTimerData[1].Substring(0, 6);
+                                    if(MyInfoText.CompareTo("DELETE") != 0)
                                     {
-                                        if (MyTax3.Substring(0, 4).CompareTo("ONCE") == 0)
+                                        if (MyScheduleText.Substring(0, 4).CompareTo("ONCE") == 0)
                                         {
-                                            MyinfoTax = MyString51[1].Substring(0, 6);
-                                            if (MyinfoTax.CompareTo("DELETE") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 6);
+                                            if (MyInfoText.CompareTo("DELETE") == 0)
                                             {
                                                 MyTimerItems[(t - 1)].SubItems.Add("---");
                                             }
@@ -861,18 +861,18 @@ namespace SmartMultiTap
                                                 MyTimerItems[(t - 1)].SubItems.Add("固定日");
                                             }
                                             //
-                                            MyTax4 = MyTax3.Substring(5);
-                                            MyTax41 = MyTax4.Replace('T', ' ');
-                                            if (MyTax41.Length != 0)
+                                            MyTimeText = MyScheduleText.Substring(5);
+                                            MyDayText = MyTimeText.Replace('T', ' ');
+                                            if (MyDayText.Length != 0)
                                             {
-                                                MyinfoTax = MyString51[1].Substring(0, 6);
-                                                if (MyinfoTax.CompareTo("DELETE") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(0, 6);
+                                                if (MyInfoText.CompareTo("DELETE") == 0)
                                                 {
                                                     MyTimerItems[(t - 1)].SubItems.Add("---");
                                                 }
                                                 else
                                                 {
-                                                    MyTimerItems[(t - 1)].SubItems.Add(MyTax41);
+                                                    MyTimerItems[(t - 1)].SubItems.Add(MyDayText);
                                                 }
                                             }
                                             else
@@ -880,10 +880,10 @@ namespace SmartMultiTap
                                                 MyTimerItems[(t - 1)].SubItems.Add("---");
                                             }
                                         }
-                                        else if (MyTax3.Substring(0, 5).CompareTo("EVERY") == 0)
+                                        else if (MyScheduleText.Substring(0, 5).CompareTo("EVERY") == 0)
                                         {
-                                            MyinfoTax = MyString51[1].Substring(0, 6);
-                                            if (MyinfoTax.CompareTo("DELETE") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 6);
+                                            if (MyInfoText.CompareTo("DELETE") == 0)
                                             {
                                                 MyTimerItems[(t - 1)].SubItems.Add("---");
                                             }
@@ -892,33 +892,33 @@ namespace SmartMultiTap
                                                 MyTimerItems[(t - 1)].SubItems.Add("毎週");
                                             }
                                             //
-                                            MyTax41 = MyTax3.Substring(12);
-                                            MySelectDay = int.Parse(MyTax41);
-                                            MyTax41 = "";
+                                            MyDayText = MyScheduleText.Substring(12);
+                                            MySelectDay = int.Parse(MyDayText);
+                                            MyDayText = "";
                                             // Days are listed Sunday first: mask 42 gives 月水金,
                                             // shown as 月水金(07:05). A mask of 0 leaves the list
                                             // empty and the row shows ---.
-                                            if ((MySelectDay & 0x01) == 0x01) { MyTax41 = MyTax41 + "日"; } //日曜日
-                                            if ((MySelectDay & 0x02) == 0x02) { MyTax41 = MyTax41 + "月"; } //月曜日
-                                            if ((MySelectDay & 0x04) == 0x04) { MyTax41 = MyTax41 + "火"; } //火曜日
-                                            if ((MySelectDay & 0x08) == 0x08) { MyTax41 = MyTax41 + "水"; } //水曜日
-                                            if ((MySelectDay & 0x10) == 0x10) { MyTax41 = MyTax41 + "木"; } //木曜日
-                                            if ((MySelectDay & 0x20) == 0x20) { MyTax41 = MyTax41 + "金"; } //金曜日
-                                            if ((MySelectDay & 0x40) == 0x40) { MyTax41 = MyTax41 + "土"; } //土曜日
+                                            if ((MySelectDay & 0x01) == 0x01) { MyDayText = MyDayText + "日"; } //日曜日
+                                            if ((MySelectDay & 0x02) == 0x02) { MyDayText = MyDayText + "月"; } //月曜日
+                                            if ((MySelectDay & 0x04) == 0x04) { MyDayText = MyDayText + "火"; } //火曜日
+                                            if ((MySelectDay & 0x08) == 0x08) { MyDayText = MyDayText + "水"; } //水曜日
+                                            if ((MySelectDay & 0x10) == 0x10) { MyDayText = MyDayText + "木"; } //木曜日
+                                            if ((MySelectDay & 0x20) == 0x20) { MyDayText = MyDayText + "金"; } //金曜日
+                                            if ((MySelectDay & 0x40) == 0x40) { MyDayText = MyDayText + "土"; } //土曜日
                                             //
-                                            MyTax4 = MyTax3.Substring(6, 5);
-                                            if (MyTax4.Length != 0)
+                                            MyTimeText = MyScheduleText.Substring(6, 5);
+                                            if (MyTimeText.Length != 0)
                                             {
-                                                if (MyTax41.Length != 0)
+                                                if (MyDayText.Length != 0)
                                                 {
-                                                    MyinfoTax = MyString51[1].Substring(0, 6);
-                                                    if (MyinfoTax.CompareTo("DELETE") == 0)
+                                                    MyInfoText = MyTimerData[1].Substring(0, 6);
+                                                    if (MyInfoText.CompareTo("DELETE") == 0)
                                                     {
                                                         MyTimerItems[(t - 1)].SubItems.Add("---");
                                                     }
                                                     else
                                                     {
-                                                        MyTimerItems[(t - 1)].SubItems.Add(MyTax41 + "(" + MyTax4 + ")");
+                                                        MyTimerItems[(t - 1)].SubItems.Add(MyDayText + "(" + MyTimeText + ")");
                                                     }
                                                 }
                                                 else
@@ -1070,51 +1070,51 @@ namespace SmartMultiTap
                                     //を切り出して代入
                                     DateTime MyTime;
                                     MyTime = MyValue[j].time;
-                                    string[] MyString51 = { MyTime.ToString("HH:mm:ss"), MyValue[j].Value };
-                                    string MyinfoTax;
-                                    string MyTax3 = "", MyTax4 = "", MyTax41 = "";
-                                    MyinfoTax = MyString51[1].Substring(0, 6);
-                                    if (MyinfoTax.CompareTo("DELETE") == 0)
+                                    string[] MyTimerData = { MyTime.ToString("HH:mm:ss"), MyValue[j].Value };
+                                    string MyInfoText;
+                                    string MyScheduleText = "", MyTimeText = "", MyDayText = "";
+                                    MyInfoText = MyTimerData[1].Substring(0, 6);
+                                    if (MyInfoText.CompareTo("DELETE") == 0)
                                     {
-                                        MyinfoTax = MyString51[1].Substring(7, 2);
-                                        if (MyinfoTax.CompareTo("ON") == 0)
+                                        MyInfoText = MyTimerData[1].Substring(7, 2);
+                                        if (MyInfoText.CompareTo("ON") == 0)
                                         {
                                         }
-                                        MyinfoTax = MyString51[1].Substring(7, 3);
-                                        if (MyinfoTax.CompareTo("OFF") == 0)
+                                        MyInfoText = MyTimerData[1].Substring(7, 3);
+                                        if (MyInfoText.CompareTo("OFF") == 0)
                                         {
                                         }
                                     }
                                     else
                                     {
-                                        MyinfoTax = MyString51[1].Substring(0, 6);
-                                        if (MyinfoTax.CompareTo("ENABLE") == 0)
+                                        MyInfoText = MyTimerData[1].Substring(0, 6);
+                                        if (MyInfoText.CompareTo("ENABLE") == 0)
                                         {
-                                            MyinfoTax = MyString51[1].Substring(7, 2);
-                                            if (MyinfoTax.CompareTo("ON") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 2);
+                                            if (MyInfoText.CompareTo("ON") == 0)
                                             {
-                                                MyTax3 = MyString51[1].Substring(10);
+                                                MyScheduleText = MyTimerData[1].Substring(10);
                                             }
-                                            MyinfoTax = MyString51[1].Substring(7, 3);
-                                            if (MyinfoTax.CompareTo("OFF") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 3);
+                                            if (MyInfoText.CompareTo("OFF") == 0)
                                             {
-                                                MyTax3 = MyString51[1].Substring(11);
+                                                MyScheduleText = MyTimerData[1].Substring(11);
                                             }
                                         }
                                         else
                                         {
-                                            MyinfoTax = MyString51[1].Substring(0, 7);
-                                            if (MyinfoTax.CompareTo("DISABLE") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 7);
+                                            if (MyInfoText.CompareTo("DISABLE") == 0)
                                             {
-                                                MyinfoTax = MyString51[1].Substring(8, 2);
-                                                if (MyinfoTax.CompareTo("ON") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(8, 2);
+                                                if (MyInfoText.CompareTo("ON") == 0)
                                                 {
-                                                    MyTax3 = MyString51[1].Substring(11);
+                                                    MyScheduleText = MyTimerData[1].Substring(11);
                                                 }
-                                                MyinfoTax = MyString51[1].Substring(8, 3);
-                                                if (MyinfoTax.CompareTo("OFF") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(8, 3);
+                                                if (MyInfoText.CompareTo("OFF") == 0)
                                                 {
-                                                    MyTax3 = MyString51[1].Substring(12);
+                                                    MyScheduleText = MyTimerData[1].Substring(12);
                                                 }
                                             }
                                         }
@@ -1147,67 +1147,67 @@ namespace SmartMultiTap
                                         checkBox_Friday.Enabled = false;
                                         checkBox_Saturday.Enabled = false;
                                         //
-                                        MyinfoTax = MyString51[1].Substring(0, 6);
-                                        if (MyinfoTax.CompareTo("DELETE") == 0)
+                                        MyInfoText = MyTimerData[1].Substring(0, 6);
+                                        if (MyInfoText.CompareTo("DELETE") == 0)
                                         {
-                                            MyinfoTax = MyString51[1].Substring(7, 2);
-                                            if (MyinfoTax.CompareTo("ON") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 2);
+                                            if (MyInfoText.CompareTo("ON") == 0)
                                             {
                                             }
-                                            MyinfoTax = MyString51[1].Substring(7, 3);
-                                            if (MyinfoTax.CompareTo("OFF") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 3);
+                                            if (MyInfoText.CompareTo("OFF") == 0)
                                             {
                                             }
                                         }
                                         else
                                         {
-                                            MyinfoTax = MyString51[1].Substring(0, 6);
-                                            if (MyinfoTax.CompareTo("ENABLE") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 6);
+                                            if (MyInfoText.CompareTo("ENABLE") == 0)
                                             {
                                                 radioButton_Enable.Checked = true;
-                                                MyinfoTax = MyString51[1].Substring(7, 2);
-                                                if (MyinfoTax.CompareTo("ON") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(7, 2);
+                                                if (MyInfoText.CompareTo("ON") == 0)
                                                 {
                                                     radioButton_On.Checked = true;
                                                 }
-                                                MyinfoTax = MyString51[1].Substring(7, 3);
-                                                if (MyinfoTax.CompareTo("OFF") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(7, 3);
+                                                if (MyInfoText.CompareTo("OFF") == 0)
                                                 {
                                                     radioButton_Off.Checked = true;
                                                 }
                                             }
                                             else
                                             {
-                                                MyinfoTax = MyString51[1].Substring(0, 7);
-                                                if (MyinfoTax.CompareTo("DISABLE") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(0, 7);
+                                                if (MyInfoText.CompareTo("DISABLE") == 0)
                                                 {
                                                     radioButton_Disable.Checked = true;
-                                                    MyinfoTax = MyString51[1].Substring(8, 2);
-                                                    if (MyinfoTax.CompareTo("ON") == 0)
+                                                    MyInfoText = MyTimerData[1].Substring(8, 2);
+                                                    if (MyInfoText.CompareTo("ON") == 0)
                                                     {
                                                         radioButton_On.Checked = true;
                                                     }
-                                                    MyinfoTax = MyString51[1].Substring(8, 3);
-                                                    if (MyinfoTax.CompareTo("OFF") == 0)
+                                                    MyInfoText = MyTimerData[1].Substring(8, 3);
+                                                    if (MyInfoText.CompareTo("OFF") == 0)
                                                     {
                                                         radioButton_Off.Checked = true;
                                                     }
                                                 }
                                             }
-                                            MyinfoTax = MyString51[1].Substring(0, 6);
-                                            if (MyinfoTax.CompareTo("DELETE") != 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 6);
+                                            if (MyInfoText.CompareTo("DELETE") != 0)
                                             {
-                                                if (MyTax3.Substring(0, 4).CompareTo("ONCE") == 0)
+                                                if (MyScheduleText.Substring(0, 4).CompareTo("ONCE") == 0)
                                                 {
                                                     radioButton_Day.Checked = true;
                                                     DatePicker.Enabled = true;
-                                                    MyTax4 = MyTax3.Substring(5);
-                                                    MyTax41 = MyTax4.Replace('T', ' ');
-                                                    DateTime MyTaximr = DateTime.Parse(MyTax41);
-                                                    DatePicker.Value = MyTaximr;
-                                                    TimePicker.Value = MyTaximr;
+                                                    MyTimeText = MyScheduleText.Substring(5);
+                                                    MyDayText = MyTimeText.Replace('T', ' ');
+                                                    DateTime MyOnceTime = DateTime.Parse(MyDayText);
+                                                    DatePicker.Value = MyOnceTime;
+                                                    TimePicker.Value = MyOnceTime;
                                                 }
-                                                else if (MyTax3.Substring(0,5).CompareTo("EVERY") == 0)
+                                                else if (MyScheduleText.Substring(0,5).CompareTo("EVERY") == 0)
                                                 {
                                                     radioButton_Every.Checked = true;
                                                     checkBox_Sunday.Enabled = true;
@@ -1217,13 +1217,13 @@ namespace SmartMultiTap
                                                     checkBox_Thursday.Enabled = true;
                                                     checkBox_Friday.Enabled = true;
                                                     checkBox_Saturday.Enabled = true;
-                                                    MyTax4 = MyTax3.Substring(6, 5);
-                                                    DateTime MyTaximer1 = DateTime.Parse(MyTax4);
-                                                    TimePicker.Value = MyTaximer1;
+                                                    MyTimeText = MyScheduleText.Substring(6, 5);
+                                                    DateTime MyEveryTime = DateTime.Parse(MyTimeText);
+                                                    TimePicker.Value = MyEveryTime;
                                                     //
-                                                    MyTax41 = MyTax3.Substring(12);
-                                                    MySelectDay = int.Parse(MyTax41);
-                                                    MyTax41 = "";
+                                                    MyDayText = MyScheduleText.Substring(12);
+                                                    MySelectDay = int.Parse(MyDayText);
+                                                    MyDayText = "";
                                                     if ((MySelectDay & 0x01) == 0x01) { checkBox_Sunday.Checked = true; } else { checkBox_Sunday.Checked = false; } //日曜日
                                                     if ((MySelectDay & 0x02) == 0x02) { checkBox_Monday.Checked = true; } else { checkBox_Monday.Checked = false; } //月曜日
                                                     if ((MySelectDay & 0x04) == 0x04) { checkBox_Tuesday.Checked = true; } else { checkBox_Tuesday.Checked = false; } //火曜日
@@ -1239,38 +1239,38 @@ namespace SmartMultiTap
                                     MyTimerItems[(t - 1)] = new ListViewItem();
                                     MyTimerItems[(t - 1)].Text = t.ToString();//No
                                     //
-                                    if (MyString51[1] != null)
+                                    if (MyTimerData[1] != null)
                                     {
-                                        MyinfoTax = MyString51[1].Substring(0, 6);
-                                        if (MyinfoTax.CompareTo("DELETE") == 0)
+                                        MyInfoText = MyTimerData[1].Substring(0, 6);
+                                        if (MyInfoText.CompareTo("DELETE") == 0)
                                         {
                                             MyTimerItems[(t - 1)].SubItems.Add("---");
                                         }
-                                        else if (MyinfoTax.CompareTo("ENABLE") == 0)
+                                        else if (MyInfoText.CompareTo("ENABLE") == 0)
                                         {
-                                            MyinfoTax = MyString51[1].Substring(7, 2);
-                                            if (MyinfoTax.CompareTo("ON") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 2);
+                                            if (MyInfoText.CompareTo("ON") == 0)
                                             {
                                                 MyTimerItems[(t - 1)].SubItems.Add("有効 : ON");
                                             }
-                                            MyinfoTax = MyString51[1].Substring(7, 3);
-                                            if (MyinfoTax.CompareTo("OFF") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(7, 3);
+                                            if (MyInfoText.CompareTo("OFF") == 0)
                                             {
                                                 MyTimerItems[(t - 1)].SubItems.Add("有効 : OFF");
                                             }
                                         }
                                         else
                                         {
-                                            MyinfoTax = MyString51[1].Substring(0, 7);
-                                            if (MyinfoTax.CompareTo("DISABLE") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 7);
+                                            if (MyInfoText.CompareTo("DISABLE") == 0)
                                             {
-                                                MyinfoTax = MyString51[1].Substring(8, 2);
-                                                if (MyinfoTax.CompareTo("ON") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(8, 2);
+                                                if (MyInfoText.CompareTo("ON") == 0)
                                                 {
                                                     MyTimerItems[(t - 1)].SubItems.Add("無効 : ON");
                                                 }
-                                                MyinfoTax = MyString51[1].Substring(8, 3);
-                                                if (MyinfoTax.CompareTo("OFF") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(8, 3);
+                                                if (MyInfoText.CompareTo("OFF") == 0)
                                                 {
                                                     MyTimerItems[(t - 1)].SubItems.Add("無効 : OFF");
                                                 }
@@ -1282,13 +1282,13 @@ namespace SmartMultiTap
                                         MyTimerItems[(t - 1)].SubItems.Add("---");
                                     }
                                     //
-                                    MyinfoTax = MyString51[1].Substring(0, 6);
-                                    if (MyinfoTax.CompareTo("DELETE") != 0)
+                                    MyInfoText = MyTimerData[1].Substring(0, 6);
+                                    if (MyInfoText.CompareTo("DELETE") != 0)
                                     {
-                                        if (MyTax3.Substring(0, 4).CompareTo("ONCE") == 0)
+                                        if (MyScheduleText.Substring(0, 4).CompareTo("ONCE") == 0)
                                         {
-                                            MyinfoTax = MyString51[1].Substring(0, 6);
-                                            if (MyinfoTax.CompareTo("DELETE") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 6);
+                                            if (MyInfoText.CompareTo("DELETE") == 0)
                                             {
                                                 MyTimerItems[(t - 1)].SubItems.Add("---");
                                             }
@@ -1297,18 +1297,18 @@ namespace SmartMultiTap
                                                 MyTimerItems[(t - 1)].SubItems.Add("固定日");
                                             }
                                             //
-                                            MyTax4 = MyTax3.Substring(5);
-                                            MyTax41 = MyTax4.Replace('T', ' ');
-                                            if (MyTax41.Length != 0)
+                                            MyTimeText = MyScheduleText.Substring(5);
+                                            MyDayText = MyTimeText.Replace('T', ' ');
+                                            if (MyDayText.Length != 0)
                                             {
-                                                MyinfoTax = MyString51[1].Substring(0, 6);
-                                                if (MyinfoTax.CompareTo("DELETE") == 0)
+                                                MyInfoText = MyTimerData[1].Substring(0, 6);
+                                                if (MyInfoText.CompareTo("DELETE") == 0)
                                                 {
                                                     MyTimerItems[(t - 1)].SubItems.Add("---");
                                                 }
                                                 else
                                                 {
-                                                    MyTimerItems[(t - 1)].SubItems.Add(MyTax41);
+                                                    MyTimerItems[(t - 1)].SubItems.Add(MyDayText);
                                                 }
                                             }
                                             else
@@ -1316,10 +1316,10 @@ namespace SmartMultiTap
                                                 MyTimerItems[(t - 1)].SubItems.Add("---");
                                             }
                                         }
-                                        else if (MyTax3.Substring(0, 5).CompareTo("EVERY") == 0)
+                                        else if (MyScheduleText.Substring(0, 5).CompareTo("EVERY") == 0)
                                         {
-                                            MyinfoTax = MyString51[1].Substring(0, 6);
-                                            if (MyinfoTax.CompareTo("DELETE") == 0)
+                                            MyInfoText = MyTimerData[1].Substring(0, 6);
+                                            if (MyInfoText.CompareTo("DELETE") == 0)
                                             {
                                                 MyTimerItems[(t - 1)].SubItems.Add("---");
                                             }
@@ -1328,30 +1328,30 @@ namespace SmartMultiTap
                                                 MyTimerItems[(t - 1)].SubItems.Add("毎週");
                                             }
                                             //
-                                            MyTax41 = MyTax3.Substring(12);
-                                            MySelectDay = int.Parse(MyTax41);
-                                            MyTax41 = "";
-                                            if ((MySelectDay & 0x01) == 0x01) { MyTax41 = MyTax41 + "日"; } //日曜日
-                                            if ((MySelectDay & 0x02) == 0x02) { MyTax41 = MyTax41 + "月"; } //月曜日
-                                            if ((MySelectDay & 0x04) == 0x04) { MyTax41 = MyTax41 + "火"; } //火曜日
-                                            if ((MySelectDay & 0x08) == 0x08) { MyTax41 = MyTax41 + "水"; } //水曜日
-                                            if ((MySelectDay & 0x10) == 0x10) { MyTax41 = MyTax41 + "木"; } //木曜日
-                                            if ((MySelectDay & 0x20) == 0x20) { MyTax41 = MyTax41 + "金"; } //金曜日
-                                            if ((MySelectDay & 0x40) == 0x40) { MyTax41 = MyTax41 + "土"; } //土曜日
+                                            MyDayText = MyScheduleText.Substring(12);
+                                            MySelectDay = int.Parse(MyDayText);
+                                            MyDayText = "";
+                                            if ((MySelectDay & 0x01) == 0x01) { MyDayText = MyDayText + "日"; } //日曜日
+                                            if ((MySelectDay & 0x02) == 0x02) { MyDayText = MyDayText + "月"; } //月曜日
+                                            if ((MySelectDay & 0x04) == 0x04) { MyDayText = MyDayText + "火"; } //火曜日
+                                            if ((MySelectDay & 0x08) == 0x08) { MyDayText = MyDayText + "水"; } //水曜日
+                                            if ((MySelectDay & 0x10) == 0x10) { MyDayText = MyDayText + "木"; } //木曜日
+                                            if ((MySelectDay & 0x20) == 0x20) { MyDayText = MyDayText + "金"; } //金曜日
+                                            if ((MySelectDay & 0x40) == 0x40) { MyDayText = MyDayText + "土"; } //土曜日
                                             //
-                                            MyTax4 = MyTax3.Substring(6, 5);
-                                            if (MyTax4.Length != 0)
+                                            MyTimeText = MyScheduleText.Substring(6, 5);
+                                            if (MyTimeText.Length != 0)
                                             {
-                                                if (MyTax41.Length != 0)
+                                                if (MyDayText.Length != 0)
                                                 {
-                                                    MyinfoTax = MyString51[1].Substring(0, 6);
-                                                    if (MyinfoTax.CompareTo("DELETE") == 0)
+                                                    MyInfoText = MyTimerData[1].Substring(0, 6);
+                                                    if (MyInfoText.CompareTo("DELETE") == 0)
                                                     {
                                                         MyTimerItems[(t - 1)].SubItems.Add("---");
                                                     }
                                                     else
                                                     {
-                                                        MyTimerItems[(t - 1)].SubItems.Add(MyTax41 + "(" + MyTax4 + ")");
+                                                        MyTimerItems[(t - 1)].SubItems.Add(MyDayText + "(" + MyTimeText + ")");
                                                     }
                                                 }
                                                 else
