@@ -24,7 +24,7 @@ namespace SmartMultiTap
 					bool fFinFlgUd=false;
 					int i;
 					int j=0;
-					int rtComFlag=0;
+					int rtComCount=0;
 					defaultEXCT = ServicePointManager.Expect100Continue;
 					ServicePointManager.Expect100Continue = false;
 					query getQuery;
@@ -69,8 +69,8 @@ namespace SmartMultiTap
 								RsEndPointAdrs( JointName ));
 							break;
 						}catch(UriFormatException){
-							rtComFlag++;
-							if(rtComFlag<3){
+							rtComCount++;
+							if(rtComCount<3){
 								continue;
 							}
 							return(null);
@@ -156,7 +156,7 @@ namespace SmartMultiTap
 					bool fFinFlgUd=false;
 					int i;
 					int j=0;
-					int rtComFlag=0;
+					int rtComCount=0;
 					defaultEXCT = ServicePointManager.Expect100Continue;
 					ServicePointManager.Expect100Continue = false;
 					query getQuery;
@@ -184,8 +184,8 @@ namespace SmartMultiTap
 								RsEndPointAdrs( JointName ));
 							break;
 						}catch(UriFormatException){
-							rtComFlag++;
-							if(rtComFlag<3){
+							rtComCount++;
+							if(rtComCount<3){
 								continue;
 							}
 							return(null);
@@ -266,7 +266,7 @@ namespace SmartMultiTap
 				try {
 					bool fFinFlgUd=false;
 					int i;
-					int rtComFlag=0;
+					int rtComCount=0;
 					defaultEXCT = ServicePointManager.Expect100Continue;
 					ServicePointManager.Expect100Continue = false;
 					query getQuery;
@@ -291,8 +291,8 @@ namespace SmartMultiTap
 								RsEndPointAdrs( JointName ));
 							break;
 						}catch(UriFormatException){
-							rtComFlag++;
-							if(rtComFlag<3){
+							rtComCount++;
+							if(rtComCount<3){
 								continue;
 							}
 							return(null);
@@ -372,7 +372,7 @@ namespace SmartMultiTap
 				try {
 					bool fFinFlgUd=false;
 					int i;
-					int rtComFlag=0;
+					int rtComCount=0;
 					defaultEXCT = ServicePointManager.Expect100Continue;
 					ServicePointManager.Expect100Continue = false;
 					query getQuery;
@@ -394,8 +394,8 @@ namespace SmartMultiTap
 								RsEndPointAdrs( JointName ));
 							break;
 						}catch(UriFormatException){
-							rtComFlag++;
-							if(rtComFlag<3){
+							rtComCount++;
+							if(rtComCount<3){
 								continue;
 							}
 							return(null);
@@ -471,7 +471,7 @@ namespace SmartMultiTap
 				try {
 					bool fFinFlgUd=false;
 					int i;
-					int rtComFlag=0;
+					int rtComCount=0;
 					defaultEXCT = ServicePointManager.Expect100Continue;
 					ServicePointManager.Expect100Continue = false;
 					query getQuery;
@@ -494,8 +494,8 @@ namespace SmartMultiTap
 								RsEndPointAdrs( JointName ));
 							break;
 						}catch(UriFormatException){
-							rtComFlag++;
-							if(rtComFlag<3){
+							rtComCount++;
+							if(rtComCount<3){
 								continue;
 							}
 							return(1);
@@ -568,7 +568,7 @@ namespace SmartMultiTap
 		public uint RsSetPassword( string JointName, string user, string password ){
 			lock( syncObject ){
 				bool defaultEXCT;
-				int rtComFlag=0;
+				int rtComCount=0;
 
 				defaultEXCT = ServicePointManager.Expect100Continue;
 				ServicePointManager.Expect100Continue = false;
@@ -607,8 +607,8 @@ namespace SmartMultiTap
 							client.data( ref sendTransport );
 							break;
                         }catch(UriFormatException FEx){
-							rtComFlag++;
-							if(rtComFlag<3){
+							rtComCount++;
+							if(rtComCount<3){
 								continue;
 							}
 							string strMsg;
