@@ -22,10 +22,9 @@ namespace SmartMultiTap
         /// </summary>
         private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            // cNode is the parent of
-            // the selection and is null for a root node. Every case that reads cNode.Parent
-            // therefore needs the selection to sit at least two levels deep, and the Parent.Parent
-            // cases need it three levels deep.
+            // cNode is the parent of the selection and is null for a root node. Every case that
+            // reads cNode.Parent therefore needs the selection to sit at least two levels deep, and
+            // the Parent.Parent cases need it three levels deep.
             TreeNode cNode = treeView.SelectedNode.Parent;
 
             if (fRsSmaJoint != null)
